@@ -1,0 +1,6 @@
+namespace Dalladex.Database
+{
+    public class DllInclude
+    {
+    }
+}

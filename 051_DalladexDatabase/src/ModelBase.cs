@@ -1,0 +1,12 @@
+namespace Dalladex.Database
+{
+    /// <summary>
+    /// Has no members of its own.
+    /// </summary>
+    public class ModelBase
+    {
+        public ModelBase()
+        {
+        }
+    }
+}

@@ -1,0 +1,45 @@
+namespace Dalladex.Database.FilterUi
+{
+    partial class VbFilterControl
+    {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.elementHost1 = new System.Windows.Forms.Integration.ElementHost();
+            this._filterControl = new Dalladex.Database.FilterUi.Views.FilterControl();
+            this.SuspendLayout();
+            // 
+            // elementHost1
+            // 
+            this.elementHost1.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.elementHost1.Location = new System.Drawing.Point(0, 0);
+            this.elementHost1.Name = "elementHost1";
+            this.elementHost1.Size = new System.Drawing.Size(590, 242);
+            this.elementHost1.TabIndex = 0;
+            this.elementHost1.Text = "elementHost1";
+            this.elementHost1.Child = this._filterControl;
+            // 
+            // VbFilterControl
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Controls.Add(this.elementHost1);
+            this.Name = "VbFilterControl";
+            this.Size = new System.Drawing.Size(590, 242);
+            this.ResumeLayout(false);
+        }
+
+        private System.Windows.Forms.Integration.ElementHost elementHost1;
+        private Dalladex.Database.FilterUi.Views.FilterControl _filterControl;
+    }
+}

@@ -1,0 +1,173 @@
+namespace Dalladex.Database.FormEditor.ViewModels
+{
+    using System.Data;
+    using System.Linq;
+    using System.Windows.Input;
+    using Base;
+    using Views;
+
+    /// <summary>
+    /// Reorders the dialog's DataTable rows in place and keeps the grid selection on the moved
+    /// rows.
+    /// </summary>
+    internal class TabOrderViewModel : ViewModelBase
+    {
+        #region Constructors
+
+        public TabOrderViewModel(TabOrderDialog tabOrderDialog)
+        {
+            this._tabOrderDialog = tabOrderDialog;
+            ColumnsDataTable = this._tabOrderDialog.ColumnsData;
+            ColumnsView = ColumnsDataTable.DefaultView;
+            
+            MoveDownCommand = new RelayCommand(MoveDownExecute, MoveDownCanExecute);
+            MoveUpCommand = new RelayCommand(MoveUpExecute, MoveUpCanExecute);
+            // The top and bottom commands reuse the single-step guards, so they are enabled
+            // exactly when one step that way is.
+            MoveToTopCommand = new RelayCommand(MoveToTopExecute, MoveUpCanExecute);
+            MoveToBottomCommand = new RelayCommand(MoveToBottomExecute, MoveDownCanExecute);
+        }
+
+        #endregion
+
+        #region Private Methods
+
+        private void MoveToBottomExecute(object obj)
+        {
+            // Repeats single steps until a selected row is the last grid item.
+            while (MoveDownCanExecute(obj))
+                MoveDownExecute(obj);
+        }
+
+        private void MoveToTopExecute(object obj)
+        {
+            while (MoveUpCanExecute(obj))
+                MoveUpExecute(obj);
+        }
+
+        private void MoveDownExecute(object obj)
+        {
+            // get info of moved rows
+            var selectedItemsForMove =
+                _tabOrderDialog.ColumnsDataGrid.SelectedItems.Cast<DataRowView>()
+                    .SelectMany(selectedItem => ColumnsDataTable.Rows.Cast<DataRow>(), (selectedItem, item) => new {selectedItem, item})
+                    .Where(a => a.item.ItemArray[0] == a.selectedItem.Row.ItemArray[0])
+                    .Select(a => ColumnsDataTable.Rows.IndexOf(a.item))
+                    .ToList();
+            // Sorted so the first and last entries bound the selected block; at least one selected
+            // row is expected.
+            selectedItemsForMove.Sort();
+
+            var firstRowIndex = selectedItemsForMove[0];
+            var lastRowIndex = selectedItemsForMove[selectedItemsForMove.Count - 1];
+
+            // rows of a DataTable can't be moved by index, so instead of
+            // moving the selected rows down, the row after the last
+            // selected row is moved up in front of the first one
+            var lastRow = ColumnsDataTable.NewRow();
+            // With rows 2 and 3 selected, row 4 goes to index 2, so the selected rows end up at 3
+            // and 4.
+            lastRow.ItemArray = ColumnsDataTable.Rows[lastRowIndex+1].ItemArray;
+            ColumnsDataTable.Rows.RemoveAt(lastRowIndex + 1);
+            ColumnsDataTable.Rows.InsertAt(lastRow, firstRowIndex);
+
+            // do the reast of work
+            foreach (var i in selectedItemsForMove)
+            {
+                // Row i + 1 now holds a shifted selected row; it is replaced by a copy at the same
+                // index and then added back to the selection.
+                var row = ColumnsDataTable.NewRow();
+                row.ItemArray = ColumnsDataTable.Rows[i + 1].ItemArray;
+                ColumnsDataTable.Rows.RemoveAt(i + 1);
+                ColumnsDataTable.Rows.InsertAt(row, i+1);
+
+                ColumnsView = ColumnsDataTable.DefaultView;
+
+                _tabOrderDialog.ColumnsDataGrid.SelectedItems.Add(_tabOrderDialog.ColumnsDataGrid.Items[i+1]);
+            }
+        }
+
+        private bool MoveDownCanExecute(object obj)
+        {
+            // Disabled while any selected row is the last grid item, since no row below remains to
+            // move up.
+            return !_tabOrderDialog.ColumnsDataGrid.SelectedItems.Cast<object>()
+                .Any(item => _tabOrderDialog.ColumnsDataGrid.Items.IndexOf(item) == _tabOrderDialog.ColumnsDataGrid.Items.Count - 1);
+        }
+
+        private void MoveUpExecute(object obj)
+        {
+            var selectedItemsForMove =
+                _tabOrderDialog.ColumnsDataGrid.SelectedItems.Cast<DataRowView>()
+                    .SelectMany(selectedItem => ColumnsDataTable.Rows.Cast<DataRow>(), (selectedItem, item) => new { selectedItem, item })
+                    .Where(a => a.item.ItemArray[0] == a.selectedItem.Row.ItemArray[0])
+                    .Select(a => ColumnsDataTable.Rows.IndexOf(a.item))
+                    .ToList();
+            selectedItemsForMove.Sort();
+
+            var firstRowIndex = selectedItemsForMove[0];
+            var lastRowIndex = selectedItemsForMove[selectedItemsForMove.Count - 1];
+
+            var lastRow = ColumnsDataTable.NewRow();
+            // After the row above the block is removed, the block sits one higher, so inserting at
+            // lastRowIndex places it just below. Rows 2 and 3 selected: row 1 goes to index 3.
+            lastRow.ItemArray = ColumnsDataTable.Rows[firstRowIndex-1].ItemArray;
+            ColumnsDataTable.Rows.RemoveAt(firstRowIndex-1);
+            ColumnsDataTable.Rows.InsertAt(lastRow, lastRowIndex);
+
+            foreach (var i in selectedItemsForMove)
+            {
+                var row = ColumnsDataTable.NewRow();
+                row.ItemArray = ColumnsDataTable.Rows[i - 1].ItemArray;
+                ColumnsDataTable.Rows.RemoveAt(i - 1);
+                ColumnsDataTable.Rows.InsertAt(row, i - 1);
+
+                ColumnsView = ColumnsDataTable.DefaultView;
+
+                _tabOrderDialog.ColumnsDataGrid.SelectedItems.Add(_tabOrderDialog.ColumnsDataGrid.Items[i - 1]);
+            }
+        }
+
+        private bool MoveUpCanExecute(object obj)
+        {
+            // Disabled while any selected row is the first grid item.
+            return _tabOrderDialog.ColumnsDataGrid.SelectedItems.Cast<object>()
+                .All(item => _tabOrderDialog.ColumnsDataGrid.Items.IndexOf(item) != 0);
+        }
+
+        #endregion
+
+        #region Commands
+
+        public ICommand MoveUpCommand { get; set; }
+
+        public ICommand MoveDownCommand { get; set; }
+
+        public ICommand MoveToTopCommand { get; set; }
+
+        public ICommand MoveToBottomCommand { get; set; }
+
+        #endregion
+
+        #region View Support
+
+        private readonly TabOrderDialog _tabOrderDialog;
+        public DataTable ColumnsDataTable { get; set; }
+
+        private DataView _columnsView;
+        public DataView ColumnsView
+        {
+            get { return _columnsView; }
+            set
+            {
+                // Assigning the same view instance again raises no change notification.
+                if (_columnsView == value) return;
+                _columnsView = value;
+
+                OnPropertyChanged(() => ColumnsView);
+            }
+        }
+
+        #endregion
+    }
+}

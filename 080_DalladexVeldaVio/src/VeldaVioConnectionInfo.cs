@@ -1,0 +1,74 @@
+using Dalladex.Database;
+
+namespace Dalladex.VeldaVio
+{
+    /// <summary>
+    /// Connection details for this database, with an Entity Framework connection string built from
+    /// a template.
+    /// </summary>
+    public class VeldaVioConnectionInfo : ConnectionInfo
+    {
+        public const string VeldaVioDefaultInstanceName = "\\DALLADEX";
+        public const string VeldaVioDefaultDatabaseName = "Dalladex";
+        /// <summary>
+        /// Placeholders are replaced textually; values are not escaped, so a ';' or quote in a
+        /// value changes the string's meaning.
+        /// </summary>
+        private const string TokenizedConnectionString =
+            @"metadata=res://*/VeldaVioDataModel.csdl|res://*/VeldaVioDataModel.ssdl|res://*/VeldaVioDataModel.msl;provider=System.Data.SqlClient;provider connection string=""data source=@ServerName;initial catalog=@Database;@Authentication;multipleactiveresultsets=True;App=EntityFramework""";
+
+        private const string ConnectionStringTokenServerName = "@ServerName";
+        private const string ConnectionStringTokenDatabase = "@Database";
+        private const string ConnectionStringTokenAuthentication = "@Authentication";
+
+        public VeldaVioConnectionInfo()
+        {
+            DatabaseType = DatabaseType.TdConnection;
+        }
+
+        public string ConnectionString
+        {
+            get
+            {
+                // DataSource and Database are inserted as given. Given ServerName "srv" and
+                // Database "Dalladex", this yields "data source=srv;initial catalog=Dalladex".
+                string connectionString = TokenizedConnectionString.Replace(ConnectionStringTokenServerName, DataSource);
+                connectionString = connectionString.Replace(ConnectionStringTokenDatabase, Database);
+
+                // SQL authentication is used only when both user and password are non-empty;
+                // otherwise Windows integrated security is used.
+                if (!string.IsNullOrEmpty(UserId) && !string.IsNullOrEmpty(Password))
+                {
+                    string authentication = "user id=" + UserId + ";password=" + Password;
+                    connectionString = connectionString.Replace(ConnectionStringTokenAuthentication, authentication);
+                }
+                else
+                {
+                    connectionString = connectionString.Replace(ConnectionStringTokenAuthentication, "integrated security=True");
+                }
+
+                return connectionString;
+            }
+        }
+
+        /// <summary>
+        /// Reports true only for the listed types. The type set in the constructor is not among
+        /// them, so a new instance returns false.
+        /// </summary>
+        public bool IsDatabaseTypeSupported()
+        {
+            switch (DatabaseType)
+            {
+                case DatabaseType.Unknown:
+                case DatabaseType.OdbcDsn:
+                case DatabaseType.OdbcDsnLess:
+                case DatabaseType.OleDbConnection:
+                case DatabaseType.SqlConnection:
+                    return true;
+
+                default:
+                    return false;
+            }
+        }
+    }
+}

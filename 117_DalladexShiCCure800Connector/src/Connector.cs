@@ -1,0 +1,12 @@
+namespace Dalladex.ShiCCure800Connector {
+    using AccessConnector.Base;
+
+    /// <summary>
+    /// Entry point seen by the host; all commands go to the single shared driver instance.
+    /// </summary>
+    class Connector : IConnector {
+        public bool ExecuteCommand(AcsCommands command, string settingsXml, string recordValuesXml, ref string resultXml) {
+            return DriverManager.Instance.ExecuteCommand(command, settingsXml, recordValuesXml, ref resultXml);
+        }
+    }
+}
