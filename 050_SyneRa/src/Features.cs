@@ -2153,10 +2153,7 @@ namespace SyneRa
                 case Product.ScanStationMobile:
                 case Product.LobbyTrackMobile:
                 case Product.EventleafMobile:
-                case Product.ManagerStationMobile:
                 case Product.AssetTrackMobile:
-                case Product.OperationsStationMobile:
-                case Product.EventTrackMobile:
                 case Product.InventoryTrackMobile:
                     return true;
                 default:

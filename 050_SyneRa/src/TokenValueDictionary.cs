@@ -542,8 +542,9 @@ namespace SyneRa
 		/// <returns></returns>
 		public string[] GetTokens(bool onlyGetTokensWithValues)
 		{
-			// The array is a snapshot, so later changes to the dictionary do not show in it.
-			return Keys.ToArray();
+			// The array is a snapshot, so later changes to the dictionary do not show in it. A null
+			// or empty value counts as no value, as in RemoveNullValuePairs.
+			return onlyGetTokensWithValues ? Keys.Where(key => !string.IsNullOrEmpty(this[key])).ToArray() : Keys.ToArray();
 		}
 
 		/// <summary>

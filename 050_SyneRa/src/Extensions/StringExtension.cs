@@ -92,5 +92,21 @@ namespace SyneRa.Extensions {
             // removes it.
             return string.Join("", str.Split((string[])null, StringSplitOptions.RemoveEmptyEntries));
         }
+
+        /// <summary>
+        /// Drops the characters that XML 1.0 does not allow, such as the nulls that a VB6 string
+        /// buffer leaves at its end, so that the text can be parsed.
+        /// </summary>
+        public static string CleanXmlString(this string xml)
+        {
+            if (string.IsNullOrEmpty(xml)) return xml;
+            var cleaned = new System.Text.StringBuilder(xml.Length);
+            foreach (char c in xml)
+            {
+                if (c == '\t' || c == '\n' || c == '\r' || (c >= ' ' && c != '\uFFFE' && c != '\uFFFF'))
+                    cleaned.Append(c);
+            }
+            return cleaned.ToString().Trim();
+        }
   }
 }

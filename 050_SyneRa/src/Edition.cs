@@ -1,0 +1,17 @@
+namespace SyneRa
+{
+    /// <summary>
+    /// The editions a product is sold in. VB6 passes the number to Vb6Features.Initialize.
+    /// </summary>
+    public enum Edition
+    {
+        Unknown = -1,
+        Intro = 0,
+        Standard,
+        Professional,
+        Premier,
+        Complete,
+        LightClient,
+        Free
+    }
+}

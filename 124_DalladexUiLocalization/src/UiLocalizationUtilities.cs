@@ -1,0 +1,153 @@
+using System;
+using System.Text;
+using System.Windows;
+using System.Windows.Controls;
+using Forms = System.Windows.Forms;
+
+namespace Dalladex.UiLocalization
+{
+    /// <summary>
+    /// Puts the program's captions and messages into the user's language. A text is written in
+    /// English, with &lt;ST&gt; where a value goes and &lt;NL&gt; where a line ends; the values
+    /// fill the &lt;ST&gt; markers in order.
+    /// </summary>
+    public static class UiLocalizationUtilities
+    {
+        public const string SubstitutionMarker = "<ST>";
+        public const string NewLineMarker = "<NL>";
+
+        public static string Translate(this string text, params string[] values)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return text;
+            }
+
+            var result = new StringBuilder(text.Length);
+            int valueIndex = 0;
+            int position = 0;
+            while (position < text.Length)
+            {
+                int marker = text.IndexOf(SubstitutionMarker, position, StringComparison.Ordinal);
+                if (marker < 0 || values == null || valueIndex >= values.Length)
+                {
+                    result.Append(text, position, text.Length - position);
+                    break;
+                }
+
+                result.Append(text, position, marker - position).Append(values[valueIndex++]);
+                position = marker + SubstitutionMarker.Length;
+            }
+
+            return result.Replace(NewLineMarker, Environment.NewLine).ToString();
+        }
+
+        public static void LocalizeForm(this Forms.Form form)
+        {
+            LocalizeControl(form);
+        }
+
+        /// <summary>
+        /// The control's caption and those of all the controls inside it. Boxes that hold the
+        /// user's data keep their text.
+        /// </summary>
+        public static void LocalizeControl(this Forms.Control control)
+        {
+            if (control == null)
+            {
+                return;
+            }
+
+            if (!(control is Forms.TextBoxBase || control is Forms.ComboBox || control is Forms.ListControl ||
+                  control is Forms.UpDownBase || control is Forms.DateTimePicker || control is Forms.WebBrowser))
+            {
+                control.Text = control.Text.Translate();
+            }
+
+            var toolStrip = control as Forms.ToolStrip;
+            if (toolStrip != null)
+            {
+                LocalizeToolStripItems(toolStrip.Items);
+            }
+
+            foreach (Forms.Control child in control.Controls)
+            {
+                LocalizeControl(child);
+            }
+        }
+
+        private static void LocalizeToolStripItems(Forms.ToolStripItemCollection items)
+        {
+            foreach (Forms.ToolStripItem item in items)
+            {
+                item.Text = item.Text.Translate();
+                item.ToolTipText = item.ToolTipText.Translate();
+                var dropDownItem = item as Forms.ToolStripDropDownItem;
+                if (dropDownItem != null && dropDownItem.HasDropDownItems)
+                {
+                    LocalizeToolStripItems(dropDownItem.DropDownItems);
+                }
+            }
+        }
+
+        public static void LocalizeWindow(this Window window)
+        {
+            if (window == null)
+            {
+                return;
+            }
+
+            TranslateProperty(window, Window.TitleProperty);
+            LocalizeElement(window);
+        }
+
+        public static void LocalizeUserControl(this UserControl userControl)
+        {
+            LocalizeElement(userControl);
+        }
+
+        /// <summary>
+        /// Walks the logical tree and translates the captions that are plain text: content,
+        /// headers, text blocks and tool tips.
+        /// </summary>
+        private static void LocalizeElement(DependencyObject element)
+        {
+            TranslateProperty(element, FrameworkElement.ToolTipProperty);
+            if (element is TextBlock)
+            {
+                TranslateProperty(element, TextBlock.TextProperty);
+            }
+            else if (element is HeaderedItemsControl)
+            {
+                TranslateProperty(element, HeaderedItemsControl.HeaderProperty);
+            }
+            else if (element is ContentControl && !(element is Window))
+            {
+                TranslateProperty(element, ContentControl.ContentProperty);
+                if (element is HeaderedContentControl)
+                {
+                    TranslateProperty(element, HeaderedContentControl.HeaderProperty);
+                }
+            }
+
+            foreach (var child in LogicalTreeHelper.GetChildren(element))
+            {
+                var childObject = child as DependencyObject;
+                if (childObject != null)
+                {
+                    LocalizeElement(childObject);
+                }
+            }
+        }
+
+        private static void TranslateProperty(DependencyObject element, DependencyProperty property)
+        {
+            var text = element.ReadLocalValue(property) as string;
+            // A bound value reads back as its binding, not as text, and is left alone.
+            if (text != null)
+            {
+                element.SetValue(property, text.Translate());
+            }
+        }
+    }
+}
