@@ -225,9 +225,9 @@ namespace Dalladex.Encoder.PCSC
             this._secureCommunicationMethod = communicationMethod;
             switch (this._secureCommunicationMethod)
             {
-                case SecureCommunicationMethod.IclassAsyncApi:
+                case SecureCommunicationMethod.OmniKeySyncApi:
                     return InitializeIclassAsyncApiSession();
-                case SecureCommunicationMethod.Favk:
+                case SecureCommunicationMethod.Omnikey5x27Sdk:
                     return true;
                 default:
                     return false;
@@ -237,7 +237,7 @@ namespace Dalladex.Encoder.PCSC
         public bool AuthenticateIclassSession()
         {
 
-            if(this._secureCommunicationMethod != SecureCommunicationMethod.IclassAsyncApi)
+            if(this._secureCommunicationMethod != SecureCommunicationMethod.OmniKeySyncApi)
             {
                 //If not using async API method, just return true
                 return true;
@@ -281,7 +281,7 @@ namespace Dalladex.Encoder.PCSC
         {
             switch (this._secureCommunicationMethod)
             {
-                case SecureCommunicationMethod.IclassAsyncApi:
+                case SecureCommunicationMethod.OmniKeySyncApi:
                     EndIClassAsyncApiSession();
                     break;
             }
@@ -294,7 +294,7 @@ namespace Dalladex.Encoder.PCSC
         {
             switch (this._secureCommunicationMethod)
             {
-                case SecureCommunicationMethod.IclassAsyncApi:
+                case SecureCommunicationMethod.OmniKeySyncApi:
                     return SecureTransmitIClassAsyncApi(apduCommand);
             }
             return null;
@@ -347,8 +347,8 @@ namespace Dalladex.Encoder.PCSC
         /// <param name="apduCommand">Apdu command to send</param>
         public ApduResponse Transmit(ApduCommand apduCommand)
         {
-            uint pufRecvLength = apduCommand.RecvLengthExpected + 2;
-            byte[] baSendBuff = apduCommand.ConvertToBuffer();
+            uint pufRecvLength = (uint)(apduCommand.RecvLengthExpected + 2);
+            byte[] baSendBuff = apduCommand.ConvertToBuffer(apduCommand.RecvLengthExpected > 0);
             byte[] baRecvBuff = new byte[apduCommand.RecvLengthExpected + 2];
             var stIORequest = new Pcsc.CardIoRequest()
             {
