@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 
-namespace ExtensionMethods
+namespace Dalladex.Encoder.ExtensionMethods
 {
     public static class TableLayoutPanelExtensions
     {

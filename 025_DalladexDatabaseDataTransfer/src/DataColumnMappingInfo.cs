@@ -17,6 +17,20 @@ namespace Dalladex.Database.DataTransfer
             return this.ColumnName.CompareTo(((DataColumnMappingInfo)obj).ColumnName);
         }
 
+        /// <summary>
+        /// Equal when the column names are equal, so a list of mapped columns can be searched by name.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            DataColumnMappingInfo other = obj as DataColumnMappingInfo;
+            return other != null && string.Equals(this.ColumnName, other.ColumnName);
+        }
+
+        public override int GetHashCode()
+        {
+            return (this.ColumnName ?? string.Empty).GetHashCode();
+        }
+
         #endregion
     }
 }

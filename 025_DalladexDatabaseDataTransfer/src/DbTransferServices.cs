@@ -644,7 +644,7 @@ namespace Dalladex.Database.DataTransfer
 			bool validationPassed = false;
 
 			DataRow sourceDataRow = dataTransferInfo.SourceDataRow;
-			DataRow destinationDataRow = dataTransferInfo.SourceDataRow;
+			DataRow destinationDataRow = dataTransferInfo.DestinationDataRow;
 
 			for (int sourceDataColumnIndex = 0; sourceDataColumnIndex < sourceDataRow.Table.Columns.Count; sourceDataColumnIndex++)
 			{
@@ -899,7 +899,9 @@ namespace Dalladex.Database.DataTransfer
 					}
 					else
 					{
-						command.Parameters.Add(new System.Data.SqlClient.SqlParameter(name, column.DataType));
+						DbParameter parameter = factory.CreateParameter();
+						parameter.ParameterName = name;
+						command.Parameters.Add(parameter);
 					}
 
 					command.Parameters[name].Direction = ParameterDirection.Input;
