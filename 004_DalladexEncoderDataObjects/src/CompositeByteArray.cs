@@ -203,7 +203,7 @@ namespace Dalladex.Encoder.DataObjects
         }
 
         /// <summary>
-        /// Bytes come out in BitConverter's machine order, not reversed like FormattedStringToT,
+        /// Bytes come out in BitConverter's machine order (SetDataValue turns numbers big-endian),
         /// and the casts need the exact boxed type, so an int passed for Int16 fails and yields
         /// null.
         /// </summary>
@@ -249,8 +249,12 @@ namespace Dalladex.Encoder.DataObjects
                 return;
 
             // Converted using FieldType, not DataType, while SetValue formats the result using
-            // DataType.
-            SetValue(FromT(this.FieldType, oValue), fieldValues);
+            // DataType. Numbers are stored big-endian, as FormattedStringToT writes them and ToT
+            // reads them.
+            byte[] value = FromT(this.FieldType, oValue);
+            if (value != null && IsNumericDataType(this.FieldType))
+                Array.Reverse(value);
+            SetValue(value, fieldValues);
         }
 
         public override ArrayList GetSupportedDataTypes()

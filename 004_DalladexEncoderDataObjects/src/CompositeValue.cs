@@ -25,6 +25,7 @@ namespace Dalladex.Encoder.DataObjects
         UInt16,
         UInt32,
         UInt64,
+        Undefined,
     }
 
     public enum UpdateMethod

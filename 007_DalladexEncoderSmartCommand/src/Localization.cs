@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Dalladex.Encoder.Common.Utilities;
 
 namespace Dalladex.Encoder.SmartCommand 
 {

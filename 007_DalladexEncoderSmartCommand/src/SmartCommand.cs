@@ -2,9 +2,8 @@ using System;
 using System.Collections.Generic;
 using Dalladex.Encoder.DataObjects;
 using Dalladex.Encoder.PCSC;
-using Dalladex.Encoder.PCSC.Pcsc;
+using static Dalladex.Encoder.PCSC.Pcsc;
 using Dalladex.Encoder.Common;
-using Dalladex.Encoder.Common.Utilities;
 
 namespace Dalladex.Encoder.SmartCommand
 {
@@ -153,7 +152,7 @@ namespace Dalladex.Encoder.SmartCommand
         /// <returns>card attributes flags</returns>
         public virtual CardAttributes GetCommandCardAttribute()
         {
-            return CardAttributes.DefaultCardAttributesForSmartCommands;
+            return CardAttributes.AtrString;
         }
 
 		/// <summary>

@@ -41,7 +41,8 @@ namespace Dalladex.Encoder.Common
 		TelnerenIdpPrinter,
 		TelnerenToppanPrinter,
 		TelnerenEdiSecurePrinter2,
-		TelnerenPointManPrinter
+		TelnerenPointManPrinter,
+		Prima4
 	}
 
 	[ComVisible(true)]
@@ -53,7 +54,11 @@ namespace Dalladex.Encoder.Common
 		SmartCard,
 		iClass,
 		MagStripe,
-		CustomEncoder
+		CustomEncoder,
+		Preclean,
+		Hopper,
+		Read,
+		Write
 	}
 
 	public enum SecureCommunicationMethod

@@ -64,6 +64,41 @@ namespace SyneRa
             return result.ToString();
         }
 
+        /// <summary>
+        /// The text between the first &lt;tagName&gt; and the &lt;/tagName&gt; after it, as VB6 saves
+        /// its settings; an empty string when either tag is missing.
+        /// </summary>
+        public static string ReadTagValue(this string text, string tagName)
+        {
+            if (string.IsNullOrEmpty(text) || string.IsNullOrEmpty(tagName))
+            {
+                return string.Empty;
+            }
+
+            var startTag = "<" + tagName + ">";
+            var start = text.IndexOf(startTag, StringComparison.Ordinal);
+            if (start < 0)
+            {
+                return string.Empty;
+            }
+            start += startTag.Length;
+            var end = text.IndexOf("</" + tagName + ">", start, StringComparison.Ordinal);
+            return end < 0 ? string.Empty : text.Substring(start, end - start);
+        }
+
+        /// <summary>
+        /// Two upper-case hex digits per character of the ASCII text: "AB" becomes "4142".
+        /// </summary>
+        public static string AsciiStringToHexString(this string asciiString)
+        {
+            var hex = new StringBuilder(asciiString.Length * 2);
+            foreach (byte value in Encoding.ASCII.GetBytes(asciiString))
+            {
+                hex.Append(value.ToString("X2"));
+            }
+            return hex.ToString();
+        }
+
         public static byte[] FromBase64String(this string base64String)
         {
             return Convert.FromBase64String(base64String);

@@ -190,13 +190,13 @@ namespace Dalladex.Database
             string lastnameSynonyms;
             switch (Features.Instance().Product)
             {
-                case Product.Rover:
+                case Product.AssetTrack:
                     partNameSynonyms = PartNameSynonyms;
                     manufacturerSynonyms = ManufacturerSynonyms;
                     firstnameSynonyms = FirstNameSynonyms;
                     lastnameSynonyms = LastNameSynonyms;
                      break;
-                case Product.Chemical:
+                case Product.InventoryTrack:
                     partNameSynonyms = PartNameSynonyms;
                     manufacturerSynonyms = ManufacturerSynonyms;
                     firstnameSynonyms = "";

@@ -143,15 +143,14 @@ namespace Dalladex.Database
 
 
         /// <summary>
-        /// Returns null, not an empty list, when the provider has no enumerator or finds no
-        /// sources; only an empty provider name gives an empty list.
+        /// Returns an empty list when the provider has no enumerator or finds no sources.
         /// </summary>
         internal static List<String> SearchForDatabaseServers(string providerName, bool includeServerAndInstanceName)
         {
             if (String.IsNullOrEmpty(providerName))
                 return new List<string>();
 
-            List<String> serverList = null;
+            List<String> serverList = new List<String>();
             // GetFactory throws ArgumentException for a provider name that is not registered.
             DbDataSourceEnumerator dbDataSourceEnumerator = DbProviderFactories.GetFactory(providerName).CreateDataSourceEnumerator();
             if (dbDataSourceEnumerator != null)
@@ -159,7 +158,6 @@ namespace Dalladex.Database
                 DataTable dataTable = dbDataSourceEnumerator.GetDataSources();
                 if (dataTable.Rows.Count > 0)
                 {
-                    serverList = new List<String>();
                     foreach (DataRow row in dataTable.Rows)
                     {
                         // Column 0 holds the server name and column 1 the instance name in the

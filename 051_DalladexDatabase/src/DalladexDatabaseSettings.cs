@@ -73,6 +73,10 @@ namespace Dalladex.Database
                     DatabaseConnectionInfo = new JltFileConnectionInfo();
                     DatabaseConnectionInfo.ReadXml(reader);
                     break;
+                case CsvConnectionInfo.XmlTagConst:
+                    DatabaseConnectionInfo = new CsvConnectionInfo();
+                    DatabaseConnectionInfo.ReadXml(reader);
+                    break;
                 case MsAccessConnectionInfo.XmlTagConst:
                     DatabaseConnectionInfo = new MsAccessConnectionInfo();
                     DatabaseConnectionInfo.ReadXml(reader);

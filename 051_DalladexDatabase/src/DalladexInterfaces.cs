@@ -48,6 +48,23 @@ namespace Dalladex.Database
     }
 
     /// <summary>
+    /// The older form of IMapsToTable, read and written through TableDatabaseLink; it has no
+    /// identity column.
+    /// </summary>
+    public interface IMappedTable
+    {
+        bool ReadFromDataRow(DataRow dataRow);
+
+        bool WriteToDataRow(DataRow dataRow);
+
+        string GetTableName();
+
+        string GetPrimaryColumnName();
+
+        object GetColumnValue(string columnName);
+    }
+
+    /// <summary>
     /// COM-visible interface; the GUID must stay fixed or registered COM clients lose the binding.
     /// </summary>
     [GuidAttribute("E775D570-46BD-40D6-95FA-B5B64B3A4E7C"), ComVisibleAttribute(true)]

@@ -10,7 +10,7 @@ namespace Dalladex.Database
 {
     public static class DbExceptionInfo
     {
-        public static void CollectDbExceptionInfo(Exception ex, Microsoft.Practices.EnterpriseLibrary.Data.Database database)
+        public static void CollectDbExceptionInfo(this Exception ex, Microsoft.Practices.EnterpriseLibrary.Data.Database database)
         {
             if (database == null)
             {
@@ -27,7 +27,7 @@ namespace Dalladex.Database
             }
         }
 
-        public static void CollectCommandExceptionInfo(Exception ex, DbCommand command)
+        public static void CollectCommandExceptionInfo(this Exception ex, DbCommand command)
         {
             if (command == null)
             {
@@ -54,7 +54,7 @@ namespace Dalladex.Database
             }
         }
 
-        public static void CollectDataAdapterExceptionInfo(Exception ex, DbDataAdapter adapter)
+        public static void CollectDataAdapterExceptionInfo(this Exception ex, DbDataAdapter adapter)
         {
             if (adapter == null)
             {
@@ -67,7 +67,7 @@ namespace Dalladex.Database
             CollectCommandExceptionInfo(ex, adapter.UpdateCommand);
         }
 
-        public static void CollectColumnNamesCollectionExceptionInfo(Exception ex, ICollection<string> columnNames)
+        public static void CollectColumnNamesCollectionExceptionInfo(this Exception ex, ICollection<string> columnNames)
         {
             if (columnNames == null)
             {
@@ -80,7 +80,7 @@ namespace Dalladex.Database
             }
         }
 
-        public static void CollectColumnCollectionExceptionInfo(Exception ex, ICollection<KeyValuePair<string, object>> columnCollection)
+        public static void CollectColumnCollectionExceptionInfo(this Exception ex, ICollection<KeyValuePair<string, object>> columnCollection)
         {
             if (columnCollection == null)
             {
@@ -93,7 +93,7 @@ namespace Dalladex.Database
             }
         }
 
-        public static void CollectFilterCollectionExceptionInfo(Exception ex, ICollection<FilterCriteria> filterCollection)
+        public static void CollectFilterCollectionExceptionInfo(this Exception ex, ICollection<FilterCriteria> filterCollection)
         {
             if (filterCollection == null)
             {
@@ -107,7 +107,7 @@ namespace Dalladex.Database
             }
         }
 
-        public static void CollectOrderCollectionExceptionInfo(Exception ex, ICollection<KeyValuePair<string, bool>> orderCollection)
+        public static void CollectOrderCollectionExceptionInfo(this Exception ex, ICollection<KeyValuePair<string, bool>> orderCollection)
         {
             if (orderCollection == null)
             {

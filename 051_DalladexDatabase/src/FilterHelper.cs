@@ -428,7 +428,7 @@ namespace Dalladex.Database
 			switch (dbType)
 			{
 				case DatabaseType.FoxPro:
-					return "}";
+					return "{^";
 				case DatabaseType.SampleDatabase:
 				case DatabaseType.MsAccess:
 				case DatabaseType.Excel:
@@ -462,7 +462,7 @@ namespace Dalladex.Database
 			switch (dbType)
 			{
 				case DatabaseType.FoxPro:
-					return "{^";
+					return "}";
 				case DatabaseType.SampleDatabase:
 				case DatabaseType.MsAccess:
 				case DatabaseType.Excel:

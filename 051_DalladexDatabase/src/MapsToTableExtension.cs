@@ -700,7 +700,7 @@ namespace Dalladex.Database
                 {
                     filterCriteria = matchColumns.Cast<string>().Select(
                         column => new FilterCriteria(column,
-                            exactMatch ? JdoCompareMethod.EqualsMethod : JdoCompareMethod.Like,
+                            exactMatch ? DalladexCompareMethod.Equal : DalladexCompareMethod.Like,
                             mapsToTable.GetColumnValue(column))).ToList<FilterCriteria>();
                 }
                 DbCommand command = tableSource.CreateSelectCommand(null, filterCriteria, orderCollection);
@@ -763,7 +763,7 @@ namespace Dalladex.Database
                 {
                     filterCriteria = matchColumns.Cast<string>().Select(
                         column => new FilterCriteria(column,
-                            exactMatch ? JdoCompareMethod.EqualsMethod : JdoCompareMethod.Like,                            
+                            exactMatch ? DalladexCompareMethod.Equal : DalladexCompareMethod.Like,                            
                             mapsToTable.GetColumnValue(column).ToString())).ToList<FilterCriteria>();
                 }
                 DbCommand command = tableSource.CreateUpdateCommand(newColumnValues, filterCriteria);
@@ -874,7 +874,7 @@ namespace Dalladex.Database
                 {
                     filterCriteria = matchColumns.Cast<string>().Select(
                         column => new FilterCriteria(column,
-                            exactMatch ? JdoCompareMethod.EqualsMethod : JdoCompareMethod.Like,
+                            exactMatch ? DalladexCompareMethod.Equal : DalladexCompareMethod.Like,
                             mapsToTable.GetColumnValue(column).ToString())).ToList<FilterCriteria>();
                 }
                 DbCommand command = tableSource.CreateDistinctCommand(columnName, filterCriteria);
@@ -943,7 +943,7 @@ namespace Dalladex.Database
                 {
                     filterCriteria = matchColumns.Cast<string>().Select(
                         column => new FilterCriteria(column,
-                            exactMatch ? JdoCompareMethod.EqualsMethod : JdoCompareMethod.Like,
+                            exactMatch ? DalladexCompareMethod.Equal : DalladexCompareMethod.Like,
                             mapsToTable.GetColumnValue(column).ToString())).ToList<FilterCriteria>();
                 }
                 DbCommand command = tableSource.CreateDeleteCommand(filterCriteria);

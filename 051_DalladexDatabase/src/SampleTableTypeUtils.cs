@@ -199,5 +199,30 @@ namespace Dalladex.Database
 
             return false;
         }
+
+        /// <summary>
+        /// The product's free-edition sample table; products without one of their own use the ID
+        /// card table.
+        /// </summary>
+        public static string GetFreeEditionTableName(SyneRa.Product product)
+        {
+            switch (product)
+            {
+                case SyneRa.Product.LabelFlow:
+                    return LabelFlowSampleTableFreeEdition;
+                case SyneRa.Product.LobbyTrack:
+                    return LobbyTrackSampleTableFreeEdition;
+                case SyneRa.Product.Eventleaf:
+                    return EventTrackSampleTableFreeEdition;
+                case SyneRa.Product.AssetTrack:
+                    return AssetTrackSampleTableFreeEdition;
+                case SyneRa.Product.InventoryTrack:
+                    return InvenoryTrackSampleTableFreeEdition;
+                case SyneRa.Product.MemberTrack:
+                    return MemberTrackSampleTableFreeEdition;
+                default:
+                    return IdFlowSampleTableFreeEdition;
+            }
+        }
     }
 }

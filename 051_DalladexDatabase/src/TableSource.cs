@@ -78,7 +78,7 @@ namespace Dalladex.Database
 
                 // A null schema is treated as unusable and stops construction with
                 // InvalidDataException.
-                SchemaColumns = _database.ReadSchemaColumns(DbType, _tableName);
+                SchemaColumns = _database.ReadSchemaColumns(DbType, _tableName, null);
 
                 if (SchemaColumns == null)
                 {
@@ -105,7 +105,7 @@ namespace Dalladex.Database
                     return;
                 }
 
-                SchemaColumns = _database.ReadSchemaColumns(DbType, _tableName);
+                SchemaColumns = _database.ReadSchemaColumns(DbType, _tableName, null);
 
                 if (SchemaColumns == null)
                 {

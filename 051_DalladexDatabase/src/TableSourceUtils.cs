@@ -25,14 +25,14 @@ namespace Dalladex.Database
 
       // The filtering applies only to VeldaVio and XML file sources; every table from any
       // other source is listed.
-      if (databaseType != DatabaseType.VeldaVio && databaseType != DatabaseType.XmlFile)
+      if (databaseType != DatabaseType.VeldaVio && databaseType != DatabaseType.SampleDatabase)
       {
         return true;
       }
 
       // Product-specific sample tables are never offered in the Free Edition.
       bool prodSpecificTables = ((includeTablesFlag & SampleDatabaseTableIncludeFlags.ProductSpecificTables) != 0 &&
-        Features.Instance().Edition != Edition.Free_Edition);
+        Features.Instance().Edition != Edition.Free);
 
       bool freeEdTables = ((includeTablesFlag & SampleDatabaseTableIncludeFlags.FreeEditionTables) != 0);
 
@@ -65,7 +65,7 @@ namespace Dalladex.Database
       {
           // User tables that are not sample tables are listed only outside the Free Edition and
           // when IsBadger is false.
-          return bt.Edition != Edition.Free_Edition && !bt.IsBadger();
+          return bt.Edition != Edition.Free && !bt.IsBadger();
       }
 
       //
@@ -76,24 +76,24 @@ namespace Dalladex.Database
         return false;
       }
 
-      if (parentProduct == Product.Visitor_Track)
+      if (parentProduct == Product.LobbyTrack)
       {
         // Visitor_Track also admits the watch-list and host tables, but only when their flag is
         // set and the feature allows it.
         return (ltsTable && prodSpecificTables) || (watchListTrackTable && watchListTable) || (hostTrackTable && hostTable) || (ltsTable && feIDsTable && freeEdTables);
       }
 
-      if (parentProduct == Product.Member_Track)
+      if (parentProduct == Product.MemberTrack)
       {
         return (mtsTable && prodSpecificTables) || (mtsTable && feIDsTable && freeEdTables);
       }
 
-      if(parentProduct == Product.Event_Track)
+      if(parentProduct == Product.Eventleaf)
       {
         return (ets && prodSpecificTables) || (ets && feIDsTable && freeEdTables);
       }
 
-      if(parentProduct == Product.Station_Track)
+      if(parentProduct == Product.ScanStation)
       {
         return (stations && prodSpecificTables) || (stations && feIDsTable && freeEdTables);
       }
@@ -101,24 +101,24 @@ namespace Dalladex.Database
 
       // The feature checks from here down are OR'ed with the product, so the installed feature set
       // can select a branch whatever the parentProduct; checks are made in this order.
-      if (bt.IsAssetManagement() || parentProduct == Product.Asset_Track)
+      if (bt.IsAssetManagement() || parentProduct == Product.AssetTrack)
       {
         return (atsTable && prodSpecificTables) || (atsTable && feIDsTable && freeEdTables) || (borrowerTrackTable && borrowerTable);
       }
 
-      if (bt.IsInventoryManagement() || parentProduct == Product.Inventory_Management)
+      if (bt.IsInventoryManagement() || parentProduct == Product.InventoryTrack)
       {
         return (itsTable && prodSpecificTables) || (itsTable && feIDsTable && freeEdTables);
   
       }
 
-      if(bt.IsPhotoIdPrinting() || parentProduct == Product.Photo_ID)
+      if(bt.IsPhotoIdPrinting() || parentProduct == Product.IdFlow)
       {
         return (idTable && prodSpecificTables) || (idTable && feIDsTable && freeEdTables);
 
       }
 
-      if(bt.IsBarcodeLabeling() || parentProduct == Product.Barcode_Labeling)
+      if(bt.IsBarcodeLabeling() || parentProduct == Product.LabelFlow)
       {
         return (llTable && prodSpecificTables) || (llTable && feIDsTable && freeEdTables);
 

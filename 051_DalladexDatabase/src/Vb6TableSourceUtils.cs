@@ -15,7 +15,7 @@ namespace Dalladex.Database
   {
     public bool IncludeTableInList(string tableName,
                                    DatabaseType databaseType,
-                                   Core.Product parentProduct,
+                                   SyneRa.Product parentProduct,
                                    SampleDatabaseTableIncludeFlags includeTablesFlag)
     {
       return TableSourceUtils.IncludeTableInList(tableName, databaseType, parentProduct,

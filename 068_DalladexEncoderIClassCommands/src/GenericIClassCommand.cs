@@ -16,7 +16,7 @@ namespace Dalladex.Encoder.IClassCommands
         /// <returns></returns>
         public override int GetSubFamily()
         {
-            return (int) IclassCardCommandSubFamily.Generic;
+            return (int) IclassCardCommandSubFamily.GenericIClassCard;
         }
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace Dalladex.Encoder.IClassCommands
 
                 // Goes through the family-level factory with Family and SubFamily set, not this
                 // class's own factory.
-                var command = IclassCardCommand.CreateSmartCommand(new SmartCommandCommandType {Family= (int) IclassCardCommandFamily.IclassCommands,SubFamily=(int)IclassCardCommandSubFamily.Generic , Action = (int)System.Enum.Parse(typeof(GenericIClassCardCommandAction), value.ToString())});
+                var command = IclassCardCommand.CreateSmartCommand(new SmartCommandCommandType {Family= (int) IclassCardCommandFamily.IclassCommands,SubFamily=(int)IclassCardCommandSubFamily.GenericIClassCard , Action = (int)System.Enum.Parse(typeof(GenericIClassCardCommandAction), value.ToString())});
 
                 // Keys use the full command name, unlike the sub-family classes that use the short
                 // name.

@@ -130,7 +130,7 @@ namespace Dalladex.Encoder.IClassCommands
             byte[] iclassCardData;
             // In PAC mode the PAC bits are first unpacked into an 8-byte block-7 image so the byte
             // offsets below apply.
-            if (communincationMethod == SecureCommunicationMethod.PAC)
+            if (communincationMethod == SecureCommunicationMethod.Omnikey5x27Sdk)
                 iclassCardData = Utilities.GetMemoryBlockFromPacBits(response.Data, 7);
             else
                 iclassCardData = response.Data;

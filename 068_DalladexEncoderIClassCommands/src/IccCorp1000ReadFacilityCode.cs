@@ -136,7 +136,7 @@ namespace Dalladex.Encoder.IClassCommands
             byte[] iclassCardData;
             // In PAC mode the raw PAC bits are first unpacked into an 8-byte block-7 image so the
             // offsets below match a plain block read.
-            if (communincationMethod == SecureCommunicationMethod.PAC)
+            if (communincationMethod == SecureCommunicationMethod.Omnikey5x27Sdk)
                 iclassCardData = Utilities.GetMemoryBlockFromPacBits(response.Data, 7);
             else
                 iclassCardData = response.Data;

@@ -61,7 +61,7 @@ namespace Dalladex.Encoder.IClassCommands
                 new SmartCommandCommandType
                 {
                     Family = (int) IclassCardCommand.IclassCardCommandFamily.IclassCommands,
-                    SubFamily = (int) IclassCardCommand.IclassCardCommandSubFamily.Generic
+                    SubFamily = (int) IclassCardCommand.IclassCardCommandSubFamily.GenericIClassCard
                 }).GetSupportedSubFamilies();
 
             return subFamilies;
@@ -72,7 +72,7 @@ namespace Dalladex.Encoder.IClassCommands
         /// <returns></returns>
         public override int GetSubFamily()
         {
-            return (int) IclassCardCommand.IclassCardCommandSubFamily.Generic;
+            return (int) IclassCardCommand.IclassCardCommandSubFamily.GenericIClassCard;
         }
         /// <summary>
         /// Get Supported Actions

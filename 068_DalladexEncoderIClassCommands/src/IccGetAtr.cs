@@ -1,5 +1,5 @@
 using Dalladex.Encoder.PCSC;
-using Dalladex.Encoder.PCSC.Pcsc;
+using static Dalladex.Encoder.PCSC.Pcsc;
 
 namespace Dalladex.Encoder.IClassCommands
 {

@@ -81,7 +81,7 @@ namespace Dalladex.Encoder.IClassCommands
           Byte[] memoryBlock;
 
           // Before we grab the values we need to check to see if this was an enhanced or standard secure channel communication
-          if (communincationMethod == SecureCommunicationMethod.Enhanced)
+          if (communincationMethod == SecureCommunicationMethod.Omnikey5x27Sdk)
           {
             // Under the enhanced channel the block is pulled out of the PAC bits for block 0x07;
             // otherwise the raw response data is used as the block.

@@ -83,7 +83,7 @@ namespace Dalladex.Encoder.IClassCommands
           Byte[] memoryBlock;
 
           // Before we grab the values we need to check to see if this was an enhanced or standard secure channel communication
-          if (communincationMethod == SecureCommunicationMethod.Enhanced)
+          if (communincationMethod == SecureCommunicationMethod.Omnikey5x27Sdk)
           {
             // The index 0x07 must match the block read queued in IclassH10302.CreateSmartCommand.
             memoryBlock = Utilities.GetMemoryBlockFromPacBits(response.Data, 0x07);

@@ -83,7 +83,7 @@ namespace Dalladex.Encoder.IClassCommands
 
         #region SmartCommand Members
 
-        public override ApduResponse ParseResponseList(List<ApduResponse> responseList)
+        public override ApduResponse ParseResponseList(List<ApduResponse> responseList, Common.SecureCommunicationMethod communincationMethod)
         {
             // Always returns null; results come from the sub-commands, which ContainsSubCommands
             // reports as present.

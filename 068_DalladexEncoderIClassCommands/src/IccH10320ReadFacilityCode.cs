@@ -85,7 +85,7 @@ namespace Dalladex.Encoder.IClassCommands
 
         #region SmartCommand Members
 
-        public override ApduResponse ParseResponseList(List<ApduResponse> responseList)
+        public override ApduResponse ParseResponseList(List<ApduResponse> responseList, Common.SecureCommunicationMethod communincationMethod)
         {
             // Returns null on every call, whatever the response list holds, including when it is
             // empty or null.

@@ -14,6 +14,11 @@ namespace Dalladex.Encoder.IClassCommands
   [Serializable]
   public abstract class IclassCardCommand : SmartCommand.SmartCommand
   {
+    public enum IclassCardCommandFamily
+    {
+      IclassCommands = (int)SmartCommandFamily.IClass
+    }
+
     /// <summary>
     /// The numeric values are what SmartCommandCommandType.SubFamily carries, so they must not be
     /// renumbered; value 1 is not used.

@@ -30,7 +30,7 @@ namespace Dalladex.Encoder.IClassCommands
 
       foreach (Object value in Enum.GetValues(typeof(IclassCorp1000Action)))
       {
-        SmartCommandCommandType action;
+        SmartCommandCommandType action = new SmartCommandCommandType();
         action.Action = (Int32)Enum.Parse(typeof(IclassCorp1000Action), value.ToString());
         // Building each action here needs a matching case in CreateSmartCommand, or the call on
         // its null result throws.

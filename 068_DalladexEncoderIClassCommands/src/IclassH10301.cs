@@ -33,7 +33,7 @@ namespace Dalladex.Encoder.IClassCommands
       // every enum member or the name lookup throws on null.
       foreach (Object value in Enum.GetValues(typeof(IclassH10301Action)))
       {
-        SmartCommandCommandType action;
+        SmartCommandCommandType action = new SmartCommandCommandType();
         action.Action = (Int32)Enum.Parse(typeof(IclassH10301Action), value.ToString());
         String actionName = UiLocalizationUtilities.Translate(IclassH10301.CreateSmartCommand(action).GetShortCommandName());
         // Keys are translated short names, so two actions with the same translated name would make

@@ -31,7 +31,7 @@ namespace Dalladex.Encoder.IClassCommands
 
       foreach (Object value in Enum.GetValues(typeof(IclassH10304Action)))
       {
-        SmartCommandCommandType action;
+        SmartCommandCommandType action = new SmartCommandCommandType();
         action.Action = (Int32)Enum.Parse(typeof(IclassH10304Action), value.ToString());
         // Building each action here needs a matching case in CreateSmartCommand, or the call on
         // its null result throws.

@@ -28,7 +28,7 @@ namespace Dalladex.Encoder.IClassCommands
 
       foreach (Object value in Enum.GetValues(typeof(IclassH10320Action)))
       {
-        SmartCommandCommandType action;
+        SmartCommandCommandType action = new SmartCommandCommandType();
         action.Action = (Int32)Enum.Parse(typeof(IclassH10320Action), value.ToString());
         // The action is built only to get its short name; every enum member must have a case in
         // CreateSmartCommand or this throws on null.

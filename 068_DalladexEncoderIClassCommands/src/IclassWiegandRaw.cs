@@ -19,7 +19,7 @@ namespace Dalladex.Encoder.IClassCommands
         /// <returns></returns>
         public override int GetSubFamily()
         {
-            return (int) IclassCardCommandSubFamily.Generic;
+            return (int) IclassCardCommandSubFamily.GenericIClassCard;
         }
 
         /// <summary>

@@ -706,7 +706,7 @@ namespace Dalladex.Encoder.PCSC
         /// The size is written back through the out parameter.
         /// </summary>
         [DllImport("winscard.dll")]
-        public static extern uint SCardListReaders(IntPtr hPcscContext, [MarshalAs(UnmanagedType.LPTStr)] string readerGroups, IntPtr pReaderListMemBlock, out uint readerListMemBlockSize);
+        public static extern uint SCardListReaders(IntPtr hPcscContext, [MarshalAs(UnmanagedType.LPTStr)] string readerGroups, IntPtr pReaderListMemBlock, out nuint readerListMemBlockSize);
 
         /// <summary>
         /// CharSet.Unicode matches the W entry point, so strings are marshalled as UTF-16.
@@ -739,8 +739,12 @@ namespace Dalladex.Encoder.PCSC
 
         // ISO function calls
 
-        [DllImport("winscard.dll", CharSet = CharSet.Unicode)]
-        public static extern uint SCardConnectW(IntPtr hPcscContext, [In, MarshalAs(UnmanagedType.LPWStr)] string readerName, uint cardShareMode, uint cardPreferredProtocols, IntPtr pCardContextMemBlock, IntPtr pCardProtocolMemBlock);
+        /// <summary>
+        /// CharSet.Auto binds SCardConnectW with UTF-16 text on Windows, and pcsc-lite's SCardConnect
+        /// (there are no W entry points) with UTF-8 text under Mono on Linux.
+        /// </summary>
+        [DllImport("winscard.dll", EntryPoint = "SCardConnect", CharSet = CharSet.Auto)]
+        public static extern uint SCardConnectW(IntPtr hPcscContext, [In, MarshalAs(UnmanagedType.LPTStr)] string readerName, uint cardShareMode, uint cardPreferredProtocols, IntPtr pCardContextMemBlock, IntPtr pCardProtocolMemBlock);
 
         /// <summary>
         /// cardInitialization takes a CardDisposition value.
@@ -781,18 +785,19 @@ namespace Dalladex.Encoder.PCSC
         public static extern uint SCardGetCardTypeProviderNameW(IntPtr hPcscContext, string cardName, uint cardProviderId, [In, Out, MarshalAs(UnmanagedType.LPWStr)] ref string provider, ref uint providerLength);
 
         /// <summary>
-        /// sendLength (index 3) sizes the send buffer and recvLength (index 6) sizes the receive
-        /// buffer. recvLength is passed in as the buffer size and comes back as the number of bytes
-        /// received.
+        /// sendLength (index 3) sizes the send buffer. recvLength is passed in as the receive buffer
+        /// size and comes back as the number of bytes received; it is a DWORD, pointer-sized in
+        /// pcsc-lite on 64-bit Linux, so it is passed as nuint.
         /// </summary>
         [DllImport("winscard.dll")]
-        public static extern uint SCardTransmit(IntPtr hCardContext, [In] ref CardIoRequest pSendIoRequest, [In, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 3)] byte[] sendBuffer, uint sendLength, IntPtr pRecvProtocol, [Out, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 6)] byte[] recvBuffer, ref uint recvLength);
+        public static extern uint SCardTransmit(IntPtr hCardContext, [In] ref CardIoRequest pSendIoRequest, [In, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 3)] byte[] sendBuffer, uint sendLength, IntPtr pRecvProtocol, [Out, MarshalAs(UnmanagedType.LPArray)] byte[] recvBuffer, ref nuint recvLength);
 
         /// <summary>
-        /// atrLength (index 3) gives the buffer size going in and the attribute length coming out.
+        /// atrLength (a DWORD, as in SCardTransmit) gives the buffer size going in and the attribute
+        /// length coming out.
         /// </summary>
         [DllImport("winscard.dll")]
-        public static extern uint SCardGetAttrib(IntPtr hCardContext, uint atrID, [Out, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 3)] byte[] atr, ref uint atrLength);
+        public static extern uint SCardGetAttrib(IntPtr hCardContext, uint atrID, [Out, MarshalAs(UnmanagedType.LPArray)] byte[] atr, ref nuint atrLength);
 
         /// <summary>
         /// controlCode takes a CardControlCodes value. recvLength is the buffer capacity, and

@@ -78,7 +78,7 @@ namespace Dalladex.Encoder.PCSC
             string[] reader = new string[] { };
 
             //Finding out number of readers
-            uint readersCount = 0;
+            nuint readersCount = 0;
             nint readerBuffer = IntPtr.Zero;
             this._pcscError = Pcsc.SCardListReaders(this._hPcscContext, null, readerBuffer, out readersCount);
             if(this._pcscError == 0) //SCARD_S_SUCCESS
@@ -93,7 +93,7 @@ namespace Dalladex.Encoder.PCSC
                 {
                     char[] readerNames = new char[(int)readersCount - 1];
                     //Coverting unmanaged memory to .Net friendly managed string
-                    for (int i = 0; i < readersCount - 1; i++)
+                    for (int i = 0; i < (int)readersCount - 1; i++)
                     {
                         readerNames[i] = (char)Marshal.ReadByte(readerBuffer, i);
                     }
@@ -123,8 +123,8 @@ namespace Dalladex.Encoder.PCSC
                 throw new Exception(Pcsc.ErrorMessage(this._pcscError));
             }
 
-            //!Converting the integer pointer value to an integer!
-            this._hPcscContext = (IntPtr)Marshal.ReadInt32(contextPtr);
+            //!Reading the pointer-sized context handle!
+            this._hPcscContext = Marshal.ReadIntPtr(contextPtr);
 
             Marshal.FreeHGlobal(contextPtr);
         }
@@ -178,7 +178,8 @@ namespace Dalladex.Encoder.PCSC
             this.GetStatusChange(reader);
 
             var card = Marshal.AllocHGlobal(Marshal.SizeOf(this._hCardContext));
-            var protocol = Marshal.AllocHGlobal(Marshal.SizeOf((uint)this._cardProtocol));
+            //The protocol is a DWORD, which pcsc-lite makes pointer-sized on 64-bit Linux
+            var protocol = Marshal.AllocHGlobal(IntPtr.Size);
 
             //Establish connection to card
             this._pcscError = Pcsc.SCardConnectW(this._hPcscContext, reader, (uint)shareMode, (uint)preferredProtocol, card, protocol);
@@ -188,7 +189,7 @@ namespace Dalladex.Encoder.PCSC
                 Marshal.FreeHGlobal(protocol);
                 throw new Exception(Pcsc.ErrorMessage(this._pcscError));
             }
-            this._hCardContext = (IntPtr)Marshal.ReadInt32(card);
+            this._hCardContext = Marshal.ReadIntPtr(card);
             this._cardProtocol = (Pcsc.CardProtocol)(uint)Marshal.ReadInt32(protocol);
             Marshal.FreeHGlobal(card);
             Marshal.FreeHGlobal(protocol);
@@ -347,7 +348,7 @@ namespace Dalladex.Encoder.PCSC
         /// <param name="apduCommand">Apdu command to send</param>
         public ApduResponse Transmit(ApduCommand apduCommand)
         {
-            uint pufRecvLength = (uint)(apduCommand.RecvLengthExpected + 2);
+            nuint pufRecvLength = (nuint)(apduCommand.RecvLengthExpected + 2);
             byte[] baSendBuff = apduCommand.ConvertToBuffer(apduCommand.RecvLengthExpected > 0);
             byte[] baRecvBuff = new byte[apduCommand.RecvLengthExpected + 2];
             var stIORequest = new Pcsc.CardIoRequest()
@@ -365,7 +366,7 @@ namespace Dalladex.Encoder.PCSC
             }
             else
             {
-                return new ApduResponse(baRecvBuff, pufRecvLength);
+                return new ApduResponse(baRecvBuff, (uint)pufRecvLength);
             }
         }
 
@@ -399,7 +400,7 @@ namespace Dalladex.Encoder.PCSC
         public byte[] GetAttribute(Pcsc.CardAttributes atrID)
         {
             byte[] responseAttributes = null;
-            uint bufLen = 0;
+            nuint bufLen = 0;
             this._pcscError = Pcsc.SCardGetAttrib(this._hCardContext, (uint)atrID, responseAttributes, ref bufLen);
             if (this._pcscError == 0)
             {

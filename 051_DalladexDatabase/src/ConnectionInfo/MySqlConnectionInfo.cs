@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Linq;
 using SyneRa;
 
 namespace Dalladex.Database.ConnectionInfo
@@ -98,7 +99,7 @@ namespace Dalladex.Database.ConnectionInfo
                     // same filter as any other name.
                     var databaseName = dataRow[0] != null ? dataRow[0].ToString() : string.Empty;
                     // Filter out MySQL default tables
-                    if (!"information_schema;performance_schema;mysql".Contains(databaseName))
+                    if (!"information_schema;performance_schema;mysql".Split(';').Contains(databaseName))
                         databaseNames.Add(databaseName);
                 }
 

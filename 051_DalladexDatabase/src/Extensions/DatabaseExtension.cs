@@ -591,7 +591,7 @@ namespace Dalladex.Database.Extensions
         /// <returns>
         /// The underlying provider type.
         /// </returns>
-        public static ProviderType GetUnderlyingProviderTypeFromOleDb(string connectionString)
+        public static ProviderType GetUnderlyingProviderTypeFromOleDb(this string connectionString)
         {
             // Checks run in order and the first match wins. A string containing "sqlncli" is
             // classed as SQL Server even if "oracle" also appears, for example in a path.

@@ -14,6 +14,7 @@ using Xunit;
 
 namespace Dalladex.Tests.SyneRa
 {
+    [Collection("Features")]
     public class SyneRaJobTests
     {
         [Fact]

@@ -1,0 +1,56 @@
+using System;
+using System.Data;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+
+namespace SyneRa
+{
+    /// <summary>
+    /// Writes data rows as comma-separated lines. The column names go first, as a header line, when
+    /// the writer is asked for them; a field holding a comma, a quote or a line break is quoted.
+    /// </summary>
+    public class CsvWriter : IDisposable
+    {
+        private const string Separator = ",";
+        private const string LineEnd = "\r\n";
+
+        private readonly StreamWriter _writer;
+        private bool _writeHeader;
+
+        public CsvWriter(Stream stream, bool writeHeader)
+        {
+            _writer = new StreamWriter(stream);
+            _writeHeader = writeHeader;
+        }
+
+        public void WriteLine(DataRow row)
+        {
+            var columns = row.Table.Columns.Cast<DataColumn>().ToList();
+
+            if (_writeHeader)
+            {
+                _writer.Write(string.Join(Separator, columns.Select(column => Quote(column.ColumnName))) + LineEnd);
+                _writeHeader = false;
+            }
+
+            // DBNull gives an empty field.
+            _writer.Write(string.Join(Separator, columns.Select(column => Quote(Convert.ToString(row[column], CultureInfo.InvariantCulture)))) + LineEnd);
+        }
+
+        private static string Quote(string field)
+        {
+            if (field.IndexOfAny(new[] { ',', '"', '\r', '\n' }) < 0)
+            {
+                return field;
+            }
+
+            return "\"" + field.Replace("\"", "\"\"") + "\"";
+        }
+
+        public void Dispose()
+        {
+            _writer.Dispose();
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Data;
+
+namespace Dalladex.Database
+{
+    public static class DataRowExtension
+    {
+        /// <summary>
+        /// The column's value as text; a null value gives an empty string.
+        /// </summary>
+        public static string GetColumnStringValue(this DataRow dataRow, string columnName)
+        {
+            var value = dataRow[columnName];
+            return value == null || value == DBNull.Value ? string.Empty : value.ToString();
+        }
+
+        /// <summary>
+        /// The column's value as a whole number; a null value gives null.
+        /// </summary>
+        public static int? GetColumnIntValue(this DataRow dataRow, string columnName)
+        {
+            var value = dataRow[columnName];
+            return value == null || value == DBNull.Value ? (int?)null : Convert.ToInt32(value);
+        }
+
+        /// <summary>
+        /// The column's value as a flag; a null value gives null.
+        /// </summary>
+        public static bool? GetColumnBoolValue(this DataRow dataRow, string columnName)
+        {
+            var value = dataRow[columnName];
+            return value == null || value == DBNull.Value ? (bool?)null : Convert.ToBoolean(value);
+        }
+    }
+}

@@ -1,0 +1,260 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using Dalladex.Database;
+using Dalladex.Database.ConnectionInfo;
+using Dalladex.Database.Extensions;
+using SyneRa;
+using Xunit;
+
+namespace Dalladex.Tests.Database
+{
+    public class DatabaseJobTests : IDisposable
+    {
+        private readonly string _sqliteFile = Path.Combine(Path.GetTempPath(), "dalladex-051-" + Guid.NewGuid().ToString("N") + ".db");
+        private readonly string _table = "Visitors" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        public void Dispose()
+        {
+            File.Delete(_sqliteFile);
+        }
+
+        /// <summary>MariaDB here, as .ci/run creates it.</summary>
+        private static DatabaseConnectionInfo MariaDb(string password = null)
+        {
+            var info = DalladexDatabaseFactory.CreateDatabaseConnectionInfo(DatabaseType.MySql);
+            info.DataSource = Setting("DALLADEX_MYSQL_HOST", "127.0.0.1");
+            info.DatabaseName = Setting("DALLADEX_MYSQL_DATABASE", "dalladex_test");
+            info.UserId = Setting("DALLADEX_MYSQL_USER", "dalladex");
+            info.Password = password ?? Setting("DALLADEX_MYSQL_PASSWORD", "dalladex");
+            return info;
+        }
+
+        private DatabaseConnectionInfo Engine(string engine)
+        {
+            if (engine == "mysql")
+                return MariaDb();
+            var info = DalladexDatabaseFactory.CreateDatabaseConnectionInfo(DatabaseType.Sqlite);
+            info.DataSource = _sqliteFile;
+            return info;
+        }
+
+        private static string Setting(string name, string defaultValue)
+        {
+            return Environment.GetEnvironmentVariable(name) ?? defaultValue;
+        }
+
+        private void CreateVisitorsTable(DatabaseConnectionInfo info)
+        {
+            var autoIncrement = info.DatabaseType == DatabaseType.MySql ? "INTEGER PRIMARY KEY AUTO_INCREMENT" : "INTEGER PRIMARY KEY AUTOINCREMENT";
+            Execute(info, "CREATE TABLE " + _table + " (Id " + autoIncrement + ", FirstName VARCHAR(50), Company VARCHAR(50), Visits INT)");
+        }
+
+        private static void Execute(DatabaseConnectionInfo info, string sql)
+        {
+            using (var connection = info.CreateDatabase().CreateConnection())
+            {
+                connection.Open();
+                var command = connection.CreateCommand();
+                command.CommandText = sql;
+                command.ExecuteNonQuery();
+            }
+        }
+
+        [Theory]
+        [InlineData("mysql")]
+        [InlineData("sqlite")]
+        public void SchemaListsTheTableItsColumnsAndPrimaryKey(string engine)
+        {
+            var info = Engine(engine);
+            CreateVisitorsTable(info);
+            try
+            {
+                Assert.Contains(_table, DalladexDatabaseFactory.GetDalladexSchemaTables(info).Keys, StringComparer.OrdinalIgnoreCase);
+                var columns = DalladexDatabaseFactory.GetDalladexSchemaColumns(info, _table);
+                Assert.Equal(new[] { "company", "firstname", "id", "visits" }, columns.Keys.OrderBy(k => k));
+                Assert.Equal(DbType.String, columns["firstname"].DbType);
+                Assert.True(columns["visits"].DbType.IsNumericDataType());
+                Assert.Equal("Id", DalladexDatabaseFactory.GetPrimaryKeyColumn(info, _table), StringComparer.OrdinalIgnoreCase);
+            }
+            finally
+            {
+                Execute(info, "DROP TABLE " + _table);
+            }
+        }
+
+        [Theory]
+        [InlineData("mysql")]
+        [InlineData("sqlite")]
+        public void TableRowsAddReadUpdateAndDeleteRows(string engine)
+        {
+            var info = Engine(engine);
+            CreateVisitorsTable(info);
+            try
+            {
+                var rows = new TableRows(new TableSource(info.CreateDatabase(), _table, "Id", info.DatabaseType));
+                Assert.True(rows.Add(Row(1, "Ada", "Analytical", 1)));
+                Assert.True(rows.Add(Row(2, "Grace", "Navy", 2)));
+
+                var byCompany = new List<FilterCriteria> { new FilterCriteria("Company", DalladexCompareMethod.Equal, "Navy") };
+                Assert.True(rows.Read(byCompany, true));
+                Assert.Equal(1, rows.Count);
+                Assert.Equal("Grace", rows.GetColumnValue("firstname"));
+
+                Assert.True(rows.Update(new[] { new KeyValuePair<string, object>("Visits", 5) }));
+                Assert.True(rows.Read());
+                Assert.Equal(2, rows.Count);
+                Assert.True(rows.MoveTo(new List<FilterCriteria> { new FilterCriteria("firstname", DalladexCompareMethod.Equal, "Grace") }));
+                Assert.Equal(5, Convert.ToInt32(rows.GetColumnValue("visits")));
+
+                Assert.True(rows.Delete(false));
+                Assert.True(rows.Read());
+                Assert.Equal("Ada", rows.AllRows.Cast<DataRow>().Single()["firstname"]);
+            }
+            finally
+            {
+                Execute(info, "DROP TABLE " + _table);
+            }
+        }
+
+        private static KeyValuePair<string, object>[] Row(int id, string firstName, string company, int visits)
+        {
+            return new[]
+            {
+                new KeyValuePair<string, object>("Id", id),
+                new KeyValuePair<string, object>("FirstName", firstName),
+                new KeyValuePair<string, object>("Company", company),
+                new KeyValuePair<string, object>("Visits", visits)
+            };
+        }
+
+        [Fact]
+        public void ConnectionInfoOfEachTypeIsWrittenAndReadBackInSettings()
+        {
+            foreach (var type in new[] { DatabaseType.MySql, DatabaseType.TextFile, DatabaseType.Sqlite })
+            {
+                var settings = new DalladexDatabaseSettings { DatabaseConnectionInfo = DalladexDatabaseFactory.CreateDatabaseConnectionInfo(type) };
+                settings.DatabaseConnectionInfo.DataSource = "/data/visitors.csv";
+                settings.TableInfo.TableName = "visitors";
+                var readBack = new DalladexDatabaseSettings();
+                readBack.ReadXml(settings.WriteXml());
+                Assert.Equal(type, readBack.DatabaseConnectionInfo.DatabaseType);
+                Assert.Equal("/data/visitors.csv", readBack.DatabaseConnectionInfo.DataSource);
+            }
+            Assert.Throws<NotSupportedException>(() => DalladexDatabaseFactory.CreateDatabaseConnectionInfo(DatabaseType.DBase));
+        }
+
+        [Fact]
+        public void MySqlDatabaseNamesLeaveOutTheServersOwn()
+        {
+            var names = MariaDb().GetDatabaseNames();
+            Assert.Contains(Setting("DALLADEX_MYSQL_DATABASE", "dalladex_test"), names);
+            Assert.DoesNotContain("information_schema", names);
+        }
+
+        [Fact]
+        public void Vb6SessionXmlBecomesAWorkingConnection()
+        {
+            var session = "<JDOSession><Address><DBType>" + (int)DatabaseType.MySql + "</DBType><ConnectionSettings>" +
+                          "Server=" + Setting("DALLADEX_MYSQL_HOST", "127.0.0.1") + ";Database=" + Setting("DALLADEX_MYSQL_DATABASE", "dalladex_test") + ";User Id=" + Setting("DALLADEX_MYSQL_USER", "dalladex") +
+                          ";Password=" + Setting("DALLADEX_MYSQL_PASSWORD", "dalladex") + "</ConnectionSettings><UserIdEnc>" + Encryption.EncryptString("clerk") +
+                          "</UserIdEnc><UserId>ignored</UserId><UserPassword>secret</UserPassword></Address></JDOSession>";
+            var info = ConnectionInfoUtilities.ParseJdoSessionXml(session);
+            Assert.IsType<MySqlConnectionInfo>(info);
+            Assert.Equal("clerk", info.UserId);
+            Assert.Equal("secret", info.Password);
+            CreateVisitorsTable(info);
+            try
+            {
+                Assert.Contains(_table, DalladexDatabaseFactory.GetDalladexSchemaTables(info).Keys, StringComparer.OrdinalIgnoreCase);
+            }
+            finally
+            {
+                Execute(info, "DROP TABLE " + _table);
+            }
+
+            Assert.Null(ConnectionInfoUtilities.ParseJdoSessionXml("<JDOSession></JDOSession>"));
+        }
+
+        [Fact]
+        public void CompanyAddressXmlBecomesAServerConnection()
+        {
+            var address = "<Address><DatabaseType>4</DatabaseType><Location>CompanyDsn</Location><Database>Company</Database><Login>sa</Login><Password>" +
+                          Encryption.EncryptString("pw") + "</Password></Address>";
+            var info = ConnectionInfoUtilities.ParseVeldaVioCompanyAddress(address);
+            Assert.IsType<OdbcNamedDsnConnectionInfo>(info);
+            Assert.True(info.IsVeldaVio);
+            Assert.Equal("CompanyDsn|sa|pw|", Keys(info.GetConnectionString()));
+
+            // A server company's own string keeps its settings but takes the company's database and login.
+            info.CustomConnectionString = "DSN=Other;Database=Old;UID=old;PWD=oldpw";
+            Assert.Equal("Other|sa|pw|Company", Keys(info.GetConnectionString()));
+            Assert.Null(ConnectionInfoUtilities.ParseVeldaVioCompanyAddress("<Address><DatabaseType>9</DatabaseType></Address>"));
+        }
+
+        private static string Keys(string connectionString)
+        {
+            var builder = new System.Data.Common.DbConnectionStringBuilder { ConnectionString = connectionString };
+            return string.Join("|", new[] { "dsn", "uid", "pwd", "database" }.Select(key => builder.ContainsKey(key) ? builder[key] : ""));
+        }
+
+        [Fact]
+        public void Vb6RecordFilterGivesTheWhereClauseThatSelectsTheRows()
+        {
+            var info = Engine("sqlite");
+            CreateVisitorsTable(info);
+            Execute(info, "INSERT INTO " + _table + " (FirstName, Company, Visits) VALUES ('Ada', 'O''Brien Ltd', 1), ('Grace', 'Navy', 3), ('Alan', 'Navy', 1)");
+
+            var filter = new VbRecordFilter { FilterOption = JdoFilterOption.UseCriteriaList };
+            var byCompany = new VbFilterCriteria();
+            byCompany.BuildFilterCriteria("(", "Company", "Navy", JdoColumnValueType.String, DalladexCompareMethod.Matches, JdoFilterLogicalOperation.Or, ")");
+            var byName = new VbFilterCriteria();
+            byName.BuildFilterCriteria("(", "Company", "O'Brien", JdoColumnValueType.String, DalladexCompareMethod.StartsWith, JdoFilterLogicalOperation.End, ")");
+            filter.AddCriteria(byCompany);
+            filter.AddCriteria(byName);
+            var literals = new VbLiterals { DbType = DatabaseType.Sqlite, IdentifierPrefix = "[", IdentifierSuffix = "]" };
+            var where = filter.GetMatchCondition(literals, false);
+            Assert.Equal("([Company] = 'Navy') OR  ([Company] like 'O''Brien%') ", where);
+
+            var selected = new List<string>();
+            using (var connection = info.CreateDatabase().CreateConnection())
+            {
+                connection.Open();
+                var command = connection.CreateCommand();
+                command.CommandText = "SELECT FirstName FROM " + _table + " WHERE " + where + " ORDER BY FirstName";
+                using (var reader = command.ExecuteReader())
+                    while (reader.Read())
+                        selected.Add(reader.GetString(0));
+            }
+            Assert.Equal(new[] { "Ada", "Alan", "Grace" }, selected);
+
+            var onDate = new VbFilterCriteria();
+            onDate.BuildFilterCriteria("(", "Visited", "2024-01-02", JdoColumnValueType.String, DalladexCompareMethod.On, JdoFilterLogicalOperation.End, ")");
+            Assert.Equal("([Visited] = #2024-01-02#) ", onDate.GetMatchCondition(new VbLiterals { DbType = DatabaseType.MsAccess, IdentifierPrefix = "[", IdentifierSuffix = "]" }, false));
+            Assert.Equal("([Visited] = {^2024-01-02}) ", onDate.GetMatchCondition(new VbLiterals { DbType = DatabaseType.FoxPro, IdentifierPrefix = "[", IdentifierSuffix = "]" }, false));
+        }
+
+        [Fact]
+        public void EmptyFiltersMissingTablesAndWrongPasswordsAreRefused()
+        {
+            var filter = new VbRecordFilter { FilterOption = JdoFilterOption.UseCriteriaList };
+            Assert.Equal(string.Empty, filter.GetMatchCondition(new VbLiterals(), false));
+            Assert.Equal(string.Empty, filter.GetMatchConditionForValidation(new VbLiterals()));
+
+            var info = Engine("sqlite");
+            CreateVisitorsTable(info);
+            var rows = new TableRows(new TableSource(info.CreateDatabase(), _table, "Id", info.DatabaseType));
+            Assert.True(rows.Read());
+            Assert.Throws<InvalidDataException>(() => rows.MoveTo(new List<FilterCriteria>()));
+
+            Assert.Empty(DalladexDatabaseFactory.GetDalladexSchemaColumns(info, "NoSuchTable"));
+            Assert.Throws<InvalidDataException>(() => new TableRows(new TableSource(info.CreateDatabase(), "NoSuchTable", "Id", info.DatabaseType)).Read());
+
+            var wrongPassword = MariaDb("not-the-password");
+            Assert.ThrowsAny<System.Data.Common.DbException>(() => DalladexDatabaseFactory.GetDalladexSchemaTables(wrongPassword));
+            Assert.ThrowsAny<System.Data.Common.DbException>(() => wrongPassword.GetDatabaseNames());
+        }
+    }
+}
