@@ -127,7 +127,7 @@ namespace Dalladex.Encoder.ProximityCardCommands
 
         public override Pcsc.CardAttributes GetCommandCardAttribute()
         {
-            return Pcsc.CardAttributes.ATR_STRING; 
+            return Pcsc.CardAttributes.AtrString;
         }
     }
 

@@ -210,7 +210,7 @@ namespace Dalladex.Encoder.MifareCommands
                 // Byte and byte arrays are matched by name. Byte arrays map to Undefined, which
                 // the rest of the code treats as a raw buffer.
                 case "Byte":   // definetly a length
-                    paramType = DataType.Byte;
+                    paramType = DataType.UInt8;
                     break;
                 case "Byte[]":
                     paramType = DataType.Undefined;

@@ -68,7 +68,7 @@ namespace Dalladex.Encoder.MifareCommands
                     else if (param.FieldLength < 0)
                     {
                         // the length is relative to an input parameter, search for it
-                        len = param.FieldType == DataType.Undefined
+                        len = Params[-param.FieldLength - 1].FieldType == DataType.Undefined
                                   ? ((byte[]) Params[-param.FieldLength - 1].GetDataValue(inputRecordValues))[0]
                                   : Convert.ToInt32(Params[-param.FieldLength - 1].GetDataValue(inputRecordValues));
 
@@ -82,7 +82,7 @@ namespace Dalladex.Encoder.MifareCommands
                                       ? ((CompositeValue<byte[]>) param).GetValue(inputRecordValues)
                                       : param.GetDataValue(inputRecordValues);
                     // Input buffers are resized and reversed to match the declared length.
-                    args[1 + i] = AdjustSize(args[1 + i], param);
+                    args[1 + i] = AdjustSize(args[1 + i], param, inputRecordValues);
                 }
             }
 
@@ -163,7 +163,7 @@ namespace Dalladex.Encoder.MifareCommands
             {
                 if (size < 0)   //...if a dynamic size on the fly, then compute it
                 {
-                    size = param.FieldType == DataType.Undefined
+                    size = Params[-size - 1].FieldType == DataType.Undefined
                                ? ((byte[])Params[-size - 1].GetDataValue(recordValues))[0]
                                : Convert.ToInt32(Params[-size - 1].GetDataValue(recordValues));
                 }

@@ -3,6 +3,7 @@ using Dalladex.Encoder.DataObjects;
 using Dalladex.Encoder.PCSC;
 using Dalladex.Encoder.SmartCommand;
 using Dalladex.UiLocalization;
+using static Dalladex.Encoder.MifareCommands.MifareCommand;
 
 namespace Dalladex.Encoder.MifareCommands
 {

@@ -1,6 +1,6 @@
 using System;
 using Dalladex.Encoder.PCSC;
-using Dalladex.Encoder.PCSC.Pcsc;
+using static Dalladex.Encoder.PCSC.Pcsc;
 using Dalladex.UiLocalization;
 
 namespace Dalladex.Encoder.MifareCommands

@@ -69,6 +69,14 @@ namespace Dalladex.Encoder.MifareCommands
             return false;
         }
 
+        /// <summary>
+        /// The family number that MIFARE commands report through GetFamily.
+        /// </summary>
+        public enum MifareCommandFamily
+        {
+            Mifare = (int)SmartCommandFamily.Mifare
+        }
+
         #region Mifare SubFamily Enumeration
         /// <summary>
         /// Adding a member adds an entry to GetSupportedSubFamilies and needs its own branch in

@@ -65,7 +65,7 @@ namespace Dalladex.Encoder.Devices.RfidEncoders
         {
             switch (this.EncoderType)
             {
-                case RfidEncoderType.MercuryTt:
+                case RfidEncoderType.ThingMagicMercury:
                     // For MercuryTt, ConnectionSettings must be a MercuryReaderConfiguration, or
                     // this cast throws an invalid cast exception before any error message is set.
                     var readerSettings = (MercuryReaderConfiguration)this.ConnectionSettings;
@@ -81,7 +81,7 @@ namespace Dalladex.Encoder.Devices.RfidEncoders
         {
             switch (this.EncoderType)
             {
-                case RfidEncoderType.MercuryTt:
+                case RfidEncoderType.ThingMagicMercury:
                     return ThingMagicMercuryEncoder.EncodeEpc(_epcData, ref _errorMessage);
                 default:
                     return true;
@@ -92,7 +92,7 @@ namespace Dalladex.Encoder.Devices.RfidEncoders
         {
             switch (this.EncoderType)
             {
-                case RfidEncoderType.MercuryTt:
+                case RfidEncoderType.ThingMagicMercury:
                     // This call can throw rather than return false, so callers must handle both
                     // outcomes.
                     return ThingMagicMercuryEncoder.DisconnectFromEncoder(ref _errorMessage);
