@@ -65,7 +65,7 @@ namespace Dalladex.AccessControl.Base
         /// <param name="xmlDocument">Xml document.</param>
         /// <param name="columnName">Name of the column.</param>
         /// <returns>String corresponding to the column's value.</returns>
-        public static string GetRecordColumnValue(XmlNode xmlDocument, string columnName)
+        public static string GetRecordColumnValue(this XmlNode xmlDocument, string columnName)
         {
             string value = String.Empty;
 
