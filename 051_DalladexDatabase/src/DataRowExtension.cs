@@ -31,5 +31,23 @@ namespace Dalladex.Database
             var value = dataRow[columnName];
             return value == null || value == DBNull.Value ? (bool?)null : Convert.ToBoolean(value);
         }
+
+        /// <summary>
+        /// The column's value as a date and time; a null value gives null.
+        /// </summary>
+        public static DateTime? GetColumnDateTimeValue(this DataRow dataRow, string columnName)
+        {
+            var value = dataRow[columnName];
+            return value == null || value == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(value);
+        }
+
+        /// <summary>
+        /// The column's value as bytes; a null value gives null.
+        /// </summary>
+        public static byte[] GetColumnByteArray(this DataRow dataRow, string columnName)
+        {
+            var value = dataRow[columnName];
+            return value == null || value == DBNull.Value ? null : (byte[])value;
+        }
     }
 }

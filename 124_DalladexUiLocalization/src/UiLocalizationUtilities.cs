@@ -1,45 +1,24 @@
-using System;
-using System.Text;
 using System.Windows;
 using System.Windows.Controls;
+using Dalladex.Translation;
 using Forms = System.Windows.Forms;
 
 namespace Dalladex.UiLocalization
 {
     /// <summary>
     /// Puts the program's captions and messages into the user's language. A text is written in
-    /// English, with &lt;ST&gt; where a value goes and &lt;NL&gt; where a line ends; the values
+    /// English, with &lt;ST&gt; where a value goes and &lt;NL&gt; where a line ends; the English
+    /// text is looked up in the current language of the TranslationController, then the values
     /// fill the &lt;ST&gt; markers in order.
     /// </summary>
     public static class UiLocalizationUtilities
     {
-        public const string SubstitutionMarker = "<ST>";
-        public const string NewLineMarker = "<NL>";
+        public const string SubstitutionMarker = TranslationController.SubstitutionMarker;
+        public const string NewLineMarker = TranslationController.NewLineMarker;
 
         public static string Translate(this string text, params string[] values)
         {
-            if (string.IsNullOrEmpty(text))
-            {
-                return text;
-            }
-
-            var result = new StringBuilder(text.Length);
-            int valueIndex = 0;
-            int position = 0;
-            while (position < text.Length)
-            {
-                int marker = text.IndexOf(SubstitutionMarker, position, StringComparison.Ordinal);
-                if (marker < 0 || values == null || valueIndex >= values.Length)
-                {
-                    result.Append(text, position, text.Length - position);
-                    break;
-                }
-
-                result.Append(text, position, marker - position).Append(values[valueIndex++]);
-                position = marker + SubstitutionMarker.Length;
-            }
-
-            return result.Replace(NewLineMarker, Environment.NewLine).ToString();
+            return TranslationController.Instance().GetTranslatedString(text, values);
         }
 
         public static void LocalizeForm(this Forms.Form form)
