@@ -1,4 +1,4 @@
-namespace Dalladex.Barcodes
+namespace Dalladex.Barcode
 {
     /// <summary>
     /// This class manages the Constants used throughout

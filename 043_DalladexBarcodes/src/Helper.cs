@@ -1,14 +1,14 @@
 using System;
 using System.IO;
 using System.Xml;
-using Dalladex.Barcodes.Symbologies1D;
+using Dalladex.Barcode.Symbologies1D;
 
-namespace Dalladex.Barcodes
+namespace Dalladex.Barcode
 {
     /// <summary>
-    /// Helper static class used to make creating Barcode objects easier.
+    /// Factory methods of Barcode, used to make creating Barcode objects easier.
     /// </summary>
-    public static class Helper
+    public abstract partial class Barcode
     {
         /// <summary>
         /// Factory method of creating a Barcode instance of type Barcode.
@@ -109,8 +109,8 @@ namespace Dalladex.Barcodes
                     barcodeObject = new UpcE();
                     break;
 
-                // Any value not listed, including 0 (the enum starts at 1), returns null, so
-                // callers must check before casting.
+                // Any value not listed, such as BarcodeCount, returns null, so callers must check
+                // before casting.
                 default:
                     barcodeObject = null;   // there is no barcode at this enum
                     break;

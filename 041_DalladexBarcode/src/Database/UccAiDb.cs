@@ -1,5 +1,8 @@
 using System;
+using System.Data.Common;
 using System.Data.OleDb;
+using System.Data.SQLite;
+using System.IO;
 using SyneRa.Exceptions;
 
 namespace Dalladex.Barcode.Database
@@ -24,6 +27,11 @@ namespace Dalladex.Barcode.Database
         /// </summary>
         private const string DatabasePassword = "<database-password>";
         private const string StoredProcedureGetDataForAi = "getDataForAI";
+        /// <summary>
+        /// The same lookup in a SQLite copy of the database (a path ending in .db), where the AI
+        /// table is UccAiSpec.
+        /// </summary>
+        private const string SqliteQueryGetDataForAi = "SELECT * FROM UccAiSpec WHERE Ai = @ai_";
 
         #endregion
 
@@ -119,23 +127,36 @@ namespace Dalladex.Barcode.Database
         private static bool UpdateCachedSpec(string ai)
         {
             string formattedAi = StripLotOrDecimalNumber(ai);
-            OleDbConnection dbConnection = null;
-            OleDbDataReader dataReader = null;
+            DbConnection dbConnection = null;
+            DbDataReader dataReader = null;
             bool noError = false;
             try
             {
-                const string providerInfo = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=";
-                dbConnection =
-                    new OleDbConnection(providerInfo + _databasePath + ";Jet OLEDB:Database Password=" +
-                                        DatabasePassword + ";");
-                dbConnection.Open();
-                OleDbCommand oleDbCommand = new OleDbCommand(StoredProcedureGetDataForAi, dbConnection)
-                                                {
-                                                    CommandType = System.Data.CommandType.StoredProcedure,
-                                                    Parameters = { new OleDbParameter("ai_", formattedAi) }
-                                                };
+                DbCommand command;
+                if (string.Compare(Path.GetExtension(_databasePath), ".db", true) == 0)
+                {
+                    dbConnection = new SQLiteConnection("Data Source=" + _databasePath + ";Read Only=True;FailIfMissing=True;");
+                    dbConnection.Open();
+                    command = new SQLiteCommand(SqliteQueryGetDataForAi, (SQLiteConnection)dbConnection)
+                                       {
+                                           Parameters = { new SQLiteParameter("@ai_", formattedAi) }
+                                       };
+                }
+                else
+                {
+                    const string providerInfo = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=";
+                    dbConnection =
+                        new OleDbConnection(providerInfo + _databasePath + ";Jet OLEDB:Database Password=" +
+                                            DatabasePassword + ";");
+                    dbConnection.Open();
+                    command = new OleDbCommand(StoredProcedureGetDataForAi, (OleDbConnection)dbConnection)
+                                                    {
+                                                        CommandType = System.Data.CommandType.StoredProcedure,
+                                                        Parameters = { new OleDbParameter("ai_", formattedAi) }
+                                                    };
+                }
 
-                dataReader = oleDbCommand.ExecuteReader();
+                dataReader = command.ExecuteReader();
 
                 if ((null != dataReader) && (dataReader.Read()))
                 {
@@ -167,13 +188,14 @@ namespace Dalladex.Barcode.Database
             }
             finally
             {
-                if (null != dbConnection)
-                {
-                    dbConnection.Close();
-                }
+                // The reader closes first: a SQLite reader cannot close once its connection has.
                 if (null != dataReader)
                 {
                     dataReader.Close();
+                }
+                if (null != dbConnection)
+                {
+                    dbConnection.Close();
                 }
             }
             return noError;

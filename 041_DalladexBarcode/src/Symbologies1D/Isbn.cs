@@ -257,7 +257,7 @@ namespace Dalladex.Barcode.Symbologies1D
                 // Total number of sets present in the barcode data (including extension type if any).
                 int totalNumberOfSets = TotalNumberOfSets;
                 // An extension adds a fourth dash-separated set after the three standard ones.
-                if (this.Ean13Barcode.ExtensionType != Ean13Extension.None)
+                if (this.Ean13Barcode.ExtensionType != Ean13Extension.Ean13ExtNone)
                 {
                     totalNumberOfSets++;
                 }
@@ -621,7 +621,7 @@ namespace Dalladex.Barcode.Symbologies1D
             {
                 // Total number of sets (including extension type if any).
                 int totalNumberOfSets = TotalNumberOfSets;
-                if (this.Ean13Barcode.ExtensionType != Ean13Extension.None)
+                if (this.Ean13Barcode.ExtensionType != Ean13Extension.Ean13ExtNone)
                 {
                     totalNumberOfSets++;
                 }
@@ -644,7 +644,7 @@ namespace Dalladex.Barcode.Symbologies1D
                     int lengthNeedToBeInserted = 0;
 
                     // Take care for the extension types.
-                    if (this.Ean13Barcode.ExtensionType != Ean13Extension.None && i == 3)
+                    if (this.Ean13Barcode.ExtensionType != Ean13Extension.Ean13ExtNone && i == 3)
                     {
                         switch (this.Ean13Barcode.ExtensionType)
                         {

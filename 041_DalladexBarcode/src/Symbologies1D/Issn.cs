@@ -209,7 +209,7 @@ namespace Dalladex.Barcode.Symbologies1D
 
                 // Total number of sets present in the barcode data (including extension type if any).
                 int totalNumberOfSets = TotalNumberOfSets;
-                if (this.Ean13Barcode.ExtensionType != Ean13Extension.None)
+                if (this.Ean13Barcode.ExtensionType != Ean13Extension.Ean13ExtNone)
                 {
                     totalNumberOfSets++;
                 }
@@ -363,7 +363,7 @@ namespace Dalladex.Barcode.Symbologies1D
             {
                 // Counting the gaps between sets: 2 dashes for three sets, or 3 with an extension.
                 int totalNumberOfSets = TotalNumberOfSets - 1;
-                if (this.Ean13Barcode.ExtensionType != Ean13Extension.None)
+                if (this.Ean13Barcode.ExtensionType != Ean13Extension.Ean13ExtNone)
                 {
                     totalNumberOfSets++;
                 }
@@ -384,7 +384,7 @@ namespace Dalladex.Barcode.Symbologies1D
                     int lengthNeedToBeInserted = 0;
 
                     // Take care for the extension types.
-                    if (this.Ean13Barcode.ExtensionType != Ean13Extension.None && i == 3)
+                    if (this.Ean13Barcode.ExtensionType != Ean13Extension.Ean13ExtNone && i == 3)
                     {
                         switch (this.Ean13Barcode.ExtensionType)
                         {

@@ -289,7 +289,7 @@ namespace Dalladex.Barcode.Symbologies1D
 					{
 						// Numeric data is padded in front so its value is kept; other data is
 						// padded at the back.
-						dataPart = PadText(dataPart, codeSpec.IsDataNumeric ? PaddingPosition.Front : PaddingPosition.Back, codeSpec.MaxLength, PaddingOption.Zeroes);
+						dataPart = PadText(dataPart, codeSpec.IsDataNumeric ? PaddingPosition.Front : PaddingPosition.End, codeSpec.MaxLength, PaddingOption.Zeroes);
 					}
 				}
 				else
@@ -313,7 +313,7 @@ namespace Dalladex.Barcode.Symbologies1D
 						var oldLength = dataPart.Length;
 						if ((dataPart.Length < codeSpec.MinLength))
 						{
-							dataPart = PadText(dataPart, (codeSpec.IsDataNumeric ? PaddingPosition.Front : PaddingPosition.Back), codeSpec.MinLength, PaddingOption.Zeroes);
+							dataPart = PadText(dataPart, (codeSpec.IsDataNumeric ? PaddingPosition.Front : PaddingPosition.End), codeSpec.MinLength, PaddingOption.Zeroes);
 						}
                         if (padData)
                         {

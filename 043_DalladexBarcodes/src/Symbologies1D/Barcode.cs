@@ -1,14 +1,14 @@
 using System;
 using System.Xml;
 
-namespace Dalladex.Barcodes.Symbologies1D
+namespace Dalladex.Barcode
 {
     /// <summary>
     /// This is an abstract class. Derived classes of this class
     /// will support almost all 1-D barcodes. If there is a property common
     /// to all the derived classes, it must be placed in this class
     /// </summary>
-    public abstract class Barcode
+    public abstract partial class Barcode
     {
         #region Constructor
 
@@ -48,7 +48,7 @@ namespace Dalladex.Barcodes.Symbologies1D
         /// </summary>
         /// <param name="originalData">Raw Barcode String</param>
         /// <returns>Number of Bars</returns>
-        public abstract int GetTotalBarsinOriginalData(string originalData);
+        public abstract int GetTotalItemsInBarStream(string originalData);
 
         /// <summary>
         /// Formats the Data into a 1's and 0's bar stream

@@ -1,6 +1,6 @@
 using System;
 
-namespace Dalladex.Barcodes.Symbologies1D
+namespace Dalladex.Barcode.Symbologies1D
 {
     /// <summary>
     /// Represents a Code93 barcode.

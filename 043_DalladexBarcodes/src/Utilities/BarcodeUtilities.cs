@@ -1,9 +1,9 @@
-namespace Dalladex.Barcodes.Utilities
+namespace Dalladex.Barcode
 {
     /// <summary>
     ///  This class implements common functions that are utlized in drawing the graphics for Barcode
     /// </summary>
-    internal static class BarcodeUtilities
+    public abstract partial class Barcode
     {
         /// <summary>
         /// Gets the Check Digit for the MOD11 implementation of Barcode
@@ -19,7 +19,7 @@ namespace Dalladex.Barcodes.Utilities
             for (int i = 0, size = refinedData.Length; i <size; i++)
             {
                 // Non-digit characters parse to 0 and add nothing to the sum.
-                digitSum += (11 - i - 1) * NumericUtilities.ParseInt(refinedData[i].ToString());
+                digitSum += (11 - i - 1) * ParseInt(refinedData[i].ToString());
             }
 
             // The outer % 11 turns a remainder of 0 into check digit 0 rather than 11.

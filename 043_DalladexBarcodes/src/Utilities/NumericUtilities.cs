@@ -1,11 +1,11 @@
 using System;
 
-namespace Dalladex.Barcodes.Utilities
+namespace Dalladex.Barcode
 {
     /// <summary>
     /// Class of Utility Functions used for managing numeric strings.
     /// </summary>
-    internal static class NumericUtilities
+    public abstract partial class Barcode
     {
         /// <summary>
         /// Parses the given string to an Int

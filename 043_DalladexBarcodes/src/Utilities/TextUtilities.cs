@@ -1,12 +1,12 @@
 using System;
 using System.Text.RegularExpressions;
 
-namespace Dalladex.Barcodes.Utilities
+namespace Dalladex.Barcode
 {
     /// <summary>
     /// This class manages the utility function used throughout this editor
     /// </summary>
-    public static class TextUtilities
+    public abstract partial class Barcode
     {
         #region Padding Functions
 
