@@ -59,7 +59,7 @@ namespace Dalladex.CustomerData
             Database = databaseConnectionInfo.CreateDatabase();
 
             DalladexDatabaseSettings customerDatabaseSettings = _cardSourceInfo.CustomerDatabaseSettings;
-            if (databaseConnectionInfo.DatabaseType == DatabaseType.Access)
+            if (databaseConnectionInfo.DatabaseType == DatabaseType.MsAccess)
             {
                 // For Access the table name is overwritten with the file name of the data source,
                 // and this writes into the shared card source settings, not a copy.
@@ -92,7 +92,7 @@ namespace Dalladex.CustomerData
                 // This can't be VeldaVio because we don't support a veldavio in a veldavio, yet,
                 // blow away whatever is here and set up access to the blank sqlce database we become when
                 // not the primaryserver.
-                databaseConnectionInfo = DalladexDatabaseFactory.CreateDatabaseConnectionInfo(DatabaseType.SqlCe);
+                databaseConnectionInfo = DalladexDatabaseFactory.CreateDatabaseConnectionInfo(DatabaseType.Sqlite);
                 // Marked as the server so that later IsVeldaVio checks keep routing here
                 // instead of to a customer database.
                 databaseConnectionInfo.IsVeldaVio = true;
@@ -162,7 +162,7 @@ namespace Dalladex.CustomerData
             // We're going to include all the data here because the evaluation process needs the data.
             var filterCriteria = new List<FilterCriteria>
             {
-                new FilterCriteria(TableSource.PrimaryKeyColumn, DalladexCompareMethod.Like, dataRow[TableSource.PrimaryKeyColumn])
+                new FilterCriteria(TableSource.PrimaryKeyColumn, DalladexCompareMethod.Equal, dataRow[TableSource.PrimaryKeyColumn])
             };
 
             return GetCustomerRecords(filterCriteria, null, false);
@@ -248,7 +248,7 @@ namespace Dalladex.CustomerData
                     // is read.
                     if (!String.IsNullOrEmpty(item.Value))
                     {
-                        filterCriteria.Add(new FilterCriteria(item.Key, DalladexCompareMethod.EqualToNoCase, item.Value));
+                        filterCriteria.Add(new FilterCriteria(item.Key, DalladexCompareMethod.Matches, item.Value));
                     }
                 }
                 var tableRows = new TableRows(tableSource);
@@ -278,7 +278,7 @@ namespace Dalladex.CustomerData
                 {
                     if (!String.IsNullOrEmpty(item.Value))
                     {
-                        filterCriteria.Add(new FilterCriteria(item.Key, DalladexCompareMethod.EqualToNoCase, item.Value));
+                        filterCriteria.Add(new FilterCriteria(item.Key, DalladexCompareMethod.Matches, item.Value));
                     }
                 }
                 var tableRows = new TableRows(tableSource);
@@ -315,14 +315,14 @@ namespace Dalladex.CustomerData
         {
             var customerRecordPrimaryKey = GetCustomerRecordPrimaryKey();
             // Throws if recordData has no entry for the primary key column.
-            var filterCriteria = new FilterCriteria(customerRecordPrimaryKey, DalladexCompareMethod.Like, recordData[customerRecordPrimaryKey]);
+            var filterCriteria = new FilterCriteria(customerRecordPrimaryKey, DalladexCompareMethod.Equal, recordData[customerRecordPrimaryKey]);
             DbCommand command = TableSource.CreateUpdateCommand(recordData, new Collection<FilterCriteria> { filterCriteria });
             return TableSource.ExecuteNonQueryCommand(command) == 1;
         }
 
         public bool UpdateCustomerRecord(Dictionary<string, object> recordData, string primaryKeyValue)
         {
-            var filterCriteria = new FilterCriteria(GetCustomerRecordPrimaryKey(), DalladexCompareMethod.Like, primaryKeyValue);
+            var filterCriteria = new FilterCriteria(GetCustomerRecordPrimaryKey(), DalladexCompareMethod.Equal, primaryKeyValue);
             DbCommand command = TableSource.CreateUpdateCommand(recordData, new Collection<FilterCriteria> { filterCriteria });
             return TableSource.ExecuteNonQueryCommand(command) == 1;
         }
@@ -345,7 +345,7 @@ namespace Dalladex.CustomerData
 
             var filterCriteria = new List<FilterCriteria>
             {
-                new FilterCriteria(primaryKey, DalladexCompareMethod.Like, activitySessionItem.ItemPrimaryKey)
+                new FilterCriteria(primaryKey, DalladexCompareMethod.Equal, activitySessionItem.ItemPrimaryKey)
             };
 
             TableRows tableRows = GetCustomerRecords(filterCriteria, true, false);

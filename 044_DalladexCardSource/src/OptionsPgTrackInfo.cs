@@ -267,7 +267,15 @@ namespace Dalladex.CardSource
                     // This is the list form of the numbered FixedAssetPresent1 to 4 elements; the
                     // numbered and list forms write to the same slots, so whichever is read later
                     // wins.
-                    var fields = XmlUtilities.GetStringArrayFromXmlString(reader.ReadInnerXml());
+                    // Read through a subtree reader, which leaves the reader on this element's end
+                    // tag; ReadInnerXml would leave it on the next node, which the reading loop
+                    // then skips.
+                    string[] fields;
+                    using (var subtree = reader.ReadSubtree())
+                    {
+                        subtree.MoveToContent();
+                        fields = XmlUtilities.GetStringArrayFromXmlString(subtree.ReadInnerXml());
+                    }
 
                     // An empty or missing list leaves the existing field names as they are.
                     if (fields == null || fields.Length < 1)

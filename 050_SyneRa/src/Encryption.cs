@@ -13,7 +13,7 @@ namespace SyneRa
         private static readonly byte[] Key = { 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08, 0x09, 0x0A, 0x0B, 0x0C, 0x0D, 0x0E, 0x0F, 0x10 };
         private static readonly byte[] Iv = { 0x11, 0x12, 0x13, 0x14, 0x15, 0x16, 0x17, 0x18, 0x19, 0x1A, 0x1B, 0x1C, 0x1D, 0x1E, 0x1F, 0x20 };
 
-        public static string DecryptString(string encryptedData)
+        public static string DecryptString(this string encryptedData)
         {
             if (string.IsNullOrEmpty(encryptedData))
                 return string.Empty;
@@ -33,7 +33,7 @@ namespace SyneRa
             }
         }
 
-        public static string EncryptString(string data)
+        public static string EncryptString(this string data)
         {
             if (string.IsNullOrEmpty(data))
                 return string.Empty;

@@ -87,6 +87,72 @@ namespace SyneRa
         }
 
         /// <summary>
+        /// As ReadTagValue, searching from offset; offset then stands after the end tag. When the
+        /// tags are not found, an empty string comes back and offset is left as it was.
+        /// </summary>
+        public static string ReadTagValue(this string text, string tagName, ref int offset)
+        {
+            if (string.IsNullOrEmpty(text) || string.IsNullOrEmpty(tagName) || offset < 0 || offset >= text.Length)
+            {
+                return string.Empty;
+            }
+
+            var startTag = "<" + tagName + ">";
+            var endTag = "</" + tagName + ">";
+            var start = text.IndexOf(startTag, offset, StringComparison.Ordinal);
+            if (start < 0)
+            {
+                return string.Empty;
+            }
+            start += startTag.Length;
+            var end = text.IndexOf(endTag, start, StringComparison.Ordinal);
+            if (end < 0)
+            {
+                return string.Empty;
+            }
+            offset = end + endTag.Length;
+            return text.Substring(start, end - start);
+        }
+
+        /// <summary>
+        /// A Dalladex blob, as the VB6 program stores its settings text in the database: the length
+        /// of the text in bytes (4 bytes, low byte first), then the text in the ANSI code page,
+        /// compressed with ZLIB. False, with an empty text, for a blob shorter than its header.
+        /// </summary>
+        public static bool DalladexBlobToString(this byte[] blob, out string text)
+        {
+            text = string.Empty;
+            if (blob == null || blob.Length < 4)
+            {
+                return false;
+            }
+
+            var textBytes = new byte[ByteArrayHelper.BytesToLong(ByteArrayHelper.MidBytes(blob, 0, 4))];
+            ByteArrayHelper.UncompressByteArray(ByteArrayHelper.MidBytes(blob, 4, blob.Length - 4), textBytes);
+            text = Encoding.Default.GetString(textBytes);
+            return true;
+        }
+
+        /// <summary>
+        /// The text as a Dalladex blob, the form that DalladexBlobToString reads.
+        /// </summary>
+        public static byte[] StringToDalladexBlob(this string text)
+        {
+            var textBytes = Encoding.Default.GetBytes(text ?? string.Empty);
+            var deflater = new ICSharpCode.SharpZipLib.Zip.Compression.Deflater();
+            deflater.SetInput(textBytes);
+            deflater.Finish();
+            var blob = new System.IO.MemoryStream();
+            blob.Write(BitConverter.GetBytes(textBytes.Length), 0, 4);
+            var buffer = new byte[4096];
+            while (!deflater.IsFinished)
+            {
+                blob.Write(buffer, 0, deflater.Deflate(buffer));
+            }
+            return blob.ToArray();
+        }
+
+        /// <summary>
         /// Two upper-case hex digits per character of the ASCII text: "AB" becomes "4142".
         /// </summary>
         public static string AsciiStringToHexString(this string asciiString)

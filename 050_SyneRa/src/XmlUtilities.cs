@@ -33,6 +33,36 @@ namespace SyneRa
         }
 
         /// <summary>
+        /// The items of a saved string array, in order: the inner XML of the array's element, as
+        /// XmlClassWriter.WriteArray writes it (&lt;Array&gt;&lt;LBound&gt;..&lt;UBound&gt;.. then one element
+        /// per item) or as a list of item elements. Null for empty or unreadable XML.
+        /// </summary>
+        public static string[] GetStringArrayFromXmlString(string sXml)
+        {
+            var doc = string.IsNullOrEmpty(sXml) ? null : LoadXml("<Items>" + sXml + "</Items>");
+            if (doc == null)
+            {
+                return null;
+            }
+
+            XmlNode list = doc.DocumentElement;
+            if (list.ChildNodes.Count == 1 && list.FirstChild.NodeType == XmlNodeType.Element && list.FirstChild.SelectNodes("*").Count > 0)
+            {
+                list = list.FirstChild;
+            }
+
+            var items = new System.Collections.Generic.List<string>();
+            foreach (XmlNode item in list.SelectNodes("*"))
+            {
+                if (item.Name != "LBound" && item.Name != "UBound")
+                {
+                    items.Add(item.InnerText);
+                }
+            }
+            return items.ToArray();
+        }
+
+        /// <summary>
         /// The text of the node's first child element of that name; an empty string when there is
         /// none.
         /// </summary>

@@ -49,5 +49,16 @@ namespace Dalladex.Database
             var value = dataRow[columnName];
             return value == null || value == DBNull.Value ? null : (byte[])value;
         }
+
+        /// <summary>
+        /// The column's value as the given type; a null value gives the type's default.
+        /// </summary>
+        public static T GetColumnValue<T>(this DataRow dataRow, string columnName)
+        {
+            var value = dataRow[columnName];
+            if (value == null || value == DBNull.Value) return default(T);
+            var type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
+            return (T)(type.IsInstanceOfType(value) ? value : Convert.ChangeType(value, type));
+        }
     }
 }

@@ -21,6 +21,7 @@ using SyneRa.Logging;
 using Dalladex.UiLocalization;
 using SendGrid;
 using SendGrid.Helpers.Mail;
+using Attachment = System.Net.Mail.Attachment;
 
 namespace Dalladex.Email
 {

@@ -1,4 +1,5 @@
 using Dalladex.Database;
+using Dalladex.Database.ConnectionInfo;
 
 namespace Dalladex.VeldaVio
 {
@@ -12,7 +13,7 @@ namespace Dalladex.VeldaVio
             CardSource = new CardSource();
         }
 
-        public ConnectionInfo CustomerDatabaseConnectionInfo { get; set; }
+        public DatabaseConnectionInfo CustomerDatabaseConnectionInfo { get; set; }
         public CardSource CardSource { get; private set; }
 
         public static CardSourceInfo Create(int cardSourceId)

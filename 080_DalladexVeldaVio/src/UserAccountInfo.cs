@@ -32,9 +32,7 @@ namespace Dalladex.VeldaVio
             {
                 string sourceString;
                 StringHelper.DalladexBlobToString(bytes, out sourceString);
-                // Convert.ToInt16 throws for ids outside -32768..32767, which makes the whole read
-                // return false even though UserId is an int.
-                UserId =  Convert.ToInt16(StringHelper.ReadTagValue(sourceString, "UserID"));
+                UserId =  Convert.ToInt32(StringHelper.ReadTagValue(sourceString, "UserID"));
                 UserName = StringHelper.ReadTagValue(sourceString, "UserName");
                 // The stored password is kept decrypted in memory for comparison by
                 // IsPasswordValid.
@@ -45,6 +43,14 @@ namespace Dalladex.VeldaVio
             {
                 return false;
             }
+        }
+
+        /// <summary>
+        ///     Returns the User Account as a Dalladex Blob of Bytes, the form ReadClassFromByteArray reads.
+        /// </summary>
+        public Byte[] WriteClassToByteArray()
+        {
+            return ("<UserID>" + UserId + "</UserID><UserName>" + UserName + "</UserName><Password>" + Encryption.EncryptString(Password) + "</Password>").StringToDalladexBlob();
         }
 
         public bool IsPasswordValid(String password)

@@ -72,14 +72,14 @@ namespace Dalladex.VeldaVio
         }
 
         /// <summary>
-        /// Clears the login state and points back at a default FileMDB connection, so Database is
+        /// Clears the login state and points back at a default Access (MDB file) connection, so Database is
         /// never left unset after construction.
         /// </summary>
         public void Reset()
         {
             CurrentUser = null;
             IsAuthenticated = false;
-            ConnectionInfo = DalladexDatabaseFactory.CreateDatabaseConnectionInfo(DatabaseType.FileMDB);
+            ConnectionInfo = DalladexDatabaseFactory.CreateDatabaseConnectionInfo(DatabaseType.MsAccess);
         }
 
         /// <summary>
@@ -296,7 +296,7 @@ namespace Dalladex.VeldaVio
             {
                 var mapsToTable = new TT();
                 var tableSource = GetTableRecords(mapsToTable.GetTableName(), mapsToTable.GetPrimaryColumnName(), filterCriteriaList, null, orderCollection);
-                foreach(var dataRow in tableSource.AllRows)
+                foreach(DataRow dataRow in tableSource.AllRows)
                 {
                     var record = new TT();
                     if (record.ReadFromDataRow(dataRow)) recordList.Add(record);
@@ -526,8 +526,8 @@ namespace Dalladex.VeldaVio
         public  bool GetBooleanSortDirection(bool isAscending)
         {
             // The flag depends on the database type as well as the direction. Ascending gives true
-            // on FileMDB and false on every other type; descending gives the reverse.
-            return isAscending ? ConnectionInfo.DatabaseType == DatabaseType.FileMDB : ConnectionInfo.DatabaseType != DatabaseType.FileMDB;
+            // on Access (MDB file) and false on every other type; descending gives the reverse.
+            return isAscending ? ConnectionInfo.DatabaseType == DatabaseType.MsAccess : ConnectionInfo.DatabaseType != DatabaseType.MsAccess;
         }
 
         /// <summary>
@@ -721,20 +721,13 @@ namespace Dalladex.VeldaVio
             {
                 switch (ConnectionInfo.DatabaseType)
                 {
-                    case DatabaseType.FileMDB:
-                    case DatabaseType.SqlStuffNVarChar:
-                    case DatabaseType.SqlUnicode:
-                    case DatabaseType.SqlAnsi:
-                    case DatabaseType.SqlNVarChar2000:
-                    case DatabaseType.SqlText:
-                    case DatabaseType.SqlNoId:
-                    case DatabaseType.SqlStuffNVarChar4000:
+                    case DatabaseType.MsAccess:
+                    case DatabaseType.VeldaVio:
+                    case DatabaseType.MsSqlServer:
+                    case DatabaseType.MySql:
                         return false;
-                    case DatabaseType.Undefined:
-                    case DatabaseType.SqlProcedures:
-                    case DatabaseType.SqlSequence:
-                    case DatabaseType.OracleProcedures:
-                    case DatabaseType.OracleSequence:
+                    case DatabaseType.Unknown:
+                    case DatabaseType.Oracle:
                         return true;
                     default:
                         return true;

@@ -174,9 +174,7 @@ namespace Dalladex.VeldaVio.Models
                 Id = dataRow.GetColumnIntValue(ColumnId);
                 DateIn = dataRow.GetColumnDateTimeValue(ColumnDateIn);
                 DateOut = dataRow.GetColumnDateTimeValue(ColumnDateOut);
-                // HoursWorked is read with the int accessor, so any fractional part stored in the
-                // column does not come back as 7.5.
-                HoursWorked = dataRow.GetColumnIntValue(ColumnHoursWorked);
+                HoursWorked = dataRow.IsNull(ColumnHoursWorked) ? (double?)null : Convert.ToDouble(dataRow[ColumnHoursWorked]);
                 CardSourceId = dataRow.GetColumnIntValue(ColumnCardSourceId);
                 CardHolderId = dataRow.GetColumnStringValue(ColumnCardHolderId);
                 LookupField1 = dataRow.GetColumnStringValue(ColumnLookupField1);

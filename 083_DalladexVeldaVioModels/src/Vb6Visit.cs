@@ -147,17 +147,16 @@ namespace Dalladex.VeldaVio.Models
          HostReportField6 = visit.HostReportField6;
          HostReportField7 = visit.HostReportField7;
          HostReportField8 = visit.HostReportField8;
-         // A null date becomes DateTime.MinValue formatted with the invariant culture, giving
-         // "01/01/0001 00:00:00". Readers must treat that value as no date. The invariant format
-         // is month/day/year, so parsing it back must also use the invariant culture.
-         ArrivalDate = (visit.ArrivalDate ?? DateTime.MinValue).ToString(CultureInfo.InvariantCulture);
-         DepartureDate = (visit.DepartureDate ?? DateTime.MinValue).ToString(CultureInfo.InvariantCulture);
+         // A null date becomes DateTime.MinValue, which readers treat as no date. Dates are
+         // written in the current culture, the one VB6 and VisitTable read them with.
+         ArrivalDate = (visit.ArrivalDate ?? DateTime.MinValue).ToString(CultureInfo.CurrentCulture);
+         DepartureDate = (visit.DepartureDate ?? DateTime.MinValue).ToString(CultureInfo.CurrentCulture);
          Notes = visit.Notes;
          // A null status defaults to NotArrived. The cast is redundant because the ?? operator
          // already yields the enum.
          ArrivalStatus = (VisitArrivalStatuses)(visit.ArrivalStatus ?? VisitArrivalStatuses.NotArrived);
-         ActualArrivalDate = (visit.ActualArrivalDate ?? DateTime.MinValue).ToString(CultureInfo.InvariantCulture);
-         ActualDepartureDate = (visit.ActualDepartureDate ?? DateTime.MinValue).ToString(CultureInfo.InvariantCulture);
+         ActualArrivalDate = (visit.ActualArrivalDate ?? DateTime.MinValue).ToString(CultureInfo.CurrentCulture);
+         ActualDepartureDate = (visit.ActualDepartureDate ?? DateTime.MinValue).ToString(CultureInfo.CurrentCulture);
          GroupId = visit.GroupId;
          PreRegCode = visit.PreRegCode;
       }

@@ -447,21 +447,30 @@ namespace Dalladex.VeldaVio.Models
             HostReportField7 = vb6Visit.HostReportField7;
             HostReportField8 = vb6Visit.HostReportField8;
 
-            // Convert.ToDateTime parses using the current thread culture. For example,
-            // "03/04/2020" is read as March 4 under en-US and as 3 April under en-GB. Text that
-            // cannot be parsed throws FormatException.
-            ArrivalDate = string.IsNullOrEmpty(vb6Visit.ArrivalDate) ? (DateTime?)null : Convert.ToDateTime(vb6Visit.ArrivalDate);
-            DepartureDate = string.IsNullOrEmpty(vb6Visit.DepartureDate) ? (DateTime?)null : Convert.ToDateTime(vb6Visit.DepartureDate);
+            // Convert.ToDateTime parses using the current thread culture, the one Vb6Visit writes
+            // with. Text that cannot be parsed throws FormatException.
+            ArrivalDate = ToVisitDate(vb6Visit.ArrivalDate);
+            DepartureDate = ToVisitDate(vb6Visit.DepartureDate);
             Notes = vb6Visit.Notes;
             PreRegCode = vb6Visit.PreRegCode;
             // The status is assigned directly from the VB6 object. This replaces the NotArrived
             // default set by the parameterless constructor.
             ArrivalStatus = vb6Visit.ArrivalStatus;
-            ActualArrivalDate = string.IsNullOrEmpty(vb6Visit.ActualArrivalDate) ? (DateTime?)null : Convert.ToDateTime(vb6Visit.ActualArrivalDate);
-            ActualDepartureDate = string.IsNullOrEmpty(vb6Visit.ActualDepartureDate) ? (DateTime?)null : Convert.ToDateTime(vb6Visit.ActualDepartureDate);
+            ActualArrivalDate = ToVisitDate(vb6Visit.ActualArrivalDate);
+            ActualDepartureDate = ToVisitDate(vb6Visit.ActualDepartureDate);
             // GroupId stays a string here and in the table. It is not converted like the other id
             // values.
             GroupId = vb6Visit.GroupId;
+        }
+
+        /// <summary>
+        /// An empty text, or the DateTime.MinValue that Vb6Visit gives for a missing date, is no
+        /// date.
+        /// </summary>
+        private static DateTime? ToVisitDate(string value)
+        {
+            DateTime? date = string.IsNullOrEmpty(value) ? (DateTime?)null : Convert.ToDateTime(value);
+            return date == DateTime.MinValue ? null : date;
         }
 
         #endregion

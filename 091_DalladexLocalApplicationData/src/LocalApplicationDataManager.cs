@@ -109,8 +109,8 @@ namespace Dalladex.LocalApplicationData
 			}
 
 			_localApplicationDataFilePath = localApplicationDataFilePath;
-			// Create database
-			var databaseConnectionInfo = new JltFileConnectionInfo { DataSource = _localApplicationDataFilePath };
+			// Create database (a SQLite file under the Jet file's name: Jet does not run under Mono)
+			var databaseConnectionInfo = new SqliteConnectionInfo { DataSource = _localApplicationDataFilePath };
 			// IsLoaded becomes true only after this assignment.
 			_localApplicationDataDatabase = databaseConnectionInfo.CreateDatabase();
 
@@ -139,7 +139,7 @@ namespace Dalladex.LocalApplicationData
 
 			// Assume a sample database
 
-			var sampleDatabaseConnectionInfo = DalladexDatabaseFactory.CreateDatabaseConnectionInfo(DatabaseType.VeldaVio);
+			var sampleDatabaseConnectionInfo = DalladexDatabaseFactory.CreateDatabaseConnectionInfo(DatabaseType.JltFile);
 			sampleDatabaseConnectionInfo.IsVeldaVio = true;
 			sampleDatabaseConnectionInfo.DataSource = AppFolderPaths.GetSampleCompanyFilePath();
 
@@ -313,7 +313,7 @@ namespace Dalladex.LocalApplicationData
 					updateValues.Add(new KeyValuePair<string, object>("Value", value));
 
 					var primaryKeyColumnNames = new List<string> { "Key" };
-					registry.Update(_localApplicationDataDatabase, updateValues, primaryKeyColumnNames);
+					registry.Update(_localApplicationDataDatabase, updateValues, primaryKeyColumnNames, true);
 				}
 				else
 				{
@@ -336,7 +336,7 @@ namespace Dalladex.LocalApplicationData
 				}
 
 				var deletePrimaryKeyColumnNames = new List<string> { "Key" };
-				registry.Delete(_localApplicationDataDatabase, null, null, deletePrimaryKeyColumnNames);
+				registry.Delete(_localApplicationDataDatabase, null, null, deletePrimaryKeyColumnNames, true);
 
 			}
 		}

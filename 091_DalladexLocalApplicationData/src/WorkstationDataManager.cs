@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Data.EntityClient;
 using System.Data.OleDb;
 using System.Linq;
 using System.Text;
 using SyneRa;
 using SyneRa.Exceptions;
 using Dalladex.Database;
+using Dalladex.Database.ConnectionInfo;
 
 namespace Dalladex.LocalApplicationData
 {
@@ -86,14 +88,11 @@ namespace Dalladex.LocalApplicationData
 			// connection.
 			DbProviderFactoryValidation.ValidateSQLiteDbProviderFactory();
 
-			using (var entities = new WorkstationDataEntities(GetWorkstationDataConnectionString()))
+			foreach (Registry table in new RegistryTable().ReadRecords(GetWorkstationDatabase()))
 			{
-				foreach (var table in entities.Registries.Select(table => table))
-				{
-					// Every stored value is decoded as UTF-8 text; a null Value would throw here.
-					var value = new UTF8Encoding().GetString(table.Value);
-					_workstationDataRegistryItems.Add(table.Key, value);
-				}
+				// Every stored value is decoded as UTF-8 text; a null Value would throw here.
+				var value = new UTF8Encoding().GetString(table.Value);
+				_workstationDataRegistryItems.Add(table.Key, value);
 			}
 
 			if (_workstationDataRegistryItems.ContainsKey(WorkstationDataKeySelectedDesktopProduct))
@@ -172,20 +171,26 @@ namespace Dalladex.LocalApplicationData
 		{
 			// Null becomes an empty string through Convert.ToString before encoding.
 			var byteArray = new UTF8Encoding().GetBytes(Convert.ToString(value));
-			using (var entities = new WorkstationDataEntities(GetWorkstationDataConnectionString()))
+			var database = GetWorkstationDatabase();
+			var registry = new RegistryTable { Key = key, Value = byteArray };
+			if (new RegistryTable { Key = key }.Read(database))
 			{
-				var query = entities.Registries.FirstOrDefault(table => table.Key == key);
-				if (query != null)
-				{
-					query.Value = byteArray;
-					entities.SaveChanges();
-				}
-				else
-				{
-					entities.Registries.AddObject(new Registry { Key = key, Value = byteArray });
-					entities.SaveChanges();
-				}
+				registry.Update(database);
 			}
+			else
+			{
+				registry.Insert(database);
+			}
+		}
+
+		/// <summary>
+		/// The SQLite file named by the store part of the Entity Framework connection string, opened
+		/// through the table maps of Dalladex.Database (Entity Framework does not run under Mono).
+		/// </summary>
+		private static Microsoft.Practices.EnterpriseLibrary.Data.Database GetWorkstationDatabase()
+		{
+			var connectionStringBuilder = new EntityConnectionStringBuilder(GetWorkstationDataConnectionString());
+			return new SqliteConnectionInfo { CustomConnectionString = connectionStringBuilder.ProviderConnectionString }.CreateDatabase();
 		}
 	}
 }

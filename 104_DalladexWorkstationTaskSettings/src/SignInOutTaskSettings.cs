@@ -228,8 +228,8 @@ namespace Dalladex.WorkstationTaskSettings
                     SignInPrintBadgeMethod = (Enums.OutsideActionInitiation)reader.ReadEnum<Enums.OutsideActionInitiation>(DefaultActivationStartMethod);
                     break;
                 case "EnableAutoSignOut":
-                    // Legacy "EnableAutoSignOut" element, replaced by "AutoSignOutOption"
-                    AutoSignOutOption = reader.ReadBool(false) ? Enums.AutoSignOutOptions.AutomaticSignOut : Enums.AutoSignOutOptions.NoAutoSignOut;
+                    // Legacy "EnableAutoSignOut" element, replaced by "AutoSignOutOption"; it went with AutoSignOutTime
+                    AutoSignOutOption = reader.ReadBool(false) ? Enums.AutoSignOutOptions.AutoSignOutAtSpecificTime : Enums.AutoSignOutOptions.NoAutoSignOut;
                     break;
                 case "AutoSignOutOption":
                     AutoSignOutOption = (Enums.AutoSignOutOptions)reader.ReadEnum<Enums.AutoSignOutOptions>(Enums.AutoSignOutOptions.NoAutoSignOut);

@@ -80,7 +80,8 @@ namespace SyneRa.Extensions
         {
             var value = reader.GetElementValue().Trim();
             DateTime result;
-            if (DateTime.TryParseExact(value, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
+            // XmlClassWriter.WriteDateTime formats in the current culture, so the same culture reads it back.
+            if (DateTime.TryParseExact(value, "yyyy-MM-dd HH:mm:ss", CultureInfo.CurrentCulture, DateTimeStyles.None, out result))
             {
                 return result;
             }

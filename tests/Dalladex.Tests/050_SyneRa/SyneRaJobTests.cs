@@ -148,6 +148,26 @@ namespace Dalladex.Tests.SyneRa
         }
 
         [Fact]
+        public void DatesWrittenAsXmlReadBackInACultureWithAnotherCalendar()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+                var when = new DateTime(2024, 2, 29, 13, 45, 10);
+                var writer = new XmlClassWriter("Settings");
+                writer.WriteDateTime("Since", when);
+                var reader = System.Xml.XmlReader.Create(new StringReader(writer.GetSerializedXml()));
+                reader.ReadToDescendant("Since");
+                Assert.Equal(when, global::SyneRa.Extensions.XmlReaderExtension.ReadDateTime(reader, DateTime.MinValue));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void FolderPathsFollowTheExeFolder()
         {
             var exeFolder = Path.Combine(Path.GetTempPath(), "DalladexApp" + Guid.NewGuid().ToString("N"));
