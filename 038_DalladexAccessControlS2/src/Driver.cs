@@ -56,7 +56,7 @@ namespace Dalladex.AccessControl.S2
             // it.
             using (var trace = new DalladexTracer(this, MethodBase.GetCurrentMethod().Name))
             {
-                var errorCode = AcsCommandResultCodes.COMMAND_RESULT_UNKNOWN_FAILURE;
+                var errorCode = AcsCommandResultCodes.UnknownError;
 
                 try
                 {
@@ -86,21 +86,21 @@ namespace Dalladex.AccessControl.S2
                         // A non-numeric id such as "abc" gives plain failure, while sessionId is
                         // set to 0 by TryParse.
                         errorCode = long.TryParse(id, out sessionId)
-                                        ? AcsCommandResultCodes.COMMAND_RESULT_SUCCESS
-                                        : AcsCommandResultCodes.COMMAND_RESULT_FAILURE;
+                                        ? AcsCommandResultCodes.Success
+                                        : AcsCommandResultCodes.Unauthorized;
                     }
                 }
                 catch (UnauthorizedAccessException ux)
                 {
                     DalladexFileLogger.Instance().Write("DataManager::Login Failed - Unauthorized", MessageType.Error);
                     // HandleException decides whether the exception is rethrown; when it is not,
-                    // the unauthorized case is reported as plain failure.
+                    // the unauthorized case is reported as Unauthorized.
                     if (ExceptionExtension.HandleException(ux))
                     {
                         throw;
                     }
 
-                    errorCode = AcsCommandResultCodes.COMMAND_RESULT_FAILURE;
+                    errorCode = AcsCommandResultCodes.Unauthorized;
                 }
                 catch (Exception x)
                 {
@@ -108,7 +108,7 @@ namespace Dalladex.AccessControl.S2
                     {
                         throw;
                     }
-                    errorCode = AcsCommandResultCodes.COMMAND_RESULT_UNKNOWN_FAILURE;
+                    errorCode = AcsCommandResultCodes.UnknownError;
                 }
 
                 return errorCode;
@@ -127,15 +127,15 @@ namespace Dalladex.AccessControl.S2
                     // send leaves an empty document that WasActionSuccessful rejects.
                     if (responseXml == null)
                     {
-                        return AcsCommandResultCodes.COMMAND_RESULT_UNKNOWN_FAILURE;
+                        return AcsCommandResultCodes.UnknownError;
                     }
 
                     if (!WasActionSuccessful(responseXml))
                     {
-                        return AcsCommandResultCodes.COMMAND_RESULT_UNKNOWN_FAILURE;
+                        return AcsCommandResultCodes.UnknownError;
                     }
 
-                    return AcsCommandResultCodes.COMMAND_RESULT_SUCCESS;
+                    return AcsCommandResultCodes.Success;
 
                 }
                 catch (Exception x)
@@ -144,7 +144,7 @@ namespace Dalladex.AccessControl.S2
                     {
                         throw;
                     }
-                    return AcsCommandResultCodes.COMMAND_RESULT_UNKNOWN_FAILURE;
+                    return AcsCommandResultCodes.UnknownError;
                 }
             }
         }
@@ -253,7 +253,7 @@ namespace Dalladex.AccessControl.S2
             {
                 var s2 = DriverManager.Instance.Settings.FieldMappings;
 
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.COMMAND_RESULT_SUCCESS;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
                 DriverManager.Instance.CommandResult.ResultText = s2.EncodedCardNumber;
             }
             catch (Exception x)
@@ -263,7 +263,7 @@ namespace Dalladex.AccessControl.S2
                     throw;
                 }
 
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.COMMAND_RESULT_UNKNOWN_FAILURE;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                 DriverManager.Instance.CommandResult.ResultText = string.Empty;
             }
         }
@@ -279,14 +279,14 @@ namespace Dalladex.AccessControl.S2
                 {
                     // A null record or unknown command does nothing and leaves CommandResult
                     // untouched.
-                    if (dataToTransfer == null || command == AcsCommands.COMMAND_UNKNOWN)
+                    if (dataToTransfer == null || command == AcsCommands.Unknown)
                     {
                         return;
                     }
 
                     DalladexFileLogger.Instance().Write("ExecuteComand::Command: " + command);
                     
-                    if (command == AcsCommands.COMMAND_GET_BADGE_ID_COLUMN_NAME)
+                    if (command == AcsCommands.GetBadgeIdColumnName)
                     {
                         GetBadgeIdColumnName();
                         return;
@@ -300,7 +300,7 @@ namespace Dalladex.AccessControl.S2
 
                         switch (command)
                         {
-                            case AcsCommands.COMMAND_SAVE:
+                            case AcsCommands.AddVisitor:
                             {
                                     // SAVE and MODIFY behave alike: an existing person is modified
                                     // and an unknown one is added.
@@ -312,7 +312,7 @@ namespace Dalladex.AccessControl.S2
                                     ModifyVisitor(dataToTransfer);
                                     break;
                             }
-                            case AcsCommands.COMMAND_MODIFY:
+                            case AcsCommands.ModifyVisitor:
                                 {
                                     if (DoesVisitorExist(dataToTransfer))
                                     {
@@ -324,8 +324,8 @@ namespace Dalladex.AccessControl.S2
                                     }
                                 break;
                             }
-                            case AcsCommands.COMMAND_DELETE:
-                            case AcsCommands.COMMAND_DELETE_HARD:
+                            case AcsCommands.DeactivateVisitor:
+                            case AcsCommands.DeleteVisitor:
                             {
                                     DeleteVisitor(dataToTransfer);
                                     break;
@@ -380,12 +380,12 @@ namespace Dalladex.AccessControl.S2
                         DriverManager.Instance.CommandResult.DbColumnUpdates.Clear();
                         DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.EncodedCardNumber, dataToTransfer.EncodedCardNumber);
                         DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.S2RecordId, visitorId);
-                        DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.COMMAND_RESULT_SUCCESS;
+                        DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
                         return;
                     }
                     else
                     {
-                        DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.COMMAND_RESULT_UNKNOWN_FAILURE;
+                        DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                         DriverManager.Instance.CommandResult.ErrorMessage = GetErrorMessageFromResponse(responseXml);
                         // Undo the person creation; the error message was captured above because
                         // this call overwrites responseXml.
@@ -394,7 +394,7 @@ namespace Dalladex.AccessControl.S2
                 }
                 else
                 {
-                    DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.COMMAND_RESULT_UNKNOWN_FAILURE;
+                    DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                     DriverManager.Instance.CommandResult.ErrorMessage = GetErrorMessageFromResponse(responseXml);
                 }
                 // Clear out column updates causing problems
@@ -444,12 +444,12 @@ namespace Dalladex.AccessControl.S2
                         DriverManager.Instance.CommandResult.DbColumnUpdates.Clear();
                         DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.EncodedCardNumber, dataToTransfer.EncodedCardNumber);
                         DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.S2RecordId, dataToTransfer.S2RecordId);
-                        DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.COMMAND_RESULT_SUCCESS;
+                        DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
                         return;
                     }
                     else
                     {
-                        DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.COMMAND_RESULT_UNKNOWN_FAILURE;
+                        DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                         DriverManager.Instance.CommandResult.ErrorMessage = GetErrorMessageFromResponse(responseXml);
                         // The person is removed after the credential could not be added again, and
                         // the columns below are reported cleared.
@@ -458,7 +458,7 @@ namespace Dalladex.AccessControl.S2
                 }
                 else
                 {
-                    DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.COMMAND_RESULT_UNKNOWN_FAILURE;
+                    DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                     DriverManager.Instance.CommandResult.ErrorMessage = GetErrorMessageFromResponse(responseXml);
                 }
                 // Clear out column updates causing problems
@@ -486,7 +486,7 @@ namespace Dalladex.AccessControl.S2
                 SendXml(BuildXmlRequest(S2Commands.DeleteCredential, copyS2FieldMappings), ref responseXml);
                 SendXml(BuildXmlRequest(S2Commands.DeleteVisitor, copyS2FieldMappings), ref responseXml);
 
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.COMMAND_RESULT_SUCCESS;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
                 // Only the card column is blanked here; the record id column keeps whatever value
                 // is already in DbColumnUpdates.
                 DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.EncodedCardNumber, "");
@@ -566,13 +566,6 @@ namespace Dalladex.AccessControl.S2
             }
             finally
             {
-                if (request != null)
-                {
-                    // GetRequestStream is called again in finally; if it throws here, that
-                    // exception replaces any earlier one.
-                    request.GetRequestStream().Close();
-                }
-
                 if (response != null)
                 {
                     var stream = response.GetResponseStream();

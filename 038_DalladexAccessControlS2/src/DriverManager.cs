@@ -122,7 +122,7 @@ namespace Dalladex.AccessControl.S2
                     // Guarantees this code block can only be executed once at a time
                     lock (TransferLock)
                     {
-                        DalladexFileLogger.Instance().Write("ExecuteCommand: Command: " + command, MessageType.DebugMessage);
+                        DalladexFileLogger.Instance().Write("ExecuteCommand: Command: " + command, MessageType.Debug);
 
                         // Resets the variables that will be used during the call
                         Reset();
@@ -199,7 +199,7 @@ namespace Dalladex.AccessControl.S2
                         // Set the command
                         CommandResult.Command = command;
 
-                        DalladexFileLogger.Instance().Write("DebugExecuteCommand: " + command, MessageType.DebugMessage);
+                        DalladexFileLogger.Instance().Write("DebugExecuteCommand: " + command, MessageType.Debug);
 
                         // Execute the method
                         _s2Driver.ExecuteCommand(dataToTransfer, command);
