@@ -99,23 +99,24 @@ namespace Dalladex.AccessControl.ShiCCure9000
                         var rootNode = xdoc.SelectSingleNode("accessmanager") ?? xdoc;
                         var settingsDataNode = rootNode.SelectSingleNode("settings/data");
                         _settingsMapping.LoadSettings(settingsDataNode);
-                        settingsDataNode = rootNode.SelectSingleNode("settings/data/" + _advancedOptions.XmlTag);
+                        // The settings window saves the advanced options beside the data element.
+                        settingsDataNode = rootNode.SelectSingleNode("settings/" + _advancedOptions.XmlTag);
                         if (settingsDataNode != null)
                             _advancedOptions.ReadXml(settingsDataNode.OuterXml);
 
                         switch (command)
                         {
                             // This command always ends as CommandFailed, so the caller gets false.
-                            case AcsCommands.ConfigurationOptions:
-                                CommandResult.ResultCode = AcsCommandResultCodes.CommandFailed;
+                            case AcsCommands.Unknown:
+                                CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                                 break;
 
                             // Each of these writes one import file; only DeleteVisitorRecord uses
                             // the delete template.
-                            case AcsCommands.AddCardholderRecord:
-                            case AcsCommands.ModifyCardholderRecord:
-                            case AcsCommands.DeleteCardholderRecord:
-                            case AcsCommands.DeleteVisitorRecord:
+                            case AcsCommands.AddVisitor:
+                            case AcsCommands.ModifyVisitor:
+                            case AcsCommands.DeactivateVisitor:
+                            case AcsCommands.DeleteVisitor:
                                 _settingsMapping.LoadRecordValues(recordValuesXml, "/recordvalues");
                                 CreateImportRecord();
                                 break;
@@ -123,7 +124,7 @@ namespace Dalladex.AccessControl.ShiCCure9000
                             // Record values are not loaded here; the result is whatever the
                             // mapping holds for CardNumber, which the settings window stores as a
                             // record field name.
-                            case AcsCommands.GetCardNoFromRecord:
+                            case AcsCommands.GetBadgeIdColumnName:
                                 CommandResult.ResultText = _settingsMapping.GetRecordField("CardNumber");
                                 break;
 
@@ -139,7 +140,7 @@ namespace Dalladex.AccessControl.ShiCCure9000
                     // becomes a CommandFailed result carrying its message.
                     if (ex.HandleException())
                         throw;
-                    CommandResult.ResultCode = AcsCommandResultCodes.CommandFailed;
+                    CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                     CommandResult.ErrorMessage = ex.Message;
                 }
 
@@ -159,7 +160,7 @@ namespace Dalladex.AccessControl.ShiCCure9000
         private void CreateImportRecord()
         {
             var filename = string.Format(Path.Combine(SystemUtils.AssemblyDirectory(), @"{0}-{1}.xml"),
-                ConnectorName, CommandResult.Command == AcsCommands.DeleteVisitorRecord ? @"delete" : "addmod");
+                ConnectorName, CommandResult.Command == AcsCommands.DeleteVisitor ? @"delete" : "addmod");
             try
             {
                 var template = File.ReadAllText(filename);
@@ -170,7 +171,7 @@ namespace Dalladex.AccessControl.ShiCCure9000
             {
                 if (ex.HandleException())
                     throw;
-                CommandResult.ResultCode = AcsCommandResultCodes.CommandFailed;
+                CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                 CommandResult.ErrorMessage = ex.Message;
             }
         }

@@ -37,7 +37,7 @@ namespace Dalladex.AccessControl.ShiCCure9000
             // Starts from failure; Success is set only at the end, after a result is confirmed.
             // Any other incoming code is kept.
             if (commandResult.ResultCode == AcsCommandResultCodes.Success)
-                commandResult.ResultCode = AcsCommandResultCodes.CommandFailed;
+                commandResult.ResultCode = AcsCommandResultCodes.UnknownError;
 
             var errorFileName = importFileName + @".error";
             var resultsFileName = importFileName + @".results";
@@ -47,7 +47,7 @@ namespace Dalladex.AccessControl.ShiCCure9000
             // If no results file appears within this wait, the outcome is ResponseFileMissing.
             if (!Utilities.WaitForFile(resultsFileName, 10000, 100))
             {
-                commandResult.ResultCode = AcsCommandResultCodes.ResponseFileMissing;
+                commandResult.ResultCode = AcsCommandResultCodes.ConnectionTimeout;
                 commandResult.ErrorMessage = @".results file missing or locked";
             }
             else
@@ -126,7 +126,7 @@ namespace Dalladex.AccessControl.ShiCCure9000
             }
 
             // Sets a message but still falls through to Success.
-            if ((commandResult.Command == AcsCommands.DeleteVisitorRecord) && (result != EResult.Deleted))
+            if ((commandResult.Command == AcsCommands.DeleteVisitor) && (result != EResult.Deleted))
                 commandResult.ErrorMessage = @"Requested delete visitor operation did not complete as expected";
 
             commandResult.ResultCode = AcsCommandResultCodes.Success;

@@ -19,7 +19,9 @@ namespace SyneRa
         public enum Icons
         {
             DalladexLogo = 0,
-            SmartCard = 1
+            SmartCard = 1,
+            Carnegie = 2,
+            DalladexAssistant = 3
         }
 
         public enum Images

@@ -12,6 +12,12 @@ namespace SyneRa
         Premier,
         Complete,
         LightClient,
-        Free
+        Free,
+        // Editions named by the licence-key edition rules (090), appended so that no stored number moves.
+        Enterprise,
+        Trial,
+        Lite,
+        Demo,
+        Custom
     }
 }

@@ -36,5 +36,22 @@ namespace SyneRa
         /// last.
         /// </summary>
         Count,
+        // Products named by the splash screen's colours (058), after Count so that no stored number moves.
+        MASSPlus,
+        PrimeRIOMassPlus,
+        Engine,
+        MapperPlus,
+        Counter,
+        Delayer,
+        Annotator,
+        Extractor,
+        TableMapper,
+        Matchmaker,
+        PrimeEng,
+        // Products named by the licence-key edition rules (090), after Count so that no stored number moves.
+        DalladexPayCheck,
+        DalladexPayCheckPro,
+        DalladexRemittance,
+        DalladexTax,
     }
 }

@@ -8,6 +8,56 @@ namespace SyneRa
     public static class XmlUtilities
     {
         /// <summary>
+        /// Returns null when the file is missing, cannot be read, is empty or does not parse.
+        /// </summary>
+        public static XmlDocument LoadXmlFile(string path)
+        {
+            if (!File.Exists(path))
+            {
+                return null;
+            }
+
+            string sXml = null;
+            try
+            {
+                sXml = File.ReadAllText(path);
+            }
+            catch (Exception ex)
+            {
+                ex.HandleException();
+            }
+            if (string.IsNullOrEmpty(sXml))
+            {
+                return null;
+            }
+            return LoadXml(sXml);
+        }
+
+        /// <summary>
+        /// Returns an empty string when the input does not parse. WriteContentTo writes only the
+        /// children of the document, so any declaration depends on the writer settings.
+        /// </summary>
+        public static string ReformatXml(string sXml, XmlWriterSettings writerSettings)
+        {
+            var doc = LoadXml(sXml);
+            if (null == doc)
+            {
+                return string.Empty;
+            }
+
+            using (var outputStringWriter = new StringWriter())
+            {
+                using (var writer = XmlWriter.Create(outputStringWriter, writerSettings))
+                {
+                    doc.WriteContentTo(writer);
+                }
+
+                var formattedText = outputStringWriter.ToString();
+                return formattedText;
+            }
+        }
+
+        /// <summary>
         /// Parse errors go to HandleException and give null, so callers must test for null and
         /// never see the exception.
         /// </summary>

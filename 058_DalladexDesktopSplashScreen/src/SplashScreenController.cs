@@ -37,7 +37,7 @@ namespace Dalladex.Desktop.SplashScreen
 		{
 			var viewModel = new SplashScreenViewModel();
 
-			viewModel.ProductName = Features.Instance().GetProductTitle();
+			viewModel.ProductName = SyneRa.Features.Instance().GetProductTitle();
 			viewModel.EditionName = UiCaptions.GetEditionString(isTrial);
 
 			if (isTrial)
@@ -150,7 +150,7 @@ namespace Dalladex.Desktop.SplashScreen
 		{
 			// The end color is always black; only the start color depends on the product.
 			endColor = "#000000";
-			switch (Features.Instance().Product)
+			switch (SyneRa.Features.Instance().Product)
 			{
 				case Product.MASSPlus:
 				case Product.PrimeRIOMassPlus:

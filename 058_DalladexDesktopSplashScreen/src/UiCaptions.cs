@@ -27,7 +27,7 @@ namespace Dalladex.Desktop.SplashScreen
 		/// </summary>
 		internal static string GetEditionString(bool isTrial)
 		{
-			var editionName = Features.Instance().GetEditionTitle();
+			var editionName = SyneRa.Features.Instance().GetEditionTitle();
 
 			if (isTrial)
 			{

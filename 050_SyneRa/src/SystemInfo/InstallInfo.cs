@@ -16,6 +16,14 @@ namespace SyneRa.SystemInfo
             @"SOFTWARE\Wow6432Node\Microsoft\Windows\CurrentVersion\Uninstall"
         };
 
+        /// <summary>
+        /// The product's title, as its install record names it.
+        /// </summary>
+        public static string GetProductDisplayName(Product product)
+        {
+            return Features.Instance().GetProductTitle(product);
+        }
+
         public ProductDescriptor[] GetProductInstallationDescriptors()
         {
             var descriptors = new List<ProductDescriptor>();
