@@ -96,7 +96,7 @@ namespace Dalladex.AccessControl.Amag
                     }
 
 
-                    return AcsCommandResultCodes.InvalidCredentials;
+                    return AcsCommandResultCodes.Unauthorized;
                 }
                 catch (System.Runtime.InteropServices.COMException comException)
                 {
@@ -106,7 +106,7 @@ namespace Dalladex.AccessControl.Amag
                     }
 
 
-                    return AcsCommandResultCodes.ServerDoesNotExist;
+                    return AcsCommandResultCodes.ConnectionTimeout;
                 }
                 catch (Exception exception)
                 {
@@ -116,7 +116,7 @@ namespace Dalladex.AccessControl.Amag
                     }
 
 
-                    return AcsCommandResultCodes.UnknownServerError;
+                    return AcsCommandResultCodes.UnknownError;
                 }
 
                 return AcsCommandResultCodes.Success;
@@ -240,7 +240,7 @@ namespace Dalladex.AccessControl.Amag
                 try
                 {
                     // get out if we don't have anything to do
-                    if (dataToTransfer == null || command == AcsCommands.None)
+                    if (dataToTransfer == null || command == AcsCommands.Unknown)
                     {
                         return;
                     }
@@ -252,24 +252,24 @@ namespace Dalladex.AccessControl.Amag
                     //action the command
                     switch (command)
                     {
-                        case AcsCommands.Add:
+                        case AcsCommands.AddVisitor:
                         {
                             AddVisitor(dataToTransfer);
                         }
                             break;
-                        case AcsCommands.Delete:
+                        case AcsCommands.DeleteVisitor:
                         // Suspend is carried out as a delete request in the import table.
-                        case AcsCommands.Suspend:
+                        case AcsCommands.DeactivateVisitor:
                         {
                             DeleteVisitor(dataToTransfer);
                         }
                             break;
-                        case AcsCommands.Modify:
+                        case AcsCommands.ModifyVisitor:
                         {
                             ModifyVisitor(dataToTransfer);
                         }
                             break;
-                        case AcsCommands.Test:
+                        case AcsCommands.GetBadgeIdColumnName:
                         {
                             // The test command only reports the mapped card number column name; it
                             // does not query the server.
@@ -308,7 +308,7 @@ namespace Dalladex.AccessControl.Amag
                 }
 
                 //set return values
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.UnknownClientError;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                 DriverManager.Instance.CommandResult.ResultText = String.Empty;
             }
         }
@@ -334,12 +334,12 @@ namespace Dalladex.AccessControl.Amag
 			using (new DalladexTracer(this, MethodBase.GetCurrentMethod().Name))
             {
 
-                // Only null is rejected here; an empty card number passes and produces a row
-                // without CardNumber.
-                if (dataToTransfer.CardNumber == null )
+                // A record without a card number (empty when the mapped column is blank) is not
+                // sent.
+                if (string.IsNullOrEmpty(dataToTransfer.CardNumber))
                 {
                     //No Card Number data mapped, nothing to add, can't add a record w/o a badge number, Amag uses it as the primary key.
-					DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.NoChange;
+					DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.InvalidBadgeId;
 	                DriverManager.Instance.CommandResult.DbColumnUpdates.Clear();
 		            DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.CardNumber, "");
 
@@ -408,10 +408,10 @@ namespace Dalladex.AccessControl.Amag
 			// Frame 1 is the caller, so the log shows which method reported the failure.
 			string methodName = new StackTrace().GetFrame(1).GetMethod().Name;
 			DriverManager.Instance.CommandResult.ResultCode = resultCode;
-			DalladexFileLogger.Instance().Write(methodName + " ", MessageType.Fatal);
+			DalladexFileLogger.Instance().Write(methodName + " ", MessageType.Critical);
 			if (exception != null)
 			{
-				DalladexFileLogger.Instance().Write(methodName + " ", MessageType.Fatal);
+				DalladexFileLogger.Instance().Write(methodName + " ", MessageType.Critical);
 			}
 		}
 
@@ -434,6 +434,8 @@ namespace Dalladex.AccessControl.Amag
 				cmd.CommandTimeout = 30;
 				SqlDataAdapter da = new SqlDataAdapter();
 				da.SelectCommand = cmd;
+				// The builder gives the adapter the InsertCommand that da.Update needs for the new row.
+				new SqlCommandBuilder(da);
 
 				DataSet ds = new System.Data.DataSet();
 				da.Fill(ds);
@@ -454,7 +456,7 @@ namespace Dalladex.AccessControl.Amag
 				dr["InitLet"] = dataToAdd.MiddleName;
 				dr["LastName"] = dataToAdd.LastName;
 				// Dates are parsed with the current culture; text that does not parse throws and
-				// is reported as UnknownServerError.
+				// is reported as UnknownError.
 				if (!string.IsNullOrEmpty(dataToAdd.ActivateDate)) { dr["ActiveDate"] = DateTime.Parse(dataToAdd.ActivateDate); }
 				if (!string.IsNullOrEmpty(dataToAdd.ExpireDate)) { dr["ExpiryDate"] = DateTime.Parse(dataToAdd.ExpireDate); }
 				if (!string.IsNullOrEmpty(dataToAdd.Pin)) { dr["PIN"] = dataToAdd.Pin; }
@@ -501,7 +503,7 @@ namespace Dalladex.AccessControl.Amag
 				}
 
 				//Update the result
-				SetResultException(AcsCommandResultCodes.UnknownServerError, exception);
+				SetResultException(AcsCommandResultCodes.UnknownError, exception);
 				return false;
 			}
 
@@ -546,7 +548,7 @@ namespace Dalladex.AccessControl.Amag
 						//this is an error - jump out and set a failure
 						DriverManager.Instance.CommandResult.DbColumnUpdates.Clear();
 						DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.CardNumber, "");
-						DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.UnknownServerError;
+						DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
 						DriverManager.Instance.CommandResult.ErrorMessage = addedRow["Message"].ToString();
 						return false;
 					}
@@ -565,7 +567,7 @@ namespace Dalladex.AccessControl.Amag
 				}
 
 				//Update the result
-				SetResultException(AcsCommandResultCodes.UnknownServerError, exception);
+				SetResultException(AcsCommandResultCodes.UnknownError, exception);
 				return false;
 			}
 

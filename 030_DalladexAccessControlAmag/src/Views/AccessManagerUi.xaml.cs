@@ -80,7 +80,7 @@ namespace Dalladex.AccessControl.Amag.Views
         #region Private Methods
         public void ExitApp()
         {
-            if (Localization.ShowCloseAccessManagerMessage())
+            if (Dalladex.AccessControl.Base.Localization.ShowCloseAccessManagerMessage())
             {
                 Close();
             }
@@ -105,12 +105,12 @@ namespace Dalladex.AccessControl.Amag.Views
 
             switch (loginResult)
             {
-                case (AcsCommandResultCodes.ServerNotAvailable):
+                case (AcsCommandResultCodes.ConnectionTimeout):
 
                     worker.ReportProgress(100, Text.Translate(@"Unable to contact server, check server name"));
                     System.Threading.Thread.Sleep(4000);
                     return;
-                case (AcsCommandResultCodes.LoginFailed):
+                case (AcsCommandResultCodes.Unauthorized):
 
                     worker.ReportProgress(100, Text.Translate(@"Unable to login to server, check user name and password"));
                     System.Threading.Thread.Sleep(4000);
@@ -242,7 +242,7 @@ namespace Dalladex.AccessControl.Amag.Views
 
             // The window closes only when the message reports true. Otherwise it stays open with
             // the settings already saved.
-            if (Localization.ShowSettingsSavedMessage())
+            if (Dalladex.AccessControl.Base.Localization.ShowSettingsSavedMessage())
             {
                 Close();
             }
@@ -577,7 +577,7 @@ namespace Dalladex.AccessControl.Amag.Views
         {
             txtResult.Clear();
             ReadValuesFromUi();
-            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.Credential);
+            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.AddVisitor);
             txtResult.Text = DateTime.Now + Environment.NewLine + DriverManager.Instance.GetResultXml();
         }
 
@@ -585,7 +585,7 @@ namespace Dalladex.AccessControl.Amag.Views
         {
             txtResult.Clear();
             ReadValuesFromUi();
-            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.AddOrModifyAndActivate);
+            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.ModifyVisitor);
             txtResult.Text = DateTime.Now + Environment.NewLine + DriverManager.Instance.GetResultXml();
         }
 
@@ -593,7 +593,7 @@ namespace Dalladex.AccessControl.Amag.Views
         {
             txtResult.Clear();
             ReadValuesFromUi();
-            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.Delete);
+            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.DeleteVisitor);
             txtResult.Text = DateTime.Now + Environment.NewLine + DriverManager.Instance.GetResultXml();
         }
 
