@@ -12,6 +12,7 @@ namespace Dalladex.AccessControl.Brivo
             Password    = string.Empty;
             AccountId   = string.Empty;
             BrivoGroup  = new BrivoGroup();
+            WebService  = "https://" + Constants.WebService;
         }
 
         public string Username { get; set; }
@@ -23,6 +24,11 @@ namespace Dalladex.AccessControl.Brivo
         public BrivoGroup BrivoGroup { get; set; }
 
         /// <summary>
+        /// Scheme and host of the service; Constants.WebServiceUri is added as the path.
+        /// </summary>
+        public string WebService { get; set; }
+
+        /// <summary>
         /// BrivoGroup is shared by reference, not copied. cf must not be null.
         /// </summary>
         public void Assign(BrivoConnectionSettings cf)
@@ -31,6 +37,7 @@ namespace Dalladex.AccessControl.Brivo
             Password    = cf.Password;
             AccountId   = cf.AccountId;
             BrivoGroup  = cf.BrivoGroup;
+            WebService  = cf.WebService;
         }
     }
 }

@@ -42,7 +42,7 @@ namespace Dalladex.AccessControl.Brivo
                 if (exc.HandleException())
                     throw;
 
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Other;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                 DriverManager.Instance.CommandResult.ResultText = string.Empty;
             }
         }
@@ -64,7 +64,7 @@ namespace Dalladex.AccessControl.Brivo
                     DalladexFileLogger.Instance().Write("ExecuteCommand::Command: " + command);
                     // This query needs no service call, so it returns before any column update is
                     // queued.
-                    if (command == AcsCommands.GetLOBBYTRACKIDColumnValue)
+                    if (command == AcsCommands.GetBadgeIdColumnName)
                     {
                         GetBadgeIdColumnName();
                         return;
@@ -75,19 +75,19 @@ namespace Dalladex.AccessControl.Brivo
                     DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.GetBrivoGroupFieldMappings().CardNumber, string.Empty);
                     switch (command)
                     {
-                        case AcsCommands.AddCardholder:
+                        case AcsCommands.AddVisitor:
                             CreateUser(dataToTransfer);
                             break;
-                        case AcsCommands.UpdateCardholder:
+                        case AcsCommands.DeactivateVisitor:
                             // A plain update must not change the card. Blanking CardNumber makes
                             // ModifyUser skip the card lookup and send an empty card id.
                             dataToTransfer.CardNumber = string.Empty;
                             ModifyUser(dataToTransfer);
                             break;
-                        case AcsCommands.RemoveCardholder:
+                        case AcsCommands.DeleteVisitor:
                             DeleteUser(dataToTransfer);
                             break;
-                        case AcsCommands.UpdateCardholderNumber:
+                        case AcsCommands.ModifyVisitor:
                             ModifyUser(dataToTransfer);
                             break;
                         default:
@@ -342,7 +342,7 @@ namespace Dalladex.AccessControl.Brivo
                     if (brivoIds.Count > 0)
                         brivoCardId = brivoIds[0].IdValue;
                     else
-                        DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.InvalidCardNumber;
+                        DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.InvalidBadgeId;
                 }
                 catch (Exception exc)
                 {
@@ -381,7 +381,7 @@ namespace Dalladex.AccessControl.Brivo
                     List<BrivoStructId> brivoIds = GetBrivoIds("list_cards", GetRpcXmlRequestArgArray(accountIdStruct, new object[] { cardKeywordCriteria.BuildXmlRpcStructure(), userIdCriteria.BuildXmlRpcStructure() }));
                     isUnassigned = brivoIds.Count < 1;
                     if (isUnassigned)
-                        DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.InvalidCardStatus;
+                        DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.BadgeIdInUse;
                 }
                 catch (Exception exc)
                 {
@@ -608,8 +608,10 @@ namespace Dalladex.AccessControl.Brivo
                 //  Convert to XML for submission purposes...
                 XmlRpcSerializer serializer = new XmlRpcSerializer { Indentation = 2 };
                 Stream stream = Utils.SerializeToStream("Serialize.XmlRpcStruct", structToSerialize, Encoding.UTF8, MappingAction.Ignore);
+                // The request follows the struct document in the stream; only the request is sent.
+                long requestStart = stream.Position;
                 serializer.SerializeRequest(stream, requestArguments);
-                stream.Position = 0;
+                stream.Position = requestStart;
                 StreamReader tempStream = new StreamReader(stream, Encoding.UTF8);
                 string requestText = tempStream.ReadToEnd();
 
@@ -631,8 +633,8 @@ namespace Dalladex.AccessControl.Brivo
                 {
                     // The credentials travel in the query string, so a change in settings takes
                     // effect on the next request.
-                    HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create("https://api.brivo.com/sso/xml-rpc" + "?user=" + DriverManager.Instance.BrivoConnSettings.Username +
-                                                                                  "&pass=" + DriverManager.Instance.BrivoConnSettings.Password);
+                    HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(DriverManager.Instance.BrivoConnSettings.WebService + Constants.WebServiceUri + "?user=" + Uri.EscapeDataString(DriverManager.Instance.BrivoConnSettings.Username) +
+                                                                                  "&pass=" + Uri.EscapeDataString(DriverManager.Instance.BrivoConnSettings.Password));
                     webRequest.Method = "POST";
                     webRequest.ContentType = "text/xml";
                     webRequest.UserAgent = "Dalladex Access Manager";
@@ -731,7 +733,7 @@ namespace Dalladex.AccessControl.Brivo
                 // An empty response means the transport failed earlier.
                 if (string.IsNullOrEmpty(responseXml))
                 {
-                    DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Other;
+                    DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                     return false;
                 }
                 StringReader sRdr = new StringReader(responseXml);
@@ -767,7 +769,7 @@ namespace Dalladex.AccessControl.Brivo
                 }
                 finally
                 {
-                    DriverManager.Instance.CommandResult.ResultCode = wasSuccessful ? AcsCommandResultCodes.Success : AcsCommandResultCodes.Other;
+                    DriverManager.Instance.CommandResult.ResultCode = wasSuccessful ? AcsCommandResultCodes.Success : AcsCommandResultCodes.UnknownError;
                 }
                 return wasSuccessful;
             }

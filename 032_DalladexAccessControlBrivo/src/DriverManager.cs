@@ -70,7 +70,7 @@ namespace Dalladex.AccessControl.Brivo
                 {
                     lock (_transferLock)
                     {
-                        DalladexFileLogger.Instance().Write("ExecuteCommand::Command: " + command, MessageType.Information);
+                        DalladexFileLogger.Instance().Write("ExecuteCommand::Command: " + command, MessageType.Info);
 
                         // Reset discards mappings, connection settings and advanced options from
                         // any earlier call, so each command runs only on what settingsXml and
@@ -251,7 +251,7 @@ namespace Dalladex.AccessControl.Brivo
                         CommandResult.Reset();
 
                         CommandResult.Command = command;
-                        DalladexFileLogger.Instance().Write("DebugExecuteCommand: Command: " + command, MessageType.Information);
+                        DalladexFileLogger.Instance().Write("DebugExecuteCommand: Command: " + command, MessageType.Info);
                         _driver.ExecuteCommand(dataToTransfer, command);
                     }
                 }
@@ -294,6 +294,7 @@ namespace Dalladex.AccessControl.Brivo
                         // on load, so the two must stay in step.
                         textWriter.WriteElementString("password", Encryption.EncryptString(BrivoConnSettings.Password));
                         textWriter.WriteElementString("accountid", BrivoConnSettings.AccountId);
+                        textWriter.WriteElementString("webservice", BrivoConnSettings.WebService);
                         textWriter.WriteStartElement("group");
                         textWriter.WriteElementString("name", BrivoConnSettings.BrivoGroup.Name);
                         textWriter.WriteElementString("id", BrivoConnSettings.BrivoGroup.Id);
@@ -352,7 +353,7 @@ namespace Dalladex.AccessControl.Brivo
                 // A null resolver stops external entities or DTD references in the settings file
                 // from being fetched.
                 reader.XmlResolver = null;
-                DalladexFileLogger.Instance().Write("LoadSettingsFile: file = " + fileName, MessageType.Information);
+                DalladexFileLogger.Instance().Write("LoadSettingsFile: file = " + fileName, MessageType.Info);
                 while (reader.Read())
                 {
                     switch (reader.NodeType)
@@ -398,7 +399,7 @@ namespace Dalladex.AccessControl.Brivo
                 try
                 {
                     var xmlDoc = new XmlDocument();
-                    xmlDoc.Load(reader);
+                    xmlDoc.Load(reader.ReadSubtree());
                     var cardSourceNameNode = xmlDoc.SelectSingleNode("/cardsourceproperties/cardsourcename");
 
                     // Without a cardsourcename node the earlier name and field list are kept
@@ -469,7 +470,7 @@ namespace Dalladex.AccessControl.Brivo
 
                         // Load consumes the current element and its subtree only, so paths below
                         // are rooted at data.
-                        xmlDoc.Load(reader);
+                        xmlDoc.Load(reader.ReadSubtree());
 
                         var xmlNodeValue = xmlDoc.SelectSingleNode("/data/mapping/group");
 
@@ -539,6 +540,10 @@ namespace Dalladex.AccessControl.Brivo
                             node = xmlNodeValue.SelectSingleNode("accountid");
                             if (node != null)
                                 BrivoConnSettings.AccountId = node.InnerText;
+
+                            node = xmlNodeValue.SelectSingleNode("webservice");
+                            if (node != null)
+                                BrivoConnSettings.WebService = node.InnerText;
 
                             XmlNode groupNode = xmlNodeValue.SelectSingleNode("group");
                             if (groupNode != null)

@@ -85,7 +85,7 @@ namespace Dalladex.AccessControl.Brivo.Views
 		public void ExitApp()
 		{
 			// The window closes only when the close message returns true.
-			if ( Localization.ShowCloseAccessManagerMessage() )
+			if ( Base.Localization.ShowCloseAccessManagerMessage() )
 				Close();
 		}
 
@@ -202,7 +202,7 @@ namespace Dalladex.AccessControl.Brivo.Views
 			// stored in DriverManager.
 			DriverManager.Instance.WriteAccessManagerSettingsToLobbyTrackTmpFile( _settingsFileName );
 
-			if ( Localization.ShowSettingsSavedMessage() )
+			if ( Base.Localization.ShowSettingsSavedMessage() )
 				Close();
 		}
 
