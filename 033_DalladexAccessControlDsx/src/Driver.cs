@@ -23,25 +23,25 @@ namespace Dalladex.AccessControl.Dsx
                 {
                     // A null record or a Test command writes nothing and leaves the result as
                     // reset by the caller.
-                    if (dataToTransfer == null || command == AcsCommands.Test)
+                    if (dataToTransfer == null || command == AcsCommands.Unknown)
                         return;
 
-                    DalladexFileLogger.Instance().Write("ExecuteCommand::Command: " + command, MessageType.Information);
+                    DalladexFileLogger.Instance().Write("ExecuteCommand::Command: " + command, MessageType.Info);
                     switch (command)
                     {
-                        case AcsCommands.Add:
+                        case AcsCommands.AddVisitor:
                             AddVisitor(dataToTransfer);
                             break;
-                        case AcsCommands.Deactivate:
+                        case AcsCommands.DeactivateVisitor:
                             DeactivateVisitor(dataToTransfer);
                             break;
-                        case AcsCommands.Delete:
+                        case AcsCommands.DeleteVisitor:
                             DeleteVisitor(dataToTransfer);
                             break;
-                        case AcsCommands.Modify:
+                        case AcsCommands.ModifyVisitor:
                             ModifyVisitor(dataToTransfer);
                             break;
-                        case AcsCommands.GetBadgeId:
+                        case AcsCommands.GetBadgeIdColumnName:
                             GetBadgeIdColumnName();
                             break;
                     }
@@ -66,7 +66,7 @@ namespace Dalladex.AccessControl.Dsx
             {
                 var fieldMappings = DriverManager.Instance.Settings.FieldMappings;
 
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.TransactionSucceeded;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
                 DriverManager.Instance.CommandResult.ResultText = fieldMappings.CardCode;
             }
             catch (Exception ex)
@@ -74,7 +74,7 @@ namespace Dalladex.AccessControl.Dsx
                 if (ex.HandleException())
                     throw;
 
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Error;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                 DriverManager.Instance.CommandResult.ResultText = String.Empty;
             }
         }
@@ -87,7 +87,7 @@ namespace Dalladex.AccessControl.Dsx
                 // code column is cleared so the host stores no stale badge.
                 if (string.IsNullOrEmpty(dataToTransfer.CardCode))
                 {
-                    DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.NoCardCodeToAddOrDeleteAcsData;
+                    DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.InvalidBadgeId;
                     DriverManager.Instance.CommandResult.DbColumnUpdates.Clear();
                     DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.CardCode, "");
                     return;
@@ -99,7 +99,7 @@ namespace Dalladex.AccessControl.Dsx
                 // clear the stored badge.
                 if (!WriteImportScript(script, DriverManager.Instance.Settings.ImportFileFolder))
                 {
-                    DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.NoCardCodeToAddOrDeleteAcsData;
+                    DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.InvalidBadgeId;
                     DriverManager.Instance.CommandResult.DbColumnUpdates.Clear();
                     DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.CardCode, "");
                     return;
@@ -107,7 +107,7 @@ namespace Dalladex.AccessControl.Dsx
                 // The stored badge column is set only after the script file is in the import
                 // folder.
                 DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.CardCode, dataToTransfer.CardCode);
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.TransactionSucceeded;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
             }
         }
 
@@ -115,10 +115,11 @@ namespace Dalladex.AccessControl.Dsx
         {
             try
             {
-                DalladexFileLogger.Instance().Write("DeactivateVisitor : Start", MessageType.Trace);
+                DalladexFileLogger.Instance().Write("DeactivateVisitor : Start", MessageType.Debug);
                 string script = GetDeactivateVisitorScript(dataToTransfer);
-                WriteImportScript(script, DriverManager.Instance.Settings.ImportFileFolder);
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.TransactionSucceeded;
+                if (!WriteImportScript(script, DriverManager.Instance.Settings.ImportFileFolder))
+                    return;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
                 // Deactivation clears the stored badge column, so the host keeps no card code for
                 // this record.
                 DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.CardCode, "");
@@ -130,7 +131,7 @@ namespace Dalladex.AccessControl.Dsx
             }
             finally
             {
-                DalladexFileLogger.Instance().Write("DeactivateVisitor : End", MessageType.Trace);
+                DalladexFileLogger.Instance().Write("DeactivateVisitor : End", MessageType.Debug);
             }
 
         }
@@ -149,13 +150,13 @@ namespace Dalladex.AccessControl.Dsx
                 string script = GetModifyVisitorScript(dataToTransfer);
                 if (!WriteImportScript(script, DriverManager.Instance.Settings.ImportFileFolder))
                 {
-                    DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.NoCardCodeToAddOrDeleteAcsData;
+                    DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.InvalidBadgeId;
                     DriverManager.Instance.CommandResult.DbColumnUpdates.Clear();
                     DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.CardCode, "");
                     return;
                 }
                 DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.CardCode, dataToTransfer.CardCode);
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.TransactionSucceeded;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
             }
         }
 
@@ -164,10 +165,11 @@ namespace Dalladex.AccessControl.Dsx
             using (new DalladexTracer(this, MethodBase.GetCurrentMethod().Name))
             {
                 var script = GetDeleteVisitorScript(dsxFieldMappings);
-                WriteImportScript(script, DriverManager.Instance.Settings.ImportFileFolder);
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.TransactionSucceeded;
-                // Reports success and clears the badge column after calling WriteImportScript,
-                // whose return value is not checked here.
+                if (!WriteImportScript(script, DriverManager.Instance.Settings.ImportFileFolder))
+                    return;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
+                // Success and the cleared badge column are reported only once the script file is
+                // in the import folder.
                 DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.CardCode, "");
             }
         }
@@ -429,7 +431,7 @@ namespace Dalladex.AccessControl.Dsx
                 }
                 // Sets the Error code. Callers may still override it with their own code after the
                 // false return.
-                SetResultException(AcsCommandResultCodes.Error, exception);
+                SetResultException(AcsCommandResultCodes.UnknownError, exception);
                 return false;
             }
             return true;

@@ -61,7 +61,7 @@ namespace Dalladex.AccessControl.Dsx
                     // settings, record data or results.
                     lock (TransferLock)
                     {
-                        DalladexFileLogger.Instance().Write("ExecuteCommand: Command: " + command, MessageType.Information);
+                        DalladexFileLogger.Instance().Write("ExecuteCommand: Command: " + command, MessageType.Info);
                         // Settings and card source properties are rebuilt on every call. Each
                         // command uses only the settings passed with it.
                         Reset();
@@ -110,7 +110,7 @@ namespace Dalladex.AccessControl.Dsx
                         // already loaded, for example from LoadSettingsFile, are used.
                         CommandResult.Reset();
                         CommandResult.Command = command;
-                        DalladexFileLogger.Instance().Write("DebugExecuteCommand: " + command, MessageType.Information);
+                        DalladexFileLogger.Instance().Write("DebugExecuteCommand: " + command, MessageType.Info);
 
                         _dsxDriver.ExecuteCommand(dataToTransfer, command);
                     }

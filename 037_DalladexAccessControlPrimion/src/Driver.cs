@@ -17,22 +17,22 @@ namespace Dalladex.AccessControl.Primion
         {
             try
             {
-                // A None command or missing data leaves CommandResult as Reset left it.
-                if (dataToTransfer == null || command == AcsCommands.None)
+                // An Unknown command or missing data leaves CommandResult as Reset left it.
+                if (dataToTransfer == null || command == AcsCommands.Unknown)
                 {
                     return;
                 }                
                 DalladexFileLogger.Instance().Write($"ExecuteCommand::Command: {command}");                
                 switch (command)
                 {
-                    case AcsCommands.CheckIn:
-                    case AcsCommands.Activate:
+                    case AcsCommands.AddVisitor:
+                    case AcsCommands.ModifyVisitor:
                         {
                             AddVisitor(dataToTransfer);
                             break;
                         }
-                    case AcsCommands.CheckOut:
-                    case AcsCommands.Deactivate:
+                    case AcsCommands.DeleteVisitor:
+                    case AcsCommands.DeactivateVisitor:
                         {
                             DeactivateVisitor(dataToTransfer);
                             break;
@@ -60,13 +60,13 @@ namespace Dalladex.AccessControl.Primion
             {
                 var mappings = DriverManager.Instance.Settings.FieldMappings;
 
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.None;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
                 DriverManager.Instance.CommandResult.ResultText = mappings.RfidCode;
             }
             catch (Exception ex)
             {
                 ex.HandleException();
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.ParameterError;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                 DriverManager.Instance.CommandResult.ResultText = string.Empty;
             }            
         }
@@ -78,7 +78,7 @@ namespace Dalladex.AccessControl.Primion
             // so the host does not keep a stale id.
             if (string.IsNullOrEmpty(dataToTransfer.RfidCode))
             {
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Canceled;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.InvalidBadgeId;
                 DriverManager.Instance.CommandResult.DbColumnUpdates.Clear();
                 DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.RfidCode, "");
                 return;
@@ -90,7 +90,7 @@ namespace Dalladex.AccessControl.Primion
             // column is then blanked just as for an empty id.
             if (!WriteImportScript(importScriptText, true, DriverManager.Instance.Settings.AddImportFileFolder))
             {
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Canceled;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.InvalidBadgeId;
                 DriverManager.Instance.CommandResult.DbColumnUpdates.Clear();
                 DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.RfidCode, "");
             }
@@ -99,7 +99,7 @@ namespace Dalladex.AccessControl.Primion
                 // On success the badge column is written back with the value sent, so the record
                 // and import file agree.
                 DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.RfidCode, dataToTransfer.RfidCode);
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.None;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
             }
             DalladexFileLogger.Instance().Write("AddVisitor: End ", MessageType.Debug);
 
@@ -112,10 +112,13 @@ namespace Dalladex.AccessControl.Primion
                 DalladexFileLogger.Instance().Write("DeactivateVisitor: Start", MessageType.Debug);
                 var importScriptText = GetDeactivateVisitorScript(dataToTransfer, DriverManager.Instance.Settings.FieldMappings);
 
-                // The return value is ignored, so the badge column is cleared and the result is
-                // None even when no file was written.
-                WriteImportScript(importScriptText, false, DriverManager.Instance.Settings.DeactivateImportFileFolder);
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.None;
+                // Only a written file clears the badge column and reports success; otherwise the
+                // result keeps the failure code that Reset or WriteImportScript left.
+                if (!WriteImportScript(importScriptText, false, DriverManager.Instance.Settings.DeactivateImportFileFolder))
+                {
+                    return;
+                }
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
 
                 DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.RfidCode, "");
             }
@@ -352,7 +355,7 @@ namespace Dalladex.AccessControl.Primion
                 path += "\\ImportFile.txt";
 
                 // If the folder is empty, GenerateImportFilePath returns an empty string and the
-                // move throws, which is reported as ParameterError.
+                // move throws, which is reported as UnknownError.
                 var writer = File.CreateText(path);
 
                 writer.Write(importScriptText);
@@ -367,7 +370,7 @@ namespace Dalladex.AccessControl.Primion
             }
             catch (Exception ex)
             {
-                SetResultException(AcsCommandResultCodes.ParameterError, ex);                
+                SetResultException(AcsCommandResultCodes.UnknownError, ex);                
                 return false;
             }
 

@@ -3,7 +3,7 @@ namespace Dalladex.AccessControl.Primion
     using System;
     using System.Collections.Generic;
     using SyneRa.Logging;
-    using Dalladex.UiLocalization.Base;
+    using Dalladex.UiLocalization;
     using Views;
 
     /// <summary>

@@ -56,7 +56,7 @@ namespace Dalladex.AccessControl.Dsx.Views
         public void ExitApp()
         {
             // The window closes only when the confirmation returns true.
-            if (Localization.ShowCloseAccessManagerMessage())
+            if (Base.Localization.ShowCloseAccessManagerMessage())
                 Close();
         }
 
@@ -274,7 +274,7 @@ namespace Dalladex.AccessControl.Dsx.Views
             ReadValuesFromUi();
             // The record comes from the Debug tab text boxes, untrimmed. Location, UDF number,
             // access level and the visitor flag come from the other tabs.
-            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.AcsCommandAdd);
+            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.AddVisitor);
             // The result box is replaced, not appended, and the timestamp shows which run produced
             // it.
             txtResult.Text = DateTime.Now + Environment.NewLine + DriverManager.Instance.GetResultXml();
@@ -285,7 +285,7 @@ namespace Dalladex.AccessControl.Dsx.Views
             txtResult.Clear();
 
             ReadValuesFromUi();
-            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.AcsCommandEdit);
+            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.ModifyVisitor);
             txtResult.Text = DateTime.Now + Environment.NewLine + DriverManager.Instance.GetResultXml();
         }
 
@@ -294,7 +294,7 @@ namespace Dalladex.AccessControl.Dsx.Views
             txtResult.Clear();
 
             ReadValuesFromUi();
-            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.AcsCommandDelete);
+            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.DeleteVisitor);
             txtResult.Text = DateTime.Now + Environment.NewLine + DriverManager.Instance.GetResultXml();
         }
 
@@ -309,7 +309,7 @@ namespace Dalladex.AccessControl.Dsx.Views
             // Nothing is written unless every check passed.
             DriverManager.Instance.WriteAccessManagerSettingsToLobbyTrackTmpFile(_settingsFileName);
 
-            if (Localization.ShowSettingsSavedMessage())
+            if (Base.Localization.ShowSettingsSavedMessage())
                 Close();
         }
 
