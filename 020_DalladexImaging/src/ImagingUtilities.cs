@@ -139,7 +139,7 @@ namespace Dalladex.Imaging
         /// <param name="newHeight">The new image's height.</param>
         /// <param name="newWidth">The new image's width.</param>
         /// <returns></returns>
-        public static byte[] ResizeImage(byte[] imageBytes, int newHeight, int newWidth)
+        public static byte[] ResizeImage(this byte[] imageBytes, int newHeight, int newWidth)
         {
             if (imageBytes == null)
             {
@@ -223,7 +223,7 @@ namespace Dalladex.Imaging
         /// </summary>
         /// <param name="image">System.Image</param>
         /// <returns>byte array</returns>
-        public static byte[] ImageToJpegByteArray(Image image)
+        public static byte[] ImageToJpegByteArray(this Image image)
         {
             byte[] vals = null;
 
@@ -317,7 +317,7 @@ namespace Dalladex.Imaging
 
             // The cast to long is needed so the EncoderParameter constructor stores the quality as
             // the 64-bit value the JPEG encoder expects.
-            EncoderParameter qualityParam = new EncoderParameter(Encoder.Quality, (long)quality);
+            EncoderParameter qualityParam = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)quality);
             ImageCodecInfo jpegCodec = GetEncoderInfo("image/jpeg");
             EncoderParameters encoderParams = new EncoderParameters(1);
             encoderParams.Param[0] = qualityParam;

@@ -97,7 +97,8 @@ namespace Dalladex.Imaging
             // This is the caption set handed to the UI localizer for translation. Each constant
             // passed to Translate is expected to match an entry here.
             List<string> localizationCaptions = new List<string>() {
-                  JpgQualityDescriptionSuperb
+                  JpgQualityDescriptionDefault
+                , JpgQualityDescriptionSuperb
                 , JpgQualityDescriptionGood
                 , JpgQualityDescriptionNormal
                 , JpgQualityDescriptionAverage

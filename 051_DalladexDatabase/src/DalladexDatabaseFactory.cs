@@ -238,7 +238,7 @@ namespace Dalladex.Database
         /// </summary>
         public static DatabaseType ConvertAddressDbTypeToJdoDatabaseType(string addressDbType)
         {
-            // The codes are strings "0" to "6"; any other text, including null, maps to Unknown.
+            // The codes are strings "0" to "7"; any other text, including null, maps to Unknown.
             switch (addressDbType)
             {
                 case "0":
@@ -255,6 +255,8 @@ namespace Dalladex.Database
                     return DatabaseType.OleDbUdlFile;
                 case "6":
                     return DatabaseType.OleDbConnectionString;
+                case "7":
+                    return DatabaseType.MySql;
             }
             return DatabaseType.Unknown;
         }

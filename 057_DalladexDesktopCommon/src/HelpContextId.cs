@@ -187,6 +187,33 @@ namespace Dalladex.Desktop.Common
         WhatsNewHelpId = 100, 
         DesignExamplesHelpId = 101, 
         KeyShortcutsHelpId = 102,
+
+        // Names that other parts' dialogs use for the topics above.
+        Index = 0,
+        ActionHours = FrmActionHoursHelpId,
+        AddWatchListManager = FrmWatchListSettingsHelpId,
+        BorrowerLookup = FrmBorrowerLookupSettingsHelpId,
+        ImportLookup = FrmDbImportSettingsHelpId,
+        CaptureOptionsForm = FrmImageCaptureOptionsHelpId,
+        DatabaseConnectionSetting = FrmDatabaseConnectionSettingsHelpId,
+        DatabaseSettings = FrmDatabaseSettingsHelpId,
+        DbColumnFormatting = FrmImagePathSetupHelpId,
+        Filter = FrmJdoFilterHelpId,
+        FilterColumnValue = FrmJdoColumnValueHelpId,
+        FilterSave = FrmStoredFilterSaveAsHelpId,
+        LoadSavedFilter = FrmStoredFilterLoadHelpId,
+        GenerallistMaintSetupGeneralMaintenanceOptWghtTabDropdownlistsDropdownlist = FrmDropDownListPropertiesHelpId,
+        IndexingProcessImageExport = FrmImportExportImagesHelpId,
+        InsertSpecialCharacterAndHicCode39 = FrmInsertSpecialCharHelpId,
+        LdapConnections = FrmLdapConnectionListHelpId,
+        LoanPeriod = FrmWorkstationTaskSettingsHelpId,
+        MercuryConfigurationDialog = MercuryReaderConfigurationDialogHelpId,
+        ReportFieldFilters = FrmReportPrintHelpId,
+        SchemaEditor = FrmJdoSchemaHelpId,
+        SettingsBackgroundScanningWpfWindow = FrmWsBackgroundScanSettingsHelpId,
+        SettingsBatchImportWpfWindow = FrmBatchCheckInOutSettingsHelpId,
+        TranslationManager = FrmLanguageSettingsHelpId,
+        translation_manager = FrmL10TranslationListHelpId,
         
         /// <summary>
         /// Tracks the highest value in use, currently 337; raise it when a larger topic number is

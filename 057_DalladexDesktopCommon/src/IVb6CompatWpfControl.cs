@@ -1,3 +1,4 @@
+using System.Windows;
 using JetBrains.Annotations;
 
 namespace Dalladex.Desktop.Common

@@ -1,6 +1,6 @@
 using System.Runtime.InteropServices;
 using SyneRa;
-using Dalladex.Desktop.Common.Services.CommonDialogHelpers;
+using static Dalladex.Desktop.Common.Services.CommonDialogHelpers;
 
 namespace Dalladex.Desktop.Common
 {

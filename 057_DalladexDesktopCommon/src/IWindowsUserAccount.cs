@@ -1,4 +1,3 @@
-using SyneRa.Services;
 using System.Runtime.InteropServices;
 
 namespace Dalladex.Desktop.Common

@@ -43,7 +43,7 @@ namespace Dalladex.Desktop.Common
         internal const string CardSourceMemberAssets = "Assets";
         /// <summary>
         /// This is the fallback member word for any product not named in
-        /// GetTextForCardSourceMember, including WorkforceCenter and PortableCenter.
+        /// GetTextForCardSourceMember, including InventoryTrackMobile and InventoryTrack.
         /// </summary>
         internal const string CardSourceMemberGeneric = "Record";
         internal const string CardSourceMemberGenericPlural = "Records";
@@ -64,7 +64,7 @@ namespace Dalladex.Desktop.Common
         internal const string CardSourceGroupAsset = "Asset Group";
         internal const string CardSourceGroupsAsset = "Asset Groups";
         /// <summary>
-        /// The inventory group wording is only reached by WorkforceCenter and PortableCenter in
+        /// The inventory group wording is only reached by InventoryTrackMobile and InventoryTrack in
         /// GetTextForCardSourceGroup. There is no matching inventory member word.
         /// </summary>
         internal const string CardSourceGroupInventory = "Inventory Group";
@@ -729,38 +729,38 @@ namespace Dalladex.Desktop.Common
             string result;
             switch (Features.Instance().Product)
             {
-                // Product.None is grouped with the cardholder products. When no edition is set,
+                // Product.Unknown is grouped with the cardholder products. When no edition is set,
                 // the wording is "Cardholder" rather than the generic "Record".
-                case Product.None:
-                case Product.DalladexBrio:
-                case Product.Visitors:
+                case Product.Unknown:
+                case Product.IdFlow:
+                case Product.DalladexBadger:
                     result = isPlural ? CardSourceMemberCardholders : CardSourceMemberCardholder;
                     break;
-                case Product.DalladexArrive:
-                case Product.Receptionist:
+                case Product.LobbyTrack:
+                case Product.LobbyTrackMobile:
                     result = isPlural ? CardSourceMemberVisitors : CardSourceMemberVisitor;
                     break;
-                case Product.DalladexBase:
-                case Product.DalladexSnap_Base:
+                case Product.Eventleaf:
+                case Product.EventleafMobile:
                     result = isPlural ? CardSourceMemberAttendees : CardSourceMemberAttendee;
                     break;
-                case Product.DalladexGuard:
-                case Product.DalladexSnap_Guard:
+                case Product.TimeTrack:
+                case Product.TimeTrackMobile:
                     result = isPlural ? CardSourceMemberEmployees : CardSourceMemberEmployee;
                     break;
-                case Product.DalladexPass:
-                case Product.DalladexSnap_Pass:
+                case Product.SchoolTrack:
+                case Product.SchoolTrackMobile:
                     result = isPlural ? CardSourceMemberStudents : CardSourceMemberStudent;
                     break;
-                case Product.DalladexBuzz:
-                case Product.DalladexSnap_Buzz:
+                case Product.MemberTrack:
+                case Product.MemberTrackMobile:
                     result = isPlural ? CardSourceMemberMembers : CardSourceMemberMember;
                     break;
-                case Product.DalladexLabels:
+                case Product.LabelFlow:
                     result = isPlural ? CardSourceMemberLabels : CardSourceMemberLabel;
                     break;
-                case Product.DalladexCheck:
-                case Product.Roomservice:
+                case Product.AssetTrackMobile:
+                case Product.AssetTrack:
                     result = isPlural ? CardSourceMemberAssets : CardSourceMemberAsset;
                     break;
                 // Any product not listed, including ones added to Product later, falls back to
@@ -796,47 +796,47 @@ namespace Dalladex.Desktop.Common
         /// </summary>
         public static string GetTextForCardSourceGroup(bool isPlural, bool translate = true, bool capitalize = true)
         {
-            // This matches GetTextForCardSourceMember case for case, except that WorkforceCenter
-            // and PortableCenter get "Inventory Group" here. The member word for those two
+            // This matches GetTextForCardSourceMember case for case, except that InventoryTrackMobile
+            // and InventoryTrack get "Inventory Group" here. The member word for those two
             // products is still the generic "Record".
             string result;
             switch (Features.Instance().Product)
             {
-                // As in the member wording, Product.None uses the cardholder wording.
-                case Product.None:
-                case Product.DalladexBrio:
-                case Product.Visitors:
+                // As in the member wording, Product.Unknown uses the cardholder wording.
+                case Product.Unknown:
+                case Product.IdFlow:
+                case Product.DalladexBadger:
                     result = isPlural ? CardSourceGroupsCardholder : CardSourceGroupCardholder;
                     break;
-                case Product.DalladexArrive:
-                case Product.Receptionist:
+                case Product.LobbyTrack:
+                case Product.LobbyTrackMobile:
                     result = isPlural ? CardSourceGroupsVisitor : CardSourceGroupVisitor;
                     break;
-                case Product.DalladexBase:
-                case Product.DalladexSnap_Base:
+                case Product.Eventleaf:
+                case Product.EventleafMobile:
                     result = isPlural ? CardSourceGroupsAttendee : CardSourceGroupAttendee;
                     break;
-                case Product.DalladexGuard:
-                case Product.DalladexSnap_Guard:
+                case Product.TimeTrack:
+                case Product.TimeTrackMobile:
                     result = isPlural ? CardSourceGroupsEmployee : CardSourceGroupEmployee;
                     break;
-                case Product.DalladexPass:
-                case Product.DalladexSnap_Pass:
+                case Product.SchoolTrack:
+                case Product.SchoolTrackMobile:
                     result = isPlural ? CardSourceGroupsStudent : CardSourceGroupStudent;
                     break;
-                case Product.DalladexBuzz:
-                case Product.DalladexSnap_Buzz:
+                case Product.MemberTrack:
+                case Product.MemberTrackMobile:
                     result = isPlural ? CardSourceGroupsMember : CardSourceGroupMember;
                     break;
-                case Product.DalladexLabels:
+                case Product.LabelFlow:
                     result = isPlural ? CardSourceGroupsLabel : CardSourceGroupLabel;
                     break;
-                case Product.DalladexCheck:
-                case Product.Roomservice:
+                case Product.AssetTrackMobile:
+                case Product.AssetTrack:
                     result = isPlural ? CardSourceGroupsAsset : CardSourceGroupAsset;
                     break;
-                case Product.WorkforceCenter:
-                case Product.PortableCenter:
+                case Product.InventoryTrackMobile:
+                case Product.InventoryTrack:
                     result = isPlural ? CardSourceGroupsInventory : CardSourceGroupInventory;
                     break;
                 // Products with no case here get "Record Group" or "Record Groups".
@@ -867,28 +867,28 @@ namespace Dalladex.Desktop.Common
         /// </summary>
         public static string GetTextForCard(bool isPlural, bool translate = true, bool capitalize = true)
         {
-            // The product groupings here differ from the member and group methods. DalladexBase
-            // and Visitors print badges, but their member words are "Attendee" and "Cardholder".
+            // The product groupings here differ from the member and group methods. Eventleaf
+            // and DalladexBadger print badges, but their member words are "Attendee" and "Cardholder".
             string result;
             switch (Features.Instance().Product)
             {
                 // Badge wording is chosen for these five products.
-                case Product.DalladexArrive:
-                case Product.DalladexBase:
-                case Product.DalladexSnap_Base:
-                case Product.Receptionist:
-                case Product.Visitors:
+                case Product.LobbyTrack:
+                case Product.Eventleaf:
+                case Product.EventleafMobile:
+                case Product.LobbyTrackMobile:
+                case Product.DalladexBadger:
                     result = isPlural ? CardTextBadges : CardTextBadge;
                     break;
                 // Label wording covers the labels, asset and inventory products.
-                case Product.DalladexLabels:
-                case Product.DalladexCheck:
-                case Product.Roomservice:
-                case Product.WorkforceCenter:
-                case Product.PortableCenter:
+                case Product.LabelFlow:
+                case Product.AssetTrackMobile:
+                case Product.AssetTrack:
+                case Product.InventoryTrackMobile:
+                case Product.InventoryTrack:
                     result = isPlural ? CardTextLabels : CardTextLabel;
                     break;
-                // Every other product, including Product.None, uses "Card" or "Cards".
+                // Every other product, including Product.Unknown, uses "Card" or "Cards".
                 default:
                     result = isPlural ? CardTextCards : CardTextCard;
                     break;
@@ -915,20 +915,20 @@ namespace Dalladex.Desktop.Common
         /// <returns>"Sign In", "Return", "Add", or "Check In"</returns>
         public static string GetCheckInStringForProduct(bool translate = true, bool capitalize = true)
         {
-            // Only three products change the check-in verb. All others, including DalladexBrio and
-            // Receptionist, get "Check In".
+            // Only three products change the check-in verb. All others, including IdFlow and
+            // LobbyTrackMobile, get "Check In".
             string result;
             switch (Features.Instance().Product)
             {
-                // Roomservice gets "Return" here, but GetCheckOutStringForProduct has no
-                // Roomservice case, so it gets "Check Out" there.
-                case Product.Roomservice:
+                // AssetTrack gets "Return" here, but GetCheckOutStringForProduct has no
+                // AssetTrack case, so it gets "Check Out" there.
+                case Product.AssetTrack:
                     result = CheckInStringReturn;
                     break;
-                case Product.PortableCenter:
+                case Product.InventoryTrack:
                     result =  CheckInStringAdd;
                     break;
-                case Product.DalladexArrive:
+                case Product.LobbyTrack:
                     result = CheckInStringSignIn;
                     break;
                 default:
@@ -958,15 +958,15 @@ namespace Dalladex.Desktop.Common
         /// <returns>"Sign Out", "Remove", "Check Out"</returns>
         public static string GetCheckOutStringForProduct(bool translate = true, bool capitalize = true)
         {
-            // Only DalladexArrive and PortableCenter change the check-out verb. Every other
+            // Only LobbyTrack and InventoryTrack change the check-out verb. Every other
             // product gets "Check Out".
             string result;
             switch (Features.Instance().Product)
             {
-                case Product.DalladexArrive:
+                case Product.LobbyTrack:
                     result = CheckOutStringSignOut;
                     break;
-                case Product.PortableCenter:
+                case Product.InventoryTrack:
                     result = CheckOutStringRemove;
                     break;
                 default:
@@ -995,17 +995,17 @@ namespace Dalladex.Desktop.Common
         public static string GetCheckedInStringForProduct(bool translate = true, bool capitalize = true)
         {
             // The product cases mirror GetCheckInStringForProduct, so the verb and its past form
-            // agree for each product. For example, Roomservice gives "Return" and "Returned".
+            // agree for each product. For example, AssetTrack gives "Return" and "Returned".
             string result;
             switch (Features.Instance().Product)
             {
-                case Product.Roomservice:
+                case Product.AssetTrack:
                     result = CheckedInStringReturn;
                     break;
-                case Product.PortableCenter:
+                case Product.InventoryTrack:
                     result = CheckedInStringAdd;
                     break;
-                case Product.DalladexArrive:
+                case Product.LobbyTrack:
                     result = CheckedInStringSignIn;
                     break;
                 default:
@@ -1034,15 +1034,15 @@ namespace Dalladex.Desktop.Common
         /// <returns>"Signed Out", "Removed", "Checked Out"</returns>
         public static string GetCheckedOutStringForProduct(bool translate = true, bool capitalize = true)
         {
-            // The product cases mirror GetCheckOutStringForProduct. Roomservice falls to the
+            // The product cases mirror GetCheckOutStringForProduct. AssetTrack falls to the
             // default here as well and gets "Checked Out".
             string result;
             switch (Features.Instance().Product)
             {
-                case Product.DalladexArrive:
+                case Product.LobbyTrack:
                     result = CheckedOutStringSignOut;
                     break;
-                case Product.PortableCenter:
+                case Product.InventoryTrack:
                     result = CheckedOutStringRemove;
                     break;
                 default:

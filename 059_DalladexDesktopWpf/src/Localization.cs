@@ -2,14 +2,7 @@ using System;
 using System.Collections.Generic;
 using Dalladex.Desktop.Wpf.Views;
 using System.Windows.Interop;
-using SyneRa.Abstract;
-using SyneRa.ItemTrackingCollections;
-using SyneRa.Misc;
-using SyneRa.Reports;
-using SyneRa.SQL;
 using Dalladex.Desktop.Common;
-using Dalladex.Localization;
-using Application = SyneRa.SQL.Application;
 using Dalladex.UiLocalization;
 using Dalladex.WorkstationTaskSettings;
 

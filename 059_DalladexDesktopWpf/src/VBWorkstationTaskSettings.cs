@@ -80,7 +80,7 @@ namespace Dalladex.Desktop.Wpf
         /// <summary>
         /// The WPF task settings view
         /// </summary>
-        private WorkstationTaskSettings workstationTaskSettings;
+        private Views.WorkstationTaskSettings workstationTaskSettings;
 
         #endregion
 
@@ -475,7 +475,7 @@ namespace Dalladex.Desktop.Wpf
         private void InitializeComponent()
         {
             this.taskSettings = new ElementHost();
-            this.workstationTaskSettings = new WorkstationTaskSettings();
+            this.workstationTaskSettings = new Views.WorkstationTaskSettings();
             this.SuspendLayout();
 
             this.taskSettings.Location = new System.Drawing.Point(0, 0);

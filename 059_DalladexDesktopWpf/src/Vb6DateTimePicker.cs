@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using Dalladex.Desktop.Common;
 using SyneRa.Exceptions;
-using Dalladex.Localization;
 using System.Runtime.InteropServices;
 using System.Windows.Input;
 using Dalladex.UiLocalization;

@@ -1,6 +1,5 @@
 using System.Runtime.InteropServices;
 using Dalladex.Desktop.Common;
-using Dalladex.Desktop.Interfaces.ActiveXServers.Wpf;
 
 namespace Dalladex.Desktop.Wpf
 {

@@ -225,7 +225,7 @@ namespace Dalladex.Licensing
             try
             {
                 // default edition
-                if (product == Product.Undefined || Features.Instance().Edition == Edition.Enterprise)
+                if (product == Product.Unknown || Features.Instance().Edition == Edition.Enterprise)
                 {
                     return true;
                 }
@@ -331,6 +331,7 @@ namespace Dalladex.Licensing
             return (Product)product;
         }
 
+#if false // vendor-side key generator: it mints valid keys, so it is kept out of the build
         internal static void GenerateLicenseKeyFile(Product product, Edition edition, long startSerial, long numberOfKeys, string fileName, bool formatForSql)
         {
             try
@@ -392,6 +393,7 @@ namespace Dalladex.Licensing
                 return string.Empty;
             }
         }
+#endif
 
         private static bool IsLicenseKeyFormatValid(ref string licenseKey)
         {
@@ -411,13 +413,13 @@ namespace Dalladex.Licensing
                 case Edition.Enterprise:
                     return (product == Product.DalladexTax) || (product == Product.DalladexRemittance);
                 
-                case Edition.Pro:
+                case Edition.Professional:
                     return (product == Product.DalladexTax) || (product == Product.DalladexPayCheckPro);
                 
                 case Edition.Standard:
                     return product == Product.DalladexTax;
                 
-                case Edition.Starter:
+                case Edition.Intro:
                     return product == Product.DalladexTax;
                 
                 case Edition.Trial:
@@ -776,6 +778,7 @@ namespace Dalladex.Licensing
             return false;
         }
 
+#if false // vendor-side key generator: it mints valid keys, so it is kept out of the build
         internal static string GenerateActivationKey(string licenseKey, string hardwareId, DateTime issueDate, long activationDays)
         {
             try
@@ -801,6 +804,7 @@ namespace Dalladex.Licensing
                 return string.Empty;
             }
         }
+#endif
 
         /// <summary>
         /// Generates deactivation key
@@ -858,7 +862,7 @@ namespace Dalladex.Licensing
 
                 string response;
                 var result = new WebManager().GetHttpResponse(retrieveActivationInfoFromServerUrl, out response);
-                if ((result == TelnerenWebRequestErrors.telnerenNoError) && !ParseActivationInfoServerResponse(response, out registeredHardwareId, out registeredActivationKey))
+                if ((result == TelnerenWebRequestErrors.None) && !ParseActivationInfoServerResponse(response, out registeredHardwareId, out registeredActivationKey))
                 {
                     return false;
                 }
@@ -909,7 +913,7 @@ namespace Dalladex.Licensing
                     GetMachineNameForUrl());
 
                 string responseText;
-                if (new WebManager().GetHttpResponse(getActivationKeyFromServer, out responseText) == TelnerenWebRequestErrors.telnerenNoError)
+                if (new WebManager().GetHttpResponse(getActivationKeyFromServer, out responseText) == TelnerenWebRequestErrors.None)
                 {
                     activationKey = ParseActivationServerResponse(responseText);
                 }
@@ -938,7 +942,7 @@ namespace Dalladex.Licensing
                     GetMachineNameForUrl());
 
                 string responseText;
-                if (new WebManager().GetHttpResponse(getLicenseMustBeDisabledFromServer, out responseText) == TelnerenWebRequestErrors.telnerenNoError)
+                if (new WebManager().GetHttpResponse(getLicenseMustBeDisabledFromServer, out responseText) == TelnerenWebRequestErrors.None)
                 {
                     return responseText != "0";
                 }

@@ -37,6 +37,7 @@ namespace Dalladex.Database.ConnectionInfo
                 case DatabaseType.OdbcNamedDsn:
                 case DatabaseType.OleDbUdlFile:
                 case DatabaseType.JltFile:
+                case DatabaseType.MySql:
                     // For these types Location holds a file, DSN or server path; for a
                     // connection-string type it holds the full string.
                     databaseConnectionInfo.DataSource = XmlUtilities.GetNodeValue(addressNode, "Location");

@@ -89,7 +89,7 @@ namespace Dalladex.Desktop.Common.Services
                 }
             }
             // Product.None is returned only after a handled exception.
-            return Product.None;
+            return Product.Unknown;
         }
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace Dalladex.Desktop.Common.Services
             {
                 var selectedDesktopProduct = WorkstationDataManager.Instance().SelectedDesktopProduct;
                 // None means no product is chosen, so the install check is skipped.
-                if (selectedDesktopProduct == Product.None)
+                if (selectedDesktopProduct == Product.Unknown)
                 {
                     return false;
                 }
@@ -211,7 +211,7 @@ namespace Dalladex.Desktop.Common.Services
                     throw;
                 }
             }
-            return DatabaseType.None;
+            return DatabaseType.Unknown;
         }
 
         /// <summary>
@@ -251,7 +251,7 @@ namespace Dalladex.Desktop.Common.Services
         {
             try
             {
-                return VeldaVioDataManager.Instance().GetIdNameDictionary<CardSourceTable, CardSource>();
+                return VeldaVioDataManager.Instance().GetIdNameDictionary<CardSourceTable, VeldaVio.Models.CardSource>();
             }
             //Linked to EntityFramework Errors: System.Data.EntityCommandExecutionException & System.Data.EntityException
             catch (System.Data.EntityCommandExecutionException)

@@ -10,7 +10,6 @@ namespace stdole
     [ComImport]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [Guid("BEF6E003-A874-101A-8BBA-00AA00300CAB")]
-    [TypeIdentifier]
     [System.Reflection.DefaultMember("Name")]
     public interface IFontDisp
     {

@@ -10,7 +10,6 @@ namespace stdole
     [ComImport]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [Guid("7BF80981-BF32-101A-8BBB-00AA00300CAB")]
-    [TypeIdentifier]
     [System.Reflection.DefaultMember("Handle")]
     public interface IPictureDisp
     {

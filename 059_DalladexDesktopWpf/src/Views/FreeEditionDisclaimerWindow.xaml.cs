@@ -19,7 +19,7 @@ namespace Dalladex.Desktop.Wpf.Views
             textBlock1.Text = UiLocalizationUtilities.Translate("(1) This software is provided \"AS IS\" and with no warranty.");
             textBlock2.Text = UiLocalizationUtilities.Translate("(2) This software is not eligible to receive phone or e-mail technical support.");
             textBlock3.Text = UiLocalizationUtilities.Translate("(3) Some functionality has been limited or removed.");
-            textBlockCopyright.Text = UiLocalizationUtilities.Translate(Core.Localization.CopyrightMessage);
+            textBlockCopyright.Text = UiLocalizationUtilities.Translate(Localization.CopyrightMessage);
             UiLocalizationUtilities.LocalizeWindow(this);
         }
 

@@ -109,11 +109,11 @@ namespace Dalladex.Desktop.Wpf.Views
             RecordCenterHyperlabel.Text = UiLocalizationUtilities.Translate("Manage Records");
             // The print caption fills its <ST> placeholder with the localized card wording, so
             // this text differs from a plain lookup.
-            PrintHyperlabel.Text = UiLocalizationUtilities.Translate("Print <ST>", Localization.GetTextForCard(true, true, true));
+            PrintHyperlabel.Text = UiLocalizationUtilities.Translate("Print <ST>", Common.Localization.GetTextForCard(true, true, true));
             VisitListHyperlabel.Text = UiLocalizationUtilities.Translate("Visit List");
-            // Under the Ees product the check-in and check-out rows are captioned as re-entry
+            // Under the LobbyTrack product the check-in and check-out rows are captioned as re-entry
             // tasks. The WsTask values and handlers stay the same.
-            if (Features.Instance().Product == Product.Ees)
+            if (Features.Instance().Product == Product.LobbyTrack)
             {
                 CheckInHyperlabel.Text = UiLocalizationUtilities.Translate("Re-Entry Check In");
                 CheckOutHyperlabel.Text = UiLocalizationUtilities.Translate("Re-Entry Check Out");
@@ -186,7 +186,7 @@ namespace Dalladex.Desktop.Wpf.Views
 
         /// <summary>
         /// Places the rows in the order used by the current product. Rows 1 to 16 are reassigned
-        /// for each product. Rows 17 to 22 keep the positions set in the XAML. The Ees layout moves
+        /// for each product. Rows 17 to 22 keep the positions set in the XAML. The LobbyTrack layout moves
         /// Registration up to row 2 and puts CheckIn and CheckOut directly after SignOut. Every
         /// other product puts them after Audit.
         /// </summary>
@@ -194,7 +194,7 @@ namespace Dalladex.Desktop.Wpf.Views
         {
             Product product = Features.Instance().Product;
             // Needs to stay  in sync with the vb6 code
-            if (product == Product.Ees)
+            if (product == Product.LobbyTrack)
             {
                 Grid.SetRow(PreRegistrationHyperlabel, 1);
                 Grid.SetRow(RegistrationHyperlabel, 2);
@@ -333,7 +333,7 @@ namespace Dalladex.Desktop.Wpf.Views
                         return false;
                     }
                     // CheckIn and CheckOut share one rule. Any of the three check-in or check-out
-                    // light-client tasks brings up both rows, so the Ees "Re-Entry" captions
+                    // light-client tasks brings up both rows, so the LobbyTrack "Re-Entry" captions
                     // appear together.
                     return !isLightClient || lightClientTask == DataCenterTasks.CheckIn || lightClientTask == DataCenterTasks.CheckOut || lightClientTask == DataCenterTasks.ReEntryCheckInOut;
                 case Enums.WsTask.SignOut:

@@ -118,12 +118,12 @@ namespace Dalladex.Desktop.Common.Views.Database
         {
             switch(listMode)
             {
-                case DatabaseFieldListMode.InsertField:
+                case DatabaseFieldListMode.Insert:
                     this.Text = UiLocalizationUtilities.Translate("Insert Database Field");
                     lblCaption.Text = UiLocalizationUtilities.Translate("Select a database field to be inserted");
                     OkButton.Text = UiLocalizationUtilities.Translate("Insert");
                     break;
-                case DatabaseFieldListMode.ChooseDropdownList:
+                case DatabaseFieldListMode.Select:
                     this.Text = UiLocalizationUtilities.Translate("Select Database Field");
                     lblCaption.Text = UiLocalizationUtilities.Translate("Select a database field and the list of field values will be used to create the drop-down list.");
                     this.OkButton.Text = UiLocalizationUtilities.Translate("Select");
