@@ -46,7 +46,7 @@ namespace Dalladex.AccessControl.ShiCCure800
 					lock (_transferLock)
 					{
 						DalladexFileLogger.Instance().Write("ExecuteCommand Command: " + command, MessageType.Info);
-						// Each call starts from a fresh Success result. Only SendTestMessage or
+						// Each call starts from a fresh Success result. Only Unknown or
 						// the catch block changes the code, and the return value is true only for
 						// Success.
 						CommandResult = new CommandResult
@@ -64,36 +64,36 @@ namespace Dalladex.AccessControl.ShiCCure800
 						var node = root.SelectSingleNode("settings/data");
 						_settingsMapping.LoadSettings(node);
 
-						// Advanced options are optional. When the node is absent, values from an
-						// earlier call stay in place because this instance lives for the whole
-						// process.
-						node = root.SelectSingleNode("settings/data/" + _advancedOptions.XmlTag);
+						// Advanced options are optional; the settings window saves them beside
+						// the data element. When the node is absent, values from an earlier call
+						// stay in place because this instance lives for the whole process.
+						node = root.SelectSingleNode("settings/" + _advancedOptions.XmlTag);
 						if (node != null)
 							_advancedOptions.ReadXml(node.OuterXml);
 
 						switch (command)
 						{
-							case AcsCommands.SendTestMessage:
-								// A test message always reports Unknown, so ExecuteCommand returns
+							case AcsCommands.Unknown:
+								// A test message always reports UnknownError, so ExecuteCommand returns
 								// false for it.
-								CommandResult.ResultCode = AcsCommandResultCodes.Unknown;
+								CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
 								break;
 
-							case AcsCommands.Enroll:
-							case AcsCommands.Update:
+							case AcsCommands.AddVisitor:
+							case AcsCommands.ModifyVisitor:
 								_settingsMapping.LoadRecordValues(recordValuesXml, xmlRecordValuesTag);
 								AppendCsv(false);
 								break;
 
-							case AcsCommands.Delete:
-							case AcsCommands.Terminate:
-								// Delete and Terminate still append a row, flagged Deleted,
+							case AcsCommands.DeleteVisitor:
+							case AcsCommands.DeactivateVisitor:
+								// Delete and Deactivate still append a row, flagged Deleted,
 								// carrying only the entry date and the card number.
 								_settingsMapping.LoadRecordValues(recordValuesXml, xmlRecordValuesTag);
 								AppendCsv(true);
 								break;
 
-							case AcsCommands.GetCardNumber:
+							case AcsCommands.GetBadgeIdColumnName:
 								// No record values are loaded for this command. The result text
 								// comes from the settings mapping alone.
 								CommandResult.ResultText = _settingsMapping.GetRecordField("CardNumber");
@@ -108,7 +108,7 @@ namespace Dalladex.AccessControl.ShiCCure800
 					if (exception.HandleException())
 						throw;
 
-					CommandResult.ResultCode = AcsCommandResultCodes.Unknown;
+					CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
 					CommandResult.ErrorMessage = exception.Message;
 				}
 
@@ -201,12 +201,21 @@ namespace Dalladex.AccessControl.ShiCCure800
                 row["MiddleName"] = _settingsMapping.GetRecordValue("MiddleName");
                 row["LastName"] = _settingsMapping.GetRecordValue("LastName");
                 row["PIN"] = _settingsMapping.GetRecordValue("PIN");
-                row["ActivationDateTime"] = _settingsMapping.GetRecordValue("ActivationDateTime");
-                row["ExpirationDateTime"] = _settingsMapping.GetRecordValue("ExpirationDateTime");
+                row["ActivationDateTime"] = DateValue(_settingsMapping.GetRecordValue("ActivationDateTime"));
+                row["ExpirationDateTime"] = DateValue(_settingsMapping.GetRecordValue("ExpirationDateTime"));
                 row["ClearanceKey"] = _settingsMapping.GetRecordValue("ClearanceKey");
             }
             
             csvWriter.WriteLine(row);
+        }
+
+        /// <summary>
+        /// An unmapped or empty date stays DBNull and gives an empty field; a DateTime column
+        /// refuses an empty string.
+        /// </summary>
+        static object DateValue(string value)
+        {
+            return string.IsNullOrEmpty(value) ? (object)DBNull.Value : value;
         }
 	}
 }

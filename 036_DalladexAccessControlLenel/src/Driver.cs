@@ -20,7 +20,7 @@ namespace Dalladex.AccessControl.Lenel
 
         /// <summary>
         /// Reconnects lazily. It returns null when login fails, and every query built on it then
-        /// throws, which the callers' catch blocks turn into a Failed or empty result.
+        /// throws, which the callers' catch blocks turn into an UnknownError or empty result.
         /// </summary>
         private ManagementScope GetScope { get {
 
@@ -68,7 +68,7 @@ namespace Dalladex.AccessControl.Lenel
                         throw;
                     }
 
-                    return AcsCommandResultCodes.UnAuthorized;
+                    return AcsCommandResultCodes.Unauthorized;
                 }
                 catch (System.Runtime.InteropServices.COMException c)
                 {
@@ -77,9 +77,9 @@ namespace Dalladex.AccessControl.Lenel
                         throw;
                     }
 
-                    // A COMException here is reported as TimeOut, because an unreachable server
+                    // A COMException here is reported as ConnectionTimeout, because an unreachable server
                     // typically surfaces as RPC or COM errors.
-                    return AcsCommandResultCodes.TimeOut;
+                    return AcsCommandResultCodes.ConnectionTimeout;
                 }
                 catch (Exception e)
                 {
@@ -88,7 +88,7 @@ namespace Dalladex.AccessControl.Lenel
                         throw;
                     }
 
-                    return AcsCommandResultCodes.Failed;
+                    return AcsCommandResultCodes.UnknownError;
                 }
 
                 return AcsCommandResultCodes.Success;
@@ -195,7 +195,7 @@ namespace Dalladex.AccessControl.Lenel
 
                     DalladexFileLogger.Instance().Write("ExecuteCommand::Command: " + command);
 
-                    if (command == AcsCommands.ReadBadgeId)
+                    if (command == AcsCommands.GetBadgeIdColumnName)
                     {
                         GetBadgeIdColumnName();
                         return;
@@ -209,18 +209,18 @@ namespace Dalladex.AccessControl.Lenel
 
                     switch (command)
                     {
-                        case AcsCommands.Add:
+                        case AcsCommands.AddVisitor:
                             AddVisitor(dataToTransfer);
                             break;
-                        case AcsCommands.Expire:
-                        case AcsCommands.Remove:
+                        case AcsCommands.DeactivateVisitor:
+                        case AcsCommands.DeleteVisitor:
                             DeleteVisitor(dataToTransfer);
                             break;
-                        case AcsCommands.Update:
+                        case AcsCommands.ModifyVisitor:
                             DeleteVisitor(dataToTransfer);
                             AddVisitor(dataToTransfer);
                             break;
-                        case AcsCommands.ReadBadgeId:
+                        case AcsCommands.GetBadgeIdColumnName:
                             GetBadgeIdColumnName();
                             break;
                     }
@@ -252,7 +252,7 @@ namespace Dalladex.AccessControl.Lenel
                     throw;
                 }
 
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Failed;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                 DriverManager.Instance.CommandResult.ResultText = string.Empty;
             }
         }
@@ -264,7 +264,7 @@ namespace Dalladex.AccessControl.Lenel
                 try
                 {
                     // Returning here leaves the result code set by the check, such as
-                    // CardNumberIsUsed or InvalidCardNumber, and creates no person record.
+                    // BadgeIdInUse or InvalidBadgeId, and creates no person record.
                     if (!IsLenelCardNumberAvailable(dataToTransfer))
                     {
                         return;
@@ -273,12 +273,14 @@ namespace Dalladex.AccessControl.Lenel
                     // The visitor or cardholder class chosen here must match the one DeleteVisitor
                     // later picks from the same card type. Otherwise the delete query looks in the
                     // wrong class.
-                    var mngClass = IsVisitorClass(dataToTransfer.LenelCardType) ? new ManagementClass(GetScope, new ManagementPath("Lnl_Visitor"), null) : new ManagementClass(GetScope, new ManagementPath("Lnl_Cardholder"), null);
+                    // The badge type is the one chosen in the setup window (the settings'
+                    // mapping); the record values carry none.
+                    var mngClass = IsVisitorClass(DriverManager.Instance.Settings.FieldMappings.LenelCardType) ? new ManagementClass(GetScope, new ManagementPath("Lnl_Visitor"), null) : new ManagementClass(GetScope, new ManagementPath("Lnl_Cardholder"), null);
                     var mngObject = mngClass.CreateInstance();
 
                     if (mngObject == null)
                     {
-                        SetResultException(AcsCommandResultCodes.Failed, null);
+                        SetResultException(AcsCommandResultCodes.UnknownError, null);
                         return;
                     }
 
@@ -298,7 +300,7 @@ namespace Dalladex.AccessControl.Lenel
                     // empty mapping is treated as a failure too.
                     if (string.IsNullOrEmpty(dataToTransfer.LenelRecordId) || string.IsNullOrEmpty(DriverManager.Instance.Settings.FieldMappings.LenelRecordId))
                     {
-                        SetResultException(AcsCommandResultCodes.Failed, null);
+                        SetResultException(AcsCommandResultCodes.UnknownError, null);
                         return;
                     }
 
@@ -306,7 +308,7 @@ namespace Dalladex.AccessControl.Lenel
 
                     // If the badge cannot be assigned, the new person is rolled back so that no
                     // record without a badge is left behind. DeleteVisitor overrides the result
-                    // code, so Failed is set again afterwards.
+                    // code, so UnknownError is set again afterwards.
                     if (!AssignCardToVisitor(dataToTransfer))
                     {
                         DriverManager.Instance.CommandResult.DbColumnUpdates.Clear();
@@ -315,7 +317,7 @@ namespace Dalladex.AccessControl.Lenel
 
                         DeleteVisitor(dataToTransfer);
 
-                        DriverManager.Instance.CommandResult.ResultCode= AcsCommandResultCodes.Failed;
+                        DriverManager.Instance.CommandResult.ResultCode= AcsCommandResultCodes.UnknownError;
                         return;
                     }
                 }
@@ -326,7 +328,7 @@ namespace Dalladex.AccessControl.Lenel
                         throw;
                     }
 
-                    SetResultException(AcsCommandResultCodes.Failed, e);
+                    SetResultException(AcsCommandResultCodes.UnknownError, e);
                     return;
                 }
 
@@ -344,7 +346,7 @@ namespace Dalladex.AccessControl.Lenel
 
                     if (string.IsNullOrEmpty(cardNumber))
                     {
-                        SetResultException(AcsCommandResultCodes.InvalidCardNumber, null);
+                        SetResultException(AcsCommandResultCodes.InvalidBadgeId, null);
                         return false;
                     }
 
@@ -360,7 +362,7 @@ namespace Dalladex.AccessControl.Lenel
 
                     if (string.IsNullOrEmpty(cardTypeId))
                     {
-                        SetResultException(AcsCommandResultCodes.Failed, null);
+                        SetResultException(AcsCommandResultCodes.UnknownError, null);
                         return false;
                     }
 
@@ -371,7 +373,7 @@ namespace Dalladex.AccessControl.Lenel
 
                     if (mngObject == null)
                     {
-                        SetResultException(AcsCommandResultCodes.Failed, null);
+                        SetResultException(AcsCommandResultCodes.UnknownError, null);
                         return false;
                     }
 
@@ -406,7 +408,7 @@ namespace Dalladex.AccessControl.Lenel
 
                     if (string.IsNullOrEmpty(dataToTransfer.CardNumber) || string.IsNullOrEmpty(DriverManager.Instance.Settings.FieldMappings.CardNumber))
                     {
-                        SetResultException(AcsCommandResultCodes.Failed, null);
+                        SetResultException(AcsCommandResultCodes.UnknownError, null);
                         return false;
                     }
                     
@@ -429,7 +431,7 @@ namespace Dalladex.AccessControl.Lenel
                         throw;
                     }
 
-                    SetResultException(AcsCommandResultCodes.Failed, e);
+                    SetResultException(AcsCommandResultCodes.UnknownError, e);
                     return false;
                 }
 
@@ -522,12 +524,12 @@ namespace Dalladex.AccessControl.Lenel
                 {
                     if (string.IsNullOrEmpty(cardNumber))
                     {
-                        SetResultException(AcsCommandResultCodes.InvalidCardNumber, null);
+                        SetResultException(AcsCommandResultCodes.InvalidBadgeId, null);
                         return false;
                     }
 
                     // Convert.ToInt64 makes sure only a number reaches the query text. Input that
-                    // is not numeric throws and is reported as Failed.
+                    // is not numeric throws and is reported as UnknownError.
                     ObjectQuery query = new ObjectQuery("SELECT * FROM Lnl_Badge WHERE ID = " + Convert.ToInt64(cardNumber));
                     var searcher = new ManagementObjectSearcher(GetScope, query);
                     foreach (ManagementObject queryObj in searcher.Get())
@@ -542,7 +544,7 @@ namespace Dalladex.AccessControl.Lenel
                         throw;
                     }
 
-                    SetResultException(AcsCommandResultCodes.Failed, e);
+                    SetResultException(AcsCommandResultCodes.UnknownError, e);
                     return false;
                 }
 
@@ -568,7 +570,7 @@ namespace Dalladex.AccessControl.Lenel
                     {
                         // The class is picked from the card type, so the type mapping must not
                         // change between add and delete.
-                        var enablePullOver = IsVisitorClass(lenelFieldMappings.LenelCardType) ? "Lnl_Visitor" : "Lnl_Cardholder";
+                        var enablePullOver = IsVisitorClass(DriverManager.Instance.Settings.FieldMappings.LenelCardType) ? "Lnl_Visitor" : "Lnl_Cardholder";
                         ObjectQuery query = new ObjectQuery("SELECT * FROM " + enablePullOver + " WHERE ID = " + Convert.ToInt64(lenelFieldMappings.LenelRecordId));
                         var searcher = new ManagementObjectSearcher(GetScope, query);
                         foreach (ManagementObject queryObj in searcher.Get())
@@ -584,7 +586,7 @@ namespace Dalladex.AccessControl.Lenel
                         throw;
                     }
 
-                    DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Failed;
+                    DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                     return;
                 }
                 finally
@@ -600,7 +602,7 @@ namespace Dalladex.AccessControl.Lenel
         /// <summary>
         /// A number counts as available when no badge has it, when the badge's STATUS is not "1",
         /// or when the badge already belongs to this record. Any exception, including a card number
-        /// that is not numeric, ends in InvalidCardNumber.
+        /// that is not numeric, ends in InvalidBadgeId.
         /// </summary>
         private bool IsLenelCardNumberAvailable(LenelFieldMappings dataToTransfer)
         {
@@ -639,7 +641,7 @@ namespace Dalladex.AccessControl.Lenel
                         return true;
                     }
 
-                    DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.CardNumberIsUsed;
+                    DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.BadgeIdInUse;
                     return false;
                 }
                 catch (Exception e)
@@ -650,7 +652,7 @@ namespace Dalladex.AccessControl.Lenel
                     }
                 }
 
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.InvalidCardNumber;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.InvalidBadgeId;
             }
 
             return false;

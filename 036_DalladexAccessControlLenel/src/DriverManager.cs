@@ -83,7 +83,7 @@ namespace Dalladex.AccessControl.Lenel
         {
           lock (TransferLock)
           {
-            DalladexFileLogger.Instance().Write($"ExecuteCommand: Command: {command}", MessageType.Information);
+            DalladexFileLogger.Instance().Write($"ExecuteCommand: Command: {command}", MessageType.Info);
 
             // Settings are rebuilt before loading so mappings from a previous command never carry
             // over into this one.
@@ -140,7 +140,7 @@ namespace Dalladex.AccessControl.Lenel
 
             CommandResult.Command = command;
 
-            DalladexFileLogger.Instance().Write($"DebugExecuteCommand: {command}", MessageType.Information);
+            DalladexFileLogger.Instance().Write($"DebugExecuteCommand: {command}", MessageType.Info);
 
             _lenelDriver.ExecuteCommand(dataToTransfer, command);
           }
@@ -388,7 +388,7 @@ namespace Dalladex.AccessControl.Lenel
             recordValuesDoc.Load(xmlReader);
 
             // Each mapping names a record column; the value found there becomes the field sent to
-            // the server. Card type and social security number are not copied here.
+            // the server. The card type is not copied here: it is a setting, not a record column.
             _lenelDataToTransfer.CardNumber = recordValuesDoc.GetRecordColumnValue(Settings.FieldMappings.CardNumber);
 
             _lenelDataToTransfer.LenelAccessLevel = recordValuesDoc.GetRecordColumnValue(Settings.FieldMappings.LenelAccessLevel);
@@ -400,6 +400,8 @@ namespace Dalladex.AccessControl.Lenel
             _lenelDataToTransfer.MiddleName = recordValuesDoc.GetRecordColumnValue(Settings.FieldMappings.MiddleName);
 
             _lenelDataToTransfer.LastName = recordValuesDoc.GetRecordColumnValue(Settings.FieldMappings.LastName);
+
+            _lenelDataToTransfer.SocialSecurityNumber = recordValuesDoc.GetRecordColumnValue(Settings.FieldMappings.SocialSecurityNumber);
 
             _lenelDataToTransfer.EnableDate = recordValuesDoc.GetRecordColumnValue(Settings.FieldMappings.EnableDate);
 

@@ -5,8 +5,8 @@ using SyneRa;
 namespace Dalladex.AccessControl.Lenel
 {
     /// <summary>
-    /// Server connection settings, stored as XML. The password goes through Encryption before it is
-    /// written and again when it is read.
+    /// Server connection settings, stored as XML. The password is encrypted when it is written and
+    /// decrypted when it is read.
     /// </summary>
     internal class LenelConnectionSettings : DalladexBaseClass<LenelConnectionSettings>
     {
@@ -51,9 +51,7 @@ namespace Dalladex.AccessControl.Lenel
                     Username = reader.ReadString();
                     break;
                 case "password":
-                    // The value read is passed through EncryptString again rather than being
-                    // decrypted, so Password holds the encrypted form of the stored text.
-                    Password = Encryption.EncryptString(reader.ReadString());
+                    Password = Encryption.DecryptString(reader.ReadString());
                     break;
             }
         }

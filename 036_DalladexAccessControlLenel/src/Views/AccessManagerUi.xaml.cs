@@ -86,7 +86,7 @@ namespace Dalladex.AccessControl.Lenel.Views
         public void ExitApp()
         {
             // Closing only happens when the user confirms the prompt.
-            if (Localization.ShowCloseAccessManagerMessage())
+            if (Dalladex.AccessControl.Base.Localization.ShowCloseAccessManagerMessage())
             {
                 Close();
             }
@@ -115,7 +115,7 @@ namespace Dalladex.AccessControl.Lenel.Views
             AcsCommandResultCodes loginResultCode = DriverManager.Instance.Login();
 
             // parse the result to determine the error message
-            if (loginResultCode == AcsCommandResultCodes.ServerCommunicationError)
+            if (loginResultCode == AcsCommandResultCodes.ConnectionTimeout)
             {
                 // Each failure path reports 100 and then sleeps on the worker thread. The UI stays
                 // responsive while the message is shown, and the panel is hidden again only when
@@ -126,7 +126,7 @@ namespace Dalladex.AccessControl.Lenel.Views
                 return;
             }
 
-            if (loginResultCode == AcsCommandResultCodes.InvalidLogin)
+            if (loginResultCode == AcsCommandResultCodes.Unauthorized)
             {
                 worker.ReportProgress(100, UiLocalizationUtilities.Translate("Unable to login to server, check user name and password"));
                 // sleep so the user can see the error message
@@ -260,7 +260,7 @@ namespace Dalladex.AccessControl.Lenel.Views
 
             // The window closes only if the user confirms the saved-settings prompt. Otherwise it
             // stays open after writing.
-            if (Localization.ShowSettingsSavedMessage())
+            if (Dalladex.AccessControl.Base.Localization.ShowSettingsSavedMessage())
             {
                 Close();
             }

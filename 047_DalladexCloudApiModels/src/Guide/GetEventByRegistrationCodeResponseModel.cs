@@ -14,6 +14,6 @@ namespace Dalladex.Cloud.Api.Models.Guide
 		/// Gets or sets a summary of the event information, e.g. the name of the event and whether or not
 		/// the event has mobile apps enabled.
 		/// </summary>
-		public EventInfoModel EventInfo { get; set; }
+		public EventSummaryModel EventInfo { get; set; }
 	}
 }
