@@ -46,7 +46,7 @@ namespace Dalladex.AccessControl.JohnsonControls
           // instance state.
           lock (_transferLock)
           {
-            DalladexFileLogger.Instance().Write(@"ExecuteCommand Command: " + command, MessageType.Normal);
+            DalladexFileLogger.Instance().Write(@"ExecuteCommand Command: " + command, MessageType.Info);
             CommandResult = new CommandResult
             {
               Command = command,
@@ -66,18 +66,18 @@ namespace Dalladex.AccessControl.JohnsonControls
 
             switch (command)
             {
-              case AcsCommands.StartCommunications:
+              case AcsCommands.Unknown:
                 // Starting communications is reported as not successful.
-                CommandResult.ResultCode = AcsCommandResultCodes.Other;
+                CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                 break;
-              case AcsCommands.AddUser:
-              case AcsCommands.AddCard:
-              case AcsCommands.UpdateUser:
-              case AcsCommands.DeleteUser:
+              case AcsCommands.AddVisitor:
+              case AcsCommands.ModifyVisitor:
+              case AcsCommands.DeactivateVisitor:
+              case AcsCommands.DeleteVisitor:
                 _settingsMapping.LoadRecordValues(recordValuesXml, @"/recordvalues");
                 ChangeUser(command);
                 break;
-              case AcsCommands.GetCardCode:
+              case AcsCommands.GetBadgeIdColumnName:
                 CommandResult.ResultText = _settingsMapping.GetRecordField("Badge");
                 break;
             }
@@ -89,7 +89,7 @@ namespace Dalladex.AccessControl.JohnsonControls
           // CommandResult.
           if (ex.HandleException())
             throw;
-          CommandResult.ResultCode = AcsCommandResultCodes.Other;
+          CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
           CommandResult.ErrorMessage = ex.Message;
         }
       }
@@ -119,7 +119,7 @@ namespace Dalladex.AccessControl.JohnsonControls
       newUser["ID"] = _settingsMapping.GetRecordValue("ID");
       // Deletes send only identity fields; optional fields are left out when empty so the row
       // keeps its defaults.
-      if (command != AcsCommands.DeleteUser)
+      if (command != AcsCommands.DeleteVisitor)
       {
         newUser["FirstName"] = _settingsMapping.GetRecordValue("FirstName");
         var middleName = _settingsMapping.GetRecordValue("MiddleName");
@@ -179,8 +179,8 @@ namespace Dalladex.AccessControl.JohnsonControls
       {
         Thread.Sleep(100);
         // Opens a new connection each time; a failed open or an empty result simply waits for the
-        // next try.
-        using (target = new DatabaseAccess(CommandResult))
+        // next try, and leaves CommandResult alone so a later Result decides.
+        using (target = new DatabaseAccess())
         {
           if (!target.Open(connector))
             continue;
@@ -199,8 +199,8 @@ namespace Dalladex.AccessControl.JohnsonControls
       if (result == -1)
       {
         var unableMessage = UiLocalizationUtilities.Translate(Localization.NoResultError, id.ToString());
-        DalladexFileLogger.Instance().Write(unableMessage, MessageType.Fatal);
-        CommandResult.ResultCode = AcsCommandResultCodes.CommunicationFailure;
+        DalladexFileLogger.Instance().Write(unableMessage, MessageType.Critical);
+        CommandResult.ResultCode = AcsCommandResultCodes.ConnectionTimeout;
         CommandResult.ErrorMessage = unableMessage;
         return;
       }
@@ -209,8 +209,8 @@ namespace Dalladex.AccessControl.JohnsonControls
       if (result != 1)
       {
         var errorText = _johnsonUtil.GetErrorText(result);
-        DalladexFileLogger.Instance().Write(errorText, MessageType.Fatal);
-        CommandResult.ResultCode = AcsCommandResultCodes.Other;
+        DalladexFileLogger.Instance().Write(errorText, MessageType.Critical);
+        CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
         CommandResult.ErrorMessage = errorText;
       }
     }

@@ -68,9 +68,8 @@ namespace Dalladex.AccessControl.JohnsonControls.Views
             var xmlNode = xmlDoc.SelectSingleNode("/accessmanager/cardsourceproperties");
             if (xmlNode != null) _cards.ReadXml(new XmlNodeReader(xmlNode));
 
-            // The mapping is read from a data node under cardsourceproperties, while Save writes
-            // it under settings/data.
-            xmlNode = xmlDoc.SelectSingleNode("/accessmanager/cardsourceproperties/data");
+            // The mapping is read from settings/data, where Save writes it.
+            xmlNode = xmlDoc.SelectSingleNode("/accessmanager/settings/data");
             if (xmlNode != null) _settingsMapping.LoadSettings(xmlNode);
 
             var advancedOptions = new AcsAdvancedOptions();
@@ -299,10 +298,10 @@ namespace Dalladex.AccessControl.JohnsonControls.Views
                 string errorMsgStr;
                 switch (result.ResultCode)
                 {
-                    case AcsCommandResultCodes.LoginFailed:
+                    case AcsCommandResultCodes.Unauthorized:
                         errorMsgStr = UiLocalizationUtilities.Translate("Login failed: check username and password");
                         break;
-                    case AcsCommandResultCodes.MissingServer:
+                    case AcsCommandResultCodes.ConnectionTimeout:
                         errorMsgStr = UiLocalizationUtilities.Translate("Unable to contact server: check server name");
                         break;
                     default:
@@ -384,7 +383,7 @@ namespace Dalladex.AccessControl.JohnsonControls.Views
         {
             // The window closes only if the user confirms the close prompt. Cancel closes it
             // without asking.
-            if (Localization.ShowCloseAccessManagerMessage()) Close();
+            if (Base.Localization.ShowCloseAccessManagerMessage()) Close();
         }
 
         private void TitleBarMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
