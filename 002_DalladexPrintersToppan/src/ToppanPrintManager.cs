@@ -101,15 +101,18 @@ namespace Dalladex.Printers.Toppan
                 _printVariables = printVariables ?? new ToppanPrintVariables();
 
                 // GetHdevmode returns a global memory handle holding a copy of the DEVMODE.
-                // Changes to it take effect only after SetHdevmode below.
-                var hDevMode = document.PrinterSettings.GetHdevmode();
+                // Changes to it take effect only after SetHdevmode below. Mono's printing (CUPS) has
+                // no DEVMODE and throws NotImplementedException: there SetUV gets none.
+                bool hasDevMode = Type.GetType("Mono.Runtime") == null;
+                var hDevMode = hasDevMode ? document.PrinterSettings.GetHdevmode() : IntPtr.Zero;
 
                 // Both UV images go into the same DEVMODE before it is applied and before Print.
                 // The front is side 1 and the back is side 2.
                 SetUvImage(hDevMode, _printVariables.FrontUvFileName, false);
                 SetUvImage(hDevMode, _printVariables.BackUvFileName, true);
 
-                document.PrinterSettings.SetHdevmode(hDevMode);
+                if (hasDevMode)
+                    document.PrinterSettings.SetHdevmode(hDevMode);
                 // Print raises PrintPage for each page before returning, so the fields above must
                 // already be set.
                 document.Print();
