@@ -64,6 +64,29 @@ namespace Dalladex.VeldaVio.Transactions
         private ServerTransactions _serverTransaction;
 
         #endregion Member Variables
+        #region Event Declarations
+
+        public event ServerTransactions.ResourceNotFoundHandler ResourceNotFound;
+        public event ServerTransactions.DataLockBrokeByAdminHandler DataLockBrokeByAdmin;
+        public event VeldaVioDataLock.LockExistsHandler LockExists;
+
+        /// <summary>
+        /// Creates the transaction and hands its events on to this class's COM subscribers.
+        /// </summary>
+        private ServerTransactions CreateServerTransaction()
+        {
+            var serverTransaction = new ServerTransactions();
+            serverTransaction.ResourceNotFound += () => { if (ResourceNotFound != null) ResourceNotFound(); };
+            serverTransaction.DataLockBrokeByAdmin += () => { if (DataLockBrokeByAdmin != null) DataLockBrokeByAdmin(); };
+            serverTransaction.LockExists += (IDataLock dataLock, out bool breakLock) =>
+            {
+                breakLock = false;
+                if (LockExists != null) LockExists((Vb6DataLock)dataLock, out breakLock);
+            };
+            return serverTransaction;
+        }
+
+        #endregion Event Declarations
 
         public bool BeginTransaction(IVeldaVioClass serverClass, int userId, bool isNewObject, out bool noObjectFound)
         {
@@ -74,7 +97,7 @@ namespace Dalladex.VeldaVio.Transactions
             {
                 // Each begin creates a fresh transaction, so state from a previous one on this
                 // wrapper is dropped without being ended.
-                _serverTransaction = new ServerTransactions();
+                _serverTransaction = CreateServerTransaction();
                 return _serverTransaction.BeginTransaction(serverClass, userId, isNewObject, out noObjectFound);
             }
             catch (Exception ex)
@@ -89,7 +112,7 @@ namespace Dalladex.VeldaVio.Transactions
             noObjectFound = false;
             try
             {
-                _serverTransaction = new ServerTransactions();
+                _serverTransaction = CreateServerTransaction();
                 return _serverTransaction.BreakLockAndBeginTransaction(serverClass, userId, out noObjectFound);
             }
             catch (Exception ex)
@@ -244,7 +267,7 @@ namespace Dalladex.VeldaVio.Transactions
                     // The lock key is the object's lock table plus its Id converted to int; an Id
                     // that does not fit in an int throws and ends up in the catch.
                     locked = _dataLock.LockData(serverClass.GetLockTableName(), Convert.ToInt32(serverClass.Id), userId,
-                        workstationName, hardwareId, ref _lockedInAnotherCall);
+                        workstationName, hardwareId, out _lockedInAnotherCall);
                 }
                 else
                 {
@@ -314,7 +337,7 @@ namespace Dalladex.VeldaVio.Transactions
                     // Takes over any existing lock for this record in a single call, instead of
                     // asking through LockExists.
                     locked = _dataLock.BreakLockandReLockData(serverClass.GetLockTableName(), Convert.ToInt32(serverClass.Id), userId,
-                        workstationName, hardwareId, ref _lockedInAnotherCall);
+                        workstationName, hardwareId, out _lockedInAnotherCall);
                 }
                 else
                 {

@@ -221,6 +221,7 @@ namespace Dalladex.VeldaVio.DataLock
 
                 // These column names pick which set fields the delete matches on.
                 var deleteList = new List<string> { "TableName", "RowID" };
+                if (deleteForSpecificUser) deleteList.Add("UserID");
                 return (dataLock.DeleteFromVeldaVio(deleteList) > 0);
             }
             catch (System.Exception ex)

@@ -132,7 +132,7 @@ namespace Dalladex.VeldaVio.Visit
                 {
                     return false;
                 }
-                visit.ArrivalStatus = VisitArrivalStatuses.DEPARTED_NORMAL;
+                visit.ArrivalStatus = VisitArrivalStatuses.Departed;
                 // Milliseconds are dropped, so the stored departure time holds whole seconds only.
                 visit.ActualDepartureDate = DateTime.Now.RemoveMilliseconds();
 
