@@ -21,7 +21,9 @@ namespace SyneRa
             DalladexLogo = 0,
             SmartCard = 1,
             Carnegie = 2,
-            DalladexAssistant = 3
+            DalladexAssistant = 3,
+            TranslationIcon = 4,
+            Dalladex64 = DalladexLogo
         }
 
         public enum Images

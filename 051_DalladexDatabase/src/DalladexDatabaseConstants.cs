@@ -368,7 +368,17 @@ namespace Dalladex.Database
         /// Added after Sqlite, so it takes the next implicit number; inserting a member above it
         /// would shift its value.
         /// </summary>
-        JltFile
+        JltFile,
+
+        /// <summary>
+        /// PostgreSQL: named by the connection settings form (056); no connection info class yet.
+        /// </summary>
+        PostgreSql,
+
+        /// <summary>
+        /// Progress OpenEdge RDBMS: an older server store, named by the connection settings form (056).
+        /// </summary>
+        ProgressMeOpenEdgeRdbms
 
     }
 

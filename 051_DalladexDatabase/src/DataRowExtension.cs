@@ -51,6 +51,15 @@ namespace Dalladex.Database
         }
 
         /// <summary>
+        /// The column's value as it is stored; a null value gives null.
+        /// </summary>
+        public static object GetColumnValue(this DataRow dataRow, string columnName)
+        {
+            var value = dataRow[columnName];
+            return value == DBNull.Value ? null : value;
+        }
+
+        /// <summary>
         /// The column's value as the given type; a null value gives the type's default.
         /// </summary>
         public static T GetColumnValue<T>(this DataRow dataRow, string columnName)

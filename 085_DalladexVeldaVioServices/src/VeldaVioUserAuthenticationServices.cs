@@ -62,7 +62,7 @@ namespace Dalladex.VeldaVio.Services
 
             // Each check below returns false without changing state, so a failed attempt leaves
             // any earlier user signed in.
-            accUser acc = VeldaVioDataManager.Instance().GetUserAccount(userName);
+            Models.User acc = VeldaVioDataManager.Instance().GetUserAccount(userName);
 
             if (acc == null || acc.Content == null)
                 return false;
@@ -75,7 +75,7 @@ namespace Dalladex.VeldaVio.Services
             if (!dalladexUser.IsPasswordValid(password))
                 return false;
 
-            if (!VeldaVioDataManager.Instance().LogInToVeldaVio(dalladexUser))
+            if (!VeldaVioDataManager.Instance().Login(userName, password))
                 return false;
 
             // State is set only after the server accepted the session.
@@ -94,7 +94,7 @@ namespace Dalladex.VeldaVio.Services
 
             try
             {
-                VeldaVioDataManager.Instance().LogOutFromVeldaVio();
+                VeldaVioDataManager.Instance().Logout();
             }
             catch (Exception e)
             {

@@ -37,9 +37,9 @@ namespace Dalladex.VeldaVio.Ui
 		/// </summary>
 		public static bool ShowServerResourcesLockDialog(IDataLock datalock)
 		{
-			// The account is looked up by the lock's Id, and the name, workstation and hardware id
+			// The account is looked up by the lock holder's UserId, and the workstation and hardware id
 			// are taken from the same lock.
-			return ShowServerResourcesLockDialog(VeldaVioDataManager.Instance().GetUserAccount(datalock.Id).UserName, datalock.WorkstationName, datalock.HardwareId);
+			return ShowServerResourcesLockDialog(VeldaVioDataManager.Instance().GetUserAccount(datalock.UserId).UserName, datalock.WorkstationName, datalock.HardwareId);
 		}
 
 		/// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using SyneRa;
 using Dalladex.Translation;
-using Dalladex.Translation.TranslationController;
+using static Dalladex.Translation.TranslationController;
 
 namespace Dalladex.TranslationManager
 {

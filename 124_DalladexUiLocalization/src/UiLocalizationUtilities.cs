@@ -21,6 +21,15 @@ namespace Dalladex.UiLocalization
             return TranslationController.Instance().GetTranslatedString(text, values);
         }
 
+        /// <summary>
+        /// The same, for callers that import this class with <c>using static</c> and call it by its
+        /// plain name (an extension method is not found that way).
+        /// </summary>
+        public static string Translate(string text)
+        {
+            return TranslationController.Instance().GetTranslatedString(text);
+        }
+
         public static void LocalizeForm(this Forms.Form form)
         {
             LocalizeControl(form);
@@ -28,7 +37,7 @@ namespace Dalladex.UiLocalization
 
         /// <summary>
         /// The control's caption and those of all the controls inside it. Boxes that hold the
-        /// user's data keep their text.
+        /// user's data, and controls tagged "DNT", keep their text.
         /// </summary>
         public static void LocalizeControl(this Forms.Control control)
         {
@@ -37,8 +46,10 @@ namespace Dalladex.UiLocalization
                 return;
             }
 
+            // A control tagged "DNT" (do not translate) keeps its text.
             if (!(control is Forms.TextBoxBase || control is Forms.ComboBox || control is Forms.ListControl ||
-                  control is Forms.UpDownBase || control is Forms.DateTimePicker || control is Forms.WebBrowser))
+                  control is Forms.UpDownBase || control is Forms.DateTimePicker || control is Forms.WebBrowser ||
+                  "DNT".Equals(control.Tag)))
             {
                 control.Text = control.Text.Translate();
             }

@@ -32,9 +32,9 @@ namespace Dalladex.TranslationManager.Views
                 InitializeComponent();
                 this.LocalizeForm();
                 NlTagDescriptionLabel.Text = UiLocalizationUtilities.Translate(Localization.NlTagDescription, "<NL>");
-                // Any CR LF pair in the translated text is shown as the literal <NL> tag instead
+                // Any line break in the translated text is shown as the literal <NL> tag instead
                 // of a line break.
-                NlTagDescriptionLabel.Text = NlTagDescriptionLabel.Text.Replace("\r\n","<NL>");
+                NlTagDescriptionLabel.Text = NlTagDescriptionLabel.Text.Replace(Environment.NewLine,"<NL>");
                 // The <ST> tag sits between two separately translated parts, so the tag itself is
                 // never translated.
                 StTagDescriptionLabel.Text = UiLocalizationUtilities.Translate(Localization.StTagDescriptionBeginning) + @" <ST> " + UiLocalizationUtilities.Translate(Localization.StTagDescriptionEnd);

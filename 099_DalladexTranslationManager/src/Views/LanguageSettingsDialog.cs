@@ -8,7 +8,7 @@ using Dalladex.Desktop.Common.Extensions;
 using Dalladex.Desktop.Common.Views;
 using Dalladex.Desktop.Common.Views.Templates;
 using Dalladex.Translation.Models;
-using Dalladex.Translation.TranslationController;
+using static Dalladex.Translation.TranslationController;
 using Dalladex.UiLocalization;
 
 namespace Dalladex.TranslationManager.Views
