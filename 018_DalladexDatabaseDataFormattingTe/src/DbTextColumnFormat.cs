@@ -77,10 +77,13 @@ namespace Dalladex.Database.DataFormattingTextFieldFormatting
             if (ShowImageEditor != dBColumnFormatText.ShowImageEditor)
                 return false;
 
-            if (PathOptions != dBColumnFormatText.PathOptions)
+            if (!PathOptions.IsSameAs(dBColumnFormatText.PathOptions))
                 return false;
 
             if (DropDownListName != dBColumnFormatText.DropDownListName)
+                return false;
+
+            if (GenerateDropDownListFromDb != dBColumnFormatText.GenerateDropDownListFromDb)
                 return false;
 
             return true;

@@ -25,7 +25,7 @@ namespace Dalladex.AccessControl.Kantech
         private static string GetSessionKey => DriverManager.Instance.GetSessionKey;
 
         /// <summary>
-        /// Returns InvalidLogin for any failed request, fault response or missing session key, and
+        /// Returns Unauthorized for any failed request, fault response or missing session key, and
         /// UnknownError only for other exceptions.
         /// </summary>
         public AcsCommandResultCodes Login(ref string sessionKey)
@@ -33,7 +33,7 @@ namespace Dalladex.AccessControl.Kantech
             try
             {
                 // SendRequest swallows transport errors and returns false, so throwing here sends
-                // that failure to the InvalidLogin branch.
+                // that failure to the Unauthorized branch.
                 if (!SendRequest(BuildUrlForRequest(KantechCommands.Login, null), HttpMethod.Get, out XDocument response))
                     throw new UnauthorizedAccessException();
 
@@ -44,12 +44,12 @@ namespace Dalladex.AccessControl.Kantech
                 // manager.
                 ParseLoginResponse(response, out sessionKey);
 
-                return AcsCommandResultCodes.Ok;
+                return AcsCommandResultCodes.Success;
             }
             catch (UnauthorizedAccessException ex)
             {
                 ex.HandleException();
-                return AcsCommandResultCodes.InvalidLogin;
+                return AcsCommandResultCodes.Unauthorized;
             }
             catch (System.Exception ex)
             {
@@ -59,7 +59,7 @@ namespace Dalladex.AccessControl.Kantech
         }
 
         /// <summary>
-        /// Reports Ok only when the request succeeded and the response held no StandardFault
+        /// Reports Success only when the request succeeded and the response held no StandardFault
         /// element.
         /// </summary>
         public AcsCommandResultCodes Logout()
@@ -69,7 +69,7 @@ namespace Dalladex.AccessControl.Kantech
                 if (!SendRequest(BuildUrlForRequest(KantechCommands.Logout, null), HttpMethod.Get, out XDocument response))
                     return AcsCommandResultCodes.UnknownError;
 
-                return WasActionSuccessful(response) ? AcsCommandResultCodes.Ok : AcsCommandResultCodes.UnknownError;
+                return WasActionSuccessful(response) ? AcsCommandResultCodes.Success : AcsCommandResultCodes.UnknownError;
             }
             catch (System.Exception ex)
             {
@@ -248,12 +248,12 @@ namespace Dalladex.AccessControl.Kantech
 
         public void ExecuteCommand(KantechFieldMappings dataToTransfer, AcsCommands command)
         {
-            if (dataToTransfer == null || command == AcsCommands.InvalidCommand)
+            if (dataToTransfer == null || command == AcsCommands.Unknown)
                 return;
 
             // Asks only for a configured column name, so it returns before the login and logout
             // below.
-            if (command == AcsCommands.GetBadgeId)
+            if (command == AcsCommands.GetBadgeIdColumnName)
             {
                 GetBadgeIdColumnName();
                 return;
@@ -271,9 +271,9 @@ namespace Dalladex.AccessControl.Kantech
 
                 switch (command)
                 {
-                    // DataSend and Insert both upsert. They differ only in the order of the
+                    // AddVisitor and ModifyVisitor both upsert. They differ only in the order of the
                     // existence check branches.
-                    case AcsCommands.DataSend:
+                    case AcsCommands.AddVisitor:
                     {
                         if (!DoesVisitorExist(dataToTransfer))
                         {
@@ -285,7 +285,7 @@ namespace Dalladex.AccessControl.Kantech
                         }
                     }
                         break;
-                    case AcsCommands.Insert:
+                    case AcsCommands.ModifyVisitor:
                         if (DoesVisitorExist(dataToTransfer))
                         {
                             ModifyVisitor(dataToTransfer);
@@ -295,9 +295,9 @@ namespace Dalladex.AccessControl.Kantech
                             AddVisitor(dataToTransfer);
                         }
                         break;
-                    // Modify falls through to Delete and removes the card.
-                    case AcsCommands.Modify:
-                    case AcsCommands.Delete:
+                    // Deactivate falls through to Delete and removes the card.
+                    case AcsCommands.DeactivateVisitor:
+                    case AcsCommands.DeleteVisitor:
                         DeleteVisitor(dataToTransfer);
                         break;
                 }
@@ -321,7 +321,7 @@ namespace Dalladex.AccessControl.Kantech
             try
             {
                 KantechFieldMappings cmdData = DriverManager.Instance.Settings.FieldMappings;
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Ok;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
                 DriverManager.Instance.CommandResult.ResultText = cmdData.CardNumber;
             }
             catch (System.Exception ex)
@@ -368,7 +368,7 @@ namespace Dalladex.AccessControl.Kantech
             // Invariant culture keeps the id free of group separators, for example 12345 rather
             // than "12,345".
             DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.KantechRecordId, recId.ToString(CultureInfo.InvariantCulture));
-            DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Ok;
+            DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
         }
 
         /// <summary>
@@ -395,17 +395,17 @@ namespace Dalladex.AccessControl.Kantech
 
             DriverManager.Instance.CommandResult.DbColumnUpdates.Clear();
             DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.CardNumber, dataToTransfer.CardNumber);
-            DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Ok;
+            DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
         }
 
         /// <summary>
-        /// The result of the request is ignored. The outcome is always Ok and both columns are
+        /// The result of the request is ignored. The outcome is always Success and both columns are
         /// cleared, even when no record id gives an empty URL.
         /// </summary>
         private void DeleteVisitor(KantechFieldMappings dataToTransfer)
         {
             SendRequest(BuildUrlForRequest(KantechCommands.DeleteCard, dataToTransfer), HttpMethod.Delete, out XDocument response);
-            DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Ok;
+            DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
             DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.CardNumber, "");
             DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.KantechRecordId, "");
         }
@@ -669,7 +669,7 @@ namespace Dalladex.AccessControl.Kantech
         }
 
         /// <summary>
-        /// Throws UnauthorizedAccessException on any missing part, so Login reports InvalidLogin.
+        /// Throws UnauthorizedAccessException on any missing part, so Login reports Unauthorized.
         /// </summary>
         private void ParseLoginResponse(XDocument loginResponse, out string sessionKey)
         {

@@ -23,7 +23,9 @@ namespace SyneRa
             Carnegie = 2,
             DalladexAssistant = 3,
             TranslationIcon = 4,
-            Dalladex64 = DalladexLogo
+            Dalladex64 = DalladexLogo,
+            AppFile = DalladexLogo,
+            DalladexSoftwareLogo = DalladexLogo
         }
 
         public enum Images

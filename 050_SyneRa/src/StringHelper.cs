@@ -174,5 +174,32 @@ namespace SyneRa
         {
             return Convert.ToBase64String(bytes);
         }
+
+        /// <summary>
+        /// The first character in capitals and the rest in lower case ("jOHN smith" becomes
+        /// "John smith"); with eachWord every word starts with a capital ("John Smith").
+        /// </summary>
+        public static string CapitalizeString(string text, bool eachWord)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return text;
+            }
+
+            var lower = text.ToLower();
+            if (eachWord)
+            {
+                return System.Globalization.CultureInfo.CurrentCulture.TextInfo.ToTitleCase(lower);
+            }
+            return char.ToUpper(lower[0]) + lower.Substring(1);
+        }
+
+        /// <summary>
+        /// Every character of the text replaced by replacement: "1234" masked with '*' is "****".
+        /// </summary>
+        public static string ReplaceAllCharacters(string text, char replacement)
+        {
+            return string.IsNullOrEmpty(text) ? text : new string(replacement, text.Length);
+        }
     }
 }

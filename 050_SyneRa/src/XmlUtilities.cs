@@ -121,5 +121,60 @@ namespace SyneRa
             var child = node == null ? null : node[childName];
             return child == null ? string.Empty : child.InnerText;
         }
+
+        /// <summary>
+        /// The inner text of the node that the path selects; an empty string for a null node, an
+        /// empty path or no match.
+        /// </summary>
+        public static string GetInnerTextForNodeName(this XmlNode node, string nodeName)
+        {
+            if (node == null || string.IsNullOrEmpty(nodeName))
+            {
+                return string.Empty;
+            }
+
+            var nodeFound = node.SelectSingleNode(nodeName);
+            return nodeFound == null ? string.Empty : nodeFound.InnerText;
+        }
+
+        /// <summary>
+        /// The node's text as a boolean: True/False, or a number as VB6 writes it (-1 is True);
+        /// false when it is missing or neither.
+        /// </summary>
+        public static bool GetBooleanForNodeName(this XmlNode node, string nodeName)
+        {
+            var value = node.GetInnerTextForNodeName(nodeName).Trim();
+            bool result;
+            if (bool.TryParse(value, out result))
+            {
+                return result;
+            }
+
+            int number;
+            return int.TryParse(value, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out number) && number != 0;
+        }
+
+        /// <summary>
+        /// A name/value list as the host saves it: &lt;size&gt; holds the number of pairs, followed by
+        /// &lt;Name0&gt;/&lt;Value0&gt; up to &lt;Name{size-1}&gt;/&lt;Value{size-1}&gt;. Each pair becomes a
+        /// key/value pair (the name is the key); a list without a size reads as empty.
+        /// </summary>
+        public static System.Collections.Generic.List<DalladexKeyValuePair<string, string>> ReadKeyValuesFromNameValueListXml(string nameValueListXml)
+        {
+            var keyValues = new System.Collections.Generic.List<DalladexKeyValuePair<string, string>>();
+            var listNode = LoadXml("<NameValueList>" + nameValueListXml + "</NameValueList>")?.DocumentElement;
+            int size;
+            if (listNode == null || !int.TryParse((listNode.SelectSingleNode("size")?.InnerText ?? string.Empty).Trim(), System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out size))
+            {
+                return keyValues;
+            }
+
+            for (var i = 0; i < size; i++)
+            {
+                keyValues.Add(new DalladexKeyValuePair<string, string>(listNode.SelectSingleNode("Name" + i)?.InnerText ?? string.Empty, listNode.SelectSingleNode("Value" + i)?.InnerText ?? string.Empty));
+            }
+
+            return keyValues;
+        }
     }
 }

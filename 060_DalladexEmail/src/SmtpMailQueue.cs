@@ -427,8 +427,7 @@ namespace Dalladex.Email
 
 				// Set the message's fields.
 				sendGridMessage.From = new EmailAddress(smtpMail.FromAddress, smtpMail.FromName);
-				string toAddress = GetFriendlyAddress(smtpMail.ToName, smtpMail.ToAddress);
-				sendGridMessage.AddTo(toAddress);
+				sendGridMessage.AddTo(smtpMail.ToAddress, smtpMail.ToName);
 
 				string replyToAddress = null;
 				if (!string.IsNullOrEmpty(smtpMail.ReplyToAddress))
@@ -489,10 +488,13 @@ namespace Dalladex.Email
 
 				var client = new SendGridClient(apiKey);
 
-				// The returned task is not awaited. Success here means the request was started,
-				// not that the API accepted it, and errors from the task do not reach the catch
-				// below.
-				client.SendEmailAsync(sendGridMessage);	// async
+				// Success means the API accepted the message; a refusal returns its reply as the error.
+				Response response = client.SendEmailAsync(sendGridMessage).GetAwaiter().GetResult();
+				if (!response.IsSuccessStatusCode)
+				{
+					errorMessage = response.StatusCode + " " + response.Body.ReadAsStringAsync().GetAwaiter().GetResult();
+					return SmtpResultCode.Failure;
+				}
 
 				return SmtpResultCode.Success;
 			}
@@ -588,6 +590,7 @@ namespace Dalladex.Email
 							messageToSend.AlternateViews.Add(calendarView);
 						}
 						messageToSend.IsBodyHtml = true;
+						messageToSend.Subject = smtpMail.Subject;
 					}
 					else
 					{
@@ -632,6 +635,7 @@ namespace Dalladex.Email
 							{
 								string attachmentMessageText = Features.Instance().GetProductTitle() + UiLocalizationUtilities.Translate(" Report (see attachment)");
 								smtpMail.MessageText = attachmentMessageText;
+								smtpMail.PlainMessageText = attachmentMessageText;
 							}
 							foreach (SmtpAttachment smtpAttachment in smtpMail.Attachments)
 							{

@@ -29,8 +29,8 @@ namespace Dalladex.Email
             if (smtpMail == null) return;
 
             smtpMail.DoesBarcodeListContainFilenames = true;
-            // Each call adds another subscription to the shared queue, and each handler removes
-            // only one when it fires.
+            // One subscription to the shared queue, so each completion is reported once.
+            SmtpMailQueue.Instance().SendEmailCompleted -= Vb6SmtpMailQueueSendEmailCompleted;
             SmtpMailQueue.Instance().SendEmailCompleted += Vb6SmtpMailQueueSendEmailCompleted;
             SmtpMailQueue.SendEmailAsync(smtpMail);
         }
@@ -42,7 +42,7 @@ namespace Dalladex.Email
 
         /// <summary>
         /// Runs once per completion raised by the queue; the caller's event is raised before
-        /// logging, so a throwing VB6 handler skips the log and the unsubscribe.
+        /// logging, so a throwing VB6 handler skips the log.
         /// </summary>
         private void Vb6SmtpMailQueueSendEmailCompleted(object sender, SmtpMailQueueEventArgs e)
         {
@@ -55,7 +55,6 @@ namespace Dalladex.Email
 
             OnSendEmailCompleted(sender, e);
             DalladexFileLogger.Instance().Write(logMessage, MessageType.Debug);
-            SmtpMailQueue.Instance().SendEmailCompleted -= Vb6SmtpMailQueueSendEmailCompleted;
         }
 
         protected virtual void OnSendEmailCompleted(object sender, SmtpMailQueueEventArgs e)

@@ -4,7 +4,6 @@ using SyneRa.Exceptions;
 using Dalladex.Desktop.Common;
 using Dalladex.Desktop.Wpf.Controls;
 using Dalladex.UiLocalization;
-using Dalladex.WorkstationDevices.Ui.Properties;
 
 namespace Dalladex.WorkstationDevices.Ui
 {

@@ -6,7 +6,6 @@ using Dalladex.ComPort;
 using Dalladex.Desktop.Common;
 using Dalladex.Desktop.Wpf.Controls.Extensions;
 using Dalladex.UiLocalization;
-using Dalladex.WorkstationDevices.Ui.Properties;
 
 namespace Dalladex.WorkstationDevices.Ui
 {

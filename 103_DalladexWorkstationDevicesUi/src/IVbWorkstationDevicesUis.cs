@@ -11,9 +11,9 @@ namespace Dalladex.WorkstationDevices.Ui
 		/// Arguments are passed by reference, so the window can write edited values back into the
 		/// caller's structure.
 		/// </summary>
-		bool ShowTurnstileConfigurationWindow(ref Dalladex.WorkstationDevices.Ui.VbTurnstileConfiguration vbConfiguration);
-		bool ShowBackgroundScanSettingsWindow(ref Dalladex.WorkstationDevices.Ui.VbBackgroundScannerSettings vbSettings);
-		bool ShowBatchImportSettingsWindow(ref Dalladex.WorkstationDevices.Ui.VbBatchImportSettings vbSettings);
+		bool ShowTurnstileConfigurationWindow(ref Dalladex.WorkstationDevices.VbTurnstileConfiguration vbConfiguration);
+		bool ShowBackgroundScanSettingsWindow(ref Dalladex.WorkstationDevices.VbBackgroundScannerSettings vbSettings);
+		bool ShowBatchImportSettingsWindow(ref Dalladex.WorkstationDevices.VbBatchImportSettings vbSettings);
 		/// <summary>
 		/// Takes the enum value directly, so COM callers pass its numeric member value.
 		/// </summary>

@@ -46,6 +46,12 @@ namespace Dalladex.WorkstationDevices.Ui
 
     #endregion BackgroundScannerSettingsWindow
 
+    #region TurnstileConfigurationWindow
+
+    internal const string DelayLengthNotANumberMessage = "The delay length must be a whole number.";
+
+    #endregion TurnstileConfigurationWindow
+
     #endregion Strings that only show on Navigation
 
     #region Class Methods
@@ -87,7 +93,8 @@ namespace Dalladex.WorkstationDevices.Ui
                BatchImportDescriptionWithoutScanner,
                UnableToConnectToPortMessage,
                UnableToConnectToPortTitle,
-               BackgroundScanWindowDescription
+               BackgroundScanWindowDescription,
+               DelayLengthNotANumberMessage
              };
     }
 

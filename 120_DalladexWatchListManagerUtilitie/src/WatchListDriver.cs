@@ -52,6 +52,9 @@ namespace Dalladex.WatchListManager.Utilities
 
                     DalladexFileLogger.Instance().Write("ExecuteWatchlistCheck: Search ", MessageType.ParameterValue);
 
+                    // A message left from an earlier call on this driver does not reach this result.
+                    ErrorMessage = string.Empty;
+
                     // The result goes only to the side chosen by isDbResultCode; the other side
                     // keeps its current value.
                     var resultCode = PerformWatchListCheck(settings, useRelaxedCheck, showMatchingRecords);
@@ -82,10 +85,12 @@ namespace Dalladex.WatchListManager.Utilities
                         throw;
 
                 }
-                // This is reached after success or a swallowed exception. It always writes to
-                // OnlineErrorMessage, whichever side was checked. It copies whatever ErrorMessage
-                // last held, including a message from an earlier call on this driver.
-                actionResults.OnlineErrorMessage = ErrorMessage;
+                // This is reached after success or a swallowed exception. The message goes to the
+                // side that was checked, as the result code does.
+                if (isDbResultCode)
+                    actionResults.DatabaseErrorMessage = ErrorMessage;
+                else
+                    actionResults.OnlineErrorMessage = ErrorMessage;
             }
         }
     }

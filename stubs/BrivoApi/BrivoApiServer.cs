@@ -99,6 +99,8 @@ namespace BrivoApi
 
                 using (var response = context.Response)
                 {
+                    // No keep-alive: a server started later on the same port must not get an earlier client's pooled connection.
+                    response.KeepAlive = false;
                     if (context.Request.HttpMethod != "POST" || context.Request.Url.AbsolutePath != "/sso/xml-rpc")
                     {
                         response.StatusCode = 404;

@@ -121,6 +121,8 @@ namespace DalladexCloudService
 
                 using (var response = context.Response)
                 {
+                    // No keep-alive: a server started later on the same port must not get an earlier client's pooled connection.
+                    response.KeepAlive = false;
                     var request = context.Request;
                     var path = request.Url.AbsolutePath;
                     if (request.HttpMethod != "POST" || !path.StartsWith(ApiPath, StringComparison.Ordinal))

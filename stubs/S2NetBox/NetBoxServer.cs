@@ -80,6 +80,8 @@ namespace S2NetBox
 
                 using (var response = context.Response)
                 {
+                    // No keep-alive: a server started later on the same port must not get an earlier client's pooled connection.
+                    response.KeepAlive = false;
                     string body;
                     using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
                     {

@@ -162,7 +162,7 @@ namespace Dalladex.WorkstationDevices.Views
             var y = (int)_lcdAdjustedHeight - SignAreaHeight;
             
             // ReSharper disable AssignNullToNotNullAttribute
-            var sigImg = new Bitmap(AppFolderPaths.GetApplicationDataFolder() + @"\sign.bmp");
+            var sigImg = new Bitmap(System.IO.Path.Combine(AppFolderPaths.GetApplicationDataFolder(), "sign.bmp"));
             // ReSharper restore AssignNullToNotNullAttribute
             SigPlusNet1.LCDSendGraphic(1, 2, 5, y, sigImg);
             SigPlusNet1.LCDRefresh(2, 5, y, 290, SignAreaHeight);

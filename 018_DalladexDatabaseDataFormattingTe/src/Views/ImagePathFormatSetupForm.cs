@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Dalladex.Desktop.Common;
 using Dalladex.Desktop.Common.Views.Templates;
+using Dalladex.Imaging.ImagePath;
 using Dalladex.Imaging.ImagePath.Views;
 using Dalladex.UiLocalization;
 
@@ -11,6 +12,7 @@ namespace Dalladex.Database.DataFormattingTextFieldFormatting.Views
     public partial class ImagePathFormatSetupForm : DialogView
     {
         private readonly List<string> _devices;
+        private DbTextColumnFormat _textColumnFormat = new DbTextColumnFormat();
 
         /// <summary>
         /// This constructor leaves the device list empty.
@@ -38,6 +40,7 @@ namespace Dalladex.Database.DataFormattingTextFieldFormatting.Views
         /// </summary>
         public void WriteValuesToUi(DbTextColumnFormat textColumnFormat)
         {
+            _textColumnFormat = textColumnFormat;
             WriteCaptureDeviceToUi(textColumnFormat.DeviceName);
             // Auto-save counts as on whenever a stored path exists.
             chkAutomaticallySaveImage.Checked = !string.IsNullOrEmpty(textColumnFormat.PathOptions.StoredPath);
@@ -50,17 +53,17 @@ namespace Dalladex.Database.DataFormattingTextFieldFormatting.Views
         }
 
         /// <summary>
-        /// This builds a new object. When auto-save is unchecked, PathOptions stays the default
-        /// from the constructor.
+        /// This builds a new object from a copy of the one written to the UI, so the settings this
+        /// dialog does not show (text format, drop-down list) are kept. When auto-save is
+        /// unchecked, PathOptions is the default from the constructor.
         /// </summary>
         public DbTextColumnFormat ReadValuesFromUi()
         {
-            var textColumnFormat = new DbTextColumnFormat();
+            var textColumnFormat = _textColumnFormat.DeepClone();
             // With no selection, DeviceName is null.
             textColumnFormat.DeviceName = cbCaptureDevices.SelectedItem?.ToString();
 
-            if (chkAutomaticallySaveImage.Checked)
-               textColumnFormat.PathOptions = saveAsImagePathCtl1.ReadValuesFromUi();
+            textColumnFormat.PathOptions = chkAutomaticallySaveImage.Checked ? saveAsImagePathCtl1.ReadValuesFromUi() : new ImagePathOptions();
 
             textColumnFormat.ShowDeviceSelection = chkDisplayDeviceSelectionBeforeCapturing.Checked;
             textColumnFormat.ShowImageEditor = chkDisplayImageEditorAfterCapturing.Checked;

@@ -83,7 +83,7 @@ namespace Dalladex.AccessControl.Kantech.Views
 
         public void ExitApp()
         {
-            if (Localization.ShowCloseAccessManagerMessage())
+            if (Base.Localization.ShowCloseAccessManagerMessage())
             {
                 Close();
             }
@@ -388,11 +388,11 @@ namespace Dalladex.AccessControl.Kantech.Views
             var result = DriverManager.Instance.Login();
             switch (result)
             {
-                case AcsCommandResultCodes.FailedToConnect:
+                case AcsCommandResultCodes.ConnectionTimeout:
                     worker.ReportProgress(100, UiLocalizationUtilities.Translate("Unable to constact server, check server name and port"));
                     Thread.Sleep(4000);
                     return;
-                case AcsCommandResultCodes.FailedToLogin:
+                case AcsCommandResultCodes.Unauthorized:
                     worker.ReportProgress(100, UiLocalizationUtilities.Translate("Unable to login to server, check user name and password"));
                     Thread.Sleep(4000);
                     return;
@@ -468,10 +468,10 @@ namespace Dalladex.AccessControl.Kantech.Views
         {
             ReadValuesFromUi();
             if (!AreSettingsValid()) return;
-            // Settings are written before the confirmation; a true result from the message keeps
-            // the window open and still logged in.
+            // Settings are written before the confirmation; answering No to closing keeps the
+            // window open and still logged in.
             DriverManager.Instance.WriteAccessManagerSettingsToLobbyTrackTmpFile(_settingsFileName);
-            if (Localization.ShowSettingsSavedMessage()) return;
+            if (!Base.Localization.ShowSettingsSavedMessage()) return;
             LogoutOfKantechServer();
             DialogResult = true;
             Close();

@@ -40,6 +40,15 @@ namespace SyneRa.Extensions
             return reader.GetElementValue();
         }
 
+        /// <summary>
+        /// An empty or missing value reads as the given default.
+        /// </summary>
+        public static string ReadString(this XmlReader reader, string defaultData)
+        {
+            var value = reader.GetElementValue();
+            return string.IsNullOrEmpty(value) ? defaultData : value;
+        }
+
         public static bool ReadBool(this XmlReader reader, bool defaultData = false)
         {
             var value = reader.GetElementValue().Trim();

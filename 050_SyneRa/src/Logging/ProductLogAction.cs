@@ -14,7 +14,8 @@ namespace SyneRa.Logging
         Warning = 1,
         Error = 2,
         Critical = 3,
-        Debug = 4
+        Debug = 4,
+        ParameterValue = 5
     }
 }
 

@@ -60,7 +60,7 @@ namespace Dalladex.Imaging.ImagePath.Views
         /// </summary>
         private void InsertDbFieldClick(object sender, System.EventArgs e)
         {
-            var dbFieldName = ChooseDbFieldForm.ShowDialogView(_dbColumns);
+            var dbFieldName = ChooseDbFieldForm.ShowDialogView(_dbColumns, DatabaseFieldListMode.Insert);
             
             if (!string.IsNullOrEmpty(dbFieldName)) 
                 txtFilePath.AppendText($"<<{dbFieldName}>>");

@@ -208,6 +208,9 @@ namespace Dalladex.Tests.SyneRa
             }
             try
             {
+                // The services read the install records once per process; other tests may have read them already.
+                typeof(InstalledProductsServices).GetField("_isLoaded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .SetValue(InstalledProductsServices.Instance(), false);
                 Assert.Equal(@"C:\Dalladex\LTM", InstalledProductsServices.Instance().GetProductInstallationFolder(Product.LobbyTrackMobile));
                 Assert.False(InstalledProductsServices.Instance().IsProductInstalled(Product.TimeTrack));
             }

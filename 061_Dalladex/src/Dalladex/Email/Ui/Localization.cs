@@ -38,7 +38,7 @@ public static class Localization
     {
         // ReportEmailView's constructor runs LocalizeForm; the instances are not kept.
         var reportEmailView = new ReportEmailView();
-        var vbSmtpMailView = new VbSmtpMailView();
+        var vbSmtpMailView = new SmtpMailView();
     }
 
     #endregion

@@ -548,6 +548,7 @@ namespace Dalladex.Email.Ui.Views
                                              this.Font.GdiCharSet);
                 return convertedFont.GetIFontDispFromFont();
             }
+            set { base.Font = value.GetFontFromIFontDisp(); }
         }
 
         public void SetBackgroundPicture(IPictureDisp pictureDisp, int left, int top)
@@ -669,11 +670,9 @@ namespace Dalladex.Email.Ui.Views
                 Cursor.Current = Cursors.Default;
 
                 if (string.IsNullOrEmpty(hostName))
-                    ShowResultMessage(SmtpResultCode.SmtpHostNameNotFound);
-
-                // Runs even when detection found nothing, so a failed detection clears the host
-                // name already typed.
-                SmtpHostNameText.Text = hostName;
+                    ShowResultMessage(SmtpResultCode.MailServerDetectionFailed);
+                else
+                    SmtpHostNameText.Text = hostName;
             }
             catch (Exception ex)
             {
@@ -694,7 +693,7 @@ namespace Dalladex.Email.Ui.Views
                 string sendTestAddress = SendTestAddressText.Text.Trim();
                 if (string.IsNullOrEmpty(sendTestAddress))
                 {
-                    ShowResultMessage(SmtpResultCode.RecipientAddressMissing);
+                    ShowResultMessage(SmtpResultCode.InvalidTestAddress);
                     return;
                 }
 
@@ -706,7 +705,7 @@ namespace Dalladex.Email.Ui.Views
 
                 string queueResult = null;
                 Cursor.Current = Cursors.WaitCursor;
-                SmtpResultCode resultCode = SmtpMailQueue.SendEmail(viewModel, ref queueResult);
+                SmtpResultCode resultCode = SmtpMailQueue.SendEmail(viewModel, out queueResult);
                 Cursor.Current = Cursors.Default;
 
                 ShowResultMessage(resultCode, queueResult);
@@ -714,7 +713,7 @@ namespace Dalladex.Email.Ui.Views
             catch (Exception ex)
             {
                 Cursor.Current = Cursors.Default;
-                ShowResultMessage(SmtpResultCode.Exception, ex.GetAllExceptionMessages());
+                ShowResultMessage(SmtpResultCode.Failure, ex.GetAllExceptionMessages());
                 ex.HandleException();
             }
         }

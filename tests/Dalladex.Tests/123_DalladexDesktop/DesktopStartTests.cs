@@ -1,0 +1,140 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using Dalladex.Desktop;
+using Dalladex.Desktop.Common.Services;
+using Dalladex.LocalApplicationData;
+using Dalladex.Tests.LocalApplicationData;
+using Dalladex.VeldaVio;
+using Dalladex.VeldaVio.Models;
+using SyneRa;
+using Xunit;
+
+namespace Dalladex.Tests.Desktop
+{
+    /// <summary>A class that the host finds by its ProgId, which is not its full name.</summary>
+    [ComVisible(true), ProgId("DalladexTests.HostedWords")]
+    public class HostedWords
+    {
+        public bool Split(string text, out string first, ref int count)
+        {
+            var words = text.Split(' ');
+            first = words[0];
+            count += words.Length;
+            return true;
+        }
+    }
+
+    /// <summary>The program's start: the host's late-bound calls, and the start sequence's own decisions.</summary>
+    [Collection("Program data folder")]
+    public class DesktopStartTests
+    {
+        private static string Setting(string name, string defaultValue)
+        {
+            return Environment.GetEnvironmentVariable(name) ?? defaultValue;
+        }
+
+        private static (int ExitCode, string Output, string Error) Run(params string[] args)
+        {
+            TextWriter output = Console.Out, error = Console.Error;
+            var printed = new StringWriter();
+            var errors = new StringWriter();
+            Console.SetOut(printed);
+            Console.SetError(errors);
+            try
+            {
+                return (Program.Main(args), printed.ToString().Trim(), errors.ToString().Trim());
+            }
+            finally
+            {
+                Console.SetOut(output);
+                Console.SetError(error);
+            }
+        }
+
+        [Fact]
+        public void TheHostCreatesAClassByItsProgIdOrFullNameAndPrintsWhatItsMethodsGiveBack()
+        {
+            var encrypted = Run("SyneRa.Vb6Encrypt", "EncryptString", "hello");
+            Assert.Equal(0, encrypted.ExitCode);
+            Assert.NotEqual("hello", encrypted.Output);
+            Assert.Equal((0, "hello", ""), Run("SyneRa.Vb6Encrypt", "DecryptString", encrypted.Output));
+
+            // Out and ref values follow the returned value; a second method follows the first one's arguments.
+            var split = Run("DalladexTests.HostedWords", "Split", "front desk", "3", "Split", "lobby", "0");
+            Assert.Equal((0, "True\nfirst=front\ncount=5\nTrue\nfirst=lobby\ncount=1", ""), (split.ExitCode, split.Output.Replace("\r", ""), split.Error));
+        }
+
+        [Fact]
+        public void AnUnknownClassOrMethodAWrongArgumentCountOrValueGiveAnErrorAndExitCodeOne()
+        {
+            Assert.Equal((1, "", "Unknown class: Dalladex.NoSuchClass"), Run("Dalladex.NoSuchClass", "Open"));
+            Assert.Equal((1, "", "Unknown method: SyneRa.Vb6Encrypt.Open"), Run("SyneRa.Vb6Encrypt", "Open"));
+            Assert.Equal((1, "", "EncryptString takes 1 argument(s)"), Run("SyneRa.Vb6Encrypt", "EncryptString"));
+            Assert.Equal((1, "", "EncryptString takes 1 argument(s)"), Run("SyneRa.Vb6Encrypt", "EncryptString", "a", "b"));
+            var notANumber = Run("DalladexTests.HostedWords", "Split", "front desk", "three");
+            Assert.Equal(1, notANumber.ExitCode);
+            Assert.StartsWith("Split: ", notANumber.Error);
+        }
+
+        [Fact]
+        public void TheStartCountsTheTrialFromTheFirstRunAndRunsTheVisitorProductUnlicensedAsATrial()
+        {
+            using (new ProgramFolder())
+            {
+                Program.Prepare(AppFolderPaths.GetExeFolder());
+                var localApplicationData = LocalApplicationDataManager.Instance();
+                Assert.Equal(DateTime.Today, localApplicationData.GetFirstLoadDate());
+                Assert.Equal(Product.LobbyTrack, Features.Instance().Product);
+                Assert.Equal(Edition.Premier, Features.Instance().Edition);
+                Assert.True(Features.Instance().IsTrialCopy);
+
+                // A later start keeps the first run's date.
+                localApplicationData.WriteValueToRegistryTable("AppFirstExecutionDate", DateTime.Today.AddDays(-40).ToString());
+                Program.Prepare(AppFolderPaths.GetExeFolder());
+                Assert.Equal(DateTime.Today.AddDays(-40), localApplicationData.GetFirstLoadDate());
+            }
+        }
+
+        [Fact]
+        public void AfterLogInTheWorkstationsCardSourceIsLoadedElseTheFirstOnTheVisitorServer()
+        {
+            var key = Guid.NewGuid().ToString("N").Substring(0, 8);
+            using (var folder = new ProgramFolder())
+            {
+                folder.AddRegistryRow("CompanyAddress", "<Address><DatabaseType>7</DatabaseType><Location>" + Setting("DALLADEX_MYSQL_HOST", "127.0.0.1") +
+                    "</Location><Database>" + Setting("DALLADEX_MYSQL_DATABASE", "dalladex_test") + "</Database><Login>" + Setting("DALLADEX_MYSQL_USER", "dalladex") +
+                    "</Login><Password>" + Setting("DALLADEX_MYSQL_PASSWORD", "dalladex").EncryptString() + "</Password></Address>", null);
+                var app = Program.Prepare(AppFolderPaths.GetExeFolder());
+                var server = VeldaVioDataManager.Instance();
+                var user = new UserTable { UserName = "desk" + key };
+                server.Insert(user);
+                user.Content = new UserAccountInfo(user.Id.Value, user.UserName, "s3cret").WriteClassToByteArray();
+                server.Update(user);
+                var cardSources = new[] { "Lobby " + key, "Dock " + key }
+                    .Select(name => new CardSourceTable { Name = name, Contents = ("<CardSource><Name>" + name + "</Name></CardSource>").StringToDalladexBlob() }).ToList();
+                cardSources.ForEach(cardSource => server.Insert(cardSource));
+                try
+                {
+                    Assert.True(app.LogInToVeldaVio(user.UserName, "s3cret"));
+                    Assert.True(Program.LoadWorkstationCardSource(app));
+                    var loaded = server.SelectedCardSource.Name;
+                    Assert.True(app.LoadCardSource(ApplicationServices.GetCardSources().Keys.First()));
+                    Assert.Equal(server.SelectedCardSource.Name, loaded);
+
+                    folder.AddRegistryRow("WorkstationProperties", null,
+                        ("<Workstation><CurrentCardsourceId>" + cardSources[1].Id + "</CurrentCardsourceId></Workstation>").StringToDalladexBlob());
+                    Assert.True(Program.LoadWorkstationCardSource(app));
+                    Assert.Equal("Dock " + key, server.SelectedCardSource.Name);
+                }
+                finally
+                {
+                    server.Logout();
+                    cardSources.ForEach(cardSource => server.Delete(cardSource));
+                    server.Delete(user);
+                }
+            }
+        }
+    }
+}
