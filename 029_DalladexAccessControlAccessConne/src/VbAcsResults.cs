@@ -64,9 +64,9 @@ namespace Dalladex.AccessControl.AccessConnector
                 catch (Exception exp)
                 {
                     exp.HandleException();
-                    // On failure the caller sees GeneralFatalError instead of an error raised in
+                    // On failure the caller sees UnknownError instead of an error raised in
                     // VB6.
-                    return AcsCommandResultCodes.GeneralFatalError;
+                    return AcsCommandResultCodes.UnknownError;
                 }
             }
         }
@@ -85,8 +85,8 @@ namespace Dalladex.AccessControl.AccessConnector
                 catch (Exception exp)
                 {
                     exp.HandleException();
-                    // Noop is the fallback when the command cannot be read.
-                    return AcsCommands.Noop;
+                    // Unknown is the fallback when the command cannot be read.
+                    return AcsCommands.Unknown;
                 }
             }
         }

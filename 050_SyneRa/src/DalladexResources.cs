@@ -25,7 +25,8 @@ namespace SyneRa
             TranslationIcon = 4,
             Dalladex64 = DalladexLogo,
             AppFile = DalladexLogo,
-            DalladexSoftwareLogo = DalladexLogo
+            DalladexSoftwareLogo = DalladexLogo,
+            Icon_dalladex = DalladexLogo
         }
 
         public enum Images

@@ -87,6 +87,15 @@ namespace SyneRa
         }
 
         /// <summary>
+        /// True when the text holds the start tag &lt;tagName&gt;, the tag ReadTagValue reads.
+        /// </summary>
+        public static bool IsXmlTagPresent(this string text, string tagName)
+        {
+            return !string.IsNullOrEmpty(text) && !string.IsNullOrEmpty(tagName) &&
+                   text.IndexOf("<" + tagName + ">", StringComparison.Ordinal) >= 0;
+        }
+
+        /// <summary>
         /// As ReadTagValue, searching from offset; offset then stands after the end tag. When the
         /// tags are not found, an empty string comes back and offset is left as it was.
         /// </summary>

@@ -61,7 +61,7 @@ namespace SyneRa
         /// Parse errors go to HandleException and give null, so callers must test for null and
         /// never see the exception.
         /// </summary>
-        public static XmlDocument LoadXml(string sXml)
+        public static XmlDocument LoadXml(this string sXml)
         {
             if (string.IsNullOrEmpty(sXml))
             {
@@ -110,6 +110,21 @@ namespace SyneRa
                 }
             }
             return items.ToArray();
+        }
+
+        /// <summary>
+        /// Returns false, with node null, for a null document, an empty path or no match.
+        /// </summary>
+        public static bool SelectNodeFromDocument(this XmlDocument document, string nodeName, out XmlNode node)
+        {
+            node = null;
+            if (document == null || string.IsNullOrEmpty(nodeName))
+            {
+                return false;
+            }
+
+            node = document.SelectSingleNode(nodeName);
+            return (node != null);
         }
 
         /// <summary>

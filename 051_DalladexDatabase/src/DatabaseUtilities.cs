@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Linq;
+using Dalladex.Database.Extensions;
 using SyneRa;
 
 namespace Dalladex.Database
@@ -10,6 +11,7 @@ namespace Dalladex.Database
     {
         private const string HiddenPassword = "*****";
         private static readonly string[] PasswordKeys = { "password", "pwd", "jet oledb:database password" };
+        private static readonly string[] Vb6OnlyKeys = { "provider", "driver" };
 
         /// <summary>
         /// The table used when external databases are not allowed: the current product's
@@ -36,6 +38,70 @@ namespace Dalladex.Database
         public static string RemovePasswordFromConnectionString(string connectionString)
         {
             return EditPasswordKeys(connectionString, (builder, key) => builder.Remove(key));
+        }
+
+        /// <summary>
+        /// The connection string that the .NET provider of the type takes, from the setting a VB6
+        /// caller holds: a file or DSN for the types whose session settings hold one (as
+        /// ConnectionInfoUtilities.ParseJdoSessionXml reads them), else an ADO connection string,
+        /// whose OLE DB provider or ODBC driver the .NET provider of the type replaces.
+        /// </summary>
+        public static string AdjustConnectionStringFromVb6(DatabaseType dbType, string connectionString)
+        {
+            switch (dbType)
+            {
+                case DatabaseType.SampleDatabase:
+                case DatabaseType.MsAccess:
+                case DatabaseType.Excel:
+                case DatabaseType.TextFile:
+                case DatabaseType.OdbcDsnFile:
+                case DatabaseType.OdbcNamedDsn:
+                case DatabaseType.OleDbUdlFile:
+                    var connectionInfo = DalladexDatabaseFactory.CreateDatabaseConnectionInfo(dbType);
+                    connectionInfo.DataSource = connectionString;
+                    return connectionInfo.GetConnectionString();
+                case DatabaseType.OleDbConnectionString:
+                    return connectionString;
+                default:
+                    var builder = new DbConnectionStringBuilder { ConnectionString = connectionString };
+                    foreach (var key in Vb6OnlyKeys)
+                        builder.Remove(key);
+                    return builder.ConnectionString;
+            }
+        }
+
+        /// <summary>
+        /// The names of the table's text columns, as the database spells them.
+        /// </summary>
+        public static List<string> GetCharacterFieldNames(DatabaseType dbType, string connectionString, string tableName)
+        {
+            var columns = CreateDatabase(dbType, connectionString).ReadSchemaColumns(dbType, tableName, null, false);
+            return columns == null
+                ? new List<string>()
+                : columns.Values.Where(column => column.DbType.IsCharacterDataType()).Select(column => column.ColumnName).ToList();
+        }
+
+        /// <summary>
+        /// The distinct values of a column, empty values left out.
+        /// </summary>
+        public static List<string> GetUniqueFieldValues(DatabaseType dbType, string connectionString, string tableName, string primaryField, string fieldName)
+        {
+            var tableSource = new TableSource(CreateDatabase(dbType, connectionString), tableName, primaryField, dbType);
+            var values = new List<string>();
+            tableSource.ExecuteSelectCommand(tableSource.CreateDistinctCommand(fieldName, null), (row, state) =>
+            {
+                var value = row[0].ToString();
+                if (value.Length > 0)
+                    values.Add(value);
+            }, null);
+            return values;
+        }
+
+        private static Microsoft.Practices.EnterpriseLibrary.Data.Database CreateDatabase(DatabaseType dbType, string connectionString)
+        {
+            var connectionInfo = DalladexDatabaseFactory.CreateDatabaseConnectionInfo(dbType);
+            connectionInfo.CustomConnectionString = connectionString;
+            return connectionInfo.CreateDatabase();
         }
 
         private static string EditPasswordKeys(string connectionString, Action<DbConnectionStringBuilder, string> edit)

@@ -72,7 +72,7 @@ namespace Dalladex.Ldap
       {"st", UiLocalizationUtilities.Translate("State (st)")},
       {"streetAddress", UiLocalizationUtilities.Translate("Street Address")},
       {"telephoneNumber", UiLocalizationUtilities.Translate("Telephone Number")},
-      {"userPrincipleName", UiLocalizationUtilities.Translate("User Principal Name")}
+      {"userPrincipalName", UiLocalizationUtilities.Translate("User Principal Name")}
     };
 
     #endregion
@@ -349,6 +349,7 @@ namespace Dalladex.Ldap
       }
       catch (Exception ex)
       {
+        errorMessage = ex.Message;
         if(ex.HandleException())
         {
           throw;

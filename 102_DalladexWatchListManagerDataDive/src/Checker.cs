@@ -11,6 +11,12 @@ namespace Dalladex.WatchListManager.DataDiver
     /// </summary>
     public class Checker : IWatchListChecker
     {
+        public WatchListTypes WatchListType
+        {
+            get { return DriverManager.Instance.WatchListType; }
+            set { DriverManager.Instance.WatchListType = value; }
+        }
+
         public void SetInstanceData(
             IWatchListSetup watchlistSetup,
             string recordDataXml,
@@ -37,7 +43,7 @@ namespace Dalladex.WatchListManager.DataDiver
         {
             // No setup is passed, so this search relies on state the shared DriverManager instance
             // holds.
-            return DriverManager.Instance.ExecuteWatchListSearch(
+            return DriverManager.Instance.ExecuteWatchlistCheck(
                 useRelaxedCheck,
                 showMatchingRecords,
                 actionResults);

@@ -55,9 +55,9 @@ namespace Dalladex.WatchListManager.DataDiver
             catch (Exception exception)
             {
                 // A failure while loading or showing the grid is reported here and turned into
-                // eBadParameters, so the caller always gets a result code.
+                // ErrorOccured, so the caller always gets a result code.
                 exception.HandleException();
-                watchListResultCode = WatchListResultCodes.eBadParameters;
+                watchListResultCode = WatchListResultCodes.ErrorOccured;
             }
             finally
             {

@@ -11,6 +11,12 @@ namespace Dalladex.WatchListManager.AmberRoad
     /// </summary>
     public class Checker : IWatchListChecker
     {
+        public WatchListTypes WatchListType
+        {
+            get { return DriverManager.Instance.WatchListType; }
+            set { DriverManager.Instance.WatchListType = value; }
+        }
+
         public void SetInstanceData(IWatchListSetup watchlistSetup, string recordDataXml, List<string> searchableFields)
         {
             // The cast throws InvalidCastException unless the setup is an AmberRoadSetup, so this
@@ -29,7 +35,7 @@ namespace Dalladex.WatchListManager.AmberRoad
         /// </summary>
         public bool ExecuteWatchlistCheck(bool useRelaxedCheck, bool showMatchingRecords, ActionResults actionResults)
         {
-            return DriverManager.Instance.ExecuteWatchListSearch(useRelaxedCheck, showMatchingRecords, actionResults);
+            return DriverManager.Instance.ExecuteWatchlistCheck(useRelaxedCheck, showMatchingRecords, actionResults);
         }
     }
 }

@@ -52,15 +52,15 @@ namespace Dalladex.WatchListManager.AmberRoad
         {
             WatchListResultCodes result;
 
-            // A null dataset is reported as Exception without showing any dialog.
+            // A null dataset is reported as ErrorOccured without showing any dialog.
             if (searchResults == null)
             {
-                return WatchListResultCodes.Exception; 
+                return WatchListResultCodes.ErrorOccured; 
             }
 
             WatchListResults resultsDlg = new WatchListResults();
             // Any failure while filling the grid, showing the dialog or reading the choice is
-            // turned into the Exception code instead of reaching the caller.
+            // turned into the ErrorOccured code instead of reaching the caller.
             try
             {
                 // Init the results to be shown in the datagrid
@@ -72,7 +72,7 @@ namespace Dalladex.WatchListManager.AmberRoad
             }
             catch (Exception)
             {
-                result = WatchListResultCodes.Exception;
+                result = WatchListResultCodes.ErrorOccured;
             }
             // The code comes from the dialog itself; the value ShowDialog returns is not checked.
             return result;

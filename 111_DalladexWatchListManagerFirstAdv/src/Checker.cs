@@ -11,6 +11,12 @@ namespace Dalladex.WatchListManager.FirstAdvantage
     {
         #region Public Methods
 
+        public WatchListTypes WatchListType
+        {
+            get { return DriverManager.Instance.WatchListType; }
+            set { DriverManager.Instance.WatchListType = value; }
+        }
+
         /// <summary>
         /// The setup is cast to FirstAdvantageSetup; passing any other IWatchListSetup throws
         /// InvalidCastException.
@@ -36,7 +42,7 @@ namespace Dalladex.WatchListManager.FirstAdvantage
         /// </summary>
         public bool ExecuteWatchlistCheck(bool useRelaxedCheck, bool showMatchingRecords, ActionResults actionResults)
         {
-            return DriverManager.Instance.ExecuteWatchListSearch(useRelaxedCheck, showMatchingRecords, actionResults);
+            return DriverManager.Instance.ExecuteWatchlistCheck(useRelaxedCheck, showMatchingRecords, actionResults);
         }
 
         #endregion

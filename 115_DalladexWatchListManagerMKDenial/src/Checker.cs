@@ -10,6 +10,12 @@ namespace Dalladex.WatchListManager.MKDenial
     /// </summary>
     public class Checker : IWatchListChecker
     {
+        public WatchListTypes WatchListType
+        {
+            get { return DriverManager.Instance.WatchListType; }
+            set { DriverManager.Instance.WatchListType = value; }
+        }
+
         public void SetInstanceData(IWatchListSetup watchlistSetup, string recordDataXml, 
             List<string> searchableFields)
         {
@@ -30,7 +36,7 @@ namespace Dalladex.WatchListManager.MKDenial
 
         public bool ExecuteWatchlistCheck(bool useRelaxedCheck, bool showMatchingRecords, ActionResults actionResults)
         {
-            return DriverManager.Instance.ExecuteWatchListSearch(showMatchingRecords, actionResults);
+            return DriverManager.Instance.ExecuteWatchlistCheck(useRelaxedCheck, showMatchingRecords, actionResults);
         }
     }
 }

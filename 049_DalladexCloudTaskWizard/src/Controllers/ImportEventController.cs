@@ -68,6 +68,7 @@ namespace Dalladex.Cloud.TaskWizard.Controllers
             LocalTableName = string.Empty;
             EventIdForSync = 0;
             LocalTableName = string.Empty;
+            ImportedRecordsCount = 0;
             ListOfEvents = new List<SelectableEventModel>();
             Mouse.OverrideCursor = null;
         }
@@ -97,7 +98,7 @@ namespace Dalladex.Cloud.TaskWizard.Controllers
             }
             // invoke the api to get the events list, store in events list
             var commandResult = DesktopApiClient.GetEvents(Email, Password);
-            if (commandResult == null || commandResult.Data == null || commandResult.ResultCode != ResultCodes.None)
+            if (commandResult == null || commandResult.Data == null || commandResult.ResultCode != ResultCodes.Success)
             {
                 return;
             }
@@ -127,7 +128,7 @@ namespace Dalladex.Cloud.TaskWizard.Controllers
             }
             // call api to get the selected event
             var commandResult = DesktopApiClient.GetEvent(Email, Password, eventId);
-            if (commandResult.ResultCode != ResultCodes.None)
+            if (commandResult.ResultCode != ResultCodes.Success)
             {
                 return;
             }
@@ -210,7 +211,7 @@ namespace Dalladex.Cloud.TaskWizard.Controllers
                         SelectedEventModel.EventId,
                         GetLastRetrievedRecord(groupTablesDatabase, groupTablesDatabaseName));
 
-                    if (commandResult.ResultCode != ResultCodes.None)
+                    if (commandResult.ResultCode != ResultCodes.Success)
                     {
                         // error
                         e.Cancel = true;
@@ -362,15 +363,16 @@ namespace Dalladex.Cloud.TaskWizard.Controllers
                 }
 
                 var tableSchemaCollection = groupTablesDatabase.ReadSchemaTables(groupTablesConnectionInfo.DatabaseName);
-                var isMsAccessDatabase = groupTablesConnectionInfo.DatabaseType == DatabaseType.MicrosoftAccess;
+                var isMsAccessDatabase = groupTablesConnectionInfo.DatabaseType == DatabaseType.MsAccess;
+                var isMySqlDatabase = groupTablesConnectionInfo.DatabaseType == DatabaseType.MySql;
                 var databaseName = groupTablesConnectionInfo.DatabaseName;
 
-                if (tableSchemaCollection == null || !tableSchemaCollection.ContainsKey(LocalTableName))
+                if (tableSchemaCollection == null || !tableSchemaCollection.Keys.Contains(LocalTableName, StringComparer.OrdinalIgnoreCase))
                 {
                     // table does not exist, create it
                     var commandText = isMsAccessDatabase
                         ? GetCreateTableSqlStatementForMsAccess(columnNames)
-                        : GetCreateTableSqlStatementForSqlServer(columnNames);
+                        : isMySqlDatabase ? GetCreateTableSqlStatementForMySql(columnNames) : GetCreateTableSqlStatementForSqlServer(columnNames);
                     ExecuteDbNonQuery(groupTablesDatabase, databaseName, commandText);
 
                     return true;
@@ -391,7 +393,7 @@ namespace Dalladex.Cloud.TaskWizard.Controllers
 
                     if (columnsToAdd.Count > 0)
                     {
-                        var commandText = GetAlterTableSqlStatement(columnsToAdd, isMsAccessDatabase);
+                        var commandText = isMySqlDatabase ? GetAlterTableSqlStatementForMySql(columnsToAdd) : GetAlterTableSqlStatement(columnsToAdd, isMsAccessDatabase);
                         ExecuteDbNonQuery(groupTablesDatabase, databaseName, commandText);
                     }
 
@@ -462,6 +464,11 @@ namespace Dalladex.Cloud.TaskWizard.Controllers
             return name?.Replace("]", "]]");
         }
 
+        private static string EscapeMySqlIdentifier(string name)
+        {
+            return name?.Replace("`", "``");
+        }
+
         /// <summary>
         /// Builds one ALTER TABLE with every column in a comma-separated list; the trailing ", " is
         /// trimmed off, so the caller passes only a non-empty list. Columns added here are 255
@@ -515,6 +522,28 @@ namespace Dalladex.Cloud.TaskWizard.Controllers
         }
 
         /// <summary>
+        /// The MySQL forms of the statements above, for group tables on a MySQL server: text columns
+        /// from CREATE TABLE, 255 characters wide from ALTER TABLE.
+        /// </summary>
+        private string GetCreateTableSqlStatementForMySql(IEnumerable<string> columnNames)
+        {
+            var commandText = "CREATE TABLE `" + EscapeMySqlIdentifier(LocalTableName) + "` (`IDNumber` int NOT NULL AUTO_INCREMENT, `__EventleafRegistrationId` int";
+            foreach (var columnName in columnNames)
+            {
+                if (string.Compare(columnName, DalladexEventsPrimaryKeyPlaceholderColumnName, StringComparison.OrdinalIgnoreCase) != 0)
+                {
+                    commandText = commandText + ", `" + columnName + "` text";
+                }
+            }
+            return commandText + ", PRIMARY KEY (`IDNumber`))";
+        }
+
+        private string GetAlterTableSqlStatementForMySql(IEnumerable<string> columnNames)
+        {
+            return "ALTER TABLE `" + EscapeMySqlIdentifier(LocalTableName) + "` " + string.Join(", ", columnNames.Select(columnName => "ADD `" + columnName + "` varchar(255)"));
+        }
+
+        /// <summary>
         /// Returns the highest registration id already stored. MAX over an empty table yields NULL,
         /// so both a missing table and an empty one give -1, which the service receives as the
         /// starting point.
@@ -526,13 +555,17 @@ namespace Dalladex.Cloud.TaskWizard.Controllers
             try
             {
                 var tableSchemaCollection = groupTablesDatabase.ReadSchemaTables(databaseName);
-                if (!tableSchemaCollection.ContainsKey(LocalTableName))
+                if (!tableSchemaCollection.Keys.Contains(LocalTableName, StringComparer.OrdinalIgnoreCase))
                 {
                     // table does not exist
                     return -1;
                 }
 
                 var commandText = "SELECT MAX([__EventleafRegistrationId]) " + "FROM [" + EscapeIdentifier(LocalTableName) + "]";
+                if (groupTablesDatabase.GetProviderType() == ProviderType.MySql)
+                {
+                    commandText = "SELECT MAX(`__EventleafRegistrationId`) FROM `" + EscapeMySqlIdentifier(LocalTableName) + "`";
+                }
                 var dbResult = ExecuteDbScalar(groupTablesDatabase, databaseName, commandText);
                 return Convert.IsDBNull(dbResult) ? -1 : Convert.ToInt32(dbResult);
             }
@@ -640,7 +673,7 @@ namespace Dalladex.Cloud.TaskWizard.Controllers
                         Password,
                         SelectedEventModel.EventId,
                         GetLastRetrievedRecord(groupTablesDatabase, groupTablesDatabaseName));
-                if (commandResult.ResultCode != ResultCodes.None)
+                if (commandResult.ResultCode != ResultCodes.Success)
                 {
                     // error
                     return -1;

@@ -7,6 +7,7 @@ using System.Text;
 using System.Threading.Tasks;
 using Dalladex.Cloud.Api.Models;
 using Dalladex.Cloud.Api.Models.Desktop;
+using SyneRa;
 using SyneRa.Exceptions;
 using Newtonsoft.Json;
 
@@ -18,7 +19,9 @@ namespace Dalladex.Cloud.TaskWizard.Helpers
     /// </summary>
     public static class DesktopApiClient
     {
-        private const string UriBase = "https://www.registration-service.example/api/desktop/v1/";
+        private const string DefaultUriBase = "https://www.registration-service.example/api/desktop/v1/";
+        // The appSettings item DesktopApiUriBase, when set, points the client at another address.
+        private static string UriBase => ConfigurationHelper.GetAppSettingsItem("DesktopApiUriBase") is string uriBase && uriBase.Length > 0 ? uriBase : DefaultUriBase;
 
         public static ApiCommandResult<bool> AreCredentialsValid(string email, string password)
         {
@@ -66,7 +69,7 @@ namespace Dalladex.Cloud.TaskWizard.Helpers
             if (string.IsNullOrEmpty(command) || string.IsNullOrEmpty(email) || string.IsNullOrEmpty(password))
             {
                 // invalid arguments
-                apiCommandResult.ResultCode = ResultCodes.InsufficientParameters;
+                apiCommandResult.ResultCode = ResultCodes.InvalidParameter;
                 return apiCommandResult;
             }
 
@@ -110,13 +113,13 @@ namespace Dalladex.Cloud.TaskWizard.Helpers
                     if (!response.IsSuccessStatusCode)
                     {
                         // web-server returned an error
-                        apiCommandResult.ResultCode = ResultCodes.WebServerError;
+                        apiCommandResult.ResultCode = ResultCodes.GeneralError;
                         return apiCommandResult;
                     }
 
                     var responseBody = response.Content.ReadAsStringAsync().Result;
                     apiCommandResult.Data = JsonConvert.DeserializeObject<T>(responseBody);
-                    apiCommandResult.ResultCode = ResultCodes.None;
+                    apiCommandResult.ResultCode = ResultCodes.Success;
                     return apiCommandResult;
                     
                 }
@@ -124,7 +127,7 @@ namespace Dalladex.Cloud.TaskWizard.Helpers
             catch (Exception ex)
             {
                 ex.HandleException();
-                apiCommandResult.ResultCode = ResultCodes.Fatal;
+                apiCommandResult.ResultCode = ResultCodes.ConnectionError;
                 return apiCommandResult;
             }
         }

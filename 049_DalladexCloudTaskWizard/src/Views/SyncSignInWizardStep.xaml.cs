@@ -126,7 +126,7 @@ namespace Dalladex.Cloud.TaskWizard.Views
 
                     errorMessageTextBlock.Visibility = apiCommandResult.Data ? Visibility.Collapsed : Visibility.Visible;
                     return apiCommandResult.Data;
-                case ResultCodes.Exception:
+                case ResultCodes.ConnectionError:
                     errorMessageTextBlock.Text = UiLocalizationUtilities.Translate("Error: unable to connect to Fentevik Online");
                     errorMessageTextBlock.Visibility = Visibility.Visible;
                     break;

@@ -85,6 +85,23 @@ namespace SyneRa.Extensions
             return Enum.TryParse(value, true, out result) ? result : defaultData;
         }
 
+        /// <summary>
+        /// As ReadEnum, for values stored with another numbering: the offset is added to the stored
+        /// number (-1 reads VB6's day numbers, Sunday = 1, as DayOfWeek).
+        /// </summary>
+        public static T ReadEnum<T>(this XmlReader reader, T defaultData, int offset) where T : struct
+        {
+            var value = reader.GetElementValue().Trim();
+            int number;
+            if (int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out number))
+            {
+                return (T)Enum.ToObject(typeof(T), number + offset);
+            }
+
+            T result;
+            return Enum.TryParse(value, true, out result) ? result : defaultData;
+        }
+
         public static DateTime ReadDateTime(this XmlReader reader, DateTime defaultData)
         {
             var value = reader.GetElementValue().Trim();
