@@ -115,7 +115,7 @@ namespace Dalladex.Database.Views
             string description;
             if (_dalladexDatabaseSettings.DatabaseConnectionInfo.IsVeldaVio)
             {
-                description = _dalladexDatabaseSettings.DatabaseConnectionInfo.DatabaseType == DatabaseType.Internal
+                description = _dalladexDatabaseSettings.DatabaseConnectionInfo.DatabaseType == DatabaseType.SampleDatabase
                     ? "Internal".Translate()
                     : "Dalladex Server";
             }

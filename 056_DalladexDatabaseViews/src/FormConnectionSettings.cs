@@ -18,6 +18,7 @@ using System.Linq;
 using System.Windows.Forms;
 
 using Microsoft.Win32;
+using OpenFileDialog = System.Windows.Forms.OpenFileDialog;
 using static Dalladex.UiLocalization.UiLocalizationUtilities;
 
 namespace Dalladex.Database.Views
@@ -58,7 +59,7 @@ namespace Dalladex.Database.Views
             labelDescription.MaximumSize = new Size(tableLayoutPanel1.Width, labelDescription.MaximumSize.Height);
 
             // This runs after InitializeComponent because it needs the controls to exist.
-            LocalizeForm(this);
+            this.LocalizeForm();
         }
 
         public void InitializeDialog(ConnectionInfo.DatabaseConnectionInfo databaseConnectionInfo)
@@ -120,8 +121,12 @@ namespace Dalladex.Database.Views
         {
             switch (_databaseConnectionInfo.DatabaseType)
             {
-                case DatabaseType.AccessDatabase:
-                case DatabaseType.ExcelSpreadsheet:
+                case DatabaseType.MsAccess:
+                case DatabaseType.Excel:
+                case DatabaseType.TextFile:
+                case DatabaseType.OdbcDsnFile:
+                case DatabaseType.OleDbUdlFile:
+                case DatabaseType.Sqlite:
                     textBoxFileLocation.Text = _databaseConnectionInfo.DataSource;
                     break;
                 case DatabaseType.MsSqlServer:
@@ -141,7 +146,7 @@ namespace Dalladex.Database.Views
                     // in the box back as CustomConnectionString.
                     textBoxOleDbConnectionString.Text = _databaseConnectionInfo.GetCustomConnectionStringForDisplay();
                     break;
-                case DatabaseType.OdbcConnectionString:
+                case DatabaseType.OdbcNamedDsn:
                     comboBoxDsnName.Text = _databaseConnectionInfo.DataSource;
                     break;
             }
@@ -169,10 +174,13 @@ namespace Dalladex.Database.Views
                     }
 
                     break;
+                case DatabaseType.MsAccess:
                 case DatabaseType.MySql:
                 case DatabaseType.PostgreSql:
                 case DatabaseType.OleDbConnectionString:
-                case DatabaseType.OdbcConnectionString:
+                case DatabaseType.OdbcNamedDsn:
+                case DatabaseType.OdbcDsnFile:
+                case DatabaseType.OleDbUdlFile:
                     textBoxUserId.Text = _databaseConnectionInfo.UserId;
                     textBoxPassword.Text = _databaseConnectionInfo.Password;
                     break;
@@ -202,12 +210,16 @@ namespace Dalladex.Database.Views
         {
             switch (_databaseConnectionInfo.DatabaseType)
             {
-                case DatabaseType.AccessDatabase:
-                case DatabaseType.ExcelSpreadsheet:
+                case DatabaseType.MsAccess:
+                case DatabaseType.Excel:
+                case DatabaseType.TextFile:
+                case DatabaseType.OdbcDsnFile:
+                case DatabaseType.OleDbUdlFile:
+                case DatabaseType.Sqlite:
                     _databaseConnectionInfo.DataSource = textBoxFileLocation.Text.Trim();
                     break;
                 // The internal database has no data source or credentials, so they are blanked.
-                case DatabaseType.Internal:
+                case DatabaseType.SampleDatabase:
                     _databaseConnectionInfo.DataSource = string.Empty;
                     break;
                 case DatabaseType.MsSqlServer:
@@ -220,7 +232,7 @@ namespace Dalladex.Database.Views
                 case DatabaseType.OleDbConnectionString:
                     _databaseConnectionInfo.CustomConnectionString = textBoxOleDbConnectionString.Text.Trim();
                     break;
-                case DatabaseType.OdbcConnectionString:
+                case DatabaseType.OdbcNamedDsn:
                     _databaseConnectionInfo.DataSource = comboBoxDsnName.GetSelectedValueString();
                     break;
             }
@@ -230,12 +242,12 @@ namespace Dalladex.Database.Views
         {
             switch (_databaseConnectionInfo.DatabaseType)
             {
-                case DatabaseType.Internal:
+                case DatabaseType.SampleDatabase:
                     _databaseConnectionInfo.UserId = string.Empty;
                     _databaseConnectionInfo.Password = string.Empty;
                     break;
                 // Access files take a password but no login, so the login is always cleared.
-                case DatabaseType.AccessDatabase:
+                case DatabaseType.MsAccess:
                     _databaseConnectionInfo.UserId = string.Empty;
                     // Trim also strips leading and trailing spaces from passwords.
                     _databaseConnectionInfo.Password = textBoxPassword.Text.Trim();
@@ -262,7 +274,9 @@ namespace Dalladex.Database.Views
                 case DatabaseType.MySql:
                 case DatabaseType.PostgreSql:
                 case DatabaseType.OleDbConnectionString:
-                case DatabaseType.OdbcConnectionString:
+                case DatabaseType.OdbcNamedDsn:
+                case DatabaseType.OdbcDsnFile:
+                case DatabaseType.OleDbUdlFile:
                     _databaseConnectionInfo.UserId = textBoxUserId.Text.Trim();
                     _databaseConnectionInfo.Password = textBoxPassword.Text.Trim();
                     break;
@@ -307,7 +321,7 @@ namespace Dalladex.Database.Views
             ToggleRow(tableLayoutPanelSettings.GetRow(comboBoxServer), databaseType == DatabaseType.MsSqlServer || databaseType == DatabaseType.MySql);
             ToggleRow(tableLayoutPanelSettings.GetRow(textBoxServer), databaseType == DatabaseType.PostgreSql);
             ToggleRow(tableLayoutPanelSettings.GetRow(textBoxOleDbConnectionString), databaseType == DatabaseType.OleDbConnectionString);
-            ToggleRow(tableLayoutPanelSettings.GetRow(comboBoxDsnName), databaseType == DatabaseType.OdbcConnectionString);
+            ToggleRow(tableLayoutPanelSettings.GetRow(comboBoxDsnName), databaseType == DatabaseType.OdbcNamedDsn);
             ToggleRow(tableLayoutPanelSettings.GetRow(radioButtonUseSqlServerAuthentication), databaseType == DatabaseType.MsSqlServer);
             ToggleRow(tableLayoutPanelSettings.GetRow(radioButtonUseWindowsAuthentication), databaseType == DatabaseType.MsSqlServer);
             ToggleRow(tableLayoutPanelSettings.GetRow(textBoxUserId), _databaseConnectionInfo.IsLoginIdSupported());
@@ -352,7 +366,7 @@ namespace Dalladex.Database.Views
             // The first entry depends on the linked system database. It is Internal (key 0) for
             // Internal or ProgressMeOpenEdgeRdbms, otherwise Dalladex Server (key -1).
             DatabaseType linkedSystemDatabaseType = ApplicationServices.GetLinkedDalladexGroupTablesConnectionInfo().DatabaseType;
-            comboBoxDatabaseType.Items.Add((linkedSystemDatabaseType == DatabaseType.Internal ||
+            comboBoxDatabaseType.Items.Add((linkedSystemDatabaseType == DatabaseType.SampleDatabase ||
                                             linkedSystemDatabaseType == DatabaseType.ProgressMeOpenEdgeRdbms)
                                               ? new SyneRa.DalladexKeyValuePair<int, string>(0, Translate("Internal"))
                                               : new SyneRa.DalladexKeyValuePair<int, string>(-1, "Dalladex Server"));
@@ -460,13 +474,13 @@ namespace Dalladex.Database.Views
 
                 switch (_databaseConnectionInfo.DatabaseType)
                 {
-                    case DatabaseType.AccessDatabase:
+                    case DatabaseType.MsAccess:
                         filter = @"MS Access (*.mdb, *.accdb)|*.mdb;*.accdb";
                         break;
-                    case DatabaseType.ExcelSpreadsheet:
+                    case DatabaseType.Excel:
                         filter = @"MS Excel (*.xls, *.xlsx)|*.xls;*.xlsx";
                         break;
-                    case DatabaseType.TextFiles:
+                    case DatabaseType.TextFile:
                         filter = Translate("Text (*.csv, *.tab, *.txt)") + @"|*.txt;*.csv;*.tab";
                         break;
                     case DatabaseType.OdbcDsnFile:

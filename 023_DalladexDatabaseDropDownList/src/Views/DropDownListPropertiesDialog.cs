@@ -11,7 +11,7 @@ using Dalladex.Desktop.Common;
 using Dalladex.Desktop.Common.Views.Database;
 using Dalladex.Desktop.Common.Views.Templates;
 using Dalladex.UiLocalization;
-using Localization = Dalladex.Database.DropDownList.DropDownListLocalization.DropDownListLocalization;
+using Localization = Dalladex.Database.DropDownList.Localization;
 #endregion
 
 namespace Dalladex.Database.DropDownList.Views
@@ -363,7 +363,7 @@ namespace Dalladex.Database.DropDownList.Views
             // The entries are rebuilt from the list box, which holds all edits until OK. A
             // duplicate stops the save, selects that row and opens it for editing; returning false
             // cancels the close.
-            _tmpListProperties.ClearList();
+            _tmpListProperties = new DropDownListProperties();
 
             for (var i = 0; i <= grdDropDownListValues.Items.Count - 1; i++)
             {
@@ -391,7 +391,7 @@ namespace Dalladex.Database.DropDownList.Views
             listProperties.AssignObject(_tmpListProperties);
             listProperties.Name = txtName.Text;
 
-            if (_isNewList)
+            if (_isNewList || _origListName != listProperties.Name)
             {
                 _origLists.AddDropDownListDesc(_origListName, listProperties);
             }
@@ -401,7 +401,7 @@ namespace Dalladex.Database.DropDownList.Views
 
         private void LoadWithDatabaseEntries()
         {
-            var field = ChooseDbFieldForm.ShowDialogView(DatabaseUtilities.GetCharacterFieldNames(_dbType, _connectionString, _selectedtable), DatabaseFieldListMode.ReadOnly);
+            var field = ChooseDbFieldForm.ShowDialogView(DatabaseUtilities.GetCharacterFieldNames(_dbType, _connectionString, _selectedtable), DatabaseFieldListMode.Select);
             
             // An empty result means no field was chosen; the current entries are kept.
             if (String.IsNullOrEmpty(field))
