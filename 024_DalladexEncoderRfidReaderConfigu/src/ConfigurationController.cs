@@ -24,7 +24,7 @@ namespace Dalladex.Encoder.RfidReaderConfiguration.Ui {
     public static bool DisplayRfidConfigurationForPrinter(PrinterType printer, ref RfidReaderSettings settings) {
       // Only the Mercury XPi RFID printer has a dialog here; any other printer type returns false
       // and leaves settings as passed.
-      if (printer == PrinterType.MercuryXpiRfidPrinter) {
+      if (printer == PrinterType.Prima4) {
         // The cast throws if settings holds a reader settings type other than
         // MercuryReaderConfiguration.
         var mercuryConfiguration = (MercuryReaderConfiguration)settings;

@@ -23,7 +23,9 @@ namespace SyneRa
             Carnegie = 2,
             DalladexAssistant = 3,
             TranslationIcon = 4,
+            Info = 5,
             Dalladex64 = DalladexLogo,
+            Dalladex = DalladexLogo,
             AppFile = DalladexLogo,
             DalladexSoftwareLogo = DalladexLogo,
             Icon_dalladex = DalladexLogo

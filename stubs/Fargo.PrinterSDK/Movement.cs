@@ -1,4 +1,7 @@
-// Stands in for Fargo.PrinterSDK.Movement (Fargo printer SDK): keeps the station the card was last moved to; no printer is reached.
+// Stands in for Fargo.PrinterSDK.Movement (Fargo printer SDK): keeps the station the card was last moved to and appends each move to /tmp/dalladex-fargo.log; no printer is reached.
+using System;
+using System.IO;
+
 namespace Fargo.PrinterSDK
 {
     public enum Station
@@ -23,6 +26,7 @@ namespace Fargo.PrinterSDK
         public void MoveTo(Station station)
         {
             _station = station;
+            File.AppendAllText("/tmp/dalladex-fargo.log", "MoveTo " + _printerName + " " + station + Environment.NewLine);
         }
     }
 }

@@ -1,6 +1,7 @@
-// Stands in for ThingMagic.Reader and SerialReader (ThingMagic Mercury API): keeps the reader's parameters and the last tag written; no RFID device is reached.
+// Stands in for ThingMagic.Reader and SerialReader (ThingMagic Mercury API): keeps the reader's parameters; each connect and tag write is appended to /tmp/dalladex-mercury.log; no RFID device is reached.
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace ThingMagic
 {
@@ -9,6 +10,8 @@ namespace ThingMagic
     /// </summary>
     public class Reader
     {
+        private const string Log = "/tmp/dalladex-mercury.log";
+
         private readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
 
         private string _uri;
@@ -30,6 +33,7 @@ namespace ThingMagic
         public void Connect()
         {
             _connected = true;
+            File.AppendAllText(Log, "Connect " + _uri + Environment.NewLine);
         }
 
         public void Destroy()
@@ -50,6 +54,9 @@ namespace ThingMagic
             }
 
             _lastWrittenTag = epc;
+            _parameters.TryGetValue("/reader/tagop/antenna", out object antenna);
+            _parameters.TryGetValue("/reader/tagop/protocol", out object protocol);
+            File.AppendAllText(Log, "WriteTag " + _uri + " antenna=" + antenna + " protocol=" + protocol + " epc=" + epc + Environment.NewLine);
         }
     }
 
@@ -74,5 +81,10 @@ namespace ThingMagic
         }
 
         private readonly byte[] _epcBytes;
+
+        public override string ToString()
+        {
+            return BitConverter.ToString(_epcBytes).Replace("-", string.Empty);
+        }
     }
 }

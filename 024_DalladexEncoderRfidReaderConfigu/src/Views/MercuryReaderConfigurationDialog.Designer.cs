@@ -4,7 +4,6 @@ namespace Dalladex.Encoder.RfidReaderConfiguration.Ui.Views {
   using System.Drawing;
   using System.Windows.Forms;
 
-  using Dalladex.Desktop.Common.Views.Controls;
   using Dalladex.Desktop.Common.Views.Templates;
 
   /// <summary>

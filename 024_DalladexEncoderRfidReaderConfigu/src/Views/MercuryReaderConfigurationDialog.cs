@@ -5,11 +5,10 @@ namespace Dalladex.Encoder.RfidReaderConfiguration.Ui.Views {
 
   using Dalladex.ComPort;
   using Dalladex.Desktop.Common;
-  using Dalladex.Desktop.Common.Views.Controls;
   using Dalladex.Desktop.Common.Views.Templates;
   using Dalladex.Encoder.RfidConfiguration;
   using Dalladex.UiLocalization;
-  using Core;
+  using SyneRa;
 
   /// <summary>
   ///   Mercury reader configuration dialog.

@@ -148,7 +148,7 @@ namespace Dalladex.Encoder.Devices.RfidEncoders
             else
             {
                 // The network address is appended as it is given, with nothing checked.
-                uriToUse = "tmr:///" + settings.NetworkAddress;
+                uriToUse = "tmr://" + settings.NetworkAddress;
             }
 
             return uriToUse;
