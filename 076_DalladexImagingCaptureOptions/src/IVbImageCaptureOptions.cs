@@ -48,4 +48,13 @@ namespace Dalladex.Imaging.CaptureOptions
 		VbImageCaptureOptions ReadValuesFromUi();
 		bool IsInputValid();
 	}
+
+    /// <summary>
+    /// The events interface that VbImageCaptureOptionsControl names in ComSourceInterfaces. The
+    /// control raises no events.
+    /// </summary>
+    [Guid(VbImageCaptureOptionsControl.EventsId), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface IVbImageCaptureOptionsControlEvents
+    {
+    }
 }

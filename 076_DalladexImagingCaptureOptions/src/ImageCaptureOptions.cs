@@ -169,16 +169,16 @@ namespace Dalladex.Imaging.CaptureOptions
             // not match "Photo". An ImageSaveOption value not listed here counts as valid.
             switch (ImageSaveOption)
             {
-                case ImageSaveOption.SaveInDatabase:
+                case ImageSaveOption.SaveToDatabase:
                     return binaryFields.Contains(DatabaseFieldName);
-                case ImageSaveOption.SaveAsFile:
+                case ImageSaveOption.SaveToFile:
                     // A file save needs somewhere to keep the path: either in a database field or
                     // as a generated path.
                     if (!SaveImagePathInDb && !AutoGenerateImagePath)
                     {
                         return false;
                     }
-                    // The path goes into a text field, while image data (SaveInDatabase) must go
+                    // The path goes into a text field, while image data (SaveToDatabase) must go
                     // into a binary field.
                     if (SaveImagePathInDb && !asciiFields.Contains(DatabaseFieldName))
                     {
@@ -207,9 +207,9 @@ namespace Dalladex.Imaging.CaptureOptions
             // path of the saved file.
             switch (ImageSaveOption)
             {
-                case ImageSaveOption.SaveInDatabase:
+                case ImageSaveOption.SaveToDatabase:
                     return true;
-                case ImageSaveOption.SaveAsFile:
+                case ImageSaveOption.SaveToFile:
                     return SaveImagePathInDb;
                 case ImageSaveOption.DoNotSave:
                     return false;

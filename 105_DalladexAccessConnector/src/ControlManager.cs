@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using System.Xml;
 using Dalladex.AccessConnector.Base;
+using Dalladex.AccessControl.Base;
 
 
 namespace Dalladex.AccessConnector

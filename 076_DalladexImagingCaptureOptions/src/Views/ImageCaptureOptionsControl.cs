@@ -110,17 +110,17 @@ namespace Dalladex.Imaging.CaptureOptions.Views
         {
             switch (captureOptions.ImageSaveOption)
             {
-                case ImageSaveOption.DataBaseField:
+                case ImageSaveOption.SaveToDatabase:
                     rbSaveDB.Checked = true;
                     // DatabaseFieldName means the binary image field here but the path text field
                     // in the File case.
                     cbBinaryFields.SelectedItem = captureOptions.DatabaseFieldName;
                     break;
-                case ImageSaveOption.File:
+                case ImageSaveOption.SaveToFile:
                     rbSaveFile.Checked = true;
                     cbPathField.SelectedItem = captureOptions.DatabaseFieldName;
                     break;
-                case ImageSaveOption.None:
+                case ImageSaveOption.DoNotSave:
                     rbDoNotSave.Checked = true;
                     break;
             }
@@ -136,14 +136,14 @@ namespace Dalladex.Imaging.CaptureOptions.Views
             var captureOptions = new ImageCaptureOptions();
             if (rbSaveDB.Checked)
             {
-                captureOptions.ImageSaveOption = ImageSaveOption.DataBaseField;
+                captureOptions.ImageSaveOption = ImageSaveOption.SaveToDatabase;
                 // With no field selected this stores an empty string, which IsInputValid rejects.
                 captureOptions.DatabaseFieldName = cbBinaryFields.SelectedItem != null ? cbBinaryFields.SelectedItem.ToString() : string.Empty;
             }
             else if (rbSaveFile.Checked)
             {
                 // Save Image as a file UI selected
-                captureOptions.ImageSaveOption = ImageSaveOption.File;
+                captureOptions.ImageSaveOption = ImageSaveOption.SaveToFile;
                 if (cbPathField.SelectedItem != null)
                 {
                     captureOptions.DatabaseFieldName = cbPathField.SelectedItem.ToString();
@@ -155,7 +155,7 @@ namespace Dalladex.Imaging.CaptureOptions.Views
             }
             else
             {
-                captureOptions.ImageSaveOption = ImageSaveOption.None;
+                captureOptions.ImageSaveOption = ImageSaveOption.DoNotSave;
             }
             // The file settings are kept even when the file option is not selected, so they
             // survive switching modes.
