@@ -58,7 +58,7 @@ namespace Dalladex.Encoder.MifareCommandControls
             }
             catch (Exception ex)
             {
-                MessageServices.ShowMessages("The key type is not valid. Please enter a valid number.".Translate());
+                MessageServices.ShowMessages("The key location is not valid. Please enter a valid number.".Translate());
                 ex.HandleException();
                 return null;
             }

@@ -77,13 +77,13 @@ namespace Dalladex.Encoder.SmartCommandControls {
         private CustomCommand CreateNewCustomCommand() {
             CustomCommand command;
             switch (_family) {
-                case (int)Globals.Family.ProximityCard:
+                case (int)SmartCommand.SmartCommand.SmartCommandFamily.ProximityCard:
                     command = GenericProximityCardCommand.CreateCustomCommand();
                     break;
-                case (int)Globals.Family.IClass:
+                case (int)SmartCommand.SmartCommand.SmartCommandFamily.IClass:
                     command = GenericIClassCommand.CreateCustomCommand();
                     break;
-                case (int)Globals.Family.MifareClassic:
+                case (int)SmartCommand.SmartCommand.SmartCommandFamily.Mifare:
                     command = MifareClassicCommand.CreateCustomCommand();
                     break;
                 default:
@@ -143,7 +143,7 @@ namespace Dalladex.Encoder.SmartCommandControls {
             this.tableLayoutPanel1.ColumnStyles.Add(
                 new ColumnStyle());
             this.tableLayoutPanel1.Controls.Add(this.LabelLe, 0, 7);
-            this.tableLayoutPanel1.Controls.Add(this.LeField, 0, 7);
+            this.tableLayoutPanel1.Controls.Add(this.LeField, 1, 7);
             //
             // LabelLe
             //

@@ -46,9 +46,13 @@ namespace Dalladex.Barcode.InsertSpecialCharacter.Views
         /// <returns>the char in the selected row</returns>
         private string ReadSelectedChar()
         {
-            // Assumes at least one selected row; with full-row selection the first one is the
-            // chosen row. A row without a Character value holds DBNull, which gives an empty
-            // string.
+            // With full-row selection the first selected row is the chosen row; with none (an empty
+            // list) nothing is chosen. A row without a Character value holds DBNull, which gives an
+            // empty string.
+            if (msgInsertSpecialChar.SelectedRows.Count == 0)
+            {
+                return string.Empty;
+            }
             var selChar =
                 msgInsertSpecialChar.SelectedRows[0].Cells[0].Value.ToString();
             return selChar;

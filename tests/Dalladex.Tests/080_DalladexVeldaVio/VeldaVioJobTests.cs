@@ -88,7 +88,7 @@ namespace Dalladex.Tests.VeldaVio
             Assert.False(_manager.LoadCardSource(cardSource.Id + 1000000));
             Assert.Null(_manager.SelectedCardSource);
 
-            Assert.Equal("Gate " + _key, _manager.GetIdNameDictionary<LocationTable, Location>()[location.Id.Value]);
+            Assert.Equal("Gate " + _key, _manager.GetIdNameDictionary<LocationTable, global::Dalladex.VeldaVio.Models.Location>()[location.Id.Value]);
         }
 
         [Fact]
@@ -97,16 +97,16 @@ namespace Dalladex.Tests.VeldaVio
             var location = Add(new LocationTable { Name = "Dock " + _key, Description = "North" });
             var byName = new List<string> { LocationTable.ColumnName };
 
-            var found = _manager.GetRecordList<LocationTable, Location>(new LocationTable { Name = location.Name }, byName, true, null).Single();
+            var found = _manager.GetRecordList<LocationTable, global::Dalladex.VeldaVio.Models.Location>(new LocationTable { Name = location.Name }, byName, true, null).Single();
             Assert.Equal(new object[] { location.Id, "North" }, new object[] { found.Id, found.Description });
 
             location.Description = "South";
             Assert.Equal(1, _manager.Update(location));
             var criteria = new List<FilterCriteria> { new FilterCriteria(LocationTable.ColumnName, DalladexCompareMethod.Equal, location.Name) };
-            Assert.Equal("South", _manager.GetRecordList<LocationTable, Location>(criteria).Single().Description);
+            Assert.Equal("South", _manager.GetRecordList<LocationTable, global::Dalladex.VeldaVio.Models.Location>(criteria).Single().Description);
 
             Assert.Equal(1, _manager.Delete(location));
-            Assert.Empty(_manager.GetRecordList<LocationTable, Location>(new LocationTable { Name = location.Name }, byName, true, null));
+            Assert.Empty(_manager.GetRecordList<LocationTable, global::Dalladex.VeldaVio.Models.Location>(new LocationTable { Name = location.Name }, byName, true, null));
         }
 
         [Fact]
