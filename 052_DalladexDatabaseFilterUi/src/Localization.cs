@@ -28,7 +28,7 @@ namespace Dalladex.Database.FilterUi
         #region System Values
 
         /// <summary>
-        /// Captions shown for FilterSystemOptions.Location and FilterSystemOptions.Operator by
+        /// Captions shown for FilterSystemOptions.CurrentLocation and FilterSystemOptions.CurrentUser by
         /// GetDisplayTextForFilterSystemOptions.
         /// </summary>
         internal const string SystemValueLocation = "Current Location";
@@ -208,9 +208,9 @@ namespace Dalladex.Database.FilterUi
         {
             switch (value)
             {
-                // Only SystemBlank has a caption. Every other BlankValue displays as an empty
+                // Only Null (blank) has a caption. Every other BlankValue displays as an empty
                 // string.
-                case BlankValue.SystemBlank:
+                case BlankValue.Null:
                     return BlankCaption;
                 default:
                     return string.Empty;
@@ -221,65 +221,65 @@ namespace Dalladex.Database.FilterUi
         {
             switch (compareMethod)
             {
-                case DalladexCompareMethod.cmLT:
+                case DalladexCompareMethod.LessThan:
                     return CompareMethodLessThan;
-                case DalladexCompareMethod.cmLTE:
+                case DalladexCompareMethod.LessThanOrEqual:
                     return CompareMethodLessThanEqualTo;
-                case DalladexCompareMethod.cmEq:
-                // cmJonEq and cmJonNe share text with cmEq and cmNE. Because of this, the
+                case DalladexCompareMethod.Equal:
+                // BooleanEqual and BooleanNotEqual share text with Equal and NotEqual. Because of this, the
                 // displayed text cannot be mapped back to a single compare method.
-                case DalladexCompareMethod.cmJonEq:
+                case DalladexCompareMethod.BooleanEqual:
                     return CompareMethodEqual;
-                case DalladexCompareMethod.cmNE:
-                case DalladexCompareMethod.cmJonNe:
+                case DalladexCompareMethod.NotEqual:
+                case DalladexCompareMethod.BooleanNotEqual:
                     return CompareMethodNotEqual;
-                case DalladexCompareMethod.cmGT:
+                case DalladexCompareMethod.GreaterThan:
                     return CompareMethodGreaterThan;
-                case DalladexCompareMethod.cmGTE:
+                case DalladexCompareMethod.GreaterThanOrEqual:
                     return CompareMethodGreaterThanEqualTo;
-                case DalladexCompareMethod.cmLike:
+                case DalladexCompareMethod.Like:
                     return CompareMethodLike;
-                case DalladexCompareMethod.cmNotLike:
+                case DalladexCompareMethod.NotLike:
                     return CompareMethodNotLike;
-                case DalladexCompareMethod.cmIn:
+                case DalladexCompareMethod.In:
                     return CompareMethodIn;
-                case DalladexCompareMethod.cmBetween:
+                case DalladexCompareMethod.Between:
                     return CompareMethodBetween;
-                case DalladexCompareMethod.cmEmpty:
+                case DalladexCompareMethod.Empty:
                     return CompareMethodEmpty;
-                case DalladexCompareMethod.cmNotEmpty:
+                case DalladexCompareMethod.NotEmpty:
                     return CompareMethodNotEmpty;
-                case DalladexCompareMethod.cmStartsWith:
+                case DalladexCompareMethod.StartsWith:
                     return CompareMethodStartsWith;
-                case DalladexCompareMethod.cmContains:
+                case DalladexCompareMethod.Contains:
                     return CompareMethodContains;
-                case DalladexCompareMethod.cmEndsWith:
+                case DalladexCompareMethod.EndsWith:
                     return CompareMethodEndsWith;
-                case DalladexCompareMethod.cmMatches:
+                case DalladexCompareMethod.Matches:
                     return CompareMethodMatches;
-                case DalladexCompareMethod.cmBfr:
+                case DalladexCompareMethod.Before:
                     return CompareMethodBefore;
-                case DalladexCompareMethod.cmOn:
+                case DalladexCompareMethod.On:
                     return CompareMethodOn;
-                case DalladexCompareMethod.cmAft:
+                case DalladexCompareMethod.After:
                     return CompareMethodAfter;
-                case DalladexCompareMethod.cmNotStartsWith:
+                case DalladexCompareMethod.NotStartsWith:
                     return CompareMethodNotStartsWith;
-                case DalladexCompareMethod.cmNotContains:
+                case DalladexCompareMethod.NotContains:
                     return CompareMethodNotContains;
-                case DalladexCompareMethod.cmNotEndsWith:
+                case DalladexCompareMethod.NotEndsWith:
                     return CompareMethodNotEndsWith;
-                case DalladexCompareMethod.cmNotMatches:
+                case DalladexCompareMethod.NotMatches:
                     return CompareMethodNotMatches;
-                case DalladexCompareMethod.cmNotBfr:
+                case DalladexCompareMethod.NotBefore:
                     return CompareMethodNotBefore;
-                case DalladexCompareMethod.cmNotOn:
+                case DalladexCompareMethod.NotOn:
                     return CompareMethodNotOn;
-                case DalladexCompareMethod.cmNotAft:
+                case DalladexCompareMethod.NotAfter:
                     return CompareMethodNotAfter;
-                case DalladexCompareMethod.cmIs:
+                case DalladexCompareMethod.Is:
                     return CompareMethodIs;
-                case DalladexCompareMethod.cmIsNot:
+                case DalladexCompareMethod.IsNot:
                     return CompareMethodIsNot;
                 // Unknown compare methods display as an empty string rather than throwing. Every
                 // other method in this class does the same for values it does not list.
@@ -292,11 +292,11 @@ namespace Dalladex.Database.FilterUi
         {
             switch (logicalOperation)
             {
-                case JdoFilterLogicalOperation.jloEnd:
+                case JdoFilterLogicalOperation.End:
                     return LogicalOperationEndCaption;
-                case JdoFilterLogicalOperation.jloAnd:
+                case JdoFilterLogicalOperation.And:
                     return LogicalOperationAndCaption;
-                case JdoFilterLogicalOperation.jloOr:
+                case JdoFilterLogicalOperation.Or:
                     return LogicalOperationOrCaption;
                 default:
                     return String.Empty;
@@ -307,17 +307,17 @@ namespace Dalladex.Database.FilterUi
         {
             switch (columnValueType)
             {
-                case JdoColumnValueType.jcvString:
+                case JdoColumnValueType.String:
                     return ColumnValueTypeStringCaption;
-                case JdoColumnValueType.jcvColumnName:
+                case JdoColumnValueType.ColumnName:
                     return ColumnValueTypeColumnNameCaption;
-                case JdoColumnValueType.jcvDateFormula:
+                case JdoColumnValueType.DateFormula:
                     return ColumnValueTypeDateFormulaCaption;
-                case JdoColumnValueType.jcvSystemFormula:
+                case JdoColumnValueType.SystemFormula:
                     return ColumnValueTypeSystemFormulaCaption;
-                case JdoColumnValueType.jcvFixedNumber:
+                case JdoColumnValueType.FixedNumber:
                     return ColumnValueTypeFixedNumberCaption;
-                case JdoColumnValueType.jcvFixedBoolean:
+                case JdoColumnValueType.FixedBoolean:
                     return ColumnValueTypeFixedBooleanCaption;
                 default:
                     return string.Empty;
@@ -355,9 +355,9 @@ namespace Dalladex.Database.FilterUi
         {
             switch (filterSystemOption)
             {
-                case FilterSystemOptions.Location:
+                case FilterSystemOptions.CurrentLocation:
                     return SystemValueLocation;
-                case FilterSystemOptions.Operator:
+                case FilterSystemOptions.CurrentUser:
                     return SystemValueOperator;
                 default:
                     return String.Empty;
@@ -370,21 +370,21 @@ namespace Dalladex.Database.FilterUi
             var errorTitle = string.Empty;
             switch (errorCode)
             {
-                case IncompleteFilterError.MissingFilterCriteria:
+                case IncompleteFilterError.MissingCriteria:
                     errorTitle = InvalidFilterTitle;
                     messageToShow = MissingFilterCriteriaMessage;
                     break;
-                case IncompleteFilterError.UnbalancedParenthesis:
+                case IncompleteFilterError.InvalidParenthesis:
                     errorTitle = InvalidFilterTitle;
                     messageToShow = UnbalancedParenthesisMessage;
                     break;
-                case IncompleteFilterError.InvalidComparisonMethod:
+                case IncompleteFilterError.InvalidCompareMethod:
                     errorTitle = InvalidFilterTitle;
                     messageToShow = InvalidCompareMethodMessage;
                     break;
                 // A blank filter is reported with the same title and text as missing criteria, so
                 // the user sees no difference between the two cases.
-                case IncompleteFilterError.BlankFilter:
+                case IncompleteFilterError.GeneralError:
                     errorTitle = InvalidFilterTitle;
                     messageToShow = MissingFilterCriteriaMessage;
                     break;

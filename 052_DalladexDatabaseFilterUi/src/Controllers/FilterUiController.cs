@@ -4,7 +4,6 @@ namespace Dalladex.Database.FilterUi.Controllers
     using System.Collections.Generic;
     using System.Linq;
     using System.Windows;
-    using Filters;
     using Dalladex.Desktop.Wpf;
     using Dalladex.VeldaVio;
     using Dalladex.VeldaVio.Filters;

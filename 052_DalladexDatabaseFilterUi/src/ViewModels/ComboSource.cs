@@ -44,7 +44,7 @@ namespace Dalladex.Database.FilterUi.ViewModels
     }
 
     /// <summary>
-    /// Only these four operators are offered, in this order.
+    /// Only these three operators are offered, in this order.
     /// </summary>
     public class CombineSource : List<KeyValuePair<string, JdoFilterLogicalOperation>>
     {
@@ -53,10 +53,9 @@ namespace Dalladex.Database.FilterUi.ViewModels
             IEnumerable<KeyValuePair<string, JdoFilterLogicalOperation>> logicalOperations =
                 FilterViewModel.GetLogicalOperationCaptionValueList(new List<JdoFilterLogicalOperation>
                 {
-                    JdoFilterLogicalOperation.AND,
-                    JdoFilterLogicalOperation.NAND,
-                    JdoFilterLogicalOperation.OR,
-                    JdoFilterLogicalOperation.NOR,
+                    JdoFilterLogicalOperation.End,
+                    JdoFilterLogicalOperation.And,
+                    JdoFilterLogicalOperation.Or,
                 });
 
             AddRange(logicalOperations);
@@ -76,7 +75,7 @@ namespace Dalladex.Database.FilterUi.ViewModels
     }
 
     /// <summary>
-    /// Every compare list starts with Unknown, the value a new row uses, so a fresh row's selection
+    /// Every compare list starts with None, the value a new row uses, so a fresh row's selection
     /// is always among the choices.
     /// </summary>
     public class CompareMethodNumeric : List<KeyValuePair<string, DalladexCompareMethod>>
@@ -86,7 +85,7 @@ namespace Dalladex.Database.FilterUi.ViewModels
             IEnumerable<KeyValuePair<string, DalladexCompareMethod>> methods =
                 FilterViewModel.GetCompareMethodCaptionValueList(new List<DalladexCompareMethod>
                 {
-                    DalladexCompareMethod.Unknown,
+                    DalladexCompareMethod.None,
 
                     DalladexCompareMethod.NotEqual,
                     DalladexCompareMethod.LessThan,
@@ -102,7 +101,7 @@ namespace Dalladex.Database.FilterUi.ViewModels
     }
 
     /// <summary>
-    /// The Database variants add IsBlank and IsNotBlank, which turn on the blank drop-down; the
+    /// The Database variants add Is and IsNot (the blank test), which turn on the blank drop-down; the
     /// lists for literal values leave them out.
     /// </summary>
     public class CompareMethodDatabaseNumeric : List<KeyValuePair<string, DalladexCompareMethod>>
@@ -112,7 +111,7 @@ namespace Dalladex.Database.FilterUi.ViewModels
             IEnumerable<KeyValuePair<string, DalladexCompareMethod>> methods =
                 FilterViewModel.GetCompareMethodCaptionValueList(new List<DalladexCompareMethod>
                 {
-                    DalladexCompareMethod.Unknown,
+                    DalladexCompareMethod.None,
 
                     DalladexCompareMethod.NotEqual,
                     DalladexCompareMethod.LessThan,
@@ -120,8 +119,8 @@ namespace Dalladex.Database.FilterUi.ViewModels
                     DalladexCompareMethod.Equal,
                     DalladexCompareMethod.GreaterThanOrEqual,
                     DalladexCompareMethod.GreaterThan,
-                    DalladexCompareMethod.IsBlank,
-                    DalladexCompareMethod.IsNotBlank
+                    DalladexCompareMethod.Is,
+                    DalladexCompareMethod.IsNot
 
                 });
 
@@ -140,14 +139,14 @@ namespace Dalladex.Database.FilterUi.ViewModels
             IEnumerable<KeyValuePair<string, DalladexCompareMethod>> methods =
                 FilterViewModel.GetCompareMethodCaptionValueList(new List<DalladexCompareMethod>
                     {
-                        DalladexCompareMethod.Unknown,
+                        DalladexCompareMethod.None,
 
-                        DalladexCompareMethod.OnDate,
-                        DalladexCompareMethod.NotOnDate,
+                        DalladexCompareMethod.On,
+                        DalladexCompareMethod.NotOn,
                         DalladexCompareMethod.Before,
                         DalladexCompareMethod.After,
-                        DalladexCompareMethod.OnOrBefore,
-                        DalladexCompareMethod.OnOrAfter,
+                        DalladexCompareMethod.NotAfter,
+                        DalladexCompareMethod.NotBefore,
                         
                 });
 
@@ -162,16 +161,16 @@ namespace Dalladex.Database.FilterUi.ViewModels
             IEnumerable<KeyValuePair<string, DalladexCompareMethod>> methods =
                 FilterViewModel.GetCompareMethodCaptionValueList(new List<DalladexCompareMethod>
                     {
-                        DalladexCompareMethod.Unknown,
+                        DalladexCompareMethod.None,
 
-                        DalladexCompareMethod.OnDate,
-                        DalladexCompareMethod.NotOnDate,
+                        DalladexCompareMethod.On,
+                        DalladexCompareMethod.NotOn,
                         DalladexCompareMethod.Before,
                         DalladexCompareMethod.After,
-                        DalladexCompareMethod.OnOrBefore,
-                        DalladexCompareMethod.OnOrAfter,
-                        DalladexCompareMethod.IsBlank,
-                        DalladexCompareMethod.IsNotBlank
+                        DalladexCompareMethod.NotAfter,
+                        DalladexCompareMethod.NotBefore,
+                        DalladexCompareMethod.Is,
+                        DalladexCompareMethod.IsNot
 
                     });
 
@@ -189,16 +188,16 @@ namespace Dalladex.Database.FilterUi.ViewModels
             IEnumerable<KeyValuePair<string, DalladexCompareMethod>> methods =
                 FilterViewModel.GetCompareMethodCaptionValueList(new List<DalladexCompareMethod>
                     {
-                        DalladexCompareMethod.Unknown,
+                        DalladexCompareMethod.None,
 
-                        DalladexCompareMethod.Is,
-                        DalladexCompareMethod.IsNot,
+                        DalladexCompareMethod.Matches,
+                        DalladexCompareMethod.NotMatches,
                         DalladexCompareMethod.Contains,
-                        DalladexCompareMethod.DoesNotContain,
+                        DalladexCompareMethod.NotContains,
                         DalladexCompareMethod.StartsWith,
-                        DalladexCompareMethod.DoesNotStartWith,
+                        DalladexCompareMethod.NotStartsWith,
                         DalladexCompareMethod.EndsWith,
-                        DalladexCompareMethod.DoesNotEndWith,
+                        DalladexCompareMethod.NotEndsWith,
 
                     });
 
@@ -213,18 +212,18 @@ namespace Dalladex.Database.FilterUi.ViewModels
             IEnumerable<KeyValuePair<string, DalladexCompareMethod>> methods =
                 FilterViewModel.GetCompareMethodCaptionValueList(new List<DalladexCompareMethod>
                     {
-                        DalladexCompareMethod.Unknown,
+                        DalladexCompareMethod.None,
 
-                        DalladexCompareMethod.Is,
-                        DalladexCompareMethod.IsNot,
+                        DalladexCompareMethod.Matches,
+                        DalladexCompareMethod.NotMatches,
                         DalladexCompareMethod.Contains,
-                        DalladexCompareMethod.DoesNotContain,
+                        DalladexCompareMethod.NotContains,
                         DalladexCompareMethod.StartsWith,
-                        DalladexCompareMethod.DoesNotStartWith,
+                        DalladexCompareMethod.NotStartsWith,
                         DalladexCompareMethod.EndsWith,
-                        DalladexCompareMethod.DoesNotEndWith,
-                        DalladexCompareMethod.IsBlank,
-                        DalladexCompareMethod.IsNotBlank
+                        DalladexCompareMethod.NotEndsWith,
+                        DalladexCompareMethod.Is,
+                        DalladexCompareMethod.IsNot
                 });
 
             AddRange(methods);
@@ -238,10 +237,10 @@ namespace Dalladex.Database.FilterUi.ViewModels
             IEnumerable<KeyValuePair<string, DalladexCompareMethod>> methods =
                 FilterViewModel.GetCompareMethodCaptionValueList(new List<DalladexCompareMethod>
                 {
-                    DalladexCompareMethod.Unknown,
+                    DalladexCompareMethod.None,
 
-                    DalladexCompareMethod.IsTrue,
-                    DalladexCompareMethod.IsFalse
+                    DalladexCompareMethod.BooleanEqual,
+                    DalladexCompareMethod.BooleanNotEqual
                 });
 
             AddRange(methods);
@@ -255,12 +254,12 @@ namespace Dalladex.Database.FilterUi.ViewModels
             IEnumerable<KeyValuePair<string, DalladexCompareMethod>> methods =
                 FilterViewModel.GetCompareMethodCaptionValueList(new List<DalladexCompareMethod>
                 {
-                    DalladexCompareMethod.Unknown,
+                    DalladexCompareMethod.None,
 
-                    DalladexCompareMethod.IsTrue,
-                    DalladexCompareMethod.IsFalse,
-                    DalladexCompareMethod.IsBlank,
-                    DalladexCompareMethod.IsNotBlank
+                    DalladexCompareMethod.BooleanEqual,
+                    DalladexCompareMethod.BooleanNotEqual,
+                    DalladexCompareMethod.Is,
+                    DalladexCompareMethod.IsNot
                 });
 
             AddRange(methods);
@@ -268,7 +267,7 @@ namespace Dalladex.Database.FilterUi.ViewModels
     }
 
     /// <summary>
-    /// Fallback for Unknown or unhandled left types: with only Unknown on offer, nothing can be
+    /// Fallback for None or unhandled left types: with only None on offer, nothing can be
     /// chosen until a left value is set.
     /// </summary>
     public class CompareMethodEmpty : List<KeyValuePair<string, DalladexCompareMethod>>
@@ -278,7 +277,7 @@ namespace Dalladex.Database.FilterUi.ViewModels
             IEnumerable<KeyValuePair<string, DalladexCompareMethod>> methods =
                  FilterViewModel.GetCompareMethodCaptionValueList(new List<DalladexCompareMethod>
                 {
-                    DalladexCompareMethod.Unknown
+                    DalladexCompareMethod.None
                 });
 
             AddRange(methods);

@@ -102,7 +102,7 @@ namespace Dalladex.Database.FilterUi.ViewModels
             }
 
             // There is always at least one row for the editor to fill in; that row starts with
-            // compare method Unknown.
+            // compare method None.
             if (viewModel.FilterCriteriaList.Count == 0) {
                 viewModel.FilterCriteriaList.Add(new JdoFilterCriteriaViewModel());
             }

@@ -33,9 +33,9 @@ namespace Dalladex.Database.FilterUi.ViewModels
         {
             get
             {
-                // An Unknown left type means no left value has been picked yet, so a prompt is
+                // A None left type means no left value has been picked yet, so a prompt is
                 // shown instead.
-                if (LeftValue.ColumnValueType == JdoColumnValueType.Unknown) {
+                if (LeftValue.ColumnValueType == JdoColumnValueType.None) {
                     return UiLocalizationUtilities.Translate("Click here...");
                 }
                 return UiLocalizationUtilities.Translate(Localization.GetDisplayTextForColumnValueType(LeftValue.ColumnValueType)) + LeftValue.HyperlinkText;
@@ -61,10 +61,10 @@ namespace Dalladex.Database.FilterUi.ViewModels
             set
             {
                 _blankValue = value;
-                // Choosing a blank option overwrites the right value: "NULL" for BLANK, null for
+                // Choosing a blank option overwrites the right value: "NULL" for Null (blank), null for
                 // anything else. The field is set directly, so no RightValue or
                 // RhsValueHyperlinkText change is raised.
-                _rightValue = value.Value != BlankValueOption.BLANK
+                _rightValue = value.Value != BlankValueOption.Null
                     ? new ColumnValue { ColumnValueType = JdoColumnValueType.String, Value = null }
                     : new ColumnValue { ColumnValueType = JdoColumnValueType.String, Value = "NULL" };
                 OnPropertyChanged("BlankValue");
@@ -79,8 +79,8 @@ namespace Dalladex.Database.FilterUi.ViewModels
             {
                 // The blank drop-down appears only for IsBlank or IsNotBlank on a database column;
                 // only the Database lists offer these methods.
-                if (CompareMethod.Value == DalladexCompareMethod.IsBlank || CompareMethod.Value == DalladexCompareMethod.IsNotBlank) {
-                    if (LeftValue.ColumnValueType == JdoColumnValueType.Database) {
+                if (CompareMethod.Value == DalladexCompareMethod.Is || CompareMethod.Value == DalladexCompareMethod.IsNot) {
+                    if (LeftValue.ColumnValueType == JdoColumnValueType.ColumnName) {
                         return Visibility.Visible;
                     }
                 }
@@ -109,7 +109,7 @@ namespace Dalladex.Database.FilterUi.ViewModels
                 // built on each read, and a null LeftValue throws.
                 switch (_leftValue.ColumnValueType)
                 {
-                    case JdoColumnValueType.Database:
+                    case JdoColumnValueType.ColumnName:
                         {
                             DbType dataType = _schemaColumn == null ? DbType.String : _schemaColumn.DbType;
                             if (dataType.IsNumericDataType()) {
@@ -124,13 +124,13 @@ namespace Dalladex.Database.FilterUi.ViewModels
                             return new CompareMethodDatabaseString();
                         }
                     case JdoColumnValueType.String:
-                    case JdoColumnValueType.Sql:
+                    case JdoColumnValueType.SystemFormula:
                         return new CompareMethodString();
-                    case JdoColumnValueType.DateTime:
+                    case JdoColumnValueType.DateFormula:
                         return new CompareMethodDateTime();
-                    case JdoColumnValueType.Numeric:
+                    case JdoColumnValueType.FixedNumber:
                         return new CompareMethodNumeric();
-                    case JdoColumnValueType.Boolean:
+                    case JdoColumnValueType.FixedBoolean:
                         return new CompareMethodBoolean();
                     default:
                         return new CompareMethodEmpty();
@@ -249,7 +249,7 @@ namespace Dalladex.Database.FilterUi.ViewModels
 
                 //When a Database column is the leftmost option, the filter needs to see if the column is present in this context (CardSource/DisplayGroup)
                 //If it is not found, then remove the filter criteria.
-                if (viewModel.LeftValue.ColumnValueType == JdoColumnValueType.Database)
+                if (viewModel.LeftValue.ColumnValueType == JdoColumnValueType.ColumnName)
                 {
                     // Column names must match exactly, case included. With no match, null is
                     // returned and the caller drops the row.
@@ -272,11 +272,11 @@ namespace Dalladex.Database.FilterUi.ViewModels
                 //Blank is an enumeration used internal to jdoUi
                 if (filter.IsBlank() && filter.RightValue.Value.ToString() == "NULL")
                 {
-                    // Only BLANK is restored here, and the setter rewrites the right value to
+                    // Only Null (blank) is restored here, and the setter rewrites the right value to
                     // "NULL". A null right value throws here, and the catch drops the row.
                     viewModel.BlankValue =
                         new KeyValuePair<string, BlankValue>(
-                            UiLocalizationUtilities.Translate("Blank"), BlankValueOption.BLANK);
+                            UiLocalizationUtilities.Translate("Blank"), BlankValueOption.Null);
                 }
 
                 return viewModel;
@@ -295,7 +295,7 @@ namespace Dalladex.Database.FilterUi.ViewModels
         #region Constructor
 
         /// <summary>
-        /// Defaults for a new row: single parentheses, compare method Unknown, and non-null column
+        /// Defaults for a new row: single parentheses, compare method None, and non-null column
         /// values so the getters that read them do not fail. LogicalOperation stays the default
         /// pair, with a null caption.
         /// </summary>
@@ -303,7 +303,7 @@ namespace Dalladex.Database.FilterUi.ViewModels
         {
             BeginParenthesis = "(";
             EndParenthesis = ")";
-            CompareMethod = new KeyValuePair<string, DalladexCompareMethod>("", DalladexCompareMethod.Unknown);
+            CompareMethod = new KeyValuePair<string, DalladexCompareMethod>("", DalladexCompareMethod.None);
             LeftValue = new ColumnValue();
             RightValue = new ColumnValue();
         }

@@ -2,7 +2,6 @@ namespace Dalladex.Database.FilterUi.ViewModels
 {
     using System;
     using System.Collections.Generic;
-    using Dalladex.Database.CardSource;
     using Dalladex.Database.FilterUi.Controllers;
     using Dalladex.VeldaVio;
     using Dalladex.VeldaVio.Filters;

@@ -64,24 +64,24 @@ namespace Dalladex.Database.FilterUi.Views
         /// <summary>
         /// Rebuilds Value from the per-type cache on every read, so whatever the controls last held
         /// for the current type wins. A date caption that is missing or unknown comes back as
-        /// DateOptions.None rather than null.
+        /// DateOptions.CurrentDateNone rather than null.
         /// </summary>
         public ColumnValue Parameters
         {
             get
             {
-                if (_parameters.ColumnValueType == JdoColumnValueType.Text ||
-                    _parameters.ColumnValueType == JdoColumnValueType.Numeric ||
-                    _parameters.ColumnValueType == JdoColumnValueType.Date)
+                if (_parameters.ColumnValueType == JdoColumnValueType.String ||
+                    _parameters.ColumnValueType == JdoColumnValueType.FixedNumber ||
+                    _parameters.ColumnValueType == JdoColumnValueType.DateFormula)
                 {
-                    if (_parameters.ColumnValueType == JdoColumnValueType.Text)
+                    if (_parameters.ColumnValueType == JdoColumnValueType.String)
                         _parameters.Value = _textValue;
-                    if (_parameters.ColumnValueType == JdoColumnValueType.Numeric)
+                    if (_parameters.ColumnValueType == JdoColumnValueType.FixedNumber)
                         _parameters.Value = _numericValue;
-                    if (_parameters.ColumnValueType == JdoColumnValueType.Date)
+                    if (_parameters.ColumnValueType == JdoColumnValueType.DateFormula)
                     {
                         if (_listValue == null || !_dateFormulasCollection.ContainsKey(_listValue))
-                            _parameters.Value = DateOptions.None;
+                            _parameters.Value = DateOptions.CurrentDateNone;
                         else
                             _parameters.Value = _dateFormulasCollection[_listValue];
                     }
@@ -125,19 +125,19 @@ namespace Dalladex.Database.FilterUi.Views
             if (!isDateTimeValueTypeSupported)
                 {
                     _columnValueCollection.Remove(UiLocalizationUtilities.Translate("Date / Time"));                   
-                    if (_parameters.ColumnValueType == JdoColumnValueType.Date)
+                    if (_parameters.ColumnValueType == JdoColumnValueType.DateFormula)
                         _parameters.ColumnValueType = JdoColumnValueType.None;
                 }
             if (!isDbColumnValueTypeSupported)
                 {
                     _columnValueCollection.Remove(UiLocalizationUtilities.Translate("Database Field"));
-                    if (_parameters.ColumnValueType == JdoColumnValueType.DbField)
+                    if (_parameters.ColumnValueType == JdoColumnValueType.ColumnName)
                         _parameters.ColumnValueType = JdoColumnValueType.None;
                 }
             if (!isSystemValueTypeSupported)
                 {
                     _columnValueCollection.Remove(UiLocalizationUtilities.Translate("System Value"));
-                    if (_parameters.ColumnValueType == JdoColumnValueType.System)
+                    if (_parameters.ColumnValueType == JdoColumnValueType.SystemFormula)
                         _parameters.ColumnValueType = JdoColumnValueType.None;
                 }
             foreach (var item in _columnValueCollection.Keys)
@@ -157,15 +157,15 @@ namespace Dalladex.Database.FilterUi.Views
             // Seed the per-type caches from the incoming value so switching types and back
             // restores it. Date stores the caption, found by reverse lookup of the DateOptions
             // value; if no caption matches, the cache becomes null.
-            if (_parameters.ColumnValueType == JdoColumnValueType.Text ||
-                _parameters.ColumnValueType == JdoColumnValueType.Numeric ||
-                _parameters.ColumnValueType == JdoColumnValueType.Date)
+            if (_parameters.ColumnValueType == JdoColumnValueType.String ||
+                _parameters.ColumnValueType == JdoColumnValueType.FixedNumber ||
+                _parameters.ColumnValueType == JdoColumnValueType.DateFormula)
             {
-                if (_parameters.ColumnValueType == JdoColumnValueType.Text)
+                if (_parameters.ColumnValueType == JdoColumnValueType.String)
                     _textValue = _parameters.Value.ToString();
-                if (_parameters.ColumnValueType == JdoColumnValueType.Numeric)
+                if (_parameters.ColumnValueType == JdoColumnValueType.FixedNumber)
                     _numericValue = _parameters.Value.ToString();
-                if (_parameters.ColumnValueType == JdoColumnValueType.Date)
+                if (_parameters.ColumnValueType == JdoColumnValueType.DateFormula)
                 {
                     _listValue = _dateFormulasCollection.FirstOrDefault(x => x.Value == (DateOptions)_parameters.Value).Key;
                 }
@@ -226,7 +226,7 @@ namespace Dalladex.Database.FilterUi.Views
                     textBoxAdjustment.Text = null;
                     comboBoxValue.Items.Clear();
                     break;
-                case JdoColumnValueType.DbField:
+                case JdoColumnValueType.ColumnName:
                     VisibleElements(Visibility.Visible, Visibility.Hidden, Visibility.Visible, 
                                     Visibility.Hidden, Visibility.Hidden);
                     textBoxAdjustment.Text = null;
@@ -236,7 +236,7 @@ namespace Dalladex.Database.FilterUi.Views
                     comboBoxValue.Text = _listValue;
                     _parameters.Value = _listValue;
                     break;
-                 case JdoColumnValueType.Boolean:
+                 case JdoColumnValueType.FixedBoolean:
                      VisibleElements(Visibility.Visible, Visibility.Hidden, Visibility.Visible,
                                      Visibility.Hidden, Visibility.Hidden);
                      textBoxAdjustment.Text = null;
@@ -246,7 +246,7 @@ namespace Dalladex.Database.FilterUi.Views
                      comboBoxValue.Text = _listValue;
                      _parameters.Value = _listValue;
                      break;
-                case JdoColumnValueType.System:
+                case JdoColumnValueType.SystemFormula:
                     VisibleElements(Visibility.Visible, Visibility.Hidden, Visibility.Visible, 
                                     Visibility.Hidden, Visibility.Hidden);
                     textBoxAdjustment.Text = null;
@@ -257,21 +257,21 @@ namespace Dalladex.Database.FilterUi.Views
                     _parameters.Value = _listValue;
 
                     break;
-                case JdoColumnValueType.Numeric:
+                case JdoColumnValueType.FixedNumber:
                     VisibleElements(Visibility.Visible, Visibility.Visible, Visibility.Hidden, 
                                     Visibility.Hidden, Visibility.Hidden);
                     textBoxAdjustment.Text = null;
                     textBoxValue.Text = _numericValue;
                     _parameters.Value = _numericValue;
                     break;
-                case JdoColumnValueType.Text:
+                case JdoColumnValueType.String:
                     textBoxAdjustment.Text = null;
                     VisibleElements(Visibility.Visible, Visibility.Visible, Visibility.Hidden, 
                                     Visibility.Hidden, Visibility.Hidden);
                     textBoxValue.Text = _textValue;
                     _parameters.Value = _textValue;
                     break;
-                case JdoColumnValueType.Date:
+                case JdoColumnValueType.DateFormula:
                     VisibleElements(Visibility.Visible, Visibility.Hidden, Visibility.Visible,
                                     Visibility.Hidden, Visibility.Hidden);
                     textBoxAdjustment.Text = null;
@@ -282,9 +282,9 @@ namespace Dalladex.Database.FilterUi.Views
                     comboBoxValue.Text = _listValue;
 
                     // Same fallback as the Parameters getter: an unknown or empty caption maps to
-                    // DateOptions.None.
+                    // DateOptions.CurrentDateNone.
                     if (_listValue == null || !_dateFormulasCollection.ContainsKey(_listValue))
-                        _parameters.Value = DateOptions.None;
+                        _parameters.Value = DateOptions.CurrentDateNone;
                     else
                         _parameters.Value = _dateFormulasCollection[_listValue];
                     break;
@@ -314,7 +314,7 @@ namespace Dalladex.Database.FilterUi.Views
 
                 // For Date the caption must be a key of the formula map, otherwise the indexer
                 // throws and the catch below handles it.
-                if (_parameters.ColumnValueType == JdoColumnValueType.Date)
+                if (_parameters.ColumnValueType == JdoColumnValueType.DateFormula)
                     _parameters.Value = _dateFormulasCollection[_listValue];
                 else
                     _parameters.Value = _listValue;
@@ -322,7 +322,7 @@ namespace Dalladex.Database.FilterUi.Views
                 if (_parameters == null) return;
                 switch (_parameters.ColumnValueType)
                 {
-                    case JdoColumnValueType.DbField:
+                    case JdoColumnValueType.ColumnName:
                         // The adjustment is offered only when the chosen column is numeric.
                         if (GetDatabaseColumnValue(_parameters.Value.ToString()).IsNumericDataType())
                         {
@@ -337,19 +337,19 @@ namespace Dalladex.Database.FilterUi.Views
                             textBoxAdjustment.Text = null;
                         }
                         break;
-                    case JdoColumnValueType.Date:
-                        // None, Now and Tomorrow take no adjustment; Time takes a free-form time;
+                    case JdoColumnValueType.DateFormula:
+                        // None, Current Date & Time and Current Date take no adjustment; Set Time takes a free-form time;
                         // every other formula takes a numeric adjustment, which FilterSymbols
                         // enforces straight away.
                         switch ((DateOptions) _parameters.Value)
                         {
-                            case DateOptions.None:
-                            case DateOptions.Now:
-                            case DateOptions.Tomorrow:
+                            case DateOptions.CurrentDateNone:
+                            case DateOptions.CurrentDateTime:
+                            case DateOptions.CurrentDate:
                                 VisibleElements(Visibility.Visible, Visibility.Hidden, Visibility.Visible, Visibility.Hidden,Visibility.Hidden);
                                 textBoxAdjustment.Text = null;                                
                                 break;
-                            case DateOptions.Time:
+                            case DateOptions.CurrentDateSetTime:
                                 VisibleElements(Visibility.Visible, Visibility.Hidden, Visibility.Visible,
                                                 Visibility.Visible, Visibility.Visible);
                                 textBoxAdjustment.Text = _parameters.Adjustment;
@@ -395,7 +395,7 @@ namespace Dalladex.Database.FilterUi.Views
             }
             if (Equals(textBox, textBoxValue))
             {
-                if (_parameters.ColumnValueType == JdoColumnValueType.Numeric)
+                if (_parameters.ColumnValueType == JdoColumnValueType.FixedNumber)
                     _numericValue = textBoxValue.Text;
                 else
                     _textValue = textBoxValue.Text;
@@ -406,15 +406,15 @@ namespace Dalladex.Database.FilterUi.Views
         {
             // Looked up by the displayed caption, which must be a key of _columnValueCollection or
             // the indexer throws.
-            if (_columnValueCollection[comboBoxValueType.Text] == JdoColumnValueType.Numeric)
+            if (_columnValueCollection[comboBoxValueType.Text] == JdoColumnValueType.FixedNumber)
                 return true;
 
             if(Equals(textbox, textBoxAdjustment))
             {
-                // Adjustment is digits-only except for the Time formula, which takes a time
+                // Adjustment is digits-only except for the Set Time formula, which takes a time
                 // string.
-                if( _columnValueCollection[comboBoxValueType.Text] != JdoColumnValueType.Date 
-                    || _dateFormulasCollection[comboBoxValue.SelectedItem.ToString()] != DateOptions.Time)
+                if( _columnValueCollection[comboBoxValueType.Text] != JdoColumnValueType.DateFormula 
+                    || _dateFormulasCollection[comboBoxValue.SelectedItem.ToString()] != DateOptions.CurrentDateSetTime)
                 return true;
             }
 
@@ -440,14 +440,14 @@ namespace Dalladex.Database.FilterUi.Views
                 return false;
             }
 
-            if (_parameters.ColumnValueType == JdoColumnValueType.Date)
+            if (_parameters.ColumnValueType == JdoColumnValueType.DateFormula)
             {
                 switch ((DateOptions) _parameters.Value)
                 {
-                    case DateOptions.Now:
-                    case DateOptions.Tomorrow:
+                    case DateOptions.CurrentDateTime:
+                    case DateOptions.CurrentDate:
                         return true;
-                    case DateOptions.Time:
+                    case DateOptions.CurrentDateSetTime:
                         DateTime time;
                         if (!DateTime.TryParse(textBoxAdjustment.Text, out time))
                         {
@@ -460,7 +460,7 @@ namespace Dalladex.Database.FilterUi.Views
                         textBoxAdjustment.Text = time.TimeOfDay.ToString();
                         return true;
                     default:
-                        // Remaining date formulas need a non-empty adjustment; the None case also
+                        // Remaining date formulas need a non-empty adjustment; the CurrentDateNone case also
                         // lands here.
                         if (textBoxAdjustment.Text == "")
                         {
@@ -519,7 +519,7 @@ namespace Dalladex.Database.FilterUi.Views
         {
             // The comboBoxValue text must be a date caption or the indexer throws; for the Time
             // formula no symbol filtering runs.
-            if(_dateFormulasCollection[comboBoxValue.Text] != DateOptions.Time)
+            if(_dateFormulasCollection[comboBoxValue.Text] != DateOptions.CurrentDateSetTime)
                 FilterSymbols(sender as TextBox);
         }
 

@@ -8,7 +8,7 @@ using System.Windows.Controls;
 using Dalladex.Database.FilterUi.ViewModels;
 using Dalladex.Desktop.Common;
 using Dalladex.UiLocalization;
-using KeyValuePair = System.Collections.Generic.KeyValuePair<string, JdoFilterLogicalOperation>;
+using KeyValuePair = System.Collections.Generic.KeyValuePair<string, Dalladex.Database.JdoFilterLogicalOperation>;
 
 namespace Dalladex.Database.FilterUi.Views
 {
@@ -125,16 +125,16 @@ namespace Dalladex.Database.FilterUi.Views
         {
             RecordFilter recordFilter = Filter;
 
-            // NoFilter is accepted without checking any criteria.
-            if (Filter.FilterOption == JdoFilterOption.NoFilter)
+            // DoNotFilter is accepted without checking any criteria.
+            if (Filter.FilterOption == JdoFilterOption.DoNotFilter)
             {
-                errorCode = IncompleteFilterError.FilterIsValid;
+                errorCode = IncompleteFilterError.NoError;
                 return true;
             }
 
             if (recordFilter is null)
             {
-                errorCode = IncompleteFilterError.UnknownIssue;
+                errorCode = IncompleteFilterError.GeneralError;
                 return false;
             }
 
@@ -147,8 +147,8 @@ namespace Dalladex.Database.FilterUi.Views
         public void DetermineFilterOption()
         {
             _viewModel.FilterOption = FilterCriteriaGrid.Visibility == Visibility.Visible
-                ? JdoFilterOption.QueryBuilder
-                : JdoFilterOption.SqlString;
+                ? JdoFilterOption.UseCriteriaList
+                : JdoFilterOption.UseSqlExpression;
         }
 
         #endregion
@@ -173,7 +173,7 @@ namespace Dalladex.Database.FilterUi.Views
 
         private void UseQueryBuilderClick(object sender, RoutedEventArgs e)
         {
-            _viewModel.FilterOption = JdoFilterOption.QueryBuilder;
+            _viewModel.FilterOption = JdoFilterOption.UseCriteriaList;
             ToggleUi(true);
         }
 
@@ -183,20 +183,20 @@ namespace Dalladex.Database.FilterUi.Views
         /// </summary>
         private void ToggleUi(bool autoGenerateSqlExpression)
         {
-            bool useSqlExpr = ViewModel.FilterOption == JdoFilterOption.SqlString;
+            bool useSqlExpr = ViewModel.FilterOption == JdoFilterOption.UseSqlExpression;
 
             //Populate the SqlExpr string based on the QueryBuilder so it's up to date.
             if (useSqlExpr && autoGenerateSqlExpression)
             {
                 // Save state
-                ViewModel.FilterOption = JdoFilterOption.QueryBuilder;
+                ViewModel.FilterOption = JdoFilterOption.UseCriteriaList;
 
-                // Filter is read while the option is QueryBuilder, and the option is set back
+                // Filter is read while the option is UseCriteriaList, and the option is set back
                 // right after, so the SQL view remains selected.
                 ViewModel.SqlExpression = Filter.GetMatchCondition(new Literals());
 
                 // Restore state
-                ViewModel.FilterOption = JdoFilterOption.SqlString;
+                ViewModel.FilterOption = JdoFilterOption.UseSqlExpression;
             }
 
             // Populate the sql expression textbox
@@ -268,14 +268,14 @@ namespace Dalladex.Database.FilterUi.Views
                                                           Columns, true, true, true);
             if (columnValueWindow.ShowDialog() == true)
             {
-                // Picking a value of another type resets the condition to Undetermined, so a
+                // Picking a value of another type resets the condition to None, so a
                 // comparison chosen for the old type is not kept.
                 var newColValueType = columnValueWindow.Parameters.ColumnValueType;
                 if (filterCriteria.LeftValue.ColumnValueType != newColValueType)
                 {
-                    filterCriteria.CompareMethod = new KeyValuePair<string, DalladexCompareMethod>("", DalladexCompareMethod.Undetermined);
+                    filterCriteria.CompareMethod = new KeyValuePair<string, DalladexCompareMethod>("", DalladexCompareMethod.None);
                 }
-                if (newColValueType == JdoColumnValueType.Column)
+                if (newColValueType == JdoColumnValueType.ColumnName)
                 {
                     // Single throws unless exactly one column in _columns has the picked name.
                     object columnName = columnValueWindow.Parameters.Value;
@@ -298,9 +298,9 @@ namespace Dalladex.Database.FilterUi.Views
 
             JdoFilterLogicalOperation logicalOperation = logicalOp.Value;
 
-            // None or AndNot ends the chain, and every row below this one is removed. For example,
-            // with four rows, choosing None on the second leaves two.
-            if (logicalOperation is JdoFilterLogicalOperation.AndNot or JdoFilterLogicalOperation.None)
+            // None or End ends the chain, and every row below this one is removed. For example,
+            // with four rows, choosing End on the second leaves two.
+            if (logicalOperation is JdoFilterLogicalOperation.End or JdoFilterLogicalOperation.None)
             {
                 ObservableCollection<JdoFilterCriteriaViewModel> collection
                     = ViewModel.FilterCriteriaList;
@@ -311,9 +311,9 @@ namespace Dalladex.Database.FilterUi.Views
                 }
             }
 
-            // Or or XOr on the last row appends an empty row for the next operand. On an inner row
+            // And or Or on the last row appends an empty row for the next operand. On an inner row
             // nothing is added.
-            if (logicalOperation is JdoFilterLogicalOperation.Or or JdoFilterLogicalOperation.XOr)
+            if (logicalOperation is JdoFilterLogicalOperation.And or JdoFilterLogicalOperation.Or)
             {
                 ObservableCollection<JdoFilterCriteriaViewModel> collection = ViewModel.FilterCriteriaList;
                 int currentIndex = collection.IndexOf(filterCriteria);
@@ -330,7 +330,7 @@ namespace Dalladex.Database.FilterUi.Views
 
         private void UseSqlExpressionClick(object sender, RoutedEventArgs e)
         {
-            _viewModel.FilterOption = JdoFilterOption.SqlString;
+            _viewModel.FilterOption = JdoFilterOption.UseSqlExpression;
             ToggleUi(true);
         }
 
@@ -362,7 +362,7 @@ namespace Dalladex.Database.FilterUi.Views
 
             // Refreshes SchemaColumn from the name stored in LeftValue. Single throws unless
             // exactly one column matches.
-            if (filterCriteria.LeftValue.ColumnValueType == JdoColumnValueType.Column)
+            if (filterCriteria.LeftValue.ColumnValueType == JdoColumnValueType.ColumnName)
             {
                 filterCriteria.SchemaColumn =
                     _columns.Single(c => c.ColumnName.Equals(filterCriteria.LeftValue.Value));

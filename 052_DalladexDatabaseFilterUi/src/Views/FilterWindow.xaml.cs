@@ -8,7 +8,7 @@ using SyneRa.Exceptions;
 using Dalladex.Database.FilterUi.Controllers;
 using Dalladex.Desktop.Common;
 using Dalladex.Desktop.Wpf.Controls;
-using Dalladex.Desktop.Wpf.Extensions;
+using Dalladex.Desktop.Wpf.Controls.Extensions;
 using Dalladex.UiLocalization;
 
 namespace Dalladex.Database.FilterUi.Views
@@ -27,8 +27,8 @@ namespace Dalladex.Database.FilterUi.Views
     private bool _canUserModifyFilters;
 
     /// <summary>
-    /// Set when loading a filter removed the default filter. Cancel returns it as the DialogResult,
-    /// so the caller can see the list changed even after a cancel.
+    /// Set when loading a filter removed the default filter, so the caller can see the list changed
+    /// even after a cancel.
     /// </summary>
     public bool FilterListModified { get; set; }
 
@@ -93,9 +93,9 @@ namespace Dalladex.Database.FilterUi.Views
 
       FilterControl1.InitializeFilterData(columns, recFilter);
 
-      // Any option other than JdoAllRecFilOpt selects the filtered radio button. Both buttons are
+      // Any option other than DoNotFilter selects the filtered radio button. Both buttons are
       // always set explicitly because ToggleUi reads IsChecked.Value, which throws on null.
-      if (recFilter.FilterOption == JdoFilterOption.JdoAllRecFilOpt)
+      if (recFilter.FilterOption == JdoFilterOption.DoNotFilter)
       {
         radioButtonAllRecords.IsChecked = true;
         radioButtonFilteredRecords.IsChecked = false;
@@ -240,7 +240,7 @@ namespace Dalladex.Database.FilterUi.Views
         if (radioButtonAllRecords.IsChecked == true)
         {
           // The "all records" choice skips the name check and validation and drops any criteria.
-          FilterControl1.Filter.FilterOption = JdoFilterOption.JdoAllRecFilOpt;
+          FilterControl1.Filter.FilterOption = JdoFilterOption.DoNotFilter;
           FilterControl1.Filter.FilterCriteriaList.Clear();
           this.DialogResult = true;
           this.Hide();
@@ -258,10 +258,11 @@ namespace Dalladex.Database.FilterUi.Views
         return;
       }
       
-      // An empty filter is accepted without validation. Setting DialogResult ends a dialog opened
-      // with ShowDialog.
+      // An empty filter is accepted without validation and filters nothing. Setting DialogResult
+      // ends a dialog opened with ShowDialog.
       if (FilterControl1.Filter.IsEmptyFilter())
       {
+        FilterControl1.ViewModel.FilterOption = JdoFilterOption.DoNotFilter;
         this.DialogResult = true;
         return;
       }
@@ -281,9 +282,9 @@ namespace Dalladex.Database.FilterUi.Views
      */
     private void ButtonCancelClick(object sender, RoutedEventArgs e)
     {
-      // Cancel still returns true when the saved filter list changed, so the caller knows to
-      // refresh it.
-      this.DialogResult = FilterListModified;
+      // Cancel always returns false, so no caller writes the filter back; a changed saved filter
+      // list is told by FilterListModified.
+      this.DialogResult = false;
       this.Hide();
     }
 
