@@ -10,6 +10,8 @@ using SyneRa.Exceptions;
 using SyneRa.Logging;
 using Dalladex.UiLocalization;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("telnerenS2Connector")]
+
 namespace Dalladex.AccessControl.S2
 {
     /// <summary>

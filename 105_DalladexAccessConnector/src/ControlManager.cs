@@ -107,12 +107,22 @@ namespace Dalladex.AccessConnector
           throw new NotSupportedException();
         }
 
-        Type[] types = thisDll.GetTypes();
+        Type[] types;
+        try
+        {
+          types = thisDll.GetTypes();
+        }
+        catch (ReflectionTypeLoadException ex)
+        {
+          // A type whose base can't be loaded here (a setup view where there is no WPF) leaves a
+          // null; the plug-in's other types, its Connector among them, still load.
+          types = ex.Types;
+        }
         foreach (Type type in types)
         {
           // The plug-in must contain a type named exactly Connector. If there is none, nothing
           // runs and false is returned.
-          if (type.Name == "Connector")
+          if (type != null && type.Name == "Connector")
           {
             // Taking the lock means only one plug-in command runs at a time across threads in this
             // process.

@@ -1,4 +1,5 @@
-using Dalladex.AccessConnector.Base;
+using Dalladex.AccessControl.Base;
+using IConnector = Dalladex.AccessConnector.Base.IConnector;
 using SyneRa.Logging;
 
 namespace Dalladex.DsxConnector {
@@ -55,11 +56,14 @@ namespace Dalladex.DsxConnector {
     }
 
     /// <summary>
-    /// Entry point seen by the host; all work and state live in the DriverManager singleton.
+    /// Entry point seen by the host; all work and state live in the DSX connector's DriverManager singleton.
     /// </summary>
     class Connector : IConnector {
         public bool ExecuteCommand(AcsCommands command, string settingsXml, string recordValuesXml,
-            ref string resultXml)
-            => DriverManager.Instance.ExecuteCommand(command, settingsXml, recordValuesXml, ref resultXml);
+            ref string resultXml) {
+            var done = new AccessControl.Dsx.Connector().ExecuteCommand(command, settingsXml, recordValuesXml, out CommandResult result);
+            resultXml = result.GetResultXml();
+            return done;
+        }
     }
 }

@@ -5,7 +5,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Dalladex.AccessConnector.Base;
+using Dalladex.AccessControl.Base;
+using Dalladex.AccessControl.Brivo;
 
 namespace Dalladex.BrivoConnector.Views
 {
@@ -460,7 +461,7 @@ namespace Dalladex.BrivoConnector.Views
             // currently entered, even unsaved ones.
             txtResult.Clear();
             ReadValuesFromUi();
-            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.Add);
+            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.AddVisitor);
             txtResult.Text = DateTime.Now + Environment.NewLine + DriverManager.Instance.GetResultXml();
         }
 
@@ -468,7 +469,7 @@ namespace Dalladex.BrivoConnector.Views
         {
             txtResult.Clear();
             ReadValuesFromUi();
-            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.Modify);
+            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.ModifyVisitor);
             txtResult.Text = DateTime.Now + Environment.NewLine + DriverManager.Instance.GetResultXml();
         }
 
@@ -476,7 +477,7 @@ namespace Dalladex.BrivoConnector.Views
         {
             txtResult.Clear();
             ReadValuesFromUi();
-            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.Remove);
+            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.DeleteVisitor);
             txtResult.Text = DateTime.Now + Environment.NewLine + DriverManager.Instance.GetResultXml();
 
         }
@@ -489,7 +490,7 @@ namespace Dalladex.BrivoConnector.Views
         {
             try
             {
-                var debug = Core.ConfigurationHelper.GetAppSettingsItem("debug") == "1";
+                var debug = SyneRa.ConfigurationHelper.GetAppSettingsItem("debug") == "1";
                 return debug;
             }
             catch

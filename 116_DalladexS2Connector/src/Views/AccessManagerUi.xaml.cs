@@ -4,7 +4,8 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Dalladex.AccessConnector.Base;
+using Dalladex.AccessControl.Base;
+using Dalladex.AccessControl.S2;
 
 namespace Dalladex.S2Connector.Views
 {
@@ -99,7 +100,7 @@ namespace Dalladex.S2Connector.Views
             var s2CommStatus = DriverManager.Instance.Login();
             switch (s2CommStatus)
             {
-                case AcsCommandResultCodes.ServerConnectionError:
+                case AcsCommandResultCodes.ConnectionTimeout:
                     {
                         // A progress of 100 with a message marks the end of the attempt; the
                         // four-second sleep keeps the message readable before the completed
@@ -108,7 +109,7 @@ namespace Dalladex.S2Connector.Views
                         System.Threading.Thread.Sleep(4000);
                         return;
                     }
-                case AcsCommandResultCodes.InvalidUsernameOrPassword:
+                case AcsCommandResultCodes.Unauthorized:
                     {
                         bgw.ReportProgress(100, MsgLoginFailed);
                         System.Threading.Thread.Sleep(4000);
@@ -122,7 +123,7 @@ namespace Dalladex.S2Connector.Views
                         System.Threading.Thread.Sleep(500);
                         break;
                     }
-                case AcsCommandResultCodes.DatabaseError:
+                case AcsCommandResultCodes.UnknownError:
                 default:
                     {
                         bgw.ReportProgress(100, MsgUnknownErrorOccured);
@@ -480,7 +481,7 @@ namespace Dalladex.S2Connector.Views
             // All settings are read first so the debug command runs against the current, unsaved
             // configuration.
             ReadValuesFromUi();
-            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.AddRecord);
+            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.AddVisitor);
             txtResult.Text = DateTime.Now + Environment.NewLine + DriverManager.Instance.GetResultXml();
         }
 
@@ -488,7 +489,7 @@ namespace Dalladex.S2Connector.Views
         {
             txtResult.Clear();
             ReadValuesFromUi();
-            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.UpdateRecord);
+            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.ModifyVisitor);
             txtResult.Text = DateTime.Now + Environment.NewLine + DriverManager.Instance.GetResultXml();
         }
 
@@ -496,7 +497,7 @@ namespace Dalladex.S2Connector.Views
         {
             txtResult.Clear();
             ReadValuesFromUi();
-            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.DeleteRecord);
+            DriverManager.Instance.DebugExecuteCommand(ReadDebugDataFromUi(), AcsCommands.DeleteVisitor);
             txtResult.Text = DateTime.Now + Environment.NewLine + DriverManager.Instance.GetResultXml();
         }
 
