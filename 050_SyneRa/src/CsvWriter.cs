@@ -38,6 +38,22 @@ namespace SyneRa
             _writer.Write(string.Join(Separator, columns.Select(column => Quote(Convert.ToString(row[column], CultureInfo.InvariantCulture)))) + LineEnd);
         }
 
+        /// <summary>
+        /// As WriteLine(row), with each field formatted by the given provider; null keeps the invariant culture.
+        /// </summary>
+        public void WriteLine(DataRow row, IFormatProvider formatProvider)
+        {
+            var columns = row.Table.Columns.Cast<DataColumn>().ToList();
+
+            if (_writeHeader)
+            {
+                _writer.Write(string.Join(Separator, columns.Select(column => Quote(column.ColumnName))) + LineEnd);
+                _writeHeader = false;
+            }
+
+            _writer.Write(string.Join(Separator, columns.Select(column => Quote(Convert.ToString(row[column], formatProvider ?? CultureInfo.InvariantCulture)))) + LineEnd);
+        }
+
         private static string Quote(string field)
         {
             if (field.IndexOfAny(new[] { ',', '"', '\r', '\n' }) < 0)

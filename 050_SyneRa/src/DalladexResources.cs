@@ -28,7 +28,11 @@ namespace SyneRa
             Dalladex = DalladexLogo,
             AppFile = DalladexLogo,
             DalladexSoftwareLogo = DalladexLogo,
-            Icon_dalladex = DalladexLogo
+            Icon_dalladex = DalladexLogo,
+            DalladexIcon = DalladexLogo,
+            APPICON = DalladexLogo,
+            DalladexEncoders = SmartCard,
+            DataObject = SmartCard
         }
 
         public enum Images

@@ -53,5 +53,18 @@ namespace SyneRa
         DalladexPayCheckPro,
         DalladexRemittance,
         DalladexTax,
+        // Product named by the record lookup wizard (095), after Count so that no stored number moves.
+        DocumentVisitor,
+        // Products named by the log reports (084), after Count so that no stored number moves.
+        DalladexPrint,
+        DalladexPass,
+        ActiveDirectoryForDalladexPass,
+        VeldaVio,
+        Standard,
+        VSS,
+        SafetyNet,
+        DalladexExpress,
+        AvitarDatabase,
+        TimeCardTerminal,
     }
 }

@@ -91,7 +91,7 @@ namespace Dalladex.Encoder.Application
                 _apduCommandList = new SmartCommandList();
                 _encoder = new EncoderDevice();
                 DalladexFileLogger.Instance().Write("ApplicationData::ApplicationData - (no config file)",
-                    MessageType.Diagnostic);
+                    MessageType.Debug);
             }
         }
 
@@ -167,7 +167,7 @@ namespace Dalladex.Encoder.Application
         {
             // Mag stripe jobs take no settings XML; the station alone sends ExecuteEncodeCommand
             // to ExecuteMagStripeEncodeCommand.
-            _encoder = new EncoderDevice {Station = EncoderStation.MagneticStripe};
+            _encoder = new EncoderDevice {Station = EncoderStation.MagStripe};
             _printer = new Printer(printerName, printerType, new IntPtr(printerDc));
             _track1Data = track1Data;
             _track2Data = track2Data;
@@ -323,7 +323,7 @@ namespace Dalladex.Encoder.Application
 					{
                         _apduCommandList = new SmartCommandList();
 						_encoder = new EncoderDevice();
-						DalladexFileLogger.Instance().Write("ApplicationData::LoadSettingsXml (settings == null)", MessageType.Diagnostic);
+						DalladexFileLogger.Instance().Write("ApplicationData::LoadSettingsXml (settings == null)", MessageType.Debug);
 					}
 					else
 					{
@@ -349,7 +349,7 @@ namespace Dalladex.Encoder.Application
 				{
 					if (String.IsNullOrEmpty(recordValuesXml))
 					{
-						DalladexFileLogger.Instance().Write("ApplicationData::LoadRecordValuesXml (no record values)", MessageType.Diagnostic);
+						DalladexFileLogger.Instance().Write("ApplicationData::LoadRecordValuesXml (no record values)", MessageType.Debug);
 						return;
 					}
 
@@ -461,7 +461,7 @@ namespace Dalladex.Encoder.Application
 	        {
 	            bool status = _printer.ConnectToPrinter(_encoder.Station);
 	            ErrorMessage = status ? string.Empty : _printer.ErrorMessage;
-	            ResultCode = status ? CommandResultCodes.Success : CommandResultCodes.Failure;
+	            ResultCode = status ? CommandResultCodes.Success : CommandResultCodes.UnknownError;
 	            return status;
 	        }
 	    }
@@ -474,7 +474,7 @@ namespace Dalladex.Encoder.Application
 	        {
 	            bool status = _printer.LoadCard(_encodeOnly, _encoder.Station);
                 ErrorMessage = status ? string.Empty : _printer.ErrorMessage;
-                ResultCode = status ? CommandResultCodes.Success : CommandResultCodes.Failure;
+                ResultCode = status ? CommandResultCodes.Success : CommandResultCodes.UnknownError;
 	            return status;
 	        }
 	    }
@@ -508,7 +508,7 @@ namespace Dalladex.Encoder.Application
 	                case EncoderStation.Rfid:
 	                    commandStatus = ExecuteRfidEncodeCommand();
 	                    break;
-	                case EncoderStation.MagneticStripe:
+	                case EncoderStation.MagStripe:
 	                    commandStatus = ExecuteMagStripeEncodeCommand();
 	                    break;
 	                default:
@@ -539,7 +539,7 @@ namespace Dalladex.Encoder.Application
                 bool retValue = _printer.EncodeRfid(_rfidData, _rfidReaderSettings);
 
                 ErrorMessage = retValue? string.Empty : _printer.ErrorMessage;
-                ResultCode = retValue ? CommandResultCodes.Success : CommandResultCodes.Failure;
+                ResultCode = retValue ? CommandResultCodes.Success : CommandResultCodes.UnknownError;
                 return retValue;
             }
         }
@@ -550,7 +550,7 @@ namespace Dalladex.Encoder.Application
             bool retValue =  _printer.EncodeMagStripe(_track1Data, _track2Data,_track3Data);
 
             ErrorMessage = retValue ? string.Empty : _printer.ErrorMessage;
-            ResultCode = retValue ? CommandResultCodes.Success : CommandResultCodes.Failure;
+            ResultCode = retValue ? CommandResultCodes.Success : CommandResultCodes.UnknownError;
             return retValue;
         }
 
@@ -601,7 +601,7 @@ namespace Dalladex.Encoder.Application
                 {
                     exc.HandleException();
 
-                    ResultCode = CommandResultCodes.Failure;
+                    ResultCode = CommandResultCodes.UnknownError;
                     ErrorMessage = $"Command: {operationAttempted}\r\n{exc.Message}";
 
                     return false;
@@ -610,7 +610,7 @@ namespace Dalladex.Encoder.Application
                 {
                     // The card is left in place on both success and failure; ejecting is done
                     // separately by EjectCard.
-                    sc.Disconnect(Pcsc.CardDisposition.Leave);
+                    sc.Disconnect(Pcsc.CardDisposition.LeaveCard);
                 }
             }
 	        
@@ -639,7 +639,7 @@ namespace Dalladex.Encoder.Application
 				catch (Exception exc)
 				{
 					exc.HandleException();
-					ResultCode = CommandResultCodes.Failure;
+					ResultCode = CommandResultCodes.UnknownError;
 				    ErrorMessage = exc.Message;
 					if (sc != null)
 					{
@@ -661,7 +661,7 @@ namespace Dalladex.Encoder.Application
 				// nothing.
 				if ((uint) retval[0] > 0U)
 				{
-					ResultCode = CommandResultCodes.Failure;
+					ResultCode = CommandResultCodes.UnknownError;
 
 					ErrorMessage = $"Command: {retval[2]} ({retval[1]})";
 
@@ -688,7 +688,7 @@ namespace Dalladex.Encoder.Application
 					    bool commandStatus = Controller.ExecuteEnrollOnBehalfOfAnotherUserRequest(command, RecordFieldNameValueList, out errorMessage);
 						if (!commandStatus)
 						{
-							ResultCode = CommandResultCodes.Failure;
+							ResultCode = CommandResultCodes.UnknownError;
 							ErrorMessage = errorMessage;
 
 							DalladexFileLogger.Instance().Write("Encoder.ApplicationData::ExecuteActiveDirectoryCertificateServicesCommandList ", MessageType.Error);
@@ -701,7 +701,7 @@ namespace Dalladex.Encoder.Application
 				catch (Exception exc)
 				{
 					exc.HandleException();
-					ResultCode = CommandResultCodes.Failure;
+					ResultCode = CommandResultCodes.UnknownError;
 					ErrorMessage = $"Command failed: {exc.Message}";
 					return false;
 				}
@@ -716,7 +716,7 @@ namespace Dalladex.Encoder.Application
 	        {
 	            bool status = _printer.EjectCard(_encoder.Station);
                 ErrorMessage = status ? string.Empty : _printer.ErrorMessage;
-                ResultCode = status ? CommandResultCodes.Success : CommandResultCodes.Failure;
+                ResultCode = status ? CommandResultCodes.Success : CommandResultCodes.UnknownError;
 	            return status;
 	        }
 	    }
@@ -729,7 +729,7 @@ namespace Dalladex.Encoder.Application
 	        {
 	            bool status = _printer.DisconnectFromPrinter(_encoder.Station);
                 ErrorMessage = status ? string.Empty : _printer.ErrorMessage;
-                ResultCode = status ? CommandResultCodes.Success : CommandResultCodes.Failure;
+                ResultCode = status ? CommandResultCodes.Success : CommandResultCodes.UnknownError;
                 return status;
 	        }
 	    }
@@ -773,13 +773,13 @@ namespace Dalladex.Encoder.Application
 	                    apduResponseList.Add(attributeResponse);
 	                }
 
-	                if (smartCommand.IsPacBitsCommand() && communicationMethod == SecureCommunicationMethod.Plain)
+	                if (smartCommand.IsPacBitsCommand() && communicationMethod == SecureCommunicationMethod.Omnikey5x27Sdk)
 	                {
 	                    #region Get PAC Bits Special Case
 						// There is no way to get the PAC bits using only the interfaces provided in the api.
 	                    //   Therefore, we have to call a separate DLL to get the bits.  So to do so, we close
 	                    //   the connection to the card...
-	                    sc.Disconnect(Pcsc.CardDisposition.Leave);
+	                    sc.Disconnect(Pcsc.CardDisposition.LeaveCard);
 	                    // The context is released as well as the card connection so that the
 	                    // separate DLL can open the reader itself.
 	                    sc.ReleaseContext();

@@ -17,7 +17,7 @@ using Dalladex.Encoder.Common;
 using Dalladex.Encoder.Devices;
 using Dalladex.Encoder.MifareCommands;
 using Dalladex.Encoder.PCSC;
-using Dalladex.Encoder.PCSC.Pcsc;
+using static Dalladex.Encoder.PCSC.Pcsc;
 using Dalladex.Encoder.SmartCommand;
 using Control = System.Windows.Controls.Control;
 using DESFireCommand = Dalladex.Encoder.MifareCommands.DESFireCommand;
@@ -58,7 +58,7 @@ namespace Dalladex.Encoder.Application
         {
             InitializeComponent();
             UiLocalizationUtilities.LocalizeWindow(this);
-            Icon = Core.DalladexResources.GetWpfIcon(Core.DalladexResources.Icons.APPICON);
+            Icon = DalladexResources.GetWpfIcon(DalladexResources.Icons.APPICON);
         }
 
         public DalladexEncoderSettings(
@@ -370,19 +370,19 @@ namespace Dalladex.Encoder.Application
                     stationComboBox.SelectedIndex = 0;
                     break;
 
-                case EncoderStation.Prox:
+                case EncoderStation.ProximityCard:
                     stationComboBox.SelectedIndex = 1;
                     break;
 
-                case EncoderStation.IClass:
+                case EncoderStation.iClass:
                     stationComboBox.SelectedIndex = 2;
                     break;
 
-                case EncoderStation.Contact:
+                case EncoderStation.SmartCard:
                     stationComboBox.SelectedIndex = 3;
                     break;
 
-                case EncoderStation.Custom1:
+                case EncoderStation.CustomEncoder:
                     stationComboBox.SelectedIndex = 4;
                     break;
 
@@ -520,7 +520,7 @@ namespace Dalladex.Encoder.Application
 
             switch (_encoder.SecureCommunicationMode)
             {
-                case SecureCommunicationMethod.OmiKeySynchronous:
+                case SecureCommunicationMethod.OmniKeySyncApi:
                     IClassSecureModeCombo.SelectedIndex = 0;
                     break;
 
@@ -558,19 +558,19 @@ namespace Dalladex.Encoder.Application
                     break;
 
                 case 1:
-                    _encoder.Station = EncoderStation.Prox;
+                    _encoder.Station = EncoderStation.ProximityCard;
                     break;
 
                 case 2:
-                    _encoder.Station = EncoderStation.IClass;
+                    _encoder.Station = EncoderStation.iClass;
                     break;
 
                 case 3:
-                    _encoder.Station = EncoderStation.Contact;
+                    _encoder.Station = EncoderStation.SmartCard;
                     break;
 
                 case 4:
-                    _encoder.Station = EncoderStation.Custom1;
+                    _encoder.Station = EncoderStation.CustomEncoder;
                     break;
             }
 
@@ -607,7 +607,7 @@ namespace Dalladex.Encoder.Application
             switch (IClassSecureModeCombo.SelectedIndex)
             {
                 case 0:
-                    _encoder.SecureCommunicationMode = SecureCommunicationMethod.OmiKeySynchronous;
+                    _encoder.SecureCommunicationMode = SecureCommunicationMethod.OmniKeySyncApi;
                     break;
 
                 case 1:

@@ -208,7 +208,7 @@ namespace Dalladex.Encoder.Application
                     case SmartCommand.SmartCommand.SmartCommandFamily.Mifare:
                         helpTopic = "mifare.htm";
                         break;
-                    case SmartCommand.SmartCommand.SmartCommandFamily.Proximity:
+                    case SmartCommand.SmartCommand.SmartCommandFamily.ProximityCard:
                         helpTopic = "proximity-card.htm";
                         break;
                     case SmartCommand.SmartCommand.SmartCommandFamily.IClass:

@@ -153,9 +153,9 @@ namespace Dalladex.Encoder.Connector
         {
             using (new DalladexTracer(this, MethodBase.GetCurrentMethod().Name))
             {
-                // Loads with no printer, a zero DC and PrinterType.None, because the dialog only
+                // Loads with no printer, a zero DC and PrinterType.TelnerenUnknownPrinter, because the dialog only
                 // edits settings and never talks to a printer.
-                var app = LoadApplication(settingsXml, null, 0, PrinterType.None, false, recordXml, 0);
+                var app = LoadApplication(settingsXml, null, 0, PrinterType.TelnerenUnknownPrinter, false, recordXml, 0);
                     
                 if (app == null)
                 {

@@ -28,9 +28,9 @@ namespace Dalladex.Encoder.ObjectBroker
             {
                 case (int)SmartCommand.SmartCommand.SmartCommandFamily.Mifare:
                     return MifareCommand.CreateSmartCommand(smartCommandCommandType);
-                case (int)SmartCommand.SmartCommand.SmartCommandFamily.Proximity:
+                case (int)SmartCommand.SmartCommand.SmartCommandFamily.ProximityCard:
                     return ProximityCardCommand.CreateSmartCommand(smartCommandCommandType);
-                case (int)SmartCommand.SmartCommand.SmartCommandFamily.Iclass:
+                case (int)SmartCommand.SmartCommand.SmartCommandFamily.IClass:
                     return IclassCardCommand.CreateSmartCommand(smartCommandCommandType);
                 default:
                     return null;
@@ -54,7 +54,7 @@ namespace Dalladex.Encoder.ObjectBroker
                     var subFamily = (MifareCommand.MifareCommandSubFamily)smartCommand.GetSubFamily();
                     // Only the MifareClassic sub-family gets a panel. Every other Mifare
                     // sub-family breaks out and ends with null.
-                    if (subFamily == MifareCommand.MifareCommandSubFamily.MifareClassic)
+                    if (subFamily == MifareCommand.MifareCommandSubFamily.Classic)
                     {
                         // The action value is read through a different enum for each family and
                         // sub-family, so the same integer names different actions depending on
@@ -62,17 +62,17 @@ namespace Dalladex.Encoder.ObjectBroker
                         // and to the matching branch.
                         switch ((MifareClassicCommand.MifareCommandAction)smartCommand.GetAction())
                         {
-                            case MifareClassicCommand.MifareCommandAction.GetUid:
+                            case MifareClassicCommand.MifareCommandAction.GetData:
                                 return new MccGetDataCtl();
-                            case MifareClassicCommand.MifareCommandAction.LoadKeyBlockA:
+                            case MifareClassicCommand.MifareCommandAction.LoadKey:
                                 return new MccLoadKeyCtl();
-                            case MifareClassicCommand.MifareCommandAction.GeneralAuthenticateBlockA:
+                            case MifareClassicCommand.MifareCommandAction.GeneralAuthenticate:
                                 return new MccGeneralAuthenticateCtl();
-                            case MifareClassicCommand.MifareCommandAction.ReadBlock:
+                            case MifareClassicCommand.MifareCommandAction.ReadBinary:
                                 return new MccReadBinaryCtl();
-                            case MifareClassicCommand.MifareCommandAction.UpdateBlock:
+                            case MifareClassicCommand.MifareCommandAction.UpdateBinary:
                                 return new MccUpdateBinaryCtl();
-                            case MifareClassicCommand.MifareCommandAction.Custom:
+                            case MifareClassicCommand.MifareCommandAction.CustomCommand:
                                 // CustomCommandCtl gets the family as an int, matching the int
                                 // form that CreateSmartCommand switches on.
                                 return new CustomCommandCtl((int)SmartCommand.SmartCommand.SmartCommandFamily.Mifare);
@@ -83,101 +83,95 @@ namespace Dalladex.Encoder.ObjectBroker
                         }
                     }
                     break;
-                case SmartCommand.SmartCommand.SmartCommandFamily.Proximity:
+                case SmartCommand.SmartCommand.SmartCommandFamily.ProximityCard:
                     switch ((GenericProximityCardCommand.ProximityCardCommandAction)smartCommand.GetAction())
                     {
                         case GenericProximityCardCommand.ProximityCardCommandAction.GetAtr:
-                            return new PccGetAtrCtl() { Family = SmartCommand.SmartCommand.SmartCommandFamily.Proximity };
-                        case GenericProximityCardCommand.ProximityCardCommandAction.Custom:
-                            return new CustomCommandCtl((int)SmartCommand.SmartCommand.SmartCommandFamily.Proximity);
+                            return new PccGetAtrCtl() { Family = SmartCommand.SmartCommand.SmartCommandFamily.ProximityCard };
+                        case GenericProximityCardCommand.ProximityCardCommandAction.CustomCommand:
+                            return new CustomCommandCtl((int)SmartCommand.SmartCommand.SmartCommandFamily.ProximityCard);
                     }
                     break;
-                case SmartCommand.SmartCommand.SmartCommandFamily.Iclass:
+                case SmartCommand.SmartCommand.SmartCommandFamily.IClass:
                     var subFamilyI = (IclassCardCommand.IclassCardCommandSubFamily)smartCommand.GetSubFamily();
                     switch (subFamilyI)
                     {
-                        case IclassCardCommand.IclassCardCommandSubFamily.IclassStandard:
-                            // ReadCsn, ReadTag and LockAaParams have no editing panel, so they
-                            // fall through to the final null on purpose.
+                        case IclassCardCommand.IclassCardCommandSubFamily.GenericIClassCard:
                             switch ((GenericIClassCommand.GenericIClassCardCommandAction)smartCommand.GetAction())
                             {
-                                case GenericIClassCommand.GenericIClassCardCommandAction.ReadCsn:
-                                case GenericIClassCommand.GenericIClassCardCommandAction.ReadTag:
-                                case GenericIClassCommand.GenericIClassCardCommandAction.LockAaParams:
-                                    break;
                                 case GenericIClassCommand.GenericIClassCardCommandAction.SelectPage:
                                     return new IccSelectPageCtl();
-                                case GenericIClassCommand.GenericIClassCardCommandAction.Read:
+                                case GenericIClassCommand.GenericIClassCardCommandAction.ReadData:
                                     return new IccReadCtl();
-                                case GenericIClassCommand.GenericIClassCardCommandAction.Write:
+                                case GenericIClassCommand.GenericIClassCardCommandAction.UpdateData:
                                     return new IccUpdateCtl();
-                                case GenericIClassCommand.GenericIClassCardCommandAction.Custom:
-                                    return new CustomCommandCtl((int)SmartCommand.SmartCommand.SmartCommandFamily.Iclass);
+                                case GenericIClassCommand.GenericIClassCardCommandAction.CustomCommand:
+                                    return new CustomCommandCtl((int)SmartCommand.SmartCommand.SmartCommandFamily.IClass);
                                 case GenericIClassCommand.GenericIClassCardCommandAction.GetAtr:
-                                    return new PccGetAtrCtl() { Family = SmartCommand.SmartCommand.SmartCommandFamily.Iclass };
+                                    return new PccGetAtrCtl() { Family = SmartCommand.SmartCommand.SmartCommandFamily.IClass };
                             }
                             break;
 
-                        case IclassCardCommand.IclassCardCommandSubFamily.IclassCorp10002K2K:
+                        case IclassCardCommand.IclassCardCommandSubFamily.Corp10002K2K:
                             // Each badge-format sub-family has its own action enum. The same two
                             // panels are reused across these sub-families, and SubFamily tells
                             // each instance which format it is editing.
                             switch ((IclassCorp10002K2K.IclassCorp10002K2KAction)smartCommand.GetAction())
                             {
                                 case IclassCorp10002K2K.IclassCorp10002K2KAction.ReadCardNumber:
-                                    return new IccReadCardNumberCtl { SubFamily = IclassCardCommand.IclassCardCommandSubFamily.IclassCorp10002K2K };
-                                case IclassCorp10002K2K.IclassCorp10002K2KAction.ReadFacilityNumber:
-                                    return new IccReadFacilityNumberCtl { SubFamily = IclassCardCommand.IclassCardCommandSubFamily.IclassCorp10002K2K };
+                                    return new IccReadCardNumberCtl { SubFamily = IclassCardCommand.IclassCardCommandSubFamily.Corp10002K2K };
+                                case IclassCorp10002K2K.IclassCorp10002K2KAction.ReadFacilityCode:
+                                    return new IccReadFacilityNumberCtl { SubFamily = IclassCardCommand.IclassCardCommandSubFamily.Corp10002K2K };
                             }
                             break;
 
-                        case IclassCardCommand.IclassCardCommandSubFamily.IclassCorp1000:
+                        case IclassCardCommand.IclassCardCommandSubFamily.Corp1000:
                             switch ((IclassCorp1000.IclassCorp1000Action)smartCommand.GetAction())
                             {
                                 case IclassCorp1000.IclassCorp1000Action.ReadCardNumber:
-                                    return new IccReadCardNumberCtl { SubFamily = IclassCardCommand.IclassCardCommandSubFamily.IclassCorp1000 };
-                                case IclassCorp1000.IclassCorp1000Action.ReadFacilityNumber:
-                                    return new IccReadFacilityNumberCtl { SubFamily = IclassCardCommand.IclassCardCommandSubFamily.IclassCorp1000 };
+                                    return new IccReadCardNumberCtl { SubFamily = IclassCardCommand.IclassCardCommandSubFamily.Corp1000 };
+                                case IclassCorp1000.IclassCorp1000Action.ReadFacilityCode:
+                                    return new IccReadFacilityNumberCtl { SubFamily = IclassCardCommand.IclassCardCommandSubFamily.Corp1000 };
                             }
                             break;
 
-                        case IclassCardCommand.IclassCardCommandSubFamily.IclassH103205B25B:
+                        case IclassCardCommand.IclassCardCommandSubFamily.H10320:
                             var tmpAction = (IclassH10320.IclassH10320Action)smartCommand.GetAction();
                             // This format offers only a card-number panel. Any other action, such
                             // as a facility-number read, returns null.
                             if (tmpAction == IclassH10320.IclassH10320Action.ReadCardNumber)
                             {
-                                return new IccReadCardNumberCtl { SubFamily = IclassCardCommand.IclassCardCommandSubFamily.IclassH103205B25B };
+                                return new IccReadCardNumberCtl { SubFamily = IclassCardCommand.IclassCardCommandSubFamily.H10320 };
                             }
                             break;
 
-                        case IclassCardCommand.IclassCardCommandSubFamily.IclassH103042K2K:
+                        case IclassCardCommand.IclassCardCommandSubFamily.H10304:
                             switch ((IclassH10304.IclassH10304Action)smartCommand.GetAction())
                             {
                                 case IclassH10304.IclassH10304Action.ReadCardNumber:
-                                    return new IccReadCardNumberCtl { SubFamily = IclassCardCommand.IclassCardCommandSubFamily.IclassH103042K2K };
-                                case IclassH10304.IclassH10304Action.ReadFacilityNumber:
-                                    return new IccReadFacilityNumberCtl { SubFamily = IclassCardCommand.IclassCardCommandSubFamily.IclassH103042K2K };
+                                    return new IccReadCardNumberCtl { SubFamily = IclassCardCommand.IclassCardCommandSubFamily.H10304 };
+                                case IclassH10304.IclassH10304Action.ReadFacilityCode:
+                                    return new IccReadFacilityNumberCtl { SubFamily = IclassCardCommand.IclassCardCommandSubFamily.H10304 };
                             }
                             break;
 
-                        case IclassCardCommand.IclassCardCommandSubFamily.IclassH103022K:
+                        case IclassCardCommand.IclassCardCommandSubFamily.H10302:
                             var tmpAction2 = (IclassH10302.IclassH10302Action)smartCommand.GetAction();
                             // As with the branch above, only ReadCardNumber has a panel here.
                             // Every other action falls through to null.
                             if (tmpAction2 == IclassH10302.IclassH10302Action.ReadCardNumber)
                             {
-                                return new IccReadCardNumberCtl { SubFamily = IclassCardCommand.IclassCardCommandSubFamily.IclassH103022K };
+                                return new IccReadCardNumberCtl { SubFamily = IclassCardCommand.IclassCardCommandSubFamily.H10302 };
                             }
                             break;
 
-                        case IclassCardCommand.IclassCardCommandSubFamily.IclassH103012K:
+                        case IclassCardCommand.IclassCardCommandSubFamily.H10301:
                             switch ((IclassH10301.IclassH10301Action)smartCommand.GetAction())
                             {
                                 case IclassH10301.IclassH10301Action.ReadCardNumber:
-                                    return new IccReadCardNumberCtl { SubFamily = IclassCardCommand.IclassCardCommandSubFamily.IclassH103012K };
-                                case IclassH10301.IclassH10301Action.ReadFacilityNumber:
-                                    return new IccReadFacilityNumberCtl { SubFamily = IclassCardCommand.IclassCardCommandSubFamily.IclassH103012K };
+                                    return new IccReadCardNumberCtl { SubFamily = IclassCardCommand.IclassCardCommandSubFamily.H10301 };
+                                case IclassH10301.IclassH10301Action.ReadFacilityCode:
+                                    return new IccReadFacilityNumberCtl { SubFamily = IclassCardCommand.IclassCardCommandSubFamily.H10301 };
                             }
                             break;
                     }
