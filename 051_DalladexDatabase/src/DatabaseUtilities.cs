@@ -9,6 +9,32 @@ namespace Dalladex.Database
 {
     public static class DatabaseUtilities
     {
+        /// <summary>
+        /// Tokens of a log caption list (a TokenValueDictionary) for the registered card's custom (search) fields.
+        /// </summary>
+        public enum RegisteredCardFields
+        {
+            CustomField1Idx = 1,
+            CustomField2Idx,
+            CustomField3Idx,
+            CustomField4Idx
+        }
+
+        /// <summary>
+        /// Tokens of a log caption list for the report fields, after the custom fields.
+        /// </summary>
+        public enum ReportFields
+        {
+            Field1Idx = 5,
+            Field2Idx,
+            Field3Idx,
+            Field4Idx,
+            Field5Idx,
+            Field6Idx,
+            Field7Idx,
+            Field8Idx
+        }
+
         private const string HiddenPassword = "*****";
         private static readonly string[] PasswordKeys = { "password", "pwd", "jet oledb:database password" };
         private static readonly string[] Vb6OnlyKeys = { "provider", "driver" };
@@ -20,6 +46,14 @@ namespace Dalladex.Database
         public static string GetDefaultTableName()
         {
             return SampleTableTypeUtils.GetFreeEditionTableName(Features.Instance().Product);
+        }
+
+        /// <summary>
+        /// The text that encloses a date-time literal in the SQL of the database type.
+        /// </summary>
+        public static string GetDateTimeIdentifierPrefixForDbType(DatabaseType dbType)
+        {
+            return FilterHelper.GetDateTimeIdentifierPrefixForDbType(dbType);
         }
 
         /// <summary>

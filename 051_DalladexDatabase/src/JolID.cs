@@ -288,6 +288,7 @@ namespace Dalladex.Database
         BorrowerTable = 0x100,
         HostTable = 0x1000,
         WatchListTable = 0x10000,
+        NoSampleTables = 0,
         /// <summary>
         /// All is the bitwise OR of every flag, so a new table flag must also be added here or All
         /// will not select it.

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using SyneRa;
-using Dalladex.VeldaVio.Reports.Utilities;
+using static Dalladex.VeldaVio.Reports.Utilities;
 
 namespace Dalladex.VeldaVio.Reports
 {

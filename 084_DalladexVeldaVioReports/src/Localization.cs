@@ -5,7 +5,7 @@ using SyneRa;
 using SyneRa.Extensions;
 using Dalladex.UiLocalization;
 using Dalladex.Desktop.Common;
-using Dalladex.VeldaVio.Reports.Utilities;
+using static Dalladex.VeldaVio.Reports.Utilities;
 using static Dalladex.UiLocalization.UiLocalizationUtilities;
 
 namespace Dalladex.VeldaVio.Reports

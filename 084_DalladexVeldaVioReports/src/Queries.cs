@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using SyneRa;
 using SyneRa.Extensions;
 using Dalladex.Database;
-using Dalladex.VeldaVio.Database;
 
 namespace Dalladex.VeldaVio.Reports
 {
@@ -301,7 +300,7 @@ namespace Dalladex.VeldaVio.Reports
 
             // The host and borrower search filter applies only when one of those lookup features
             // is enabled.
-            if (Core.Features.Instance().AllowHostLookup() || Core.Features.Instance().AllowBorrowerLookup())
+            if (SyneRa.Features.Instance().AllowHostLookup() || SyneRa.Features.Instance().AllowBorrowerLookup())
             {
                 whereString = reportFilters.HostBorrowerSearchFieldFilter.GetSqlString(true);
                 if (!String.IsNullOrEmpty(whereString))
@@ -495,7 +494,7 @@ namespace Dalladex.VeldaVio.Reports
             string countStatement = "(SELECT COUNT(logPerson.ID) FROM logPerson WHERE " + actionSqlString + " AND (logPerson.DateOfEvent>=" + EncloseDateTimeForSqlExpression(intervalStart, VeldaVioDataManager.Instance().ConnectionInfo.DatabaseType) + ") AND (logPerson.DateOfEvent<" + EncloseDateTimeForSqlExpression(intervalEnd, VeldaVioDataManager.Instance().ConnectionInfo.DatabaseType) + ")" ;
 
             // For Microsoft Access use single 'h' as the DATEPART hour format
-            string datepartHourFormat = (VeldaVioDataManager.Instance().ConnectionInfo.DatabaseType == DatabaseType.Access) ? "h" : "hh";
+            string datepartHourFormat = (VeldaVioDataManager.Instance().ConnectionInfo.DatabaseType == DatabaseType.MsAccess) ? "h" : "hh";
             if (showHourlyTotals)
             {                
                 // Matches one hour slot: hour 9 gives DATEPART(hour) >= 9 and < 10.

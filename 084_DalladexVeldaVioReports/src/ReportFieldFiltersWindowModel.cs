@@ -50,7 +50,7 @@ namespace Dalladex.VeldaVio.Reports
                 // field list to show, while a non-null list is shared and not copied.
                 if (value == null)
                 {
-                    _logFieldList = new VbRecordLookupLogFields(new RecordLookupFieldCollection(RecordLookupType.Person), new RecordLookupFieldCollection(RecordLookupType.Card));
+                    _logFieldList = new VbRecordLookupLogFields();
                 }
                 else
                 {

@@ -61,7 +61,7 @@ namespace Dalladex.VeldaVio.Reports
         }
 
         public string GetTotalHoursQueryForGroupOverTime(int cardSourceId,
-            VbReportFilterDate dateFilter, Core.TokenValueDictionary variableLogCaptionsList)
+            VbReportFilterDate dateFilter, SyneRa.TokenValueDictionary variableLogCaptionsList)
         {
             try
             {

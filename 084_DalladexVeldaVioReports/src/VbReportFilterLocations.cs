@@ -151,7 +151,7 @@ namespace Dalladex.VeldaVio.Reports
         /// <value>
         /// An SyneRa.VbStringList collection where each item in a collection is a location Hdid.
         /// </value>
-        public Core.VbStringList LocationList
+        public SyneRa.VbStringList LocationList
         {
             get
             {
@@ -159,7 +159,7 @@ namespace Dalladex.VeldaVio.Reports
                 {
                     // Builds a new list on each read, so editing the returned list does not change
                     // the filter; set the property again to apply changes.
-                    var vbLocationList = new Core.VbStringList();
+                    var vbLocationList = new SyneRa.VbStringList();
                     foreach (var locationHdid in _locationFilter.LocationList)
                     {
                         // Each Hdid is written in invariant culture so scripting clients get plain
@@ -171,7 +171,7 @@ namespace Dalladex.VeldaVio.Reports
                 catch (Exception ex)
                 {
                     ex.HandleException();
-                    return new Core.VbStringList();
+                    return new SyneRa.VbStringList();
                 }
             }
             set

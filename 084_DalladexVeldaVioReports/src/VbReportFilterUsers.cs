@@ -151,7 +151,7 @@ namespace Dalladex.VeldaVio.Reports
         /// <value>
         /// An SyneRa.VbStringList collection where each item in a collection is a user Hdid.
         /// </value>
-        public Core.VbStringList UserList
+        public SyneRa.VbStringList UserList
         {
             get
             {
@@ -159,7 +159,7 @@ namespace Dalladex.VeldaVio.Reports
                 {
                     // Builds a new list on each read, so editing the returned list does not change
                     // the filter; set the property again to apply changes.
-                    var vbUserList = new Core.VbStringList();
+                    var vbUserList = new SyneRa.VbStringList();
                     foreach (var userHdid in _userFilter.UserList)
                     {
                         vbUserList.Add(userHdid.ToString(System.Globalization.CultureInfo.InvariantCulture));
@@ -169,7 +169,7 @@ namespace Dalladex.VeldaVio.Reports
                 catch (Exception ex)
                 {
                     ex.HandleException();
-                    return new Core.VbStringList();
+                    return new SyneRa.VbStringList();
                 }
             }
             set

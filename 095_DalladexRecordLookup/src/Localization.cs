@@ -5,19 +5,13 @@ namespace Dalladex.RecordLookup
 	using Dalladex.RecordLookup.Settings;
 
 	using System.Windows;
-	using Core;
-	using Core.Exceptions;
-	using Desktop.Common.Security;
-	using Desktop.Common.WorkstationSettings;
+	using SyneRa;
+	using SyneRa.Exceptions;
 
 	using UiWizard;
-	using UiWizard.Wizard;
 
-	using Advanced;
 	using SettingsWindows;
 	using WizardSteps;
-	using Cs = RecordLookupWizardClientSettings;
-	using L = UiLocalization.Localization;
 
 	/// <summary>
 	/// Default English captions for the lookup settings screens and wizard steps, exposed as one

@@ -3,9 +3,9 @@ namespace Dalladex.RecordLookup
 	using System;
 	using System.Runtime.InteropServices;
 	using System.Xml;
-	using Core;
-	using Core.Exceptions;
-	using Core.Extensions;
+	using SyneRa;
+	using SyneRa.Exceptions;
+	using SyneRa.Extensions;
 
 	[ClassInterface(ClassInterfaceType.None)]
 	public class RecordLookupField : DalladexBaseClass<RecordLookupField>

@@ -3,14 +3,10 @@ namespace Dalladex.RecordLookup
 	using System.Collections;
 	using System.Collections.Generic;
 	using System.Linq;
-	using Core;
-	using Core.Exceptions;
-	using Desktop.Common.Licensing;
-	using Desktop.Common.WorkstationSettings;
-	using VeldaVio.Client;
+	using SyneRa;
+	using SyneRa.Exceptions;
 	using VeldaVio.Models;
 	using WorkstationTaskSettings;
-	using DdsDatabase = Database.DdsDatabase;
 
 	/// <summary>
 	/// Fixed-size set of field slots; the size is set at construction and never changes.

@@ -2,14 +2,10 @@ namespace Dalladex.RecordLookup
 {
 	using System.Collections;
 	using System.Collections.Generic;
-	using Core;
-	using Core.Exceptions;
-	using Desktop.Common.Licensing;
-	using Desktop.Common.WorkstationSettings;
-	using VeldaVio.Client;
+	using SyneRa;
+	using SyneRa.Exceptions;
 	using VeldaVio.Models;
 	using WorkstationTaskSettings;
-	using DdsDatabase = Database.DdsDatabase;
 
 	/// <summary>
 	/// Walks the slots in index order through the collection's indexer, so it yields the same

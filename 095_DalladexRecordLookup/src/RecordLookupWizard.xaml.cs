@@ -168,7 +168,7 @@ namespace Dalladex.RecordLookup
 			else if (Usage == RecordLookupSettings.UsageOptions.HostLookup)
 			{
 				// Load up any non-default settings from the host before initializing the wizard
-				WizardController.LookupSettings = VeldaVioDataManager.Instance().SelectedCardSource.HostLookupSettings ?? new HostLookupSettings();
+				WizardController.LookupSettings = VeldaVioDataManager.Instance().SelectedCardSource.HostLookupSettings as RecordLookupSettings ?? new HostLookupSettings();
 				WizardController.LoadTaskSearchSettingsFromWorkstation();
 			}
 			else

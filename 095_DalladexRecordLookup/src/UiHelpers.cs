@@ -6,7 +6,7 @@ namespace Dalladex.RecordLookup
 	using System.Windows;
 	using System.Windows.Controls;
 
-	using Core.Exceptions;
+	using SyneRa.Exceptions;
 	using Desktop.Wpf.Controls.Extensions;
 
 	using Settings;

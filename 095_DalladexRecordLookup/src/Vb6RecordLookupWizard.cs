@@ -508,11 +508,11 @@ namespace Dalladex.RecordLookup
             switch (recordLookupWizard1.Usage)
             {
                 case RecordLookupSettings.UsageOptions.HostLookup:
-                    recordLookupSettings = VeldaVioDataManager.Instance().SelectedCardSource.HostLookupSettings;
+                    recordLookupSettings = VeldaVioDataManager.Instance().SelectedCardSource.HostLookupSettings as RecordLookupSettings;
                     break;
 
                 case RecordLookupSettings.UsageOptions.ImportLookup:
-                    recordLookupSettings = VeldaVioDataManager.Instance().SelectedCardSource.ImportLookupSettings;
+                    recordLookupSettings = VeldaVioDataManager.Instance().SelectedCardSource.ImportLookupSettings as RecordLookupSettings;
                     break;
 
                 default:

@@ -2,7 +2,7 @@ namespace Dalladex.RecordLookup
 {
 	using System;
 	using System.Runtime.InteropServices;
-	using Core.Exceptions;
+	using SyneRa.Exceptions;
 
 	/// <summary>
 	/// COM-visible wrapper for callers that cannot use the collections directly. Every method

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Dalladex.WatchListManager.Database.Gui;
 using Dalladex.WatchListManager.Utilities;
-using Dalladex.WatchListManager.Utilities.Base;
 
 namespace Dalladex.WatchListManager.Database
 {
@@ -11,6 +9,12 @@ namespace Dalladex.WatchListManager.Database
     /// </summary>
     public class Checker : IWatchListChecker
     {
+        public WatchListTypes WatchListType
+        {
+            get { return DriverManager.Instance.WatchListType; }
+            set { DriverManager.Instance.WatchListType = value; }
+        }
+
         public void SetInstanceData(IWatchListSetup watchlistSetup, string recordDataXml, List<string> searchableFields)
         {
             // Throws InvalidCastException unless the setup object is a DbWatchListSetup.
@@ -24,8 +28,7 @@ namespace Dalladex.WatchListManager.Database
 
         public bool ExecuteWatchlistCheck(bool useRelaxedCheck, bool showMatchingRecords, ActionResults actionResults)
         {
-            // useRelaxedCheck is not passed on, so the search ignores it.
-            return DriverManager.Instance.ExecuteWatchListSearch(showMatchingRecords, actionResults);
+            return DriverManager.Instance.ExecuteWatchlistCheck(useRelaxedCheck, showMatchingRecords, actionResults);
         }
     }
 }

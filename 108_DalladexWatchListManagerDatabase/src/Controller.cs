@@ -13,7 +13,7 @@ namespace Dalladex.WatchListManager.Database
       /// </summary>
       public static bool ShowDatabaseConfigurationDialog(ref DalladexDatabaseSettings databaseSettings)
       {
-         return Views.Controller.ShowDatabaseSettingsForm(
+         return Dalladex.Database.Views.Controller.ShowDatabaseSettingsForm(
             ref databaseSettings, SampleDatabaseTableIncludeFlags.NoSampleTables);
       }
 

@@ -68,13 +68,12 @@ namespace Dalladex.WatchListManager.Database
                     switch (veldaVioDbType)
                     {
                         case Dalladex.Database.DatabaseType.MsSqlServer:
-                        case Dalladex.Database.DatabaseType.MsSqlExpress:
                             // SQL Server goes through ODBC, and every other known server type goes
                             // through OLE DB.
                             connection = new OdbcConnection(connectionString);
                             break;
-                        case Dalladex.Database.DatabaseType.OleDb:
-                        case Dalladex.Database.DatabaseType.Access:
+                        case Dalladex.Database.DatabaseType.OleDbConnectionString:
+                        case Dalladex.Database.DatabaseType.MsAccess:
                         case Dalladex.Database.DatabaseType.Unknown:
                             connection = new OleDbConnection(connectionString);
                             break;
@@ -111,8 +110,8 @@ namespace Dalladex.WatchListManager.Database
                     switch (veldaVioDbType)
                     {
                         case Dalladex.Database.DatabaseType.Unknown:
-                        case Dalladex.Database.DatabaseType.OleDb:
-                        case Dalladex.Database.DatabaseType.Access:
+                        case Dalladex.Database.DatabaseType.OleDbConnectionString:
+                        case Dalladex.Database.DatabaseType.MsAccess:
                         case Dalladex.Database.DatabaseType.MySql:
                             command = new OleDbCommand(commandText, (OleDbConnection)connection);
                             break;
@@ -155,8 +154,8 @@ namespace Dalladex.WatchListManager.Database
                     switch (veldaVioDbType)
                     {
                         case Dalladex.Database.DatabaseType.Unknown:
-                        case Dalladex.Database.DatabaseType.OleDb:
-                        case Dalladex.Database.DatabaseType.Access:
+                        case Dalladex.Database.DatabaseType.OleDbConnectionString:
+                        case Dalladex.Database.DatabaseType.MsAccess:
                         case Dalladex.Database.DatabaseType.MySql:
                             dataAdapter = new OleDbDataAdapter((OleDbCommand)command);
                             break;

@@ -57,10 +57,10 @@ namespace Dalladex.WatchListManager.Database
       #region Public methods
 
       /// <summary>
-      /// Hides the base clone so callers get the database type; the fresh instance is handed to the
-      /// base to fill.
+      /// Overrides the base clone so the setup's clone gets the database type with its own pairs; the
+      /// fresh instance is handed to the base to fill.
       /// </summary>
-      public new DbWatchListSearchData DeepClone()
+      public override WatchListSearchData DeepClone()
       {
          DbWatchListSearchData searchData = new DbWatchListSearchData();
          return (DbWatchListSearchData)base.DeepClone(searchData);

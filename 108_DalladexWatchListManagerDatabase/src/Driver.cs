@@ -56,7 +56,7 @@ namespace Dalladex.WatchListManager.Database
                // With no usable criteria in either set nothing was searched, and the check passes.
                if (matchingRecords1 == null && matchingRecords2 == null) {
                   //no matching records, no merge
-                  return WatchListResultCodes.ResultSuccess;
+                  return WatchListResultCodes.PersonNotOnWatchList;
                }
 
                //get a table with all matching records for bot critieria(merged)
@@ -74,7 +74,7 @@ namespace Dalladex.WatchListManager.Database
 
                // Filters ran but found no rows, so the person is not on the list.
                if (matchingRecords.Rows.Count < 1) {
-                  return WatchListResultCodes.ResultSuccess;
+                  return WatchListResultCodes.PersonNotOnWatchList;
                }
 
                if (showMatchingRecords) {
@@ -82,7 +82,7 @@ namespace Dalladex.WatchListManager.Database
                }
                // Without the dialog any match is a failure; with it the operator's choice decides
                // the result.
-               return WatchListResultCodes.ResultFailure;
+               return WatchListResultCodes.PersonOnWatchListDenied;
             } catch (Exception ex) {
                // HandleException decides whether to rethrow; the message is kept in ErrorMessage
                // either way.
@@ -91,7 +91,7 @@ namespace Dalladex.WatchListManager.Database
                if (rethrow) {
                   throw;
                }
-               return WatchListResultCodes.ResultError;
+               return WatchListResultCodes.ErrorOccured;
             }
          }
       }
@@ -139,7 +139,7 @@ namespace Dalladex.WatchListManager.Database
       {
          // A null table gives an error result without opening the dialog.
          if (matchingRecords == null) {
-            return WatchListResultCodes.ResultError;
+            return WatchListResultCodes.ErrorOccured;
          }
          WatchListResultCodes resultCode;
          using (WatchListResultsDialog watchListResultsDialog = new WatchListResultsDialog()) {
@@ -153,7 +153,7 @@ namespace Dalladex.WatchListManager.Database
                if (ex.HandleException()) {
                   throw;
                }
-               resultCode = WatchListResultCodes.ResultError;
+               resultCode = WatchListResultCodes.ErrorOccured;
             }
          }
          return resultCode;

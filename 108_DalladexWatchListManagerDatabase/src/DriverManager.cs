@@ -66,7 +66,7 @@ namespace Dalladex.WatchListManager.Database
       {
          // The watch list type is set before base initialization, so the base sees the database
          // list type.
-         WatchListType = WatchListTypes.DbList;
+         WatchListType = WatchListTypes.DbWatchList;
          base.Initialize();
       }
    }

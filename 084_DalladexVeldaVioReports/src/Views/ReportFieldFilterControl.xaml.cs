@@ -7,6 +7,8 @@ using Dalladex.UiLocalization;
 
 namespace Dalladex.VeldaVio.Reports.Views
 {
+    using Localization = Dalladex.Database.FilterUi.Localization;
+
     public partial class ReportFieldFilterControl
     {
         public ReportFieldFilterControl()
@@ -65,7 +67,7 @@ namespace Dalladex.VeldaVio.Reports.Views
             }
 
             // The match value is always stored as a string, whatever the column type.
-            filterCriteria.RightValue.ColumnValueType = JdoColumnValueType.TypeString;
+            filterCriteria.RightValue.ColumnValueType = JdoColumnValueType.String;
             filterCriteria.RightValue.Value = TextBoxMatchString.Text;
         }
 
@@ -101,13 +103,13 @@ namespace Dalladex.VeldaVio.Reports.Views
                 };
                 ComboBoxCompareMethod.Items.Add(comboBoxItem);
             }
-            comparisonText = Localization.GetDisplayTextForComparisonMethod(DalladexCompareMethod.KeywordEqual).Translate();
+            comparisonText = Localization.GetDisplayTextForComparisonMethod(DalladexCompareMethod.Matches).Translate();
             if (false == string.IsNullOrEmpty(comparisonText))
             {
                 var comboBoxItem = new ComboBoxItem
                 {
                     Content = comparisonText,
-                    Tag = ((int)DalladexCompareMethod.KeywordEqual)
+                    Tag = ((int)DalladexCompareMethod.Matches)
                 };
                 ComboBoxCompareMethod.Items.Add(comboBoxItem);
             }
@@ -121,13 +123,13 @@ namespace Dalladex.VeldaVio.Reports.Views
                 };
                 ComboBoxCompareMethod.Items.Add(comboBoxItem);
             }
-            comparisonText = Localization.GetDisplayTextForComparisonMethod(DalladexCompareMethod.KeywordNotEqual).Translate();
+            comparisonText = Localization.GetDisplayTextForComparisonMethod(DalladexCompareMethod.NotMatches).Translate();
             if (false == string.IsNullOrEmpty(comparisonText))
             {
                 var comboBoxItem = new ComboBoxItem
                 {
                     Content = comparisonText,
-                    Tag = ((int)DalladexCompareMethod.KeywordNotEqual)
+                    Tag = ((int)DalladexCompareMethod.NotMatches)
                 };
                 ComboBoxCompareMethod.Items.Add(comboBoxItem);
             }
@@ -141,13 +143,13 @@ namespace Dalladex.VeldaVio.Reports.Views
                 };
                 ComboBoxCompareMethod.Items.Add(comboBoxItem);
             }
-            comparisonText = Localization.GetDisplayTextForComparisonMethod(DalladexCompareMethod.KeywordLike).Translate();
+            comparisonText = Localization.GetDisplayTextForComparisonMethod(DalladexCompareMethod.Contains).Translate();
             if (false == string.IsNullOrEmpty(comparisonText))
             {
                 var comboBoxItem = new ComboBoxItem
                 {
                     Content = comparisonText,
-                    Tag = ((int)DalladexCompareMethod.KeywordLike)
+                    Tag = ((int)DalladexCompareMethod.Contains)
                 };
                 ComboBoxCompareMethod.Items.Add(comboBoxItem);
             }
@@ -161,13 +163,13 @@ namespace Dalladex.VeldaVio.Reports.Views
                 };
                 ComboBoxCompareMethod.Items.Add(comboBoxItem);
             }
-            comparisonText = Localization.GetDisplayTextForComparisonMethod(DalladexCompareMethod.KeywordNotLike).Translate();
+            comparisonText = Localization.GetDisplayTextForComparisonMethod(DalladexCompareMethod.NotContains).Translate();
             if (false == string.IsNullOrEmpty(comparisonText))
             {
                 var comboBoxItem = new ComboBoxItem
                 {
                     Content = comparisonText,
-                    Tag = ((int)DalladexCompareMethod.KeywordNotLike)
+                    Tag = ((int)DalladexCompareMethod.NotContains)
                 };
                 ComboBoxCompareMethod.Items.Add(comboBoxItem);
             }

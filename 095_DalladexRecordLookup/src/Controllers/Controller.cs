@@ -18,10 +18,12 @@ namespace Dalladex.RecordLookup.Controllers
     {
         public static bool ShowHostRecordLookupSettingsForm(ref HostLookupSettings hostLookupSettings)
         {
-            // HostLookupSettings is used through its RecordLookupSettings base, so a new object
-            // returned by the dialog does not replace the caller's HostLookupSettings.
+            // HostLookupSettings is used through its RecordLookupSettings base; the object the
+            // dialog returns is copied back, so the caller's reference gets the accepted edits.
             RecordLookupSettings recordLookupSettings = hostLookupSettings;
-            return ShowRecordLookupSettingsForm(ref recordLookupSettings, RecordLookupSettings.UsageOptions.HostLookup);
+            var result = ShowRecordLookupSettingsForm(ref recordLookupSettings, RecordLookupSettings.UsageOptions.HostLookup);
+            hostLookupSettings = (HostLookupSettings)recordLookupSettings;
+            return result;
         }
 
         /// <summary>

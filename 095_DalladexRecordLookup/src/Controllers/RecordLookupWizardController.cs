@@ -152,9 +152,9 @@ namespace Dalladex.RecordLookup.Controllers
             {
                 var isKiosk = Features.Instance().IsKiosk();
                 viewModel.AllowBlankSearchFields = AllowBlankSearchFields;
-                // Search-fields-only mode is honoured only for the Professional and Custom
-                // products; elsewhere it is forced off.
-                viewModel.UseSearchFieldsOnly = UseSearchFieldsOnly && (Features.Instance().Product == Product.Professional || Features.Instance().Product == Product.Custom);
+                // Search-fields-only mode is honoured only in the Professional and Custom
+                // editions; elsewhere it is forced off.
+                viewModel.UseSearchFieldsOnly = UseSearchFieldsOnly && (Features.Instance().Edition == Edition.Professional || Features.Instance().Edition == Edition.Custom);
                 viewModel.ShowSkipButton = ShowSkipSearchButton;
 
                 RecordLookupFieldCollection searchFieldCollection;
@@ -458,17 +458,17 @@ namespace Dalladex.RecordLookup.Controllers
                 // arrives today, or departs today, or arrived on or before today and departs on or
                 // after tomorrow. That keeps a visit spanning several days. Tomorrow is the
                 // exclusive upper bound, so a visit at 23:59 today still matches.
-                searchCriteria.Add(new FilterCriteria("ArrivalDate", DalladexCompareMethod.GreaterOrEqualThan, today.ToMsAccess()) { BeginParenthesis = "(((" });
+                searchCriteria.Add(new FilterCriteria("ArrivalDate", DalladexCompareMethod.GreaterThanOrEqual, today.ToMsAccess()) { BeginParenthesis = "(((" });
                 searchCriteria.Add(new FilterCriteria("ArrivalDate", DalladexCompareMethod.LessThan, tomorrow.ToMsAccess()) { EndParenthesis = "))", LogicalOperation = JdoFilterLogicalOperation.Or });
 
-                searchCriteria.Add(new FilterCriteria("DepartureDate", DalladexCompareMethod.GreaterOrEqualThan, today.ToMsAccess()) { BeginParenthesis = "((" });
+                searchCriteria.Add(new FilterCriteria("DepartureDate", DalladexCompareMethod.GreaterThanOrEqual, today.ToMsAccess()) { BeginParenthesis = "((" });
                 searchCriteria.Add(new FilterCriteria("DepartureDate", DalladexCompareMethod.LessThan, tomorrow.ToMsAccess()) { EndParenthesis = "))", LogicalOperation = JdoFilterLogicalOperation.Or });
 
-                searchCriteria.Add(new FilterCriteria("ArrivalDate", DalladexCompareMethod.LessOrEqualThan, today.ToMsAccess()) { BeginParenthesis = "((" });
-                searchCriteria.Add(new FilterCriteria("DepartureDate", DalladexCompareMethod.GreaterOrEqualThan, tomorrow.ToMsAccess()) { EndParenthesis = ")))" });
+                searchCriteria.Add(new FilterCriteria("ArrivalDate", DalladexCompareMethod.LessThanOrEqual, today.ToMsAccess()) { BeginParenthesis = "((" });
+                searchCriteria.Add(new FilterCriteria("DepartureDate", DalladexCompareMethod.GreaterThanOrEqual, tomorrow.ToMsAccess()) { EndParenthesis = ")))" });
                 // Unlike the search-field path, a visit found for a chosen visitor must also still
-                // be Expected, so a visit already signed in is not offered again for sign-in.
-                searchCriteria.Add(new FilterCriteria("ArrivalStatus", DalladexCompareMethod.Equal, VisitArrivalStatuses.Expected));
+                // be NotArrived, so a visit already signed in is not offered again for sign-in.
+                searchCriteria.Add(new FilterCriteria("ArrivalStatus", DalladexCompareMethod.Equal, VisitArrivalStatuses.NotArrived));
             }
 
             var visits = VeldaVioDataManager.Instance().GetRecordList<VisitTable, Dalladex.VeldaVio.Models.Visit>(searchCriteria, sortExpression);
@@ -527,16 +527,16 @@ namespace Dalladex.RecordLookup.Controllers
             {
                 var today = DateTime.Today;
                 var tomorrow = DateTime.Today.AddDays(1);
-                // Same date window as GetVisitForSelectedVisitor, without the Expected status
+                // Same date window as GetVisitForSelectedVisitor, without the NotArrived status
                 // filter.
-                searchCriteria.Add(new FilterCriteria("ArrivalDate", DalladexCompareMethod.GreaterOrEqualThan, today.ToMsAccess()) { BeginParenthesis = "(((" });
+                searchCriteria.Add(new FilterCriteria("ArrivalDate", DalladexCompareMethod.GreaterThanOrEqual, today.ToMsAccess()) { BeginParenthesis = "(((" });
                 searchCriteria.Add(new FilterCriteria("ArrivalDate", DalladexCompareMethod.LessThan, tomorrow.ToMsAccess()) { EndParenthesis = "))", LogicalOperation = JdoFilterLogicalOperation.Or });
 
-                searchCriteria.Add(new FilterCriteria("DepartureDate", DalladexCompareMethod.GreaterOrEqualThan, today.ToMsAccess()) { BeginParenthesis = "((" });
+                searchCriteria.Add(new FilterCriteria("DepartureDate", DalladexCompareMethod.GreaterThanOrEqual, today.ToMsAccess()) { BeginParenthesis = "((" });
                 searchCriteria.Add(new FilterCriteria("DepartureDate", DalladexCompareMethod.LessThan, tomorrow.ToMsAccess()) { EndParenthesis = "))", LogicalOperation = JdoFilterLogicalOperation.Or });
 
-                searchCriteria.Add(new FilterCriteria("ArrivalDate", DalladexCompareMethod.LessOrEqualThan, today.ToMsAccess()) { BeginParenthesis = "((" });
-                searchCriteria.Add(new FilterCriteria("DepartureDate", DalladexCompareMethod.GreaterOrEqualThan, tomorrow.ToMsAccess()) { EndParenthesis = ")))" });
+                searchCriteria.Add(new FilterCriteria("ArrivalDate", DalladexCompareMethod.LessThanOrEqual, today.ToMsAccess()) { BeginParenthesis = "((" });
+                searchCriteria.Add(new FilterCriteria("DepartureDate", DalladexCompareMethod.GreaterThanOrEqual, tomorrow.ToMsAccess()) { EndParenthesis = ")))" });
             }
 
             var visits = VeldaVioDataManager.Instance().GetRecordList<VisitTable, Dalladex.VeldaVio.Models.Visit>(searchCriteria, sortExpression);

@@ -212,7 +212,7 @@ namespace Dalladex.RecordLookup.Settings
 
          // Items are added to the existing list without clearing it first, so reading twice gives
          // duplicate mappings.
-         XmlListReader<RecordLookupField>.ProcessList(StringHelper.ReadTagValue(xml, "TokenValuePairList", true, false), ImportFieldMappings, "Item");
+         XmlListReader<RecordLookupField>.ProcessList("<TokenValuePairList>" + StringHelper.ReadTagValue(xml, "TokenValuePairList") + "</TokenValuePairList>", ImportFieldMappings, "Item");
       }
 
       /// <summary>

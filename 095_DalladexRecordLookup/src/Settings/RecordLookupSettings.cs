@@ -179,7 +179,7 @@ namespace Dalladex.RecordLookup.Settings
 					// filter.
 					if (!String.IsNullOrEmpty(searchField.Value))
 					{
-						filterCriteriaList.Add(EnableStrictMatching ? new FilterCriteria(searchField.Key, DalladexCompareMethod.IsEqualTo, searchField.Value) : new FilterCriteria(searchField.Key, DalladexCompareMethod.IsIdenticalTo, searchField.Value));
+						filterCriteriaList.Add(EnableStrictMatching ? new FilterCriteria(searchField.Key, DalladexCompareMethod.Equal, searchField.Value) : new FilterCriteria(searchField.Key, DalladexCompareMethod.Like, searchField.Value));
 					}
 				}
 
@@ -231,7 +231,15 @@ namespace Dalladex.RecordLookup.Settings
 						break;
 
 					case "HostJDOSession":
-						var newXml = reader.ReadInnerXml();
+						// Read through a subtree reader, which leaves the reader on this element's
+						// end tag; ReadInnerXml would leave it on the next node, which the reading
+						// loop then skips.
+						string newXml;
+						using (var subtree = reader.ReadSubtree())
+						{
+							subtree.MoveToContent();
+							newXml = subtree.ReadInnerXml();
+						}
 						DatabaseSettings.DatabaseConnectionInfo = ConnectionInfoUtilities.ParseJdoSessionXml(newXml);
 						var newTableInfo = new DalladexSchemaTable();
 						newTableInfo.LoadTableInfoFromVb6Xml(newXml);
@@ -326,7 +334,12 @@ namespace Dalladex.RecordLookup.Settings
 					// Legacy support
 					case "HostFieldsForImport":
 					case "HostFieldsForLookup":
-						var tempArray = XmlUtilities.GetStringArrayFromXmlString(reader.ReadInnerXml());
+						string[] tempArray;
+						using (var subtree = reader.ReadSubtree())
+						{
+							subtree.MoveToContent();
+							tempArray = XmlUtilities.GetStringArrayFromXmlString(subtree.ReadInnerXml());
+						}
 						// Older formats store a flat name list that is mapped by position into
 						// slots 0 to 3. Names beyond the fourth are dropped, and empty entries
 						// leave their slot untouched. For example, six names fill slots 0 to 3 and

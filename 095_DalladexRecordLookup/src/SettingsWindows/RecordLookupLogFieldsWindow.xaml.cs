@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Dalladex.Common;
-using Dalladex.Common.Database;
 using Dalladex.RecordLookup.Settings;
 using Dalladex.UiLocalization;
 using Dalladex.Desktop.Wpf.Controls;

@@ -494,17 +494,17 @@ namespace Dalladex.RecordLookup.SettingsWindows
             switch (_usage)
             {
                 case RecordLookupSettings.UsageOptions.BorrowerLookup:
-                    tableType = SampleDatabaseTableIncludeFlags.Borrowers;
+                    tableType = SampleDatabaseTableIncludeFlags.BorrowerTable;
                     break;
                 case RecordLookupSettings.UsageOptions.HostLookup:
-                    tableType = SampleDatabaseTableIncludeFlags.Hosts;
+                    tableType = SampleDatabaseTableIncludeFlags.HostTable;
                     break;
                 case RecordLookupSettings.UsageOptions.ImportLookup:
-                    tableType = SampleDatabaseTableIncludeFlags.ImportSource;
+                    tableType = SampleDatabaseTableIncludeFlags.ProductSpecificTables;
                     break;
                 default:
                     // Any unknown usage is treated as an import source.
-                    tableType = SampleDatabaseTableIncludeFlags.ImportSource;
+                    tableType = SampleDatabaseTableIncludeFlags.ProductSpecificTables;
                     break;
             }
 

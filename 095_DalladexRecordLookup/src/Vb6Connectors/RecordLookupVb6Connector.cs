@@ -207,11 +207,11 @@ namespace Dalladex.RecordLookup.Vb6Connectors
 
          DatabaseType databaseType = RecordLookupSettings.DatabaseSettings.DatabaseConnectionInfo.DatabaseType;
 
-         // Both range checks depend on the declared order of DatabaseType members; inserting a
-         // member inside either range changes which types return DataSource instead of a full
-         // connection string.
-         if ((databaseType >= DatabaseType.DBODBC && databaseType <= DatabaseType.DBSBS) ||
-            (databaseType >= DatabaseType.DBSQLNative && databaseType <= DatabaseType.DBODBC3))
+         // The types whose VB6 connection settings are the DataSource itself, as
+         // ConnectionInfoUtilities.ParseJdoSessionXml reads them back; both range checks depend on
+         // the declared order of DatabaseType members.
+         if ((databaseType >= DatabaseType.SampleDatabase && databaseType <= DatabaseType.TextFile) ||
+            (databaseType >= DatabaseType.OdbcDsnFile && databaseType <= DatabaseType.OleDbUdlFile))
             return RecordLookupSettings.DatabaseSettings.DatabaseConnectionInfo.DataSource;
 
          // Every database type outside the two ranges gets a connection string built by the

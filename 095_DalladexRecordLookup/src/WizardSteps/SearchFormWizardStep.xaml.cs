@@ -93,7 +93,7 @@ namespace Dalladex.RecordLookup.WizardSteps
             // is available.
             AllRecordsVisibility = viewModel.AllRecordsOptionAvailable && entryFieldsGridRowShown;
 
-            TextBlockNoMappedFields.Text = UiLocalizationUtilities.Translate(@"There are no search fields mapped for this <ST> group. To configure, open Settings > <ST> Group > Manage > Edit > Database > Record Search.", Localization.GetTextForCardSourceMember(false, true, false), Localization.GetTextForCardSourceMember(false, true, true));
+            TextBlockNoMappedFields.Text = UiLocalizationUtilities.Translate(@"There are no search fields mapped for this <ST> group. To configure, open Settings > <ST> Group > Manage > Edit > Database > Record Search.", Desktop.Common.Localization.GetTextForCardSourceMember(false, true, false), Desktop.Common.Localization.GetTextForCardSourceMember(false, true, true));
             // The notice appears only when neither the barcode row nor any search column is shown.
             TextBlockNoMappedFields.Visibility = !entryFieldsGridRowShown ? Visibility.Visible : Visibility.Collapsed;
 
