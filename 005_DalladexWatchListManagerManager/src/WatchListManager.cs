@@ -66,8 +66,8 @@ namespace Dalladex.WatchListManager.Manager
             // Reached when neither database code is a plain match result: a database failure, a
             // missing checker or database checking turned off. In every such case the online check
             // is skipped and the XML so far is returned.
-            if (actionResults.DatabaseResultCode != WatchListResultCodes.NoMatch
-                && actionResults.DatabaseResultCode != WatchListResultCodes.MatchFound)
+            if (actionResults.DatabaseResultCode != WatchListResultCodes.PersonNotOnWatchList
+                && actionResults.DatabaseResultCode != WatchListResultCodes.PersonOnWatchListAllowed)
             {
                 resultXml = actionResults.WriteXml();
                 return isCheckOk;
@@ -110,7 +110,7 @@ namespace Dalladex.WatchListManager.Manager
             if (!isEnough)
             {
                 actionResults.SearchedFields = searchedFields;
-                actionResults.DatabaseResultCode = WatchListResultCodes.NotEnoughSearchCriteria;
+                actionResults.DatabaseResultCode = WatchListResultCodes.RequiredFieldsMissing;
             }
 
             return isEnough;
@@ -180,7 +180,7 @@ namespace Dalladex.WatchListManager.Manager
             onlineChecker = null;
             if (watchListConfiguration.CheckDatabaseWatchList)
             {
-                dbChecker = GetCheckerForWatchListType(WatchListTypes.Database);
+                dbChecker = GetCheckerForWatchListType(WatchListTypes.DbWatchList);
                 dbChecker?.SetInstanceData(watchListConfiguration.DatabaseWatchListSetup, recordDataXml, searchableFields);
             }
 
@@ -210,21 +210,21 @@ namespace Dalladex.WatchListManager.Manager
             catch (Exception e)
             {
                 // HandleException runs before the result codes are set. The error message and the
-                // CouldNotCheck code are therefore recorded on actionResults even when the
+                // ErrorOccured code are therefore recorded on actionResults even when the
                 // exception is rethrown.
                 bool rethrow = e.HandleException();
 
                 // Every checker that is not the database type, whichever online provider it is,
                 // reports into the online error fields.
-                if (watchListChecker.WatchListType == WatchListTypes.Database)
+                if (watchListChecker.WatchListType == WatchListTypes.DbWatchList)
                 {
                     actionResults.DatabaseErrorMessage = e.Message;
-                    actionResults.DatabaseResultCode = WatchListResultCodes.CouldNotCheck;
+                    actionResults.DatabaseResultCode = WatchListResultCodes.ErrorOccured;
                 }
                 else
                 {
                     actionResults.OnlineErrorMessage = e.Message;
-                    actionResults.OnlineResultCode = WatchListResultCodes.CouldNotCheck;
+                    actionResults.OnlineResultCode = WatchListResultCodes.ErrorOccured;
                 }
 
                 if (rethrow)
@@ -242,7 +242,7 @@ namespace Dalladex.WatchListManager.Manager
         {
             switch (watchListType)
             {
-                case WatchListTypes.Database:
+                case WatchListTypes.DbWatchList:
                     // Each type maps to the singleton driver manager for its own settings, search
                     // data, setup and driver types. Any new WatchListTypes value needs its own
                     // case here, or it falls through to null.
@@ -281,7 +281,10 @@ namespace Dalladex.WatchListManager.Manager
 
                 if (hasSearchData)
                 {
-                    string databaseSetupXml = StringHelper.ReadTagValue(configXml, "DatabaseWatchListSetup");
+                    // The setup writes its element as DbWatchListSetup; the older tag is read as well.
+                    string databaseSetupXml = StringHelper.ReadTagValue(configXml, DbWatchListSetup.DefaultDbXmlTagText);
+                    if (string.IsNullOrEmpty(databaseSetupXml))
+                        databaseSetupXml = StringHelper.ReadTagValue(configXml, "DatabaseWatchListSetup");
                     string databaseSearchDataElement = StringHelper.ReadTagValue(databaseSetupXml, "SearchData");
                     watchListConfiguration.DatabaseWatchListSetup.ReadSearchData(databaseSearchDataElement);
 

@@ -4,6 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;
 using System.Security.Permissions;
 using Microsoft.VisualBasic;
+using Dalladex.Desktop.Common;
 
 namespace DrateVo
 {

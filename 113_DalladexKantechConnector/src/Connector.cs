@@ -1,4 +1,5 @@
-using Dalladex.AccessConnector.Base;
+using Dalladex.AccessControl.Base;
+using IConnector = Dalladex.AccessConnector.Base.IConnector;
 
 namespace Dalladex.KantechConnector
 {

@@ -8,7 +8,7 @@ using System.Text;
 using System.Xml;
 using System.Xml.Linq;
 using SyneRa.Exceptions;
-using Dalladex.AccessConnector.Base;
+using Dalladex.AccessControl.Base;
 using SyneRa;
 
 namespace Dalladex.KantechConnector
@@ -29,19 +29,19 @@ namespace Dalladex.KantechConnector
                     throw new UnauthorizedAccessException();
 
                 // Throws UnauthorizedAccessException when the Operator or SessionKey element is
-                // missing or empty, so those cases return NotAuthorized.
+                // missing or empty, so those cases return Unauthorized.
                 ParseLoginResponse(loginResponse, out sessionKey);
-                return AcsCommandResultCodes.Ok;
+                return AcsCommandResultCodes.Success;
             }
             catch (System.UnauthorizedAccessException uaex)
             {
                 uaex.HandleException();
-                return AcsCommandResultCodes.NotAuthorized;
+                return AcsCommandResultCodes.Unauthorized;
             }
             catch (Exception ex)
             {
                 ex.HandleException();
-                return AcsCommandResultCodes.Fault;
+                return AcsCommandResultCodes.UnknownError;
             }
         }
 
@@ -50,13 +50,13 @@ namespace Dalladex.KantechConnector
             try
             {
                 if (!SendRequest(BuildUrlForRequest(KantechCommands.Logout, null), HttpMethod.Get, out XDocument responseXml))
-                    return AcsCommandResultCodes.Fault;
-                return !WasActionSuccessful(responseXml) ? AcsCommandResultCodes.Fault : AcsCommandResultCodes.Ok;
+                    return AcsCommandResultCodes.UnknownError;
+                return !WasActionSuccessful(responseXml) ? AcsCommandResultCodes.UnknownError : AcsCommandResultCodes.Success;
             }
             catch (Exception ex)
             {
                 ex.HandleException();
-                return AcsCommandResultCodes.Fault;
+                return AcsCommandResultCodes.UnknownError;
             }
         }
 
@@ -225,8 +225,8 @@ namespace Dalladex.KantechConnector
 
         public void ExecuteCommand(KantechFieldMappings dataToTransfer, AcsCommands command)
         {
-            // A null payload or None does nothing and leaves CommandResult untouched.
-            if (dataToTransfer == null || command == AcsCommands.None)
+            // A null payload or Unknown does nothing and leaves CommandResult untouched.
+            if (dataToTransfer == null || command == AcsCommands.Unknown)
                 return;
 
             // This command only reads settings and never contacts the server, so it skips the
@@ -246,22 +246,22 @@ namespace Dalladex.KantechConnector
                 DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.CardNumber, ""); //So do not fail for numbers over a certain length
                 switch (command)
                 {
-                    case AcsCommands.AddOrModify: //1) Potentially add; 2) Modify
+                    case AcsCommands.AddVisitor: //1) Potentially add; 2) Modify
                         if (!DoesVisitorExist(dataToTransfer))
                             AddVisitor(dataToTransfer);
                         else
                             ModifyVisitor(dataToTransfer);
                         break;
 
-                    case AcsCommands.ModifyOrAdd: //1st modify; 2) Add
+                    case AcsCommands.ModifyVisitor: //1st modify; 2) Add
                         if (DoesVisitorExist(dataToTransfer))
                             ModifyVisitor(dataToTransfer);
                         else
                             AddVisitor(dataToTransfer);
                         break;
 
-                    case AcsCommands.RemoveCache:
-                    case AcsCommands.RemoveDb:
+                    case AcsCommands.DeactivateVisitor:
+                    case AcsCommands.DeleteVisitor:
                         DeleteVisitor(dataToTransfer);
                         break;
                 }
@@ -282,13 +282,13 @@ namespace Dalladex.KantechConnector
             try
             {
                 var settings = DriverManager.Instance.Settings.FieldMappings;
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Ok;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
                 DriverManager.Instance.CommandResult.ResultText = settings.CardNumber;
             }
             catch (Exception ex)
             {
                 ex.HandleException();
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Fault;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                 DriverManager.Instance.CommandResult.ResultText = string.Empty;
             }
         }
@@ -304,13 +304,13 @@ namespace Dalladex.KantechConnector
                 DriverManager.Instance.CommandResult.DbColumnUpdates.Clear();
                 DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.CardNumber, "");
                 DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.KantechRecordId, "");
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Fault;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                 return; //Error logged
             }
 
             if (!WasActionSuccessful(responseXml))
             {
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Fault;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                 DriverManager.Instance.CommandResult.DbColumnUpdates.Clear();
                 DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.CardNumber, ""); 
                 DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.KantechRecordId, "");
@@ -330,7 +330,7 @@ namespace Dalladex.KantechConnector
             // ExecuteCommand once the server has accepted the card.
             DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.CardNumber, dataToTransfer.CardNumber); //Since we only add if it is blank
             DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.KantechRecordId, newRecordId.ToString(CultureInfo.InvariantCulture));
-            DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Ok;
+            DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
         }
         private void ModifyVisitor(KantechFieldMappings dataToTransfer)
         {
@@ -338,13 +338,13 @@ namespace Dalladex.KantechConnector
             {
                 DriverManager.Instance.CommandResult.DbColumnUpdates.Clear();
                 DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.CardNumber, "");
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Fault;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                 return; //Error logged
             }
 
             if (!WasActionSuccessful(responseXml))
             {
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Fault;
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                 DriverManager.Instance.CommandResult.DbColumnUpdates.Clear();
                 DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.CardNumber, "");
                 return; //Will have been logged above, so just bail
@@ -352,23 +352,23 @@ namespace Dalladex.KantechConnector
 
             DriverManager.Instance.CommandResult.DbColumnUpdates.Clear();
             DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.CardNumber, dataToTransfer.CardNumber); //Since we only add if it is blank
-            DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Ok;
+            DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
         }
         private void DeleteVisitor(KantechFieldMappings dataToTransfer)
         {
             // The result is ignored on purpose: a missing or already deleted card still counts as
-            // removed, so ResultCode is always Ok and both card columns are always reported blank.
+            // removed, so ResultCode is always Success and both card columns are always reported blank.
             SendRequest(BuildUrlForRequest(KantechCommands.DeleteCard, dataToTransfer), HttpMethod.Delete, out XDocument xmlResult);
             //NOTE: Doesn't really matter if the card does not exist (already deleted or not present), so not checking return...
 
-            DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Ok;
+            DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
             DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.CardNumber, "");
             DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.KantechRecordId, "");
         }
         private bool DoesVisitorExist(KantechFieldMappings dataToTransfer)
         {
             // With no stored record id, the visitor counts as new without asking the server. A
-            // failed request also counts as "does not exist", so AddOrModify and ModifyOrAdd then
+            // failed request also counts as "does not exist", so AddVisitor and ModifyVisitor then
             // try to add.
             if (dataToTransfer == null || string.IsNullOrEmpty(dataToTransfer.KantechRecordId))
                 return false;

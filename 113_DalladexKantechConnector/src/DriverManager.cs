@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Xml;
-using Dalladex.AccessConnector.Base;
+using Dalladex.AccessControl.Base;
 using SyneRa;
 using SyneRa.Exceptions;
 using Dalladex.UiLocalization;
@@ -132,7 +132,7 @@ namespace Dalladex.KantechConnector
             {
                 xmlWriter.Formatting = Formatting.Indented;
 
-                xmlWriter.WriteRaw(CommandResult.WriteXmlNode());
+                xmlWriter.WriteRaw(CommandResult.WriteXml());
 
                 xmlWriter.Flush();
                 outputStream.Position = 0;
@@ -308,7 +308,7 @@ namespace Dalladex.KantechConnector
                 XmlNode node = document.SelectSingleNode("/accessmanager/cardsourceproperties");
                 // Assumes the file has a cardsourceproperties node; the node lookup can return
                 // null.
-                CardSourceProps.ReadXmlNode(node);
+                CardSourceProps.ReadXml(node?.OuterXml);
 
                 node = document.SelectSingleNode("/accessmanager/settings");
                 if (node != null)

@@ -1,5 +1,5 @@
 using System.Xml;
-using Dalladex.AccessConnector.Base;
+using Dalladex.AccessControl.Base;
 using SyneRa;
 
 namespace Dalladex.KantechConnector

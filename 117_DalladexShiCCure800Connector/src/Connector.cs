@@ -1,5 +1,6 @@
 namespace Dalladex.ShiCCure800Connector {
-    using AccessConnector.Base;
+    using AccessControl.Base;
+    using IConnector = AccessConnector.Base.IConnector;
 
     /// <summary>
     /// Entry point seen by the host; all commands go to the single shared driver instance.

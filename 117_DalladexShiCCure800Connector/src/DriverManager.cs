@@ -4,10 +4,11 @@ namespace Dalladex.ShiCCure800Connector {
     using System.IO;
     using System.Xml;
     using AccessConnector.Base;
-    using Core;
-    using Core.Exceptions;
+    using AccessControl.Base;
+    using SyneRa;
+    using SyneRa.Exceptions;
     using LogBase = AccessConnector.Base.LogBase;
-    using SystemUtils = AccessConnector.Base.SystemUtils;
+    using SystemUtils = AccessControl.Base.SystemUtils;
 
     public sealed class DriverManager {
         #region Fields
@@ -83,27 +84,27 @@ namespace Dalladex.ShiCCure800Connector {
 
                     // Act on command.
                     switch ( command ) {
-                        case AcsCommands.InitializeAccessDriver:
+                        case AcsCommands.Unknown:
                             // Initialization is reported as UnknownError, so this command always
                             // returns false.
                             CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                             break;
 
-                        case AcsCommands.AddCardholder:
-                        case AcsCommands.UpdateCardholder:
+                        case AcsCommands.AddVisitor:
+                        case AcsCommands.ModifyVisitor:
                             _settingsMapping.LoadRecordValues(recordValuesXml, "/recordvalues");
                             // Adds and updates produce the same row; only the Deleted column tells
                             // rows apart.
                             AppendCsv(false);
                             break;
 
-                        case AcsCommands.DeleteCardholder:
-                        case AcsCommands.DeleteAllCardholders:
+                        case AcsCommands.DeleteVisitor:
+                        case AcsCommands.DeactivateVisitor:
                             _settingsMapping.LoadRecordValues(recordValuesXml, "/recordvalues");
                             AppendCsv(true);
                             break;
 
-                        case AcsCommands.GetCardholders:
+                        case AcsCommands.GetBadgeIdColumnName:
                             // Returns the name of the source field mapped to CardNumber, not any
                             // cardholder data.
                             CommandResult.ResultText = _settingsMapping.GetRecordField("CardNumber");
@@ -220,14 +221,22 @@ namespace Dalladex.ShiCCure800Connector {
                 row["MiddleName"] = _settingsMapping.GetRecordValue("MiddleName");
                 row["LastName"] = _settingsMapping.GetRecordValue("LastName");
                 row["PIN"] = _settingsMapping.GetRecordValue("PIN");
-                // Assigning a string to a DateTime column converts it, so an empty or unparsable
-                // date throws and the row is not written.
-                row["ActivationDateTime"] = _settingsMapping.GetRecordValue("ActivationDateTime");
-                row["ExpirationDateTime"] = _settingsMapping.GetRecordValue("ExpirationDateTime");
+                // Assigning a string to a DateTime column converts it, so an unparsable date throws
+                // and the row is not written.
+                row["ActivationDateTime"] = DateValue(_settingsMapping.GetRecordValue("ActivationDateTime"));
+                row["ExpirationDateTime"] = DateValue(_settingsMapping.GetRecordValue("ExpirationDateTime"));
                 row["ClearanceKey"] = _settingsMapping.GetRecordValue("ClearanceKey");
             }
 
             csvWriter.WriteLine(row, null);
+        }
+
+        /// <summary>
+        /// An unmapped or empty date stays DBNull and gives an empty field; a DateTime column
+        /// refuses an empty string.
+        /// </summary>
+        private static object DateValue(string value) {
+            return string.IsNullOrEmpty(value) ? (object)DBNull.Value : value;
         }
 
         #endregion

@@ -3,6 +3,7 @@ using System.IO;
 using System.Xml;
 
 using Dalladex.AccessConnector.Base;
+using Dalladex.AccessControl.Base;
 using SyneRa;
 
 namespace Dalladex.ShiCCure9000Connector
@@ -51,15 +52,15 @@ namespace Dalladex.ShiCCure9000Connector
 
             try
             {
-                Logger.RecordMessage( "ExecuteCommand: Start" );
+                Logger.RecordMessage( "ExecuteCommand: Start", LogBase.MessageType.Info );
                 lock( _transferLock )
                 {
-                    Logger.RecordMessage( "ExecuteCommand Command: " + command );
+                    Logger.RecordMessage( "ExecuteCommand Command: " + command, LogBase.MessageType.Info );
 
                     // A fresh result per call keeps a message from one command out of the next.
                     CommandResult = new CommandResult();
                     CommandResult.Command = command;
-                    CommandResult.ResultCode = AcsCommandResultCodes.Passed;
+                    CommandResult.ResultCode = AcsCommandResultCodes.Success;
 
                     XmlDocument settingsXmlDoc = XmlUtilities.LoadXml( settingsXml );
 
@@ -79,19 +80,19 @@ namespace Dalladex.ShiCCure9000Connector
 
                     switch( command )
                     {
-                        case AcsCommands.None:
-                            CommandResult.ResultCode = AcsCommandResultCodes.Failed;
+                        case AcsCommands.Unknown:
+                            CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                             break;
-                        case AcsCommands.AddEmployee:
-                        case AcsCommands.ModifyEmployee:
-                        case AcsCommands.SmartAddModify:
-                        case AcsCommands.DeleteEmployee:
+                        case AcsCommands.AddVisitor:
+                        case AcsCommands.ModifyVisitor:
+                        case AcsCommands.DeactivateVisitor:
+                        case AcsCommands.DeleteVisitor:
                             // Every record command writes one import file; delete uses its own
                             // template, the others share "addmod".
                             _settingsMapping.LoadRecordValues( recordValuesXml, "/recordvalues" );
                             CreateImportRecord();
                             break;
-                        case AcsCommands.GetCardholderID:
+                        case AcsCommands.GetBadgeIdColumnName:
                             CommandResult.ResultText = _settingsMapping.GetRecordField( "CardNumber" );
                             break;
                     }
@@ -100,17 +101,17 @@ namespace Dalladex.ShiCCure9000Connector
             catch( Exception ex )
             {
                 Logger.RecordMessage( "ExecuteCommand exception: " + ex.Message, LogBase.MessageType.Error );
-                CommandResult.ResultCode = AcsCommandResultCodes.Failed;
+                CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                 CommandResult.ErrorMessage = ex.Message;
             }
             finally
             {
-                Logger.RecordMessage( "ExecuteCommand: End" );
+                Logger.RecordMessage( "ExecuteCommand: End", LogBase.MessageType.Info );
             }
 
             // Built outside the try, so the result XML is returned even after an exception.
             resultXml = CommandResult.GetResultXml();
-            isSuccess = ( CommandResult.ResultCode == AcsCommandResultCodes.Passed );
+            isSuccess = ( CommandResult.ResultCode == AcsCommandResultCodes.Success );
             return isSuccess;
         }
 
@@ -139,7 +140,7 @@ namespace Dalladex.ShiCCure9000Connector
             string templateFile = Path.Combine( SystemUtils.AssemblyDirectory(), "{0}-{1}.xml" );
             // Templates sit next to the assembly, for example "ccure-delete.xml" or
             // "ccure-addmod.xml".
-            string templateFileName = string.Format( templateFile, ConnectorName, ( CommandResult.Command == AcsCommands.DeleteEmployee ? "delete" : "addmod" ) );
+            string templateFileName = string.Format( templateFile, ConnectorName, ( CommandResult.Command == AcsCommands.DeleteVisitor ? "delete" : "addmod" ) );
 
             try
             {
@@ -150,7 +151,7 @@ namespace Dalladex.ShiCCure9000Connector
             catch( Exception ex )
             {
                 Logger.RecordMessage( "ExecuteCommand exception: " + ex.Message, LogBase.MessageType.Error );
-                CommandResult.ResultCode = AcsCommandResultCodes.Failed;
+                CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                 CommandResult.ErrorMessage = ex.Message;
             }
         }
@@ -175,7 +176,7 @@ namespace Dalladex.ShiCCure9000Connector
             File.WriteAllText( fileNamePath, command );
             File.Move( fileNamePath, importFileName );
 
-            Logger.RecordMessage( "Wrote import file" + ( File.Exists( importFileName ) ? string.Empty : " (missing)" ) + ": " + importFileName );
+            Logger.RecordMessage( "Wrote import file" + ( File.Exists( importFileName ) ? string.Empty : " (missing)" ) + ": " + importFileName, LogBase.MessageType.Info );
 
             // Blocks until C-CURE answers or the wait times out, while holding the transfer lock.
             GetResponse.Parse( importFileName, CommandResult, isCleanup: true );

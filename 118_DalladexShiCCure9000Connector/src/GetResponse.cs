@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Xml;
 
-using Dalladex.AccessConnector.Base;
+using Dalladex.AccessControl.Base;
 using SyneRa;
 
 namespace Dalladex.ShiCCure9000Connector
@@ -13,10 +13,10 @@ namespace Dalladex.ShiCCure9000Connector
 
         public static void Parse( string importFileName, CommandResult commandResult, bool isCleanup )
         {
-            // A Passed code is turned into Failed up front, so every early return below reports
-            // failure; only the last line sets Passed again.
-            if( commandResult.ResultCode == AcsCommandResultCodes.Passed )
-                commandResult.ResultCode = AcsCommandResultCodes.Failed; // in case it doesn't get set to pass!
+            // A Success code is turned into UnknownError up front, so every early return below reports
+            // failure; only the last line sets Success again.
+            if( commandResult.ResultCode == AcsCommandResultCodes.Success )
+                commandResult.ResultCode = AcsCommandResultCodes.UnknownError; // in case it doesn't get set to pass!
 
             // ccure generates 3 "output" files
             //   1. .completed: just indicates process completed
@@ -31,10 +31,10 @@ namespace Dalladex.ShiCCure9000Connector
 
             XmlNode xmlNodeResult = null;
             // Waits up to 10000 ms, checking every 100 ms, for C-CURE to write the .results file;
-            // a timeout leaves the code at FileLockTimeout.
+            // a timeout leaves the code at ConnectionTimeout.
             if( !Utilities.WaitForFile( pathResultsFile, 10000, 100 ) )
             {
-                commandResult.ResultCode = AcsCommandResultCodes.FileLockTimeout;
+                commandResult.ResultCode = AcsCommandResultCodes.ConnectionTimeout;
                 commandResult.ErrorMessage = ".results file missing or locked";
             }
             else
@@ -94,7 +94,7 @@ namespace Dalladex.ShiCCure9000Connector
                 commandResult.ErrorMessage = ex.Message;
             }
 
-            // Rejected returns with the Failed code and the ErrorLogFile message set above.
+            // Rejected returns with the UnknownError code and the ErrorLogFile message set above.
             if( result == EResult.Rejected )
                 return;
 
@@ -105,10 +105,10 @@ namespace Dalladex.ShiCCure9000Connector
             }
 
             // A delete that reports Imported or Updated still passes, but carries this message.
-            if( commandResult.Command == AcsCommands.DeleteEmployee && result != EResult.Deleted )
+            if( commandResult.Command == AcsCommands.DeleteVisitor && result != EResult.Deleted )
                 commandResult.ErrorMessage = "Requested delete visitor operation did not complete as expected";
 
-            commandResult.ResultCode = AcsCommandResultCodes.Passed;
+            commandResult.ResultCode = AcsCommandResultCodes.Success;
         }
 
     }

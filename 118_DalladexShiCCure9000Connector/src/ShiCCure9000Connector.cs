@@ -1,4 +1,5 @@
-using Dalladex.AccessConnector.Base;
+using Dalladex.AccessControl.Base;
+using IConnector = Dalladex.AccessConnector.Base.IConnector;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
 using Dalladex.ShiCCure9000Connector.Views;

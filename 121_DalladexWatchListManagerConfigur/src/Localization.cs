@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using SyneRa;
-using Dalladex.WatchListManager.Configuration.Dialogs;
-using Dalladex.WatchListManager.Const;
 using Dalladex.WatchListManager.Utilities;
 
 namespace Dalladex.WatchListManager.Configuration

@@ -59,7 +59,7 @@ namespace Dalladex.WatchListManager.Configuration
         {
             switch (OnlineWatchListType)
             {
-                case WatchListTypes.DalladexDatabase:
+                case WatchListTypes.DbWatchList:
                     OnlineWatchListSetup = new DbWatchListSetup();
                     break;
                 case WatchListTypes.MkDenial:

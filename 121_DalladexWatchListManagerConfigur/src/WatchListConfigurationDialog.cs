@@ -64,7 +64,7 @@ namespace Dalladex.WatchListManager.Configuration
             _watchListConfiguration = new WatchListConfiguration();
             _cardSourceProperties = new Utilities.CardSourceProperties();
 
-            Icon = DalladexResources.GetIcon(DalladexResources.Icons.Normal);
+            Icon = DalladexResources.GetIcon(DalladexResources.Icons.DalladexLogo);
 
         }
 
@@ -240,7 +240,7 @@ namespace Dalladex.WatchListManager.Configuration
                     jFirstAdvantageSettings1.SetWatchListSettings(onlineSetup);
                     break;
 
-                case WatchListTypes.MKDenial:
+                case WatchListTypes.MkDenial:
 
                     var mkDenialSetup = _watchListConfiguration.OnlineWatchListSetup as MkDenialSetup;
                     jmkDenialSettings1.SetWatchListSettings(mkDenialSetup);
@@ -315,7 +315,7 @@ namespace Dalladex.WatchListManager.Configuration
                     onlineSetup.SearchData = firstAdvantage;
                     break;
 
-                case WatchListTypes.MKDenial:
+                case WatchListTypes.MkDenial:
                     var mkDenialSetup = _watchListConfiguration.OnlineWatchListSetup as MkDenialSetup;
                     var mkDenial = jmkDenialSettings1.GetSearchData();
 
@@ -447,7 +447,7 @@ namespace Dalladex.WatchListManager.Configuration
 
             //check which one is selected
             jFirstAdvantageSettings1.Visible = onlineWatchListType == WatchListTypes.FirstAdvantage;
-            jmkDenialSettings1.Visible = onlineWatchListType == WatchListTypes.MKDenial;
+            jmkDenialSettings1.Visible = onlineWatchListType == WatchListTypes.MkDenial;
             jAmberRoadSettings1.Visible = onlineWatchListType == WatchListTypes.AmberRoad;
             jDataDiverSettings1.Visible = onlineWatchListType == WatchListTypes.DataDiver;
 
@@ -564,7 +564,7 @@ namespace Dalladex.WatchListManager.Configuration
                         return false;
                     break;
 
-                case WatchListTypes.MKDenial:
+                case WatchListTypes.MkDenial:
                     if (!jmkDenialSettings1.IsInputValid())
                         return false;
                     break;
@@ -622,7 +622,7 @@ namespace Dalladex.WatchListManager.Configuration
             AddComboItem(key, WatchListTypes.FirstAdvantage.ToString());
 
             key = 1;
-            AddComboItem(key, WatchListTypes.MKDenial.ToString());
+            AddComboItem(key, WatchListTypes.MkDenial.ToString());
 
             key = 3;
             AddComboItem(key, WatchListTypes.AmberRoad.ToString());
@@ -820,7 +820,7 @@ namespace Dalladex.WatchListManager.Configuration
                     firstAdvantageSetup.ConnectionSettings = connectionSettings;
                     break;
 
-                case WatchListTypes.MKDenial:
+                case WatchListTypes.MkDenial:
                     var mkDenialSetup = _watchListConfiguration.OnlineWatchListSetup as MkDenialSetup;
                     var mkConnectionSettings = ShowMkDenialConfigurationDialog(mkDenialSetup.ConnectionSettings);
 

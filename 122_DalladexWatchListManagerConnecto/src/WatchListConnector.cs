@@ -145,14 +145,11 @@ namespace Dalladex.WatchListManager.Connector
                     // For these types the host gets only the DataSource value, not a full
                     // connection string. Credentials are fetched separately through the encrypted
                     // user id and password getters.
-                    case Dalladex.Database.DatabaseType.SqlServer:
-                    case Dalladex.Database.DatabaseType.SqlServerWithNetInformation:
+                    case Dalladex.Database.DatabaseType.MsSqlServer:
                     case Dalladex.Database.DatabaseType.Oracle:
                     case Dalladex.Database.DatabaseType.MsAccess:
-                    case Dalladex.Database.DatabaseType.MsAccess2007:
-                    case Dalladex.Database.DatabaseType.Sybase:
-                    case Dalladex.Database.DatabaseType.OleDB:
-                    case Dalladex.Database.DatabaseType.ODBC:
+                    case Dalladex.Database.DatabaseType.OleDbUdlFile:
+                    case Dalladex.Database.DatabaseType.OdbcNamedDsn:
                         connString = _configuration.DatabaseWatchListSetup.ConnectionSettings.WatchListDatabaseSettings.DatabaseConnectionInfo.DataSource;
                         break;
                     default:
@@ -177,9 +174,9 @@ namespace Dalladex.WatchListManager.Connector
         {
             try
             {
-                // The value is passed through Core.Encryption.EncryptString before it goes to the
+                // The value is passed through SyneRa.Encryption.EncryptString before it goes to the
                 // host. An empty return means the lookup threw, not that the value was blank.
-                return Core.Encryption.EncryptString(_configuration.DatabaseWatchListSetup.ConnectionSettings.WatchListDatabaseSettings.DatabaseConnectionInfo.UserId);
+                return SyneRa.Encryption.EncryptString(_configuration.DatabaseWatchListSetup.ConnectionSettings.WatchListDatabaseSettings.DatabaseConnectionInfo.UserId);
                
             }
             catch (Exception exception)
@@ -195,7 +192,7 @@ namespace Dalladex.WatchListManager.Connector
             try
             {
                 // Encrypted the same way as the user id. An empty string on failure.
-                return Core.Encryption.EncryptString(_configuration.DatabaseWatchListSetup.ConnectionSettings.WatchListDatabaseSettings.DatabaseConnectionInfo.Password);
+                return SyneRa.Encryption.EncryptString(_configuration.DatabaseWatchListSetup.ConnectionSettings.WatchListDatabaseSettings.DatabaseConnectionInfo.Password);
 
             }
             catch (Exception exception)

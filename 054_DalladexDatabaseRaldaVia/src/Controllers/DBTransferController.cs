@@ -75,9 +75,9 @@ namespace Dalladex.Database.RaldaVia.Controllers
         /// <summary>
         /// These three values are parsed from the raw destination string on every read.
         /// </summary>
-        public string DestinationServerName => RawDestinationConnectionString.GetServerName();
-        public string DestinationUserId => RawDestinationConnectionString.GetUser();
-        public string DestinationPassword => RawDestinationConnectionString.GetPassword();
+        public string DestinationServerName => DatabaseExtension.GetServerName(RawDestinationConnectionString);
+        public string DestinationUserId => DatabaseExtension.GetUser(RawDestinationConnectionString);
+        public string DestinationPassword => DatabaseExtension.GetPassword(RawDestinationConnectionString);
 
         public bool TransferSuccess { get; private set; }
         #endregion
@@ -250,19 +250,19 @@ namespace Dalladex.Database.RaldaVia.Controllers
                 ? srcTableName
                 : srcTableName + "/" + destTableName;
             
-            string primaryLabel = string.Format(e.IsTransferEvent 
-                ? "Tables Transfered (<ST>): <ST> of <ST>".Translate() 
-                : "Tables Truncated (<ST>): <ST> of <ST>".Translate(),
-                    tableName, e.CurrentIndex, e.MaxSourceIndex);
+            string primaryLabel = (e.IsTransferEvent 
+                ? "Tables Transfered (<ST>): <ST> of <ST>"
+                : "Tables Truncated (<ST>): <ST> of <ST>").Translate(
+                    tableName, e.CurrentIndex.ToString(), e.MaxSourceIndex.ToString());
             _statusWindow.SetPrimaryProgressBarLabel(primaryLabel);
             _statusWindow.IncrementPrimaryProgressBar();
 
             _statusWindow.SetSecondaryProgressBarLabel(string.Empty);
             _statusWindow.SetSecondaryProgressBarValue(0);
 
-            string statusMsg = string.Format(e.IsTransferEvent 
-                ? "Transferring Table: <ST>...".Translate() 
-                : "Truncating Table: <ST>...".Translate(), tableName);
+            string statusMsg = (e.IsTransferEvent 
+                ? "Transferring Table: <ST>..."
+                : "Truncating Table: <ST>...").Translate(tableName);
             _statusWindow.AppendLogTextBox(statusMsg);
         }
 
@@ -273,9 +273,9 @@ namespace Dalladex.Database.RaldaVia.Controllers
             if (!_validationError)
             {
                 // Truncation events receive the count too, but their message ignores it.
-                string statusMsg = string.Format(e.IsTransferEvent 
-                    ? "<ST> Records Processed.".Translate()
-                    : "Truncated.".Translate(), _recordsProcessed) + Environment.NewLine;
+                string statusMsg = (e.IsTransferEvent 
+                    ? "<ST> Records Processed."
+                    : "Truncated.").Translate(_recordsProcessed.ToString()) + Environment.NewLine;
                 _statusWindow.AppendLogTextBox(statusMsg);
             }
         }

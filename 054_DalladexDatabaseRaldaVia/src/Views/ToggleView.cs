@@ -179,11 +179,11 @@ namespace Dalladex.Database.RaldaVia.Views
             if (IsBasic)
             {
                 // The control is re-enabled on each pass so it comes back once the database type
-                // is SqlServer again.
+                // is the internal server's (Access) again.
                 VeldaVioConnectionView.Enabled = true;
 
-                // If the connection type of the currently installed Dalladex is not SQL Server, then don't bother with this page at all./
-                if (ApplicationServices.GetVeldaVioDatabaseType() != DatabaseType.SqlServer)
+                // If the connection type of the currently installed Dalladex is not the Internal Dalladex Server (Access), then don't bother with this page at all.
+                if (ApplicationServices.GetVeldaVioDatabaseType() != DatabaseType.MsAccess)
                 {
                     VeldaVioConnectionView.Enabled = false;
                     OnEnableTransferButtonEvent(false);
@@ -347,9 +347,9 @@ namespace Dalladex.Database.RaldaVia.Views
                 path = path.Replace("\\" + VeldaVioInstanceName.ToUpper(), string.Empty);
             }
             
-            // This is true only when the database type is SqlServer, and in that case the source
-            // gets the Jet OleDb format.
-            var isSourceSqlAnywhere11 = ApplicationServices.GetVeldaVioDatabaseType() == DatabaseType.SqlServer;
+            // This is true only when the database type is the internal server's (Access), and in
+            // that case the source gets the Jet OleDb format.
+            var isSourceSqlAnywhere11 = ApplicationServices.GetVeldaVioDatabaseType() == DatabaseType.MsAccess;
             var product = ApplicationServices.GetDesktopProduct();
 
             if (product == Product.Unknown)
@@ -372,7 +372,7 @@ namespace Dalladex.Database.RaldaVia.Views
                 _isUpdatingUi = false;
             }
 
-            // Source settings are written only for an unknown product or a SqlServer database
+            // Source settings are written only for an unknown product or an Access (internal server) database
             // type. In the other case the controller keeps whatever source values it had before.
             if (product == Product.Unknown || isSourceSqlAnywhere11)
             {

@@ -47,5 +47,15 @@ namespace Dalladex.Database.SchemaEditor.Views
             DialogResult = _renameWindowViewModel.DialogResult;
             Close();
         }
+
+        private void OkButtonClick(object sender, RoutedEventArgs e)
+        {
+            _renameWindowViewModel.OkCommandExecute();
+        }
+
+        private void CancelButtonClick(object sender, RoutedEventArgs e)
+        {
+            _renameWindowViewModel.CancelCommandExecute();
+        }
     }
 }

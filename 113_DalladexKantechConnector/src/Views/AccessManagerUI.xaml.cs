@@ -9,7 +9,7 @@ using System.Windows.Input;
 using SyneRa;
 using SyneRa.Exceptions;
 using Dalladex.UiLocalization;
-using Dalladex.AccessConnector.Base;
+using Dalladex.AccessControl.Base;
 using Dalladex.Desktop.Wpf.Controls.Extensions;
 
 namespace Dalladex.KantechConnector.Views
@@ -556,7 +556,7 @@ namespace Dalladex.KantechConnector.Views
             var loginResult = DriverManager.Instance.Login();
             switch (loginResult)
             {
-                case AcsCommandResultCodes.Rc_LoginErr_Server:
+                case AcsCommandResultCodes.ConnectionTimeout:
                     bgWorker.ReportProgress(100, "Unable to constact server, check server name and port".Translate());
                     // Each failure branch reports 100 and then pauses so the message stays
                     // readable. The completed handler hides the status panel straight away once
@@ -564,12 +564,12 @@ namespace Dalladex.KantechConnector.Views
                     Thread.Sleep(4000);
                     return;
 
-                case AcsCommandResultCodes.Rc_UserNameOrPasswordError:
+                case AcsCommandResultCodes.Unauthorized:
                     bgWorker.ReportProgress(100, "Unable to login to server, check user name and password".Translate());
                     Thread.Sleep(4000);
                     return;
 
-                case AcsCommandResultCodes.AcsSuccess:
+                case AcsCommandResultCodes.Success:
                     bgWorker.ReportProgress(25, "Login successful...".Translate());
                     Thread.Sleep(500);
                     break;

@@ -4,13 +4,13 @@ namespace Dalladex.ShiCCure800Connector.Views {
     using System.Windows;
     using System.Windows.Forms;
     using System.Xml;
-    using AccessConnector.Base;
-    using Core;
-    using Core.Exceptions;
+    using AccessControl.Base;
+    using SyneRa;
+    using SyneRa.Exceptions;
     using Properties;
     using Application = System.Windows.Application;
     using MessageBox = System.Windows.MessageBox;
-    using SystemUtils = AccessConnector.Base.SystemUtils;
+    using SystemUtils = AccessControl.Base.SystemUtils;
     using UserControl = System.Windows.Controls.UserControl;
 
     /// <summary>
@@ -72,7 +72,7 @@ namespace Dalladex.ShiCCure800Connector.Views {
             XmlDocument settingsDoc = XmlUtilities.LoadXmlFile(_settingsFileName);
 
             if ( settingsDoc != null ) {
-                _cards.ReadXmlNode(settingsDoc.SelectSingleNode("/accessmanager/cardsourceproperties"));
+                _cards.ReadXml(settingsDoc.SelectSingleNode("/accessmanager/cardsourceproperties")?.OuterXml);
                 _settingsMapping.LoadSettings(settingsDoc.SelectSingleNode("/accessmanager/settings/data"));
 
                 AcsAdvancedOptions advancedOptions = new AcsAdvancedOptions();

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Xml;
 
-using Dalladex.AccessConnector.Base;
+using Dalladex.AccessControl.Base;
 using SyneRa;
 using SyneRa.Exceptions;
 
@@ -55,7 +55,7 @@ namespace Dalladex.ShiCCure9000Connector.Views
             XmlDocument doc = XmlUtilities.LoadXmlFile( _settingsFileName );
             if( doc != null )
             {
-                _cards.ReadXmlNode( doc.SelectSingleNode( "/accessmanager/cardsourceproperties" ) );
+                _cards.ReadXml( doc.SelectSingleNode( "/accessmanager/cardsourceproperties" )?.OuterXml );
 
                 XmlNode node = doc.SelectSingleNode( "/accessmanager/settings/data" );
                 _settingsMapping.LoadSettings( node );

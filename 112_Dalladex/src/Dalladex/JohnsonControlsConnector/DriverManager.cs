@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Dalladex.AccessConnector.Base;
+using Dalladex.AccessControl.Base;
 using SyneRa;
 
 namespace Dalladex.JohnsonControlsConnector
@@ -82,13 +83,13 @@ namespace Dalladex.JohnsonControlsConnector
         {
             try
             {
-                GetLogger.RecordMessage("ExecuteCommand: Start");
+                GetLogger.RecordMessage("ExecuteCommand: Start", LogBase.MessageType.Info);
 
                 // Commands are serialized because CommandResult and the settings mapping are
                 // shared state reloaded by every call.
                 lock (_transferLock)
                 {
-                    GetLogger.RecordMessage("ExecuteCommand Command: " + command);
+                    GetLogger.RecordMessage("ExecuteCommand Command: " + command, LogBase.MessageType.Info);
 
                     // A fresh result per call keeps codes and messages from a previous command out
                     // of this one.
@@ -118,19 +119,19 @@ namespace Dalladex.JohnsonControlsConnector
 
                     switch (command)
                     {
-                        case AcsCommands.Initialize:
-                            // Initialize always reports ServerNotAvailable, so ExecuteCommand
+                        case AcsCommands.Unknown:
+                            // Unknown always reports UnknownError, so ExecuteCommand
                             // returns false for it.
-                            CommandResult.ResultCode = AcsCommandResultCodes.ServerNotAvailable;
+                            CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                             break;
-                        case AcsCommands.AddCardholder:
-                        case AcsCommands.ModifyCardholder:
-                        case AcsCommands.DeleteCardholder:
-                        case AcsCommands.GetCardholder:
+                        case AcsCommands.AddVisitor:
+                        case AcsCommands.ModifyVisitor:
+                        case AcsCommands.DeactivateVisitor:
+                        case AcsCommands.DeleteVisitor:
                             _settingsMapping.LoadRecordValues(recordValuesXml, "/recordvalues");
                             ChangeUser(command);
                             break;
-                        case AcsCommands.GetRecord:
+                        case AcsCommands.GetBadgeIdColumnName:
                             // Badge is always placed into the result text
                             CommandResult.ResultText = _settingsMapping.GetRecordField("Badge");
                             break;
@@ -142,13 +143,13 @@ namespace Dalladex.JohnsonControlsConnector
             {
                 GetLogger.RecordMessage("ExecuteCommand exception: " + ex.Message, LogBase.MessageType.Error);
                 // Any exception, including bad settings XML or a failed result conversion, is
-                // reported as ServerNotAvailable with the exception text.
-                CommandResult.ResultCode = AcsCommandResultCodes.ServerNotAvailable;
+                // reported as UnknownError with the exception text.
+                CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                 CommandResult.ErrorMessage = ex.Message;
             }
             finally
             {
-                GetLogger.RecordMessage("ExecuteCommand: End");
+                GetLogger.RecordMessage("ExecuteCommand: End", LogBase.MessageType.Info);
             }
             // Result XML is produced after the catch, so it is always set, even when the command
             // failed.
@@ -201,7 +202,7 @@ namespace Dalladex.JohnsonControlsConnector
 
             // A delete sends only the login, password and ID; all the cardholder fields below are
             // sent for the other commands.
-            if (command != AcsCommands.DeleteCardholder)
+            if (command != AcsCommands.DeleteVisitor)
             {
                 inputFields["FirstName"] = _settingsMapping.GetRecordValue("FirstName");
 
@@ -247,7 +248,7 @@ namespace Dalladex.JohnsonControlsConnector
                 _settingsMapping.GetRecordValue("DBPassword")
             );
 
-            using (var dbAccess = new DatabaseAccess(_logger, CommandResult))
+            using (var dbAccess = new DatabaseAccess(CommandResult))
             {
                 // On a failed open or insert the method returns without polling; it then depends
                 // on DatabaseAccess, which is given CommandResult, to record the failure.
@@ -269,12 +270,13 @@ namespace Dalladex.JohnsonControlsConnector
 
             int result = -1;
             // Polls up to 120 times with a 100 ms sleep before each try, about 12 seconds in all;
-            // a failed open only skips that try and does not end the wait.
+            // a failed open only skips that try, does not end the wait and leaves CommandResult
+            // alone, so a later Result decides.
             for (int i = 0; i < 120; i++)
             {
                 System.Threading.Thread.Sleep(100);
 
-                using (var dbAccess = new DatabaseAccess(_logger, CommandResult))
+                using (var dbAccess = new DatabaseAccess())
                 {
                     if (!dbAccess.Open(connectString))
                         continue;
@@ -294,14 +296,14 @@ namespace Dalladex.JohnsonControlsConnector
             {
                 string message = string.Format("No result returned by P2000 for RequestID = {0}", requestId);
                 _logger.RecordMessage(message, LogBase.MessageType.Error);
-                CommandResult.ResultCode = AcsCommandResultCodes.OperationFailed;
+                CommandResult.ResultCode = AcsCommandResultCodes.ConnectionTimeout;
                 CommandResult.ErrorMessage = message;
             }
             else if (result != 1)
             {
                 string message = _johnsonUtil.GetErrorText(result);
                 _logger.RecordMessage(message, LogBase.MessageType.Error);
-                CommandResult.ResultCode = AcsCommandResultCodes.ServerNotAvailable;
+                CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                 CommandResult.ErrorMessage = message;
             }
         }

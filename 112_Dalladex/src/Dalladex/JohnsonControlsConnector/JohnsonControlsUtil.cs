@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Dalladex.AccessConnector.Base;
+using Dalladex.AccessControl.Base;
 using SyneRa.Exceptions;
 
 namespace Dalladex.JohnsonControlsConnector

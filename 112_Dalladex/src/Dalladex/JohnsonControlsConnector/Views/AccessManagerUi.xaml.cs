@@ -7,7 +7,8 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Xml;
 using Dalladex.AccessConnector.Base;
-using Dalladex.AccessConnector.Base.Views;
+using Dalladex.AccessControl.Base;
+using Dalladex.AccessControl.Base.Views;
 using SyneRa;
 using SyneRa.Exceptions;
 using Dalladex.JohnsonControlsConnector.Properties;
@@ -61,7 +62,7 @@ namespace Dalladex.JohnsonControlsConnector.Views
             var settingsDoc = XmlUtilities.LoadXmlFile(_settingsFileName);
             if (settingsDoc != null)
             {
-                _cards.ReadXmlNode(settingsDoc.SelectSingleNode("/accessmanager/cardsourceproperties"));
+                _cards.ReadXml(settingsDoc.SelectSingleNode("/accessmanager/cardsourceproperties")?.OuterXml);
 
                 var node = settingsDoc.SelectSingleNode("/accessmanager/settings/data");
                 _settingsMapping.LoadSettings(node);
@@ -209,8 +210,8 @@ namespace Dalladex.JohnsonControlsConnector.Views
             if (!string.IsNullOrEmpty(stringErrors))
             {
                 MessageBox.Show(
-                    string.Format(Resources.StringMissingMessage, stringErrors),
-                    Resources.StringUnableToSaveCaption,
+                    string.Format(Properties.Resources.StringMissingMessage, stringErrors),
+                    Properties.Resources.StringUnableToSaveCaption,
                     MessageBoxButton.OK,
                     MessageBoxImage.Warning);
 
@@ -304,7 +305,7 @@ namespace Dalladex.JohnsonControlsConnector.Views
             Dictionary<string, object>[] mapFacilityCode = null;
             bool result;
             // commandResult collects the failure code that the messages below choose from.
-            using (var databaseAccess = new DatabaseAccess(null, commandResult))
+            using (var databaseAccess = new DatabaseAccess(commandResult))
             {
                 var useWindowsAccount = Convert.ToBoolean(chkUseWindowsAccount.IsChecked);
                 databaseAccess.ConnectString = DatabaseAccess.GetConnectString(
@@ -329,23 +330,23 @@ namespace Dalladex.JohnsonControlsConnector.Views
 
             Cursor = cursor;
 
-            var caption = Resources.StringLoginCaption;
+            var caption = Properties.Resources.StringLoginCaption;
             if (!result)
             {
                 string message;
-                if (commandResult.ResultCode == CommandResult.ResultCodes.ERROR_BAD_USERNAME_PASSWORD)
+                if (commandResult.ResultCode == AcsCommandResultCodes.Unauthorized)
                 {
                     
-                    message = Resources.StringLoginFailedCredentails;
+                    message = Properties.Resources.StringLoginFailedCredentails;
                 }
-                else if (commandResult.ResultCode == CommandResult.ResultCodes.ERROR_CANT_FIND_SERVER)
+                else if (commandResult.ResultCode == AcsCommandResultCodes.ConnectionTimeout)
                 {
                    
-                    message = Resources.StringLoginFailedServer;
+                    message = Properties.Resources.StringLoginFailedServer;
                 }
                 else
                 {
-                    message = Resources.StringLoginFailed;
+                    message = Properties.Resources.StringLoginFailed;
                 }
 
                 MessageBox.Show(message, caption, MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -362,7 +363,7 @@ namespace Dalladex.JohnsonControlsConnector.Views
             // Save is unlocked only here, after the lists are filled.
             _isP2000LoginSuccess = true;
 
-            MessageBox.Show(Resources.StringLoginSuccess, caption, MessageBoxButton.OK, MessageBoxImage.Information);
+            MessageBox.Show(Properties.Resources.StringLoginSuccess, caption, MessageBoxButton.OK, MessageBoxImage.Information);
         }
 
         private void ChkUseWindowsAccountChecked(object sender, RoutedEventArgs e)
@@ -376,8 +377,8 @@ namespace Dalladex.JohnsonControlsConnector.Views
             // that were never checked against the database.
             if (!_isP2000LoginSuccess)
             {
-                MessageBox.Show(string.Format(Resources.StringMustLoginMessage),
-                    Resources.StringUnableToSaveCaption,
+                MessageBox.Show(string.Format(Properties.Resources.StringMustLoginMessage),
+                    Properties.Resources.StringUnableToSaveCaption,
                     MessageBoxButton.OK,
                     MessageBoxImage.Warning);
                 return;
@@ -432,8 +433,8 @@ namespace Dalladex.JohnsonControlsConnector.Views
         /// </summary>
         public void ExitApp()
         {
-            var message = Resources.StringWarnOnClose;
-            var caption = Resources.StringAbandonChanges;
+            var message = Properties.Resources.StringWarnOnClose;
+            var caption = Properties.Resources.StringAbandonChanges;
             var result = MessageBox.Show(message, caption, MessageBoxButton.YesNo, MessageBoxImage.Question);
             if (result == MessageBoxResult.Yes)
             {
