@@ -1,4 +1,5 @@
 using System;
+using System.Data.Common;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -15,6 +16,14 @@ namespace Dalladex.Tests.CardSource
     [Collection("Features")]
     public class CardSourceJobTests
     {
+        public CardSourceJobTests()
+        {
+            // A card source asks System.Web's HttpRuntime whether it runs in a web site. Under Mono that first touch turns
+            // this test AppDomain, which has no entry assembly, over to a web configuration without the App.config's
+            // DbProviderFactories; DbProviderFactories keeps the providers it has read first, so they are read before.
+            DbProviderFactories.GetFactoryClasses();
+        }
+
         /// <summary>A resCardSource blob as the VB6 program writes it: the text's length, then its ANSI bytes in ZLIB.</summary>
         private static byte[] Blob(string text)
         {
