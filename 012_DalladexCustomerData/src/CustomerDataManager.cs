@@ -169,6 +169,14 @@ namespace Dalladex.CustomerData
         }
 
         /// <summary>
+        /// The records that match the criteria, with all their columns.
+        /// </summary>
+        public TableRows GetCustomerRecords(List<FilterCriteria> filterCriteria)
+        {
+            return GetCustomerRecords(filterCriteria, null, false);
+        }
+
+        /// <summary>
         /// With getAllColumns false the read is limited to the barcode field, photo field, up to 4
         /// lookup fields, 4 manual update fields and 8 report fields; empty names are skipped, so
         /// at most 18 columns are read.

@@ -10,8 +10,8 @@ namespace Dalladex.CategoryExpander
     public partial class CategoryExpanderListControl : UserControl
     {
         /// <summary>
-        /// Set only by SetFocusOnCategory, not by clicks; it starts at 0, which matches a group
-        /// whose header value is 0.
+        /// The group of the selected category, set by SetFocusOnCategory and by every category
+        /// change; it starts at 0, which matches a group whose header value is 0.
         /// </summary>
         private int _selectedGoup;
         
@@ -19,6 +19,7 @@ namespace Dalladex.CategoryExpander
         public event OnCategoryChangedEventHandler OnCategoryChangedEvent;
         private void OnCategoryChanged(int group, int category)
         {
+            _selectedGoup = group;
             if (OnCategoryChangedEvent == null)
             {
                 return;

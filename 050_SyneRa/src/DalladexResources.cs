@@ -31,8 +31,14 @@ namespace SyneRa
             Icon_dalladex = DalladexLogo,
             DalladexIcon = DalladexLogo,
             APPICON = DalladexLogo,
+            Logo = DalladexLogo,
             DalladexEncoders = SmartCard,
-            DataObject = SmartCard
+            DataObject = SmartCard,
+            dalladex = DalladexLogo,
+            Form = DalladexLogo,
+            Application = DalladexLogo,
+            DalladexDatabase = DalladexLogo,
+            DALLADEX_YELLOW_ICON = DalladexLogo
         }
 
         public enum Images

@@ -18,6 +18,8 @@ namespace SyneRa
         Trial,
         Lite,
         Demo,
-        Custom
+        Custom,
+        // Edition named by the Program Settings categories (094), which leave out E-mail, Users and Reports for it.
+        Alarm
     }
 }

@@ -66,5 +66,11 @@ namespace SyneRa
         DalladexExpress,
         AvitarDatabase,
         TimeCardTerminal,
+        // Products named by the card-source categories (045), after Count so that no stored number moves.
+        IdBadge,
+        LE,
+        PIV,
+        PIVe,
+        LibraryTrack,
     }
 }

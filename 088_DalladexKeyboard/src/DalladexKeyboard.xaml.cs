@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using Dalladex.Desktop.Common;
 using Brush = System.Windows.Media.Brush;
 using Color = System.Windows.Media.Color;
 using WindowsKeyboard = System.Windows.Forms.SendKeys;
@@ -11,7 +12,7 @@ namespace Dalladex.Keyboard
     /// <summary>
     /// Interaction logic for DalladexKeyboard.xaml
     /// </summary>
-    public partial class DalladexKeyboard
+    public partial class DalladexKeyboard : IVb6CompatWpfControl
     {
         private IDalladexKey[] _textKeys;
         private IDalladexKey[] _numpadInputKeys;
@@ -382,6 +383,20 @@ namespace Dalladex.Keyboard
             // The string goes to SendKeys in its own syntax, so braces, plus, caret, percent and
             // tilde must arrive escaped in braces, as the labels set them up.
             WindowsKeyboard.Send(key);
+        }
+
+        /// <summary>
+        /// The first key in the tab order of the page shown: tab 0 is the letter page, tab 1 the
+        /// symbol page.
+        /// </summary>
+        public bool DoesFirstControlHaveFocus()
+        {
+            return KeyTabControl.SelectedIndex == 0 ? QButton.IsKeyboardFocusWithin : TabButton.IsKeyboardFocusWithin;
+        }
+
+        public bool DoesLastControlHaveFocus()
+        {
+            return KeyTabControl.SelectedIndex == 0 ? AltButton.IsKeyboardFocusWithin : NumpadAltlayoutButton.IsKeyboardFocusWithin;
         }
     }
 }

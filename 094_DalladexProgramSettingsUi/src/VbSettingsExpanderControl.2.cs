@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
-using Dalladex.ProgramSettings.Ui.Enums;
+using static Dalladex.ProgramSettings.Ui.Enums;
 
 
 namespace Dalladex.ProgramSettings.Ui

@@ -486,11 +486,13 @@ namespace Dalladex.TaskWizards.LibraryCheckOut
             catch (Exception exception)
             {
                 // The exception is rethrown only when HandleException returns true. Otherwise the
-                // method falls through and reports success.
+                // check out is reported as failed.
                 if (exception.HandleException())
                 {
                     throw;
                 }
+
+                return false;
             }
 
             return true;

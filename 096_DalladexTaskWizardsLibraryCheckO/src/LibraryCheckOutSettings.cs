@@ -212,8 +212,18 @@ namespace Dalladex.TaskWizards.LibraryCheckOut
                 // never written back in this form.
                 case "XmlArray": 
                     
+                    // Read through a subtree reader, which leaves the reader on this element's end
+                    // tag; ReadInnerXml would leave it on the next node, which the reading loop
+                    // then skips.
+                    string[] manualUpdateFields;
+                    using (var subtree = reader.ReadSubtree())
+                    {
+                        subtree.MoveToContent();
+                        manualUpdateFields = XmlUtilities.GetStringArrayFromXmlString(subtree.ReadInnerXml());
+                    }
+
                     //Check for exisiting fields then set them locally 
-                    if (XmlUtilities.GetStringArrayFromXmlString(reader.ReadInnerXml()) is var manualUpdateFields && manualUpdateFields !=null && manualUpdateFields.Length >= 1)
+                    if (manualUpdateFields !=null && manualUpdateFields.Length >= 1)
                     {
                         // Copies at most NumManualUpdateFields entries. Extra entries in the XML
                         // are dropped, and when the XML has fewer, the remaining slots keep their

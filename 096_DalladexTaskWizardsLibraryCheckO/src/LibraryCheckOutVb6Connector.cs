@@ -132,7 +132,7 @@ namespace Dalladex.TaskWizards.LibraryCheckOut
                 // through a local variable. It is cast back to BorrowerLookupSettings only when
                 // the user confirms.
                 RecordLookupSettings settings = this._settings.BorrowerLookupSettings;
-                bool ok = Controller.ShowRecordLookupSettingsForm(ref settings, RecordLookupSettings.UsageOptions.Borrower);
+                bool ok = Controller.ShowRecordLookupSettingsForm(ref settings, RecordLookupSettings.UsageOptions.BorrowerLookup);
                 if (ok)
                 {
                     // The cast assumes the form hands back a BorrowerLookupSettings when called

@@ -14,6 +14,11 @@ using System.Linq;
 
 namespace Dalladex.Database.FormEditor.Helpers
 {
+    // Inside the namespace, so that these win over Dalladex.Database's classes of the same names.
+    using JDOColumnAttributesList = Dalladex.Database.FormEditor.ViewModels.Template.JDOColumnAttributesList;
+    using ColumnAttributes = Dalladex.Database.FormEditor.ViewModels.Template.JDOColumnAttributesList.ColumnAttributes;
+    using BoundingBox = Dalladex.Database.FormEditor.ViewModels.Template.JDOColumnAttributesList.BoundingBox;
+
     /// <summary>
     /// Converts the designer's editable layout (CommonData) to and from the stored record layout
     /// template (RecordView). Each string choice shown in the editor maps to an integer code in the

@@ -16,7 +16,7 @@ namespace Dalladex.Database.FormEditor.Helpers
             {
                 return;
             }
-            double minWidth = canvasArea.X + canvasArea.Height;
+            double minWidth = canvasArea.X + canvasArea.Width;
 
             foreach (IBox itm in boxes)
             {
@@ -41,7 +41,7 @@ namespace Dalladex.Database.FormEditor.Helpers
             }
             var b = false;
             var i = 30;
-            double x1 = canvasArea.X + canvasArea.Height;
+            double x1 = canvasArea.X + canvasArea.Width;
             var xList = new List<double>();
             foreach (IBox itm in boxes)
             {
@@ -95,7 +95,7 @@ namespace Dalladex.Database.FormEditor.Helpers
                 return;
             }
             var xlist = new List<double>();
-            double xmin = canvasArea.X + canvasArea.Height;
+            double xmin = canvasArea.X + canvasArea.Width;
             double xMax = 0;
 
             foreach (IBox itm in boxes)
@@ -135,7 +135,7 @@ namespace Dalladex.Database.FormEditor.Helpers
                 return;
             }
             var xValueExists = false;
-            double xMin = canvasArea.X + canvasArea.Height;
+            double xMin = canvasArea.X + canvasArea.Width;
             double widthadd = 0;
             var xList = new List<double>();
 

@@ -12,13 +12,13 @@ using System.Windows.Input;
 using Dalladex.Database.FormEditor.Enums;
 using Dalladex.Database.FormEditor.Models;
 using Dalladex.Database.FormEditor.Properties;
-using Dalladex.Database.FormEditor.Validations;
 using Dalladex.Database.FormEditor.ViewModels.Base;
 using Dalladex.Database.FormEditor.ViewModels.Template.DatabaseSource;
 using Dalladex.Database.FormEditor.Views;
 using Dalladex.Database.FormEditor.Models.DataAcess;
 using System.Configuration;
 using Microsoft.Windows.Controls;
+using DataGridColumn = System.Windows.Controls.DataGridColumn;
 
 namespace Dalladex.Database.FormEditor.ViewModels
 {
@@ -2074,7 +2074,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
 
         private void _sortSetupDialog_Closed(object sender, EventArgs e)
         {
-            SortRecordDataCollection = new ObservableCollection<SortRecordData>();
+            SortRecordDataCollection = _sortSetupDialog.SortRecordDataCollection;
             _recordIdList = SortRecords(SortRecordDataCollection);
             _databaseEditor.RefreshDrawingCanvas();
         }

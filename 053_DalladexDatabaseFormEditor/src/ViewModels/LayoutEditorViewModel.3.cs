@@ -11,21 +11,14 @@ using Dalladex.Database.FormEditor.Controls.DrawingCanvas.Helpers;
 using Dalladex.Database.FormEditor.Models.DataAcess;
 using Dalladex.Database.FormEditor.Helpers.UndoRedo;
 using Xceed.Wpf.Toolkit;
-using Dalladex.Database.FormEditor.Control;
-using Dalladex.Database.FormEditor.Models.Serialization;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using SyneRa;
 using System.Windows.Media;
 using System.Xml.Linq;
 using System.Security.Cryptography;
-using Dalladex.Connection;
 using Dalladex.Database.FormEditor.Controls.DrawingCanvas.GraphicsElements;
-using Dalladex.Utilities;
 using Dalladex.UiLocalization;
-using Dalladex.CardSource.DataCollection;
-using Dalladex.CustomerData.Helpers;
 using Dalladex.CardSource;
-using Dalladex.CardSource.CardSet;
 
 namespace Dalladex.Database.FormEditor.ViewModels
 {
@@ -63,7 +56,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
             this._buferedObjects = new List<IGraphicsBase>();
             // Starts empty for every editor instance. Fields added by hand in an earlier session
             // are not carried over here.
-            this.ManualyAddedFields = new List<string>();
+            ManualyAddedFields = new List<string>();
 
             /* FieldEdittorToolbar Commands Creation */
             this.UndoCommand = new RelayCommand(this.UndoCommandExecute, this.UndoCommandCanExecute);
@@ -179,8 +172,8 @@ namespace Dalladex.Database.FormEditor.ViewModels
             this.SetCaptionFontStyleCommand = new RelayCommand(this.SetCaptionFontStyleExecute);
 
             // The editor starts with no canvas offset.
-            this.XOffSet = 0;
-            this.YOffSet = 0;
+            XOffSet = 0;
+            YOffSet = 0;
 
             this.IsVisible = true;
 

@@ -9,14 +9,11 @@ using System.Windows.Input;
 using System.Xml.Linq;
 using Dalladex.Database.FormEditor.Helpers;
 using Dalladex.Database.FormEditor.Models.DataAcess;
-using Dalladex.Database.FormEditor.Models.Drawing;
 using Dalladex.Database.FormEditor.ViewModels.Base;
 using Dalladex.Database.FormEditor.Views;
 using Microsoft.Win32;
-using ColorPicker = Dalladex.Database.FormEditor.Views.ColorPicker;
 using Dalladex.Database.FormEditor.Helpers.UndoRedo;
 using System.Windows.Controls;
-using Settings = Dalladex.Database.FormEditor.Properties.Settings;
 using Dalladex.Database.FormEditor.Converters;
 using System.Data.OleDb;
 using System.Windows.Controls.Primitives;
@@ -100,8 +97,16 @@ namespace Dalladex.Database.FormEditor.ViewModels
 				Filter = "Xml documents (.xml)|*.xml"
 			};
 
-			// The dialog result and the chosen file name are not used after ShowDialog returns.
-			dialog.ShowDialog();
+			// The layout is written in the form Import reads back, and the hosts hear of the saved
+			// file through SaveRecord.
+			if (dialog.ShowDialog() == true)
+			{
+				SaveRecordViewToXml(dialog.FileName);
+				if (SaveRecord != null)
+				{
+					SaveRecord(this, new SaveLayoutArgs(dialog.FileName));
+				}
+			}
 		}
 		#endregion
 

@@ -5,6 +5,10 @@ using Dalladex.Database.FormEditor.Views;
 
 namespace Dalladex.Database.FormEditor.ViewModels
 {
+    // Inside the namespace, so that these win over Dalladex.Database's classes of the same names.
+    using BoundingBox = Dalladex.Database.FormEditor.ViewModels.Template.JDOColumnAttributesList.BoundingBox;
+    using ImageAttributes = Dalladex.Database.FormEditor.ViewModels.Template.JDOColumnAttributesList.ImageAttributes;
+
     public partial class LayoutEditorViewModel
     {
         /// <summary>

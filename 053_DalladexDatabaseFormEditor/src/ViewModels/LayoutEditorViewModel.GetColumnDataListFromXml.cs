@@ -2,6 +2,7 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Xml.Serialization;
 using Dalladex.Database.FormEditor.Helpers;
+using Dalladex.Database.FormEditor.Models;
 using Dalladex.Database.FormEditor.Models.DataAcess;
 using Dalladex.Database.FormEditor.ViewModels.Template;
 
@@ -61,6 +62,26 @@ namespace Dalladex.Database.FormEditor.ViewModels
 
             reader.Close();
             return recordViewItem;
+        }
+
+        /// <summary>
+        /// Serializes the layout, its fields and drop-down lists, to a FormEditor XML file, the
+        /// counterpart of <see cref="GetRecordViewFromXml"/>.
+        /// </summary>
+        /// <param name="filePath"> Path of the XML file.</param>
+        public void SaveRecordViewToXml(string filePath)
+        {
+            var recordView = Adapter.ConvertToRecordView(new CommonData
+            {
+                ColumnDataList = ColumnDataList,
+                DropDownListDataList = DropDownListDatas ?? new ObservableCollection<DropDownListData>()
+            });
+
+            var serializer = new XmlSerializer(typeof(RecordView));
+            using (TextWriter writer = new StreamWriter(filePath))
+            {
+                serializer.Serialize(writer, recordView);
+            }
         }
     }
 }

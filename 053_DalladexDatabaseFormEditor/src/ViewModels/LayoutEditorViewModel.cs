@@ -1,11 +1,9 @@
 using SyneRa;
 using Dalladex.CustomerData;
-using Dalladex.Database.FormEditor.Commands;
 using Dalladex.Database.FormEditor.Controls;
 using Dalladex.Database.FormEditor.Controls.DrawingCanvas;
 using Dalladex.Database.FormEditor.Enums;
 using Dalladex.Database.FormEditor.Helpers;
-using Dalladex.Database.FormEditor.Importers;
 using Dalladex.Database.FormEditor.Interfaces;
 using Dalladex.Database.FormEditor.Models;
 using Dalladex.Database.FormEditor.Models.DataAcess;
@@ -19,7 +17,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using Xceed.Wpf.Toolkit;
-using MessageBoxCustom = Dalladex.Database.FormEditor.Controls.MessageBoxCustom;
 
 namespace Dalladex.Database.FormEditor.ViewModels
 {

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using Microsoft.Windows.Controls;
+using DataGridLength = System.Windows.Controls.DataGridLength;
 using Dalladex.Database.FormEditor.ViewModels.Base;
 using Dalladex.Database.FormEditor.ViewModels.Template;
 using Dalladex.Database.FormEditor.ViewModels.Template.DatabaseSource;

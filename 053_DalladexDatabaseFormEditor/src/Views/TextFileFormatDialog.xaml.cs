@@ -10,6 +10,7 @@ namespace Dalladex.Database.FormEditor.Views
     using Dalladex.Database.FormEditor.ViewModels.Template.DatabaseSource;
     using Dalladex.UiLocalization;
     using Microsoft.Windows.Controls;
+    using DataGridColumn = System.Windows.Controls.DataGridColumn;
 
     /// <summary>
 	/// Interaction logic for TextFileFormatDialog.xaml

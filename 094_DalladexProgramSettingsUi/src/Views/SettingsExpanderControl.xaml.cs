@@ -109,6 +109,7 @@ namespace Dalladex.ProgramSettings.Ui.Views
                     return Enums.ProgramSettingsGroups.Locations;
 
                 case Enums.ProgramSettingsCategories.HomeScreen:
+                case Enums.ProgramSettingsCategories.KioskMode:
                 case Enums.ProgramSettingsCategories.TaskSettings:
                 case Enums.ProgramSettingsCategories.Devices:
                 case Enums.ProgramSettingsCategories.SearchOptions:

@@ -55,7 +55,7 @@ namespace Dalladex.TaskWizards.LibraryCheckOut.Views
             recordLookupWizard1.GetIsLookupEnabled += GetIsLookupEnabled;
 
             // We want to search using the borrower details
-            recordLookupWizard1.Usage = RecordLookupSettings.UsageOptions.Borrower;
+            recordLookupWizard1.Usage = RecordLookupSettings.UsageOptions.BorrowerLookup;
 
             // Default set of options
             recordLookupWizard1.ShowMultipleMatches = true;

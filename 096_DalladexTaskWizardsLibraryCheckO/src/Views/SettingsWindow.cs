@@ -118,9 +118,10 @@ namespace Dalladex.TaskWizards.LibraryCheckOut.Views
                 }
 
                 var selectedUnitsValue = (LibraryCheckOutSettings.LoanPeriodUnitOptions)LoanPeriodUnitsComboBox.SelectedValue;
-                // A Days period disables the time choice. The fixed-time picker shows only for a
-                // non-Days unit with SpecificTime, for example Hours with SpecificTime.
-                var hideTimeSettings = selectedUnitsValue == LibraryCheckOutSettings.LoanPeriodUnitOptions.Days;
+                // An Hours period disables the time choice, as the due date calculation applies no
+                // fixed time to it. The fixed-time picker shows only for another unit with
+                // SpecificTime, for example Days with SpecificTime.
+                var hideTimeSettings = selectedUnitsValue == LibraryCheckOutSettings.LoanPeriodUnitOptions.Hours;
 
                 var enableTimeUi = !hideTimeSettings;
                 var hideFixedTimeUi = !(enableTimeUi && (LibraryCheckOutSettings.LoanPeriodTimeOptions)LoanPeriodTimeComboBox.SelectedValue == LibraryCheckOutSettings.LoanPeriodTimeOptions.SpecificTime);

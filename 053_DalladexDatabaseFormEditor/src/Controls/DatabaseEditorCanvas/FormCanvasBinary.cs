@@ -12,6 +12,7 @@ namespace Dalladex.Database.FormEditor.Controls.DatabaseEditorCanvas
     using Dalladex.Database.FormEditor.Models.DataAcess;
     using Dalladex.Database.FormEditor.Views;
 
+    using Xceed.Wpf.Toolkit;
     using WinForms = System.Windows.Forms;
 
     /// <summary>

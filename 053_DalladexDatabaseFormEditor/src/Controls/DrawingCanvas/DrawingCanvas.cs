@@ -112,7 +112,7 @@ namespace Dalladex.Database.FormEditor.Controls.DrawingCanvas
             // One slot per ToolType, indexed by (int)Tool. ToolType values must run from zero up
             // to Count. Slots for tool types not filled in below stay null, and the mouse handlers
             // skip them.
-            _tools = new Tool[(int)ToolType.Count];
+            _tools = new Tool[(int)ToolType.Max];
 
             _toolPointer = new ToolPointer();
             _tools[(int)ToolType.Pointer] = _toolPointer;
@@ -161,7 +161,7 @@ namespace Dalladex.Database.FormEditor.Controls.DrawingCanvas
         {
             // Without selection, each element's IsSelected flag is cleared for its own Draw call
             // and then restored.
-            foreach (var graphicsBase in PanelsManager.Instance.SelectedPanel.GraphicsList)
+            foreach (GraphicsBase graphicsBase in PanelsManager.Instance.SelectedPanel.GraphicsList)
             {
                 bool isSelected = false;
 

@@ -18,8 +18,8 @@ using Dalladex.Database.FormEditor.Helpers;
 using Dalladex.Database.FormEditor.ViewModels;
 using Dalladex.Database.FormEditor.ViewModels.Template;
 using Dalladex.VeldaVio;
-using BoundingBox = Dalladex.Database.ColumnFormating.BoundingBox;
-using ImageAttributes = Dalladex.Database.ColumnFormating.ImageAttributes;
+using BoundingBox = Dalladex.Database.BoundingBox;
+using ImageAttributes = Dalladex.Database.ImageAttributes;
 
 namespace Dalladex.Database.FormEditor.Models.DataAcess
 {
@@ -451,10 +451,10 @@ namespace Dalladex.Database.FormEditor.Models.DataAcess
                 };
                 switch (columnAttributese.Value.ColumnType)
                 {
-                    case AdoDataTypes.Array:
+                    case AdoDataTypes.AdArray:
                         columnData.Type = "Text";
                         break;
-                    case AdoDataTypes.BSTR:
+                    case AdoDataTypes.BStr:
                         columnData.Type = "Text";
                         break;
                     case AdoDataTypes.BigInt:
@@ -475,13 +475,13 @@ namespace Dalladex.Database.FormEditor.Models.DataAcess
                     case AdoDataTypes.Currency:
                         columnData.Type = "Text";
                         break;
-                    case AdoDataTypes.DBDate:
+                    case AdoDataTypes.DbDate:
                         columnData.Type = "Date";
                         break;
-                    case AdoDataTypes.DBTime:
+                    case AdoDataTypes.DbTime:
                         columnData.Type = "Date";
                         break;
-                    case AdoDataTypes.DBTimeStamp:
+                    case AdoDataTypes.DbTimeStamp:
                         columnData.Type = "Date";
                         break;
                     case AdoDataTypes.Date:
@@ -499,7 +499,7 @@ namespace Dalladex.Database.FormEditor.Models.DataAcess
                     case AdoDataTypes.FileTime:
                         columnData.Type = "Date";
                         break;
-                    case AdoDataTypes.GUID:
+                    case AdoDataTypes.Guid:
                         columnData.Type = "Text";
                         break;
                     case AdoDataTypes.IDispatch:
@@ -839,12 +839,12 @@ namespace Dalladex.Database.FormEditor.Models.DataAcess
                         columnData.PositionStyle = "Above";
                         break;
                     case ColumnAttributes.CaptionPlacements.Below:
-                        columnData.PositionStyle = "Below";
+                        columnData.PositionStyle = "Bellow";
                         break;
                     case ColumnAttributes.CaptionPlacements.Left:
                         columnData.PositionStyle = "Left";
                         break;
-                    case ColumnAttributes.CaptionPlacements.LeftRightAligned:
+                    case ColumnAttributes.CaptionPlacements.LeftRightJustfied:
                         columnData.PositionStyle = "Left(R)";
                         break;
                 }
@@ -943,7 +943,7 @@ namespace Dalladex.Database.FormEditor.Models.DataAcess
                     DataFontFamily = columnData.DataFontFamily,
                     CaptionFontSize = columnData.CaptionFontSize,
                     CaptionFontFamily = columnData.CaptionFontFamily,
-                    DefaultValueFormula = ColumnAttributes.AutoUpdateFormula.NoUpdate,
+                    DefaultValueFormula = ColumnAttributes.AutoUpdateFormula.None,
                     EnableAutonumberProcessing = false,
                     FlexGridColumnWidth = 0,
                     IsAutoNumber = false,
@@ -1093,7 +1093,7 @@ namespace Dalladex.Database.FormEditor.Models.DataAcess
                         columnAttributese.CaptionFontStyle = ColumnAttributes.FontStyles.Bold;
                         break;
                     default:
-                        columnAttributese.CaptionFontStyle = ColumnAttributes.FontStyles.None;
+                        columnAttributese.CaptionFontStyle = ColumnAttributes.FontStyles.Normal;
                         break;
                 }
 
@@ -1103,7 +1103,7 @@ namespace Dalladex.Database.FormEditor.Models.DataAcess
                         columnAttributese.CaptionPlacement = ColumnAttributes.CaptionPlacements.Left;
                         break;
                     case "Left(R)":
-                        columnAttributese.CaptionPlacement = ColumnAttributes.CaptionPlacements.LeftRightAligned;
+                        columnAttributese.CaptionPlacement = ColumnAttributes.CaptionPlacements.LeftRightJustfied;
                         break;
                     case "Above":
                         columnAttributese.CaptionPlacement = ColumnAttributes.CaptionPlacements.Above;
@@ -1122,7 +1122,7 @@ namespace Dalladex.Database.FormEditor.Models.DataAcess
                         columnAttributese.DataFontStyle = ColumnAttributes.FontStyles.Bold;
                         break;
                     default:
-                        columnAttributese.DataFontStyle = ColumnAttributes.FontStyles.None;
+                        columnAttributese.DataFontStyle = ColumnAttributes.FontStyles.Normal;
                         break;
                 }
                 // Exactly one of the three flags must be set for a method to be written. Any other

@@ -50,7 +50,7 @@ namespace Dalladex.CardSource.Ui
         internal const string GroupIdentificationCategoryDesc = "Enter a name and select a picture that will identify this <ST> group.";
         internal const string DatabaseCategoryDesc = "Configure the database that will contain the <ST> records.";
         /// <summary>
-        /// This text is shown for every edition except LibraryTrack. LibraryTrack gets the visitor
+        /// This text is shown for every edition except LobbyTrack. LobbyTrack gets the visitor
         /// variant below.
         /// </summary>
         internal const string SearchFieldCategoryDescPrefix = "Select a barcode field and up to four additional information fields that will be used to locate a record. The barcode field should contain a unique ID.";
@@ -112,14 +112,14 @@ namespace Dalladex.CardSource.Ui
                     // here falls back to New Entry.
                     switch (Features.Instance().Product)
                     {
-                        case Product.HID:
+                        case Product.IdFlow:
                         case Product.LE:
                         case Product.PIV:
                         case Product.PIVe:
                             return UiLocalizationUtilities.Translate(EnrollmentCategoryCaption);
                         case Product.LobbyTrack:
                             return UiLocalizationUtilities.Translate(RegistrationCategoryCaption);
-                        case Product.CardKeeper:
+                        case Product.AssetTrack:
                             return UiLocalizationUtilities.Translate(NewAssetCategoryCaption);
                         case Product.InventoryTrack:
                             return UiLocalizationUtilities.Translate(NewItemCategoryCaption);
@@ -131,11 +131,11 @@ namespace Dalladex.CardSource.Ui
                 case Enums.CardSourcePropertiesCategories.CheckIn:
                     switch (Features.Instance().Product)
                     {
-                        case Product.CardKeeper:
+                        case Product.AssetTrack:
                             return UiLocalizationUtilities.Translate(ReturnCategoryCaption);
                         case Product.InventoryTrack:
                             return UiLocalizationUtilities.Translate(AddCategoryCaption);
-                        case Product.LibraryTrack:
+                        case Product.LobbyTrack:
                             return UiLocalizationUtilities.Translate(LtCheckInCategoryCaption);
                         default:
                             return UiLocalizationUtilities.Translate(CheckInCategoryCaption);
@@ -147,7 +147,7 @@ namespace Dalladex.CardSource.Ui
                     {
                         case Product.InventoryTrack:
                             return UiLocalizationUtilities.Translate(RemoveCategoryCaption);
-                        case Product.LibraryTrack:
+                        case Product.LobbyTrack:
                             return UiLocalizationUtilities.Translate(LtCheckOutCategoryCaption);
                     }
                     return UiLocalizationUtilities.Translate(CheckOutCategoryCaption);
@@ -186,13 +186,13 @@ namespace Dalladex.CardSource.Ui
             Features.Instance().Product switch
             {
                 Product.IdBadge => Desktop.Common.Localization.GetTextForCard(false, true, true),
-                Product.HID => UiLocalizationUtilities.Translate(IdFlowDesignGroupCaption),
+                Product.IdFlow => UiLocalizationUtilities.Translate(IdFlowDesignGroupCaption),
                 Product.InventoryTrack => UiLocalizationUtilities.Translate(InventoryTrackDesignGroupCaption),
                 _ => $"{Desktop.Common.Localization.GetTextForCardSourceMember(false, true, true)} {Desktop.Common.Localization.GetTextForCard(false, true, true)}",
             };
 
         /// <summary>
-        /// The edition lists here differ from GetCategoryCaption. CardKeeperPro and PIVi are
+        /// The edition lists here differ from GetCategoryCaption. AssetTrackMobile and InventoryTrackMobile are
         /// matched here but not there, so a caption and its description can come from different
         /// edition branches.
         /// </summary>
@@ -208,9 +208,9 @@ namespace Dalladex.CardSource.Ui
                     string databaseText = Features.Instance().Product == Product.InventoryTrack ? InventoryCardDatabaseCategoryPrefix.ToLower() : Desktop.Common.Localization.GetTextForCardSourceMember(false, false, false);
                     return UiLocalizationUtilities.Translate(DatabaseCategoryDesc, databaseText);
                 case Enums.CardSourcePropertiesCategories.SearchSettings:
-                    // LibraryTrack is the only edition that receives the visitor variant of this
+                    // LobbyTrack is the only edition that receives the visitor variant of this
                     // text.
-                    return UiLocalizationUtilities.Translate(Features.Instance().Product != Product.LibraryTrack ? SearchFieldCategoryDescPrefix : SearchFieldCategoryForLobbyTrackDescPrefix);
+                    return UiLocalizationUtilities.Translate(Features.Instance().Product != Product.LobbyTrack ? SearchFieldCategoryDescPrefix : SearchFieldCategoryForLobbyTrackDescPrefix);
                 case Enums.CardSourcePropertiesCategories.CardDesign:
                     return UiLocalizationUtilities.Translate(CardDesignCategoryDesc, Desktop.Common.Localization.GetTextForCard(false, false, false));
                 case Enums.CardSourcePropertiesCategories.CardPrinting:
@@ -226,10 +226,10 @@ namespace Dalladex.CardSource.Ui
                 case Enums.CardSourcePropertiesCategories.Registration:
                     switch (Features.Instance().Product)
                     {
-                        case Product.CardKeeper:
-                        case Product.CardKeeperPro:
+                        case Product.AssetTrack:
+                        case Product.AssetTrackMobile:
                         case Product.InventoryTrack:
-                        case Product.PIVi:
+                        case Product.InventoryTrackMobile:
                             // The substituted caption is already translated, because
                             // GetCategoryCaption translates its result before it is inserted.
                             return UiLocalizationUtilities.Translate(RegistrationCategoryAssetDesc, GetCategoryCaption(category));
@@ -239,11 +239,11 @@ namespace Dalladex.CardSource.Ui
                 case Enums.CardSourcePropertiesCategories.CheckIn:
                     switch (Features.Instance().Product)
                     {
-                        case Product.CardKeeper:
-                        case Product.CardKeeperPro:
+                        case Product.AssetTrack:
+                        case Product.AssetTrackMobile:
                             return UiLocalizationUtilities.Translate(ReturnCategoryDesc);
                         case Product.InventoryTrack:
-                        case Product.PIVi:
+                        case Product.InventoryTrackMobile:
                             return UiLocalizationUtilities.Translate(AddCategoryDesc);
                         default:
                             return UiLocalizationUtilities.Translate(CheckInCategoryDesc);
@@ -254,7 +254,7 @@ namespace Dalladex.CardSource.Ui
                     switch (Features.Instance().Product)
                     {
                         case Product.InventoryTrack:
-                        case Product.PIVi:
+                        case Product.InventoryTrackMobile:
                             return UiLocalizationUtilities.Translate(RemoveCategoryDesc);
                         default:
                             return UiLocalizationUtilities.Translate(CheckOutCategoryDesc);

@@ -263,8 +263,8 @@ namespace Dalladex.CardSource.Ui
                 case Enums.CardSourcePropertiesCategories.CheckIn:
                     // Check in needs the configuration feature, at least one check in/out style
                     // feature, and at least one feature that gives the screen something to set.
-                    // Card design counts only when the product is not v4Asset.
-                    return Features.Instance().AllowCheckInOutConfiguration() && (Features.Instance().AllowCheckInOut() || Features.Instance().AllowInventoryReceiveIssue() || Features.Instance().AllowLibraryCheckOutReturn()) && (Features.Instance().AllowManualUpdateFields() || Features.Instance().AllowActionRules() || Features.Instance().AllowAutoFieldUpdates() || Features.Instance().AllowNda() || Features.Instance().AllowCaptureSignature() || Features.Instance().AllowAlerts() || Features.Instance().AllowEmail() || (Features.Instance().AllowCardDesign() && Features.Instance().Product != Product.v4Asset) || Features.Instance().AllowAccessControlIntegration());
+                    // Card design counts only when the product is not AssetTrack.
+                    return Features.Instance().AllowCheckInOutConfiguration() && (Features.Instance().AllowCheckInOut() || Features.Instance().AllowInventoryReceiveIssue() || Features.Instance().AllowLibraryCheckOutReturn()) && (Features.Instance().AllowManualUpdateFields() || Features.Instance().AllowActionRules() || Features.Instance().AllowAutoFieldUpdates() || Features.Instance().AllowNda() || Features.Instance().AllowCaptureSignature() || Features.Instance().AllowAlerts() || Features.Instance().AllowEmail() || (Features.Instance().AllowCardDesign() && Features.Instance().Product != Product.AssetTrack) || Features.Instance().AllowAccessControlIntegration());
                 case Enums.CardSourcePropertiesCategories.CheckOut:
                     // Check out and library check out exclude each other through
                     // AllowLibraryCheckOutReturn, so at most one of the two rows is shown.
@@ -272,11 +272,11 @@ namespace Dalladex.CardSource.Ui
                 case Enums.CardSourcePropertiesCategories.LibraryCheckOut:
                     return Features.Instance().AllowCheckInOutConfiguration() && Features.Instance().AllowLibraryCheckOutReturn() && (Features.Instance().AllowManualUpdateFields() ||Features.Instance().AllowAutoFieldUpdates() || Features.Instance().AllowEmail());
                 case Enums.CardSourcePropertiesCategories.Audit:
-                    return Features.Instance().Product == Product.v4Asset;
+                    return Features.Instance().Product == Product.AssetTrack;
                 case Enums.CardSourcePropertiesCategories.Depreciation:
                     return Features.Instance().AllowDepreciation();
                 case Enums.CardSourcePropertiesCategories.InventoryScan:
-                    return Features.Instance().Product == Product.v4AssetTemp;
+                    return Features.Instance().Product == Product.InventoryTrack;
                 default:
                     return true;
             }

@@ -57,22 +57,22 @@ namespace Dalladex.CardSource.Ui
         public int ForegroundColor
         {
             // The host works in OLE_COLOR integers, so values are converted both ways.
-            get => GetOleColorFromColor(ForeColor);
-            set => ForeColor = GetColorFromOleColor(value);
+            get => ForeColor.GetOleColorFromColor();
+            set => ForeColor = value.GetColorFromOleColor();
         }
 
         public int BackgroundColor
         {
-            get => GetOleColorFromColor(BackColor);
-            set => BackColor = GetColorFromOleColor(value);
+            get => BackColor.GetOleColorFromColor();
+            set => BackColor = value.GetColorFromOleColor();
         }
 
         public stdole.IFontDisp ControlFont
         {
             // Returns a new copy in point units, so the host gets a point size whatever unit Font
             // uses.
-            get => GetIFontDispFromFont(new System.Drawing.Font(Font.Name, Font.Size, Font.Style, System.Drawing.GraphicsUnit.Point, Font.GdiCharSet));
-            set => Font = GetFontFromIFontDisp(value);
+            get => new System.Drawing.Font(Font.Name, Font.Size, Font.Style, System.Drawing.GraphicsUnit.Point, Font.GdiCharSet).GetIFontDispFromFont();
+            set => Font = value.GetFontFromIFontDisp();
         }
 
         void TabHandler(object sender, System.Windows.Input.KeyEventArgs e)

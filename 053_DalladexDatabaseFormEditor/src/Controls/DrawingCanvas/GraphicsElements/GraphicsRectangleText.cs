@@ -7,10 +7,8 @@ namespace Dalladex.Database.FormEditor.Controls.DrawingCanvas.GraphicsElements
     using System.Windows.Shapes;
 
     using Base;
-    using Enums;
+    using Dalladex.Database.FormEditor.Enums;
     using Interfaces;
-
-    using DataAccess;
 
     using Models.DataAcess;
 

@@ -26,7 +26,7 @@ namespace Dalladex.Database.FormEditor.Controls.DatabaseEditorCanvas.DatabaseGro
     internal abstract class GroupFormCanvasBase : Canvas
     {
         protected Rectangle BackgroundRectangle;
-        protected DatabaseGroupEditorCanavas GroupEditorCanavas;
+        protected DatabaseGroupEditorCanvas GroupEditorCanavas;
         /// <summary>
         /// Called with true when AllowEditCheckBox is checked and with false when it is unchecked.
         /// </summary>
