@@ -6,10 +6,16 @@ namespace Dalladex.Database
     public static class DataRowExtension
     {
         /// <summary>
-        /// The column's value as text; a null value gives an empty string.
+        /// The column's value as text; a null value, or a column that is unset or not in the row, gives an empty string.
         /// </summary>
         public static string GetColumnStringValue(this DataRow dataRow, string columnName)
         {
+            // Card sources leave lookup and report fields unset; such a field reads as empty text.
+            if (string.IsNullOrEmpty(columnName) || !dataRow.Table.Columns.Contains(columnName))
+            {
+                return string.Empty;
+            }
+
             var value = dataRow[columnName];
             return value == null || value == DBNull.Value ? string.Empty : value.ToString();
         }

@@ -5,7 +5,6 @@ namespace Dalladex.TaskWizards.Scan
 	using System;
 	using System.Collections.Generic;
 	using System.Windows;
-	using SyneRa.Configuration;
 	using Dalladex.TaskWizards.Scan.Views;
 	using Dalladex.UiLocalization;
     using Dalladex.UiWizard;

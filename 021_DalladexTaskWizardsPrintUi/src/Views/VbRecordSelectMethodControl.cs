@@ -19,7 +19,7 @@ namespace Dalladex.TaskWizards.Print.Ui.Views
 	[ProgId("Print.Ui.VbRecordSelectMethodControl")]
 	[ComClass(ClassId, InterfaceId, EventsId)]
 	[ComSourceInterfaces(typeof(IVb6VbRecordSelectMethodControlEvents))]
-	public partial class VbRecordSelectMethodControl : IVb6VbRecordSelectMethodControlMembers
+	public partial class VbRecordSelectMethodControl : System.Windows.Forms.UserControl, IVb6VbRecordSelectMethodControlMembers
 	{
 		// ReSharper disable InconsistentNaming
 		private const string BackgroundImageTitle =

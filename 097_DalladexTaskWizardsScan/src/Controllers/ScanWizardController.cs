@@ -269,7 +269,7 @@ namespace Dalladex.TaskWizards.Scan.Controllers
                                       new KeyValuePair<string, bool>("ItemId", true)
                                   };
             return VeldaVioDataManager.Instance().GetRecordList<ActivitySessionItemTable, ActivitySessionItem>
-                (item, filterColumns, true, sortColumns);
+                (item, filterColumns, true, sortColumns).ToList();
         }
 
         public ActivitySessionItemTable GetSessionItem(string itemId)
@@ -283,7 +283,7 @@ namespace Dalladex.TaskWizards.Scan.Controllers
             // Names are compared ignoring case, so "Hall" and "hall" count as the same session.
             var isUsed = n.Any(s => s.Equals(sessionName, StringComparison.OrdinalIgnoreCase));
 
-            return !isUsed;
+            return isUsed;
         }
 
         public List<string> GetSessionNames()
@@ -383,8 +383,8 @@ namespace Dalladex.TaskWizards.Scan.Controllers
         public bool ShowUnprocessedItemsWindow(out string seletedSessionItemId)
         {
             seletedSessionItemId = string.Empty;
-            // Only items still NotScanned are offered.
-            var sessionUnprocessedItems = new List<ActivitySessionItem>(GetSessionItems().Where(item => item.StatusId == ActivitySessionItemStatus.NotScanned));
+            // Only items still Unprocessed are offered.
+            var sessionUnprocessedItems = new List<ActivitySessionItem>(GetSessionItems().Where(item => item.StatusId == ActivitySessionItemStatus.Unprocessed));
             var wndUnprocessedItemsList = new UnprocessedItemsListWindow(sessionUnprocessedItems);
             var dialogResult = wndUnprocessedItemsList.ShowDialog();
             if ((dialogResult != null) && ((bool)dialogResult))
@@ -462,7 +462,7 @@ namespace Dalladex.TaskWizards.Scan.Controllers
         }
 
         /// <summary>
-        /// Restores the NotScanned status, the original manual-update values, IsUpdated = false and
+        /// Restores the Unprocessed status, the original manual-update values, IsUpdated = false and
         /// an empty scan time. Only columns that differ are written, and the row is matched by Id.
         /// </summary>
         private bool UpdateSessionItem(DbConnection connection, DbTransaction transaction, ActivitySessionItemTable sessionItem)
@@ -472,9 +472,9 @@ namespace Dalladex.TaskWizards.Scan.Controllers
                                               "Id"
                                           };
             var updateFields = new List<KeyValuePair<string, object>>();
-            if (sessionItem.StatusId != ActivitySessionItemStatus.NotScanned)
+            if (sessionItem.StatusId != ActivitySessionItemStatus.Unprocessed)
             {
-                updateFields.Add(new KeyValuePair<string, object>("StatusId", ActivitySessionItemStatus.NotScanned));
+                updateFields.Add(new KeyValuePair<string, object>("StatusId", ActivitySessionItemStatus.Unprocessed));
             }
 
             if (sessionItem.ManualUpdateField1 != sessionItem.ManualUpdateField1OriginalValue)
@@ -559,7 +559,7 @@ namespace Dalladex.TaskWizards.Scan.Controllers
                     foreach (var item in items)
                     {
                         //update any manual update field on the customer database
-                        if (((item.StatusId == null) || (item.StatusId != ActivitySessionItemStatus.NotScanned)) && cs.OptionsPgTrackInfo.ManualUpdateOnFixedAssetPresent)
+                        if (((item.StatusId == null) || (item.StatusId != ActivitySessionItemStatus.Unprocessed)) && cs.OptionsPgTrackInfo.ManualUpdateOnFixedAssetPresent)
                         {
                             if (!dalladexCustomerData.UpdateCustomerRecordWithManualUpdateData(primaryKeyField, item))
                             {
@@ -594,14 +594,14 @@ namespace Dalladex.TaskWizards.Scan.Controllers
 
         private bool CreateLogEntry(LogPersonTable logTable, ActivitySessionItem activitySessionItem, int userId, int locationId)
         {
-            // An item whose status is null or NotScanned is logged as not found and stamped with
+            // An item whose status is null or Unprocessed is logged as not found and stamped with
             // the current time. Other items are logged as found at their scan time.
-            var isNewItem = activitySessionItem.StatusId == null || activitySessionItem.StatusId == ActivitySessionItemStatus.NotScanned;
+            var isNewItem = activitySessionItem.StatusId == null || activitySessionItem.StatusId == ActivitySessionItemStatus.Unprocessed;
             var dalladex = VeldaVioDataManager.Instance();
             var cs = dalladex.SelectedCardSource;
             var cardSourceId = cs.Id;
             logTable.ActionId = isNewItem ? (int?)ActionList.PgKeyItemNotFound : (int?)ActionList.PgKeyItemFound;
-            logTable.ResultId = (int)CardHolderActionResult.Success;
+            logTable.ResultId = (int)LogActionResults.Success;
             logTable.DateOfEvent = isNewItem ? DateTime.Now : activitySessionItem.ScanDateTime;
             logTable.UserId = userId;
             logTable.LocationId = locationId;
@@ -672,10 +672,10 @@ namespace Dalladex.TaskWizards.Scan.Controllers
                 }
                 //timeFound is always determined on the machine that ActiveAdmin is running on
                 var foundDate = (timeFound == DateTime.MinValue) ? DateTime.Now : timeFound;
-                // New and Returned items keep their status. Every other status becomes Returned.
-                if (item.StatusId != ActivitySessionItemStatus.New && item.StatusId != ActivitySessionItemStatus.Returned)
+                // New and Present items keep their status. Every other status becomes Present.
+                if (item.StatusId != ActivitySessionItemStatus.New && item.StatusId != ActivitySessionItemStatus.Present)
                 {
-                    item.StatusId = ActivitySessionItemStatus.Returned;
+                    item.StatusId = ActivitySessionItemStatus.Present;
                 }
                 // These are the values from the last SetManualUpdateFields call. After Reset they
                 // are all null.

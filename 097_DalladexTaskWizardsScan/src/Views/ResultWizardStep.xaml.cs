@@ -6,11 +6,11 @@ namespace Dalladex.TaskWizards.Scan.Views
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Media;
-    using SyneRa.Diagnostics;
     using SyneRa.Exceptions;
     using Dalladex.TaskWizards.Scan.Controllers;
     using Dalladex.UiLocalization;
     using Dalladex.UiWizard;
+    using Localization = Dalladex.TaskWizards.Scan.Localization;
 
     #endregion Using Directives
 
