@@ -30,6 +30,19 @@ namespace Dalladex.UiLocalization
             return TranslationController.Instance().GetTranslatedString(text);
         }
 
+        /// <summary>
+        /// The same with one or two values, for callers that import this class with <c>using static</c>.
+        /// </summary>
+        public static string Translate(string text, string value)
+        {
+            return TranslationController.Instance().GetTranslatedString(text, value);
+        }
+
+        public static string Translate(string text, string value1, string value2)
+        {
+            return TranslationController.Instance().GetTranslatedString(text, value1, value2);
+        }
+
         public static void LocalizeForm(this Forms.Form form)
         {
             LocalizeControl(form);

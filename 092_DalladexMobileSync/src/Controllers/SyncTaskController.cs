@@ -85,7 +85,7 @@ namespace Dalladex.MobileSync.Controllers
 
             try
             {
-                _statusWindow.AppendLogTextBox(GetTextDescriptionOfTaskAction(ETaskActions.SyncStarted) + Environment.NewLine);
+                _statusWindow.AppendLogTextBox(GetTextDescriptionOfTaskAction(ETaskActions.TaskStarted) + Environment.NewLine);
 
                 // The lock is created before either branch and deleted in the finally block, so it
                 // is released even when it was not obtained or a task throws.
@@ -118,7 +118,7 @@ namespace Dalladex.MobileSync.Controllers
                         break;
                 }
 
-                _statusWindow.AppendLogTextBox(GetTextDescriptionOfTaskAction(ETaskActions.SyncCompleted) + Environment.NewLine);
+                _statusWindow.AppendLogTextBox(GetTextDescriptionOfTaskAction(ETaskActions.TaskCompleted) + Environment.NewLine);
 
                 // Runs only when no exception escaped; on an exception no result message is shown
                 // here and the caller's handler decides what happens.
@@ -248,7 +248,7 @@ namespace Dalladex.MobileSync.Controllers
 
         private void ResetDalladexProgressBar(bool taskCompleted)
         {
-            _statusWindow.SetPrimaryProgressBarLabel(taskCompleted ? GetTextDescriptionOfTaskAction(ETaskActions.SyncCompleted) : Translate("Overall Status"));
+            _statusWindow.SetPrimaryProgressBarLabel(taskCompleted ? GetTextDescriptionOfTaskAction(ETaskActions.TaskCompleted) : Translate("Overall Status"));
             _statusWindow.SetSecondaryProgressBarLabel("");
         }
 
@@ -262,19 +262,19 @@ namespace Dalladex.MobileSync.Controllers
             {
                 switch (action)
                 {
-                    case ETaskActions.SyncStarted:
+                    case ETaskActions.TaskStarted:
                         return Translate("Sync started...");
 
-                    case ETaskActions.ImportTaskStarted:
+                    case ETaskActions.ImportStarted:
                         return Translate("Import task started...");
 
-                    case ETaskActions.RetrieveDataFromDevice:
+                    case ETaskActions.RetrievingDataFromDevice:
                         return Translate("Retrieving mobile device data...");
 
-                    case ETaskActions.ImportingSyncLogForCardSource:
+                    case ETaskActions.ImportingLogEntries:
                         return Translate("Importing log entries for <ST>...", arguments[0]);
 
-                    case ETaskActions.ImportTaskCompleted:
+                    case ETaskActions.ImportDone:
                         // Counts are compared as strings, so "5" and "05" would count as a
                         // mismatch and report errors.
                         return (arguments[0] == arguments[1]) ? Translate("Import task completed successfully - imported <ST> of <ST> log entries.", arguments[0], arguments[1])
@@ -283,16 +283,16 @@ namespace Dalladex.MobileSync.Controllers
                     case ETaskActions.ImportFailed:
                         return Translate("Log import failed <NL>Error: <ST>", arguments[0]);
 
-                    case ETaskActions.ExportTaskStarted:
+                    case ETaskActions.ExportStarted:
                         return Translate("Export task started...");
 
                     case ETaskActions.ExportingRecords:
                         return Translate("Exporting <ST> records...", arguments[0]);
 
-                    case ETaskActions.UpdatingMobileDevice:
+                    case ETaskActions.UpdatingDevice:
                         return Translate("Updating mobile device...");
 
-                    case ETaskActions.ExportTaskCompleted:
+                    case ETaskActions.ExportDone:
                         return (arguments[0] == arguments[1]) ? Translate("Export task completed succesfully - exported <ST> of <ST> records.", arguments[0], arguments[1])
                             : Translate("Export task completed with ERRORS - exported <ST> of <ST> records.", arguments[0], arguments[1]);
 
@@ -302,31 +302,31 @@ namespace Dalladex.MobileSync.Controllers
                     case ETaskActions.ProcessingRecord:
                         return Translate("Processing Record <ST> of <ST>", arguments[0], arguments[1]);
 
-                    case ETaskActions.SyncCompleted:
+                    case ETaskActions.TaskCompleted:
                         return Translate("Sync completed.");
 
-                    case ETaskActions.Error:
+                    case ETaskActions.GeneralError:
                         return Translate("Error: <ST>", arguments[0]);
 
-                    case ETaskActions.ValidatingMobileDevice:
+                    case ETaskActions.ValidateDevice:
                         return Translate("Validating mobile device...");
 
-                    case ETaskActions.UpdatingSyncSettings:
+                    case ETaskActions.UpdateSyncSettingsStarted:
                         return Translate("Updating sync settings...");
 
-                    case ETaskActions.SavingSyncSettings:
+                    case ETaskActions.SavingSyncSettingsOnDevice:
                         return Translate("Saving sync settings on mobile device...");
 
                     case ETaskActions.UpdateSyncSettingsFinished:
                         return Translate("Update sync settings finished.");
 
-                    case ETaskActions.CancellingTask:
+                    case ETaskActions.CancelTask:
                         return Translate("Cancelling task...");
 
-                    case ETaskActions.CancelledImportTask:
+                    case ETaskActions.ImportCancelled:
                         return Translate("Import task cancelled.");
 
-                    case ETaskActions.CancelledExportTask:
+                    case ETaskActions.ExportCancelled:
                         return Translate("Export task cancelled.");
 
                     case ETaskActions.UpgradingDatabases:

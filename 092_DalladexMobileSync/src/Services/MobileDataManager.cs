@@ -271,7 +271,7 @@ namespace Dalladex.MobileSync.Services
                         {
                             if (IsTaskCancelled())
                             {
-                                OnSecondaryProgressBarEvent((int)totalRecordCount, i, ETaskActions.Cancel);
+                                OnSecondaryProgressBarEvent((int)totalRecordCount, i, ETaskActions.CancelTask);
                                 return ResultCodes.Cancelled;
                             }
 
@@ -280,7 +280,7 @@ namespace Dalladex.MobileSync.Services
                                 return ResultCodes.Failed;
                             }
 
-                            OnSecondaryProgressBarEvent((int)totalRecordCount, i, ETaskActions.ImportLogs,
+                            OnSecondaryProgressBarEvent((int)totalRecordCount, i, ETaskActions.ProcessingRecord,
                                                         i.ToString(CultureInfo.InvariantCulture),
                                                         totalRecordCount.ToString(CultureInfo.InvariantCulture));
 
@@ -292,7 +292,7 @@ namespace Dalladex.MobileSync.Services
                                 recordsTable = convertRecordDelegate(records.CurrentRow, recordsTable);
                                 var dataSet = recordsTable.CreateDataSet(tableSource);
                                 var insertDataRow = recordsTable.CreateNewRow(dataSet.Tables[0]);
-                                var insertCommand = recordsTable.CreateInsertCommand(tableSource, insertDataRow, useIdentity: true);
+                                var insertCommand = recordsTable.CreateInsertCommand(tableSource, insertDataRow, insertIdColumn: true);
                                 insertCommand.Connection = connection;
                                 insertCommand.Transaction = transaction;
 
@@ -317,7 +317,7 @@ namespace Dalladex.MobileSync.Services
                         }
                         catch (Exception ex)
                         {
-                            OnSecondaryProgressBarEvent((int)totalRecordCount, i, ETaskActions.ErrorExportingCard, ex.Message);
+                            OnSecondaryProgressBarEvent((int)totalRecordCount, i, ETaskActions.ExportRecordFailed, i.ToString(CultureInfo.InvariantCulture), ex.Message);
                         }
                     }
 
@@ -341,7 +341,7 @@ namespace Dalladex.MobileSync.Services
             // Success is returned in that case too.
             OnSecondaryProgressBarEvent((int)totalRecordCount,
                                         (int)totalRecordCount,
-                                        ETaskActions.ExportCardComplete,
+                                        ETaskActions.ExportDone,
                                         exportedRecordCount.ToString(CultureInfo.InvariantCulture),
                                         totalRecordCount.ToString(CultureInfo.InvariantCulture));
             return ResultCodes.Success;
@@ -562,7 +562,7 @@ namespace Dalladex.MobileSync.Services
             DeleteLogFilterRecords(localVeldaVioFileName, cardSourceId);
         }
 
-        private void DeleteLogPersonRecords(string localVeldaVioFileName, int cardSourceId)
+        internal void DeleteLogPersonRecords(string localVeldaVioFileName, int cardSourceId)
         {
             IMapsToTable logPersonTable = new LogPersonTable();
             var stringCollection = new List<string>() {"CardSourceID"};
@@ -618,7 +618,7 @@ namespace Dalladex.MobileSync.Services
                 {
                     throw new InvalidCastException(recordsTable.ToString());
                 }
-                recordsTable.Delete(database, useTransaction: true, propertyList: stringCollection);
+                recordsTable.Delete(database, null, null, matchColumns: stringCollection, exactMatch: true);
             }
             else
             {
@@ -651,7 +651,7 @@ namespace Dalladex.MobileSync.Services
                 mobileActivitySessionSyncItemTable.CardSourceId = syncLogForCardSourceId;
                 propertyList.Add("CardSourceId");
             }
-            return mobileActivitySessionSyncItemTable.ReadRecords(database, propertyList, submitChanges: true);
+            return mobileActivitySessionSyncItemTable.ReadRecords(database, propertyList, exactMatch: true);
         }
 
         private ResultCodes AddMobileLogPersonEntriesToVeldaVio(Collection<IMapsToTable> logPersonEntries, out long importedRecordCount, out long totalRecordCount,
@@ -665,7 +665,7 @@ namespace Dalladex.MobileSync.Services
 
             try
             {
-                OnSecondaryProgressBarEvent(Convert.ToInt32(totalRecordCount), recordsProcessed, ETaskActions.Begin);
+                OnSecondaryProgressBarEvent(Convert.ToInt32(totalRecordCount), recordsProcessed, ETaskActions.ImportStarted);
 
                 if (totalRecordCount > 0)
                 {
@@ -682,7 +682,7 @@ namespace Dalladex.MobileSync.Services
                         foreach (var logPersonEntry in logPersonEntries.Cast<LogPersonTable>())
                         {
                             recordsProcessed += 1;
-                            OnSecondaryProgressBarEvent((int)totalRecordCount, recordsProcessed, ETaskActions.ImportLogs,
+                            OnSecondaryProgressBarEvent((int)totalRecordCount, recordsProcessed, ETaskActions.ProcessingRecord,
                                                         recordsProcessed.ToString(CultureInfo.InvariantCulture), totalRecordCount.ToString(CultureInfo.InvariantCulture));
                             logPersonEntry.UserId = currentUserId;
                             ValidateLogEntryFlagId(logPersonTableSource, logPersonEntry);
@@ -695,7 +695,7 @@ namespace Dalladex.MobileSync.Services
 
                             if (IsTaskCancelled())
                             {
-                                OnSecondaryProgressBarEvent(Convert.ToInt32(totalRecordCount), recordsProcessed, ETaskActions.Cancel);
+                                OnSecondaryProgressBarEvent(Convert.ToInt32(totalRecordCount), recordsProcessed, ETaskActions.CancelTask);
                                 return ResultCodes.Cancelled;
                             }
                         }
@@ -716,7 +716,7 @@ namespace Dalladex.MobileSync.Services
             }
             finally
             {
-                OnSecondaryProgressBarEvent((int)totalRecordCount, (int)totalRecordCount, ETaskActions.ImportLogCompleted,
+                OnSecondaryProgressBarEvent((int)totalRecordCount, (int)totalRecordCount, ETaskActions.ImportDone,
                                             importedRecordCount.ToString(CultureInfo.InvariantCulture), totalRecordCount.ToString(CultureInfo.InvariantCulture));
             }
             return ResultCodes.Success;
@@ -736,7 +736,7 @@ namespace Dalladex.MobileSync.Services
 
             try
             {
-                OnSecondaryProgressBarEvent(Convert.ToInt32(totalRecordCount), recordsProcessed, ETaskActions.Begin);
+                OnSecondaryProgressBarEvent(Convert.ToInt32(totalRecordCount), recordsProcessed, ETaskActions.ImportStarted);
 
                 if (totalRecordCount > 0)
                 {
@@ -749,7 +749,7 @@ namespace Dalladex.MobileSync.Services
                         foreach (var entry in sessionSyncItemEntries.Cast<ActivitySessionSyncItemTable>())
                         {
                             recordsProcessed += 1;
-                            OnSecondaryProgressBarEvent((int)totalRecordCount, recordsProcessed, ETaskActions.ImportLogs,
+                            OnSecondaryProgressBarEvent((int)totalRecordCount, recordsProcessed, ETaskActions.ProcessingRecord,
                                                         recordsProcessed.ToString(CultureInfo.InvariantCulture),
                                                         totalRecordCount.ToString(CultureInfo.InvariantCulture));
 
@@ -771,7 +771,7 @@ namespace Dalladex.MobileSync.Services
 
                     if (IsTaskCancelled())
                     {
-                        OnSecondaryProgressBarEvent(Convert.ToInt32(totalRecordCount), recordsProcessed, ETaskActions.Cancel);
+                        OnSecondaryProgressBarEvent(Convert.ToInt32(totalRecordCount), recordsProcessed, ETaskActions.CancelTask);
                         return ResultCodes.Cancelled;
                     }
                 }
@@ -786,7 +786,7 @@ namespace Dalladex.MobileSync.Services
             }
             finally
             {
-                OnSecondaryProgressBarEvent((int)totalRecordCount, (int)totalRecordCount, ETaskActions.ImportLogCompleted,
+                OnSecondaryProgressBarEvent((int)totalRecordCount, (int)totalRecordCount, ETaskActions.ImportDone,
                                             importedRecordCount.ToString(CultureInfo.InvariantCulture), totalRecordCount.ToString(CultureInfo.InvariantCulture));
             }
 
@@ -808,13 +808,13 @@ namespace Dalladex.MobileSync.Services
                 // earlier in the batch are visible.
                 var existingRecord = new LogPersonTable {CardHolderId = ((LogPerson)logPersonTable).CardHolderId, CardSourceId = ((LogPerson)logPersonTable).CardSourceId, FlagId = 2};
                 var dataManager = VeldaVioDataManager.Instance();
-                bool recordExists = existingRecord.Read(tableSource, new List<string> {"CardHolderID", "CardSourceID", "FlagID"}, useTransaction: true,
+                bool recordExists = existingRecord.Read(tableSource, new List<string> {"CardHolderID", "CardSourceID", "FlagID"}, exactMatch: true,
                                                         connection: dataManager.Connection, transaction: dataManager.Transaction);
 
                 if (!recordExists)
                 {
                     existingRecord.FlagId = 3;
-                    recordExists = existingRecord.Read(tableSource, new List<string> {"CardHolderID", "CardSourceID", "FlagID"}, useTransaction: true,
+                    recordExists = existingRecord.Read(tableSource, new List<string> {"CardHolderID", "CardSourceID", "FlagID"}, exactMatch: true,
                                                        connection: dataManager.Connection, transaction: dataManager.Transaction);
                 }
 
@@ -833,11 +833,9 @@ namespace Dalladex.MobileSync.Services
 
                 existingRecord.FlagId = 1;
                 var stringCollection = new List<string>() {"ID"};
-                var propertyCollection = new List<KeyValuePair<string, object>>();
+                var propertyCollection = new List<KeyValuePair<string, object>> {new KeyValuePair<string, object>("FlagID", existingRecord.FlagId)};
                 var command = existingRecord.CreateUpdateCommand(tableSource, propertyCollection, stringCollection, true);
 
-                // An empty property list means the update command has nothing to set, so no
-                // statement is executed.
                 if (propertyCollection.Count == 0)
                 {
                     return;
@@ -923,7 +921,7 @@ namespace Dalladex.MobileSync.Services
             try
             {
                 LogAttendanceTable timePunchToBeSplit = null;
-                var existingLogEntries = new LogAttendanceTable {CardHolderId = ((LogPerson)logPersonEntry).CardHolderId, CardSourceId = ((LogPerson)logPersonEntry).CardSourceId}.ReadRecords(tableSource, new List<string> {"CardHolderID", "CardSourceID"});
+                var existingLogEntries = ReadLogAttendanceRecords(tableSource, new LogAttendanceTable {CardHolderId = ((LogPerson)logPersonEntry).CardHolderId, CardSourceId = ((LogPerson)logPersonEntry).CardSourceId});
 
                 if (isPersonLogActionCheckIn)
                 {
@@ -995,8 +993,9 @@ namespace Dalladex.MobileSync.Services
                     newLogDataAddedBeforeSplit.DateIn = null;
                 }
 
-                // The shortened punch is not written back here; only the new half is inserted, and
-                // the result of that insert is what the caller sees.
+                // The shortened punch is written back, then the other half is inserted; the result
+                // of that insert is what the caller sees.
+                UpdateLogAttendanceRecord(tableSource, timePunchToBeSplit);
                 return AddEntryToLogAttendance(tableSource, dataSet, newLogDataAddedBeforeSplit);
             }
             catch (Exception ex)
@@ -1015,7 +1014,7 @@ namespace Dalladex.MobileSync.Services
             {
                 LogAttendanceTable incompleteAttendanceLog = null;
                 var referenceData = new LogAttendanceTable {CardHolderId = ((LogPerson)logPersonEntry).CardHolderId, CardSourceId = ((LogPerson)logPersonEntry).CardSourceId};
-                var existingLogEntries = referenceData.ReadRecords(tableSource, new List<string> {"CardHolderID", "CardSourceID"});
+                var existingLogEntries = ReadLogAttendanceRecords(tableSource, referenceData);
                 var personLogDateOfEvent = Convert.ToDateTime(logPersonEntry.DateOfEvent);
 
                 if (isPersonLogActionCheckIn)
@@ -1025,7 +1024,7 @@ namespace Dalladex.MobileSync.Services
                     var dateOutLimit = personLogDateOfEvent.AddDays(7);
                     foreach (var record in existingLogEntries.Cast<LogAttendanceTable>().OrderBy(
                         record => record.DateOut).Where(
-                            record => record.DateIn != null && record.DateOut != null &&
+                            record => record.DateIn == null && record.DateOut != null &&
                                       record.DateOut > logPersonEntry.DateOfEvent &&
                                       record.DateOut < dateOutLimit))
                     {
@@ -1038,11 +1037,11 @@ namespace Dalladex.MobileSync.Services
                     // For check-outs the window looks back seven days from the event, with
                     // candidates ordered by DateIn.
                     var dateInLimit = personLogDateOfEvent.AddDays(-7);
-                    foreach (var record in existingLogEntries.Cast<LogAttendanceTable>().OrderBy(
+                    foreach (var record in existingLogEntries.Cast<LogAttendanceTable>().OrderByDescending(
                         record => record.DateIn).Where(
-                            record => record.DateIn != null && record.DateOut != null &&
-                                      record.DateOut < logPersonEntry.DateOfEvent &&
-                                      record.DateOut > dateInLimit))
+                            record => record.DateIn != null && record.DateOut == null &&
+                                      record.DateIn < logPersonEntry.DateOfEvent &&
+                                      record.DateIn > dateInLimit))
                     {
                         incompleteAttendanceLog = record;
                         break;
@@ -1079,7 +1078,7 @@ namespace Dalladex.MobileSync.Services
 
                 // Success means at least one row changed; zero rows falls through so the caller
                 // goes on to create a new record.
-                return incompleteAttendanceLog.Update(tableSource) > 0;
+                return UpdateLogAttendanceRecord(tableSource, incompleteAttendanceLog) > 0;
             }
             catch (Exception ex)
             {
@@ -1491,6 +1490,38 @@ namespace Dalladex.MobileSync.Services
             return hoursWorked;
         }
 
+        /// <summary>
+        /// The card holder's attendance records, read on the import's connection and transaction,
+        /// so that the records added earlier in the same import are among them.
+        /// </summary>
+        private static Collection<IMapsToTable> ReadLogAttendanceRecords(TableSource tableSource, LogAttendanceTable referenceData)
+        {
+            var dataManager = VeldaVioDataManager.Instance();
+            tableSource.IgnoreParameterDbType = true;
+            var command = referenceData.CreateSelectCommand(tableSource, new List<string> {"CardHolderID", "CardSourceID"}, true, null);
+            command.Connection = dataManager.Connection;
+            command.Transaction = dataManager.Transaction;
+            return referenceData.ReadRecords(dataManager.Database, command);
+        }
+
+        /// <summary>
+        /// Writes the record's times and hours on the import's connection and transaction.
+        /// </summary>
+        private static int UpdateLogAttendanceRecord(TableSource tableSource, LogAttendanceTable logAttendanceEntry)
+        {
+            var dataManager = VeldaVioDataManager.Instance();
+            var propertyCollection = new List<KeyValuePair<string, object>>
+            {
+                new KeyValuePair<string, object>("DateIn", logAttendanceEntry.DateIn),
+                new KeyValuePair<string, object>("DateOut", logAttendanceEntry.DateOut),
+                new KeyValuePair<string, object>("HoursWorked", logAttendanceEntry.HoursWorked)
+            };
+            var command = logAttendanceEntry.CreateUpdateCommand(tableSource, propertyCollection, new List<string> {"ID"}, true);
+            command.Connection = dataManager.Connection;
+            command.Transaction = dataManager.Transaction;
+            return logAttendanceEntry.Update(tableSource, command);
+        }
+
         private bool AddEntryToLogPerson(TableSource tableSource, DataSet dataSet, LogPersonTable logPersonTable)
         {
             try
@@ -1559,7 +1590,7 @@ namespace Dalladex.MobileSync.Services
             }
 
             // Every photo is resized to fit within 440×200 before it is stored.
-            return image.ResizeImage(MaxPhotoWidth, MaxPhotoHeight);
+            return image.ResizeImage(MaxPhotoHeight, MaxPhotoWidth);
         }
 
         private static string ResolveStoredPath(string storedPath, DataRow row)

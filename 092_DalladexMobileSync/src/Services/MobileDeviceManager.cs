@@ -104,7 +104,7 @@ namespace Dalladex.MobileSync.Services
 		{
 		    try
 		    {
-		        Core.Product currentProduct = Features.Instance().Product;
+		        SyneRa.Product currentProduct = Features.Instance().Product;
 
 		        // Every product other than AssetTrackMobile uses the ScanStationMobile folder on
 		        // the device.

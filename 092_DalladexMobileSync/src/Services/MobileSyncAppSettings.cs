@@ -12,7 +12,7 @@ namespace Dalladex.MobileSync.Services {
         /// Public constants are copied into the assemblies that reference them, so those assemblies
         /// must be rebuilt after a change.
         /// </summary>
-        public const string DeviceVeldaVioDatabaseName = "mobile-dalladex-server.sqlite";
+        public const string DeviceVeldaVioDatabaseName = "mobile-veldavio.sqlite";
         public const string DeviceCustomerDatabaseName = "mobile-customer.sqlite";
     } // end class MobileSyncAppSettings
 } // end namespace Dalladex.MobileSync.Services

@@ -422,6 +422,29 @@ namespace Dalladex.MobileSync.Services
         }
 
         /// <summary>
+        /// Marks the card source for removal; it leaves the card source list when the sync info is
+        /// next written.
+        /// </summary>
+        /// <param name="cardSourceId">
+        /// The card source id.
+        /// </param>
+        /// <returns>
+        /// True, if any removal is pending.
+        /// </returns>
+        public bool RemoveCardSource(int cardSourceId)
+        {
+            foreach (var cs in this.CardSourceList)
+            {
+                if (cs.Id == cardSourceId)
+                {
+                    this._deleteCardSourceList.Add(cs);
+                }
+            }
+
+            return this._deleteCardSourceList.Count > 0;
+        }
+
+        /// <summary>
         /// Copies the sync info file from the mobile device to a temporary local file, reads it and deletes the local file.
         /// </summary>
         /// <returns>
