@@ -41,7 +41,7 @@ namespace Dalladex.Barcode.Symbologies1D
 		// Defines the following corresponding patterns, patterns are defined such as: "NNNWW" represents "00011" where N is a narrow bar or space denotated by "0",
 		// and W is a wide bar or space denotated by "1".
 		// For more information, please refer to the http://en.wikipedia.org/wiki/Interleaved_2_of_5 website.
-		private static readonly string[] NwPatterns =
+		protected static readonly string[] NwPatterns =
 		{
 			"NNWWN", "WNNNW", "NWNNW", "WWNNN", "NNWNW", "WNWNN", "NWWNN", "NNNWW", "WNNWN", "NWNWN"
 		};
