@@ -2,6 +2,8 @@
 
 using System;
 using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Windows.Forms;
 
 #endregion
@@ -21,6 +23,7 @@ namespace Dalladex.NdaRtfConverter
 
         public static bool GenerateRtfFile(string rtfText, string signatureFileName, string outputFileName) {
             RichTextBox box = new RichTextBox();
+            string picture = string.Empty;
 
             box.Rtf = rtfText;
             
@@ -28,36 +31,26 @@ namespace Dalladex.NdaRtfConverter
             if (!string.IsNullOrEmpty(signatureFileName)) {
                 try
                 {
-                    // Any failure in loading or pasting the image is swallowed, so the file is
+                    // Any failure in loading or writing the image is swallowed, so the file is
                     // still written without the signature.
                     Image image1 = Image.FromFile(signatureFileName);
 
                     box.AppendText(Environment.NewLine);
 
-                    // Move the selection start to the end.
-                    box.SelectionStart = box.Rtf.Length;
-
-                    // Copy the bitmap and paste it into the RichTextBox.
-                    IDataObject iData = Clipboard.GetDataObject();
-                    // The clipboard is the only route used here to paste an image into the box, so
-                    // the user's data is saved first and restored after.
-                    Clipboard.Clear();
-                    Clipboard.SetImage(image1);
-                    box.Paste();
-
-                    // Put any original data back in the Clipboard.
-                    Clipboard.Clear();
-                    if (iData != null)
-                    {
-                        Clipboard.SetDataObject(iData);
-                    }
+                    // The image goes in as an RTF picture (PNG, its size in pixels) written here, as
+                    // the box pastes none under Mono.
+                    MemoryStream png = new MemoryStream();
+                    image1.Save(png, ImageFormat.Png);
+                    picture = string.Format(@"{{\pict\pngblip\picw{0}\pich{1} {2}}}", image1.Width, image1.Height, BitConverter.ToString(png.ToArray()).Replace("-", ""));
                 } catch (Exception) {
                     
                 }
             }
 
-            // Save errors are not caught and reach the COM caller as an exception.
-            box.SaveFile(outputFileName);
+            // Save errors are not caught and reach the COM caller as an exception. The picture
+            // goes after the text, inside the document's closing brace.
+            string rtf = box.Rtf;
+            File.WriteAllText(outputFileName, rtf.Insert(rtf.LastIndexOf('}'), picture));
 
             return true;
         }

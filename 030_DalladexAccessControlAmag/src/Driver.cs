@@ -21,19 +21,22 @@ namespace Dalladex.AccessControl.Amag
     internal class Driver
     {
         private  SqlConnection _connection = new SqlConnection();
+        // The connection string that _connection was opened with.
+        private string _connectionPath;
         private SqlConnection GetConnection
             //
             // gets the database connection and open it if not open, 
             // if the connection was not able to open the active connection is set to null
             //
         {
-            // A closed or broken connection is replaced on first use; on failure the result code
-            // is set and null is returned, so the SqlCommand built from it fails when executed.
+            // A closed or broken connection, or one opened for other settings, is replaced on first
+            // use; on failure the result code is set and null is returned, so the SqlCommand built
+            // from it fails when executed.
             get
             {
                 //if we don't have a connection or the state of the connection is not open then open
                 //try to get the connection
-                if (_connection == null || _connection.State != System.Data.ConnectionState.Open)
+                if (_connection == null || _connection.State != System.Data.ConnectionState.Open || _connectionPath != AmagConnectionPath)
                 {
                     //open the connection
                     var returnCodeFromConnect = Connect();
@@ -65,24 +68,7 @@ namespace Dalladex.AccessControl.Amag
                 {
                     //setup database connection
                     _connection = new SqlConnection();
-                    // The import database name is fixed; only the server and credentials come from
-                    // settings.
-                    string amagConnectionPath = "Data Source=" + DriverManager.Instance.Settings.ConnectionSettings.ServerName + ";Initial Catalog=multiMAXImport;";
-                    if (DriverManager.Instance.Settings.ConnectionSettings.UseCurrentUserCredentials)
-                    {
-                        //open database connection to specified database
-                        //using current logged in user credentials
-                        amagConnectionPath += "Integrated Security=SSPI";
-                    }
-                    else
-                    {
-                        //open database connection to specified database
-                        amagConnectionPath += "UID=" + DriverManager.Instance.Settings.ConnectionSettings.UserName +
-                            ";PWD=" + DriverManager.Instance.Settings.ConnectionSettings.Password;
-                    }
-
-
-                    _connection.ConnectionString = amagConnectionPath;
+                    _connection.ConnectionString = _connectionPath = AmagConnectionPath;
 
                     // Open failures map to result codes in the catch blocks below, unless
                     // HandleException asks for a rethrow.
@@ -120,6 +106,28 @@ namespace Dalladex.AccessControl.Amag
                 }
 
                 return AcsCommandResultCodes.Success;
+            }
+        }
+        private static string AmagConnectionPath
+        {
+            get
+            {
+                // The import database name is fixed; only the server and credentials come from
+                // settings.
+                string amagConnectionPath = "Data Source=" + DriverManager.Instance.Settings.ConnectionSettings.ServerName + ";Initial Catalog=multiMAXImport;";
+                if (DriverManager.Instance.Settings.ConnectionSettings.UseCurrentUserCredentials)
+                {
+                    //open database connection to specified database
+                    //using current logged in user credentials
+                    amagConnectionPath += "Integrated Security=SSPI";
+                }
+                else
+                {
+                    //open database connection to specified database
+                    amagConnectionPath += "UID=" + DriverManager.Instance.Settings.ConnectionSettings.UserName +
+                        ";PWD=" + DriverManager.Instance.Settings.ConnectionSettings.Password;
+                }
+                return amagConnectionPath;
             }
         }
 		public List<DalladexKeyValuePair<string, string>> GetAmagCardTypes()

@@ -122,6 +122,10 @@ namespace Dalladex.Database
                             case DalladexCompareMethod.EndsWith:
                             case DalladexCompareMethod.NotEndsWith:
                                 return (String.Format("'%{0}'", FilterHelper.RefineTokenForSqlExpression(Value.ToString(), true)));
+                            case DalladexCompareMethod.Equal when ColumnValueType == JdoColumnValueType.String:
+                            case DalladexCompareMethod.NotEqual when ColumnValueType == JdoColumnValueType.String:
+                            case DalladexCompareMethod.Like when ColumnValueType == JdoColumnValueType.String:
+                            case DalladexCompareMethod.NotLike when ColumnValueType == JdoColumnValueType.String:
                             case DalladexCompareMethod.Matches:
                             case DalladexCompareMethod.NotMatches:
                                 return (String.Format("'{0}'", FilterHelper.RefineTokenForSqlExpression(Value.ToString(), false)));

@@ -1,8 +1,10 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
@@ -11,30 +13,84 @@ namespace Dalladex.Desktop
 {
     /// <summary>
     /// The host's part for the COM-visible classes, as its late-bound calls did:
-    /// <c>&lt;ProgId or full class name&gt; [&lt;Method&gt; [args...]]...</c> creates the class, calls each method with the
-    /// arguments that follow converted to its parameter types, prints what it returns and its out and ref values,
-    /// and shows a control or form in a window. Errors are printed and give exit code 1.
+    /// <c>&lt;ProgId or full class name&gt; [&lt;Method&gt; [args...]]... [+ &lt;class or @N&gt; [&lt;Method&gt; [args...]]...]...</c>
+    /// creates each class, calls each method with the arguments that follow converted to its parameter types (@N: the
+    /// run's Nth object), prints what it returns and its out and ref values, prints each event that the run's objects
+    /// raise, and shows a control or form in a window. Errors are printed and give exit code 1.
     /// </summary>
     internal static class ComHost
     {
         private const BindingFlags PublicMethods = BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
 
+        /// <summary>
+        /// The objects of the run, @1 first: each one created and each one that a call or an event handed back. Each
+        /// lives to the end of the run, so what one call sets up holds for the next.
+        /// </summary>
+        private static List<object> _objects;
+
         public static int Run(string[] args)
         {
-            var type = FindType(args[0]);
-            if (type == null)
+            _objects = new List<object>();
+            for (var start = 0; start < args.Length;)
             {
-                return Fail("Unknown class: " + args[0]);
+                var end = Array.IndexOf(args, "+", start);
+                end = end < 0 ? args.Length : end;
+                var exitCode = RunPart(args.Skip(start).Take(end - start).ToArray());
+                if (exitCode != 0)
+                {
+                    return exitCode;
+                }
+                start = end + 1;
             }
+
+            // A control or form shows in a window that stays open until it is closed, as on a VB6 form.
+            var forms = _objects.ToArray().OfType<Control>().Where(control => control.Parent == null)
+                .Select(control => control as Form ?? new Form { Text = control.GetType().FullName, ClientSize = control.Size, Controls = { control } }).ToList();
+            var open = forms.Count;
+            foreach (var form in forms)
+            {
+                form.FormClosed += (sender, e) => { if (--open == 0) Application.ExitThread(); };
+                form.Show();
+            }
+            if (open > 0)
+            {
+                Application.Run();
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// One part of the run: a class to create, or an object of the run (@N), and the methods to call on it.
+        /// </summary>
+        private static int RunPart(string[] args)
+        {
             object instance;
-            try
+            if (args[0].StartsWith("@"))
             {
-                instance = Activator.CreateInstance(type);
+                instance = FindObject(args[0]);
+                if (instance == null)
+                {
+                    return Fail("Unknown object: " + args[0]);
+                }
             }
-            catch (Exception ex)
+            else
             {
-                return Fail("Unable to create " + type.FullName + ": " + (ex.InnerException ?? ex).Message);
+                var created = FindType(args[0]);
+                if (created == null)
+                {
+                    return Fail("Unknown class: " + args[0]);
+                }
+                try
+                {
+                    instance = Activator.CreateInstance(created);
+                }
+                catch (Exception ex)
+                {
+                    return Fail("Unable to create " + created.FullName + ": " + (ex.InnerException ?? ex).Message);
+                }
+                Number(instance);
             }
+            var type = instance.GetType();
 
             for (var i = 1; i < args.Length;)
             {
@@ -54,42 +110,28 @@ namespace Dalladex.Desktop
                 var parameters = method.GetParameters();
                 var values = new object[parameters.Length];
                 i++;
+                object result;
                 try
                 {
                     foreach (var parameter in InputParameters(method))
                     {
                         values[parameter.Position] = ConvertArgument(args[i++], parameter.ParameterType);
                     }
+                    result = method.Invoke(method.IsStatic ? null : instance, values);
                 }
                 catch (Exception ex)
                 {
+                    // Mono hands some exceptions of the called method on without a TargetInvocationException.
                     return Fail(name + ": " + (ex.InnerException ?? ex).Message);
-                }
-
-                object result;
-                try
-                {
-                    result = method.Invoke(method.IsStatic ? null : instance, values);
-                }
-                catch (TargetInvocationException ex)
-                {
-                    return Fail(name + ": " + ex.InnerException.Message);
                 }
                 if (method.ReturnType != typeof(void))
                 {
-                    Console.WriteLine(result);
+                    Print(string.Empty, result);
                 }
                 foreach (var parameter in parameters.Where(p => p.ParameterType.IsByRef))
                 {
-                    Console.WriteLine(parameter.Name + "=" + values[parameter.Position]);
+                    Print(parameter.Name + "=", values[parameter.Position]);
                 }
-            }
-
-            var control = instance as Control;
-            if (control != null)
-            {
-                var form = control as Form ?? new Form { Text = type.FullName, ClientSize = control.Size, Controls = { control } };
-                form.ShowDialog();
             }
             return 0;
         }
@@ -155,11 +197,107 @@ namespace Dalladex.Desktop
             {
                 type = type.GetElementType();
             }
+            // An object of the run where the parameter takes an object.
+            if (argument.StartsWith("@") && !type.IsValueType && type != typeof(string) && !type.IsArray)
+            {
+                return FindObject(argument) ?? throw new ArgumentException("Unknown object: " + argument);
+            }
             if (type == typeof(string) || type == typeof(object))
             {
                 return argument;
             }
-            return TypeDescriptor.GetConverter(type).ConvertFromInvariantString(argument);
+            if (type == typeof(byte[]))
+            {
+                return Convert.FromBase64String(argument);
+            }
+            return TypeDescriptor.GetConverter(type).ConvertFromInvariantString(argument) ?? throw new ArgumentException("Cannot convert " + argument + " to " + type.FullName);
+        }
+
+        private static object FindObject(string name)
+        {
+            int number;
+            return int.TryParse(name.Substring(1), out number) ? _objects.ElementAtOrDefault(number - 1) : null;
+        }
+
+        /// <summary>
+        /// The number of an object of the run; an object new to the run is numbered next and its events are handled.
+        /// </summary>
+        private static int Number(object value)
+        {
+            if (!_objects.Contains(value))
+            {
+                _objects.Add(value);
+                HandleEvents(value);
+            }
+            return _objects.IndexOf(value) + 1;
+        }
+
+        /// <summary>
+        /// Handles each public event of the object, whatever its delegate type, with a handler that prints it (Raised).
+        /// </summary>
+        private static void HandleEvents(object target)
+        {
+            foreach (var info in target.GetType().GetEvents(BindingFlags.Public | BindingFlags.Instance))
+            {
+                var invoke = info.EventHandlerType.GetMethod("Invoke");
+                var parameters = invoke.GetParameters().Select(p => Expression.Parameter(p.ParameterType, p.Name)).ToList();
+                var raised = Expression.Call(typeof(ComHost).GetMethod(nameof(Raised), BindingFlags.NonPublic | BindingFlags.Static), Expression.Constant(info.Name),
+                    Expression.Constant(invoke.GetParameters()), Expression.NewArrayInit(typeof(object), parameters.Select(p => Expression.Convert(p, typeof(object)))));
+                info.AddEventHandler(target, Expression.Lambda(info.EventHandlerType, Expression.Block(raised, Expression.Default(invoke.ReturnType)), parameters).Compile());
+            }
+        }
+
+        /// <summary>
+        /// An event of an object of the run: its name, then its arguments as a call's values print.
+        /// </summary>
+        private static void Raised(string name, ParameterInfo[] parameters, object[] arguments)
+        {
+            lock (_objects)
+            {
+                Console.WriteLine(name);
+                for (var i = 0; i < arguments.Length; i++)
+                {
+                    Print(parameters[i].Name + "=", arguments[i]);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A value as the host prints it. An object (not a string, number, enum, bool or list) prints as @N, and when it
+        /// is new to the run, its public properties follow, name=value a line.
+        /// </summary>
+        private static void Print(string label, object value)
+        {
+            if (value == null || value is string || value is IEnumerable || value.GetType().IsValueType)
+            {
+                Console.WriteLine(label + Text(value));
+                return;
+            }
+            var isNew = !_objects.Contains(value);
+            Console.WriteLine(label + "@" + Number(value));
+            foreach (var property in value.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => isNew && p.GetGetMethod() != null && p.GetIndexParameters().Length == 0))
+            {
+                string text;
+                try
+                {
+                    text = Text(property.GetValue(value));
+                }
+                catch (Exception ex)
+                {
+                    text = (ex.InnerException ?? ex).Message;
+                }
+                Console.WriteLine(property.Name + "=" + text);
+            }
+        }
+
+        /// <summary>
+        /// A list (not a string) one item a line, bytes as Base64.
+        /// </summary>
+        private static string Text(object value)
+        {
+            var items = value as IEnumerable;
+            return value is byte[] bytes ? Convert.ToBase64String(bytes) :
+                   items != null && !(value is string) ? string.Join(Environment.NewLine, items.Cast<object>()) : Convert.ToString(value);
         }
 
         private static int Fail(string message)

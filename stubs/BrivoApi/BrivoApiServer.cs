@@ -57,9 +57,9 @@ namespace BrivoApi
         /// <summary>Method names of the calls received, in order.</summary>
         public List<string> Calls { get; } = new List<string>();
 
-        public void Start()
+        public void Start(int port = 0)
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
+            var probe = new TcpListener(IPAddress.Loopback, port);
             probe.Start();
             Port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();

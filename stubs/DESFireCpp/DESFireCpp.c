@@ -1,17 +1,26 @@
 /* Stands in for DESFireCpp.dll (the native MIFARE DESFire library behind 067 DESFire.cs) on Linux: each DF call is
  * sent to the card as its DESFire native command wrapped in an ISO 7816-4 APDU (90 cmd 00 00 Lc data 00, additional
- * frames 90 AF) through pcsc-lite on the card handle given to DFCreateHANDLE, in plain communication mode (no secure
- * messaging: Authenticate sends the first step only and fails when the card asks for the cryptogram). It returns the
- * card's DESFire status (91 xx: xx), else the ISO status word, else the PC/SC error. Built by .ci/run as
- * /usr/local/lib/libDESFireCpp.so; Dalladex.Encoder.Devices.dll.config maps DESFireCpp.dll to it. */
+ * frames 90 AF) through pcsc-lite on the card handle given to DFCreateHANDLE. Authenticate is the legacy mutual
+ * authentication (0A) with a 16-byte DES/2K3DES key; ChangeKey, ChangeKeySettings and ChangeFileSettings2 (when
+ * CommEncrypted) encipher their data with its session key (DESFireCrypto.h); file data go in plain communication mode
+ * (no MAC or enciphering, whatever CommMode says). It returns the card's DESFire status (91 xx: xx), else the ISO
+ * status word, else the PC/SC error. Built by .ci/run as /usr/local/lib/libDESFireCpp.so;
+ * Dalladex.Encoder.Devices.dll.config maps DESFireCpp.dll to it. */
 #include <stdlib.h>
 #include <string.h>
+#include <openssl/rand.h>
 #include <winscard.h>
+#include "DESFireCrypto.h"
 
 typedef unsigned char BYTE8;
 typedef unsigned int U32;
 
-typedef struct { SCARDHANDLE card; } DESFIRE;
+typedef struct
+{
+	SCARDHANDLE card;
+	int key; /* the key authenticated, -1 none */
+	unsigned char session[16];
+} DESFIRE;
 
 typedef struct
 {
@@ -148,11 +157,23 @@ static U32 Simple(DESFIRE *h, BYTE8 command, const BYTE8 *data, size_t length)
 	return Frame(h, command, data, length, NULL, NULL);
 }
 
+/* Sends a command whose data after the header bytes go enciphered with the session key: the plain bytes and their
+ * CRCs, padded with zeros to whole blocks */
+static U32 Enciphered(DESFIRE *h, BYTE8 command, BYTE8 *data, size_t header, size_t length)
+{
+	length = (length + 7) / 8 * 8;
+	Chain(h->session, data + header, length, 0, 1);
+	return Simple(h, command, data, header + length);
+}
+
 DESFIRE *DFCreateHANDLE(SCARDHANDLE hCard)
 {
 	DESFIRE *h = calloc(1, sizeof *h);
 	if (h)
+	{
 		h->card = hCard;
+		h->key = -1;
+	}
 	return h;
 }
 
@@ -161,17 +182,39 @@ void DFDeleteHANDLE(DESFIRE *h)
 	free(h);
 }
 
+/* The card sends RndB enciphered, takes RndA and RndB' and answers RndA' if the key is its own */
 U32 DFAuthenticate(DESFIRE *h, BYTE8 KeyNumber, const BYTE8 *AccessKey)
 {
-	BYTE8 challenge[16];
-	size_t length = sizeof challenge;
-	U32 status = Frame(h, 0x0A, &KeyNumber, 1, challenge, &length);
-	return status == ADDITIONAL_FRAME ? AUTHENTICATION_ERROR : status;
+	BYTE8 rndA[8], rndB[8], token[16];
+	size_t length = sizeof rndB;
+	U32 status = Frame(h, 0x0A, &KeyNumber, 1, rndB, &length);
+
+	h->key = -1;
+	if (status != ADDITIONAL_FRAME)
+		return status;
+	Chain(AccessKey, rndB, 8, 0, 0);
+	RAND_bytes(rndA, 8);
+	memcpy(token, rndA, 8);
+	Rotate(token + 8, rndB);
+	Chain(AccessKey, token, 16, 0, 1);
+	length = 8;
+	status = Frame(h, ADDITIONAL_FRAME, token, 16, token, &length);
+	if (status != OK)
+		return status;
+	Chain(AccessKey, token, 8, 0, 0);
+	Rotate(token + 8, rndA);
+	if (memcmp(token, token + 8, 8) != 0)
+		return AUTHENTICATION_ERROR;
+	SessionKey(AccessKey, rndA, rndB, h->session);
+	h->key = KeyNumber;
+	return OK;
 }
 
 U32 DFChangeKeySettings(DESFIRE *h, BYTE8 NewKeySettings)
 {
-	return Simple(h, 0x54, &NewKeySettings, 1);
+	BYTE8 data[8] = { NewKeySettings };
+	Crc(data, 1, data + 1);
+	return Enciphered(h, 0x54, data, 0, 3);
 }
 
 U32 DFGetKeySettings(DESFIRE *h, BYTE8 *KeySettings, BYTE8 *NKeys)
@@ -184,9 +227,21 @@ U32 DFGetKeySettings(DESFIRE *h, BYTE8 *KeySettings, BYTE8 *NKeys)
 	return status;
 }
 
+/* The new key and its CRC; for another key than the authenticated one the new key XOR the previous one (PrevKey, else
+ * zeros), its CRC and the new key's CRC */
 U32 DFChangeKey(DESFIRE *h, BYTE8 KeyNumber, const BYTE8 *NewKey, const BYTE8 *PrevKey)
 {
-	return Command(h, 0xC4, &KeyNumber, 1, NewKey, NewKey ? 16 : 0, NULL, NULL);
+	BYTE8 data[1 + 24] = { KeyNumber };
+	int i, other = KeyNumber != h->key;
+
+	if (!NewKey)
+		return Simple(h, 0xC4, data, 1);
+	for (i = 0; i < 16; i++)
+		data[1 + i] = NewKey[i] ^ (other && PrevKey ? PrevKey[i] : 0);
+	Crc(data + 1, 16, data + 17);
+	if (other)
+		Crc(NewKey, 16, data + 19);
+	return Enciphered(h, 0xC4, data, 1, other ? 20 : 18);
 }
 
 U32 DFGetKeyVersion(DESFIRE *h, BYTE8 KeyNumber, BYTE8 *KeyVersion)
@@ -225,6 +280,7 @@ U32 DFGetApplicationIDs(DESFIRE *h, BYTE8 MaxApplicationIDs, U32 *ApplicationIDs
 U32 DFSelectApplication(DESFIRE *h, U32 ApplicationID)
 {
 	BYTE8 data[3];
+	h->key = -1;
 	return Simple(h, 0x5A, data, Le(data, ApplicationID, 3));
 }
 
@@ -291,7 +347,12 @@ U32 DFChangeFileSettings(DESFIRE *h, BYTE8 FileID, BYTE8 NewCommMode, unsigned s
 U32 DFChangeFileSettings2(DESFIRE *h, BYTE8 FileID, BYTE8 CommEncrypted, BYTE8 NewCommMode,
 	unsigned short NewAccessRights)
 {
-	return DFChangeFileSettings(h, FileID, NewCommMode, NewAccessRights);
+	BYTE8 data[1 + 8] = { FileID, NewCommMode };
+	if (!CommEncrypted)
+		return DFChangeFileSettings(h, FileID, NewCommMode, NewAccessRights);
+	Le(data + 2, NewAccessRights, 2);
+	Crc(data + 1, 3, data + 4);
+	return Enciphered(h, 0x5F, data, 1, 5);
 }
 
 static U32 CreateDataFile(DESFIRE *h, BYTE8 command, BYTE8 FileID, BYTE8 CommMode, unsigned short AccessRights,

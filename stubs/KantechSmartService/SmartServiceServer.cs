@@ -57,9 +57,9 @@ namespace KantechSmartService
             get { lock (_lock) { return _sessions.Count; } }
         }
 
-        public void Start()
+        public void Start(int port = 0)
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
+            var probe = new TcpListener(IPAddress.Loopback, port);
             probe.Start();
             Port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();

@@ -2,7 +2,8 @@
  * that answers the PC/SC storage-card APDUs (PC/SC part 3: FF CA get UID, FF 82 load key, FF 86 general
  * authenticate, FF B0 read binary, FF D6 update binary) and the ATR attribute on a card image file of 64 blocks of
  * 16 bytes, named by DEVICENAME image:<file> in reader.conf. The card is in the reader while that file exists; the
- * file is read for every APDU and written back on update. */
+ * file is read for every APDU and written back on update. A card file that begins with "DESFire" holds a MIFARE
+ * DESFire card instead (desfire.c). */
 #include <stdio.h>
 #include <string.h>
 #include <ifdhandler.h>
@@ -18,6 +19,11 @@ static char ImagePath[FILENAME_MAX];
 static UCHAR ReaderKeys[2][6];
 static int KeyLoaded[2];
 static int AuthenticatedSector = -1;
+
+int DesfireLoad(const char *path);
+void DesfireReset(void);
+DWORD Desfire(UCHAR ins, const UCHAR *data, DWORD lc, PUCHAR rx);
+extern const UCHAR DesfireAtr[6];
 
 static int ReadImage(UCHAR *image)
 {
@@ -52,6 +58,8 @@ static DWORD Process(const UCHAR *apdu, DWORD length, PUCHAR rx)
 
 	if (length < 5 + lc)
 		return Status(rx, 0, 0x67, 0x00);
+	if (DesfireLoad(ImagePath))
+		return apdu[0] == 0x90 ? Desfire(apdu[1], data, lc, rx) : Status(rx, 0, 0x6E, 0x00);
 	if (apdu[0] != 0xFF)
 		return Status(rx, 0, 0x6E, 0x00);
 	if (!ReadImage(image))
@@ -115,6 +123,14 @@ static DWORD Process(const UCHAR *apdu, DWORD length, PUCHAR rx)
 	}
 }
 
+/* Puts the ATR of the card in the reader and returns its length */
+static DWORD PutAtr(PUCHAR atr)
+{
+	int desfire = DesfireLoad(ImagePath);
+	memcpy(atr, desfire ? DesfireAtr : CardAtr, desfire ? sizeof DesfireAtr : sizeof CardAtr);
+	return desfire ? sizeof DesfireAtr : sizeof CardAtr;
+}
+
 RESPONSECODE IFDHCreateChannelByName(DWORD Lun, LPSTR DeviceName)
 {
 	snprintf(ImagePath, sizeof ImagePath, "%s", strchr(DeviceName, ':') ? strchr(DeviceName, ':') + 1 : DeviceName);
@@ -141,8 +157,7 @@ RESPONSECODE IFDHGetCapabilities(DWORD Lun, DWORD Tag, PDWORD Length, PUCHAR Val
 			return IFD_ICC_NOT_PRESENT;
 		if (*Length < sizeof CardAtr)
 			return IFD_ERROR_INSUFFICIENT_BUFFER;
-		memcpy(Value, CardAtr, sizeof CardAtr);
-		*Length = sizeof CardAtr;
+		*Length = PutAtr(Value);
 		return IFD_SUCCESS;
 	case TAG_IFD_SLOTS_NUMBER:
 	case TAG_IFD_SIMULTANEOUS_ACCESS:
@@ -167,6 +182,7 @@ RESPONSECODE IFDHSetProtocolParameters(DWORD Lun, DWORD Protocol, UCHAR Flags, U
 RESPONSECODE IFDHPowerICC(DWORD Lun, DWORD Action, PUCHAR Atr, PDWORD AtrLength)
 {
 	AuthenticatedSector = -1;
+	DesfireReset();
 	if (Action == IFD_POWER_DOWN)
 	{
 		*AtrLength = 0;
@@ -174,8 +190,7 @@ RESPONSECODE IFDHPowerICC(DWORD Lun, DWORD Action, PUCHAR Atr, PDWORD AtrLength)
 	}
 	if (IFDHICCPresence(Lun) != IFD_ICC_PRESENT)
 		return IFD_ERROR_POWER_ACTION;
-	memcpy(Atr, CardAtr, sizeof CardAtr);
-	*AtrLength = sizeof CardAtr;
+	*AtrLength = PutAtr(Atr);
 	return IFD_SUCCESS;
 }
 

@@ -44,9 +44,10 @@ namespace WatchListServices
         public List<ListedPerson> People { get; } = new List<ListedPerson>();
         public List<string> Requests { get; } = new List<string>();
 
-        public void Start()
+        /// <summary>Starts listening on the given port, or on a free one when it is 0.</summary>
+        public void Start(int port = 0)
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
+            var probe = new TcpListener(IPAddress.Loopback, port);
             probe.Start();
             Port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();

@@ -30,7 +30,7 @@ namespace Dalladex.Desktop.Common.Extensions
         }
 
         /// <summary>
-        /// Writes the grid to a CSV file the user chooses: the column names, then one line a row,
+        /// Writes the grid's visible columns to a CSV file the user chooses: their names, then one line a row,
         /// each value in quotes with its quotes doubled.
         /// </summary>
         public static void ExportToCsv(this DataGridView dataGridView, string dialogTitle)
@@ -43,7 +43,7 @@ namespace Dalladex.Desktop.Common.Extensions
                 return;
             }
 
-            var columns = dataGridView.Columns.Cast<DataGridViewColumn>().OrderBy(c => c.Index).ToList();
+            var columns = dataGridView.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.Index).ToList();
             using (var writer = new StreamWriter(fileName, false, Encoding.Default))
             {
                 writer.WriteLine(string.Join(",", columns.Select(c => Quote(c.Name))));

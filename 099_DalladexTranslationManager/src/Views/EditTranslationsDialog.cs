@@ -41,10 +41,6 @@ namespace Dalladex.TranslationManager.Views
                 // Binding to the table's DefaultView writes cell edits into the DataSet the caller
                 // passed in and later saves.
                 dataGridTranslations.DataSource = translations.Tables[0].DefaultView;
-                //hide the Id column
-                var idColumn = dataGridTranslations.Columns["Id"];
-                if (idColumn!=null)   // ReSharper disable once PossibleNullReferenceException
-                    idColumn.Visible = false;
                 // ReSharper disable once PossibleNullReferenceException
                 var englishColumn = dataGridTranslations.Columns["English"];
                 // ReSharper disable once PossibleNullReferenceException
@@ -106,6 +102,10 @@ namespace Dalladex.TranslationManager.Views
             if (!(sender is DataGridView dataGridView)) return;
             foreach (DataGridViewRow row in dataGridView.Rows)
                 dataGridView.Rows[row.Index].HeaderCell.Value = (row.Index + 1).ToString();
+            //hide the Id column, here as binding (again when the dialog shows) makes the columns anew
+            var idColumn = dataGridView.Columns["ID"];
+            if (idColumn!=null)
+                idColumn.Visible = false;
         }
     }
 }

@@ -2,14 +2,15 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Dalladex.NdaRtfConverter;
 using Xunit;
 
 namespace Dalladex.Tests.NdaRtfConverter
 {
     /// <summary>
-    /// Mono's RichTextBox pastes no bitmap and writes no picture, so here the signature image does not reach the file;
-    /// the contract text does.
+    /// The signed contract as the converter writes it: the contract text, then the signature as an RTF picture.
     /// </summary>
     public class NdaRtfConverterTests : IDisposable
     {
@@ -42,7 +43,12 @@ namespace Dalladex.Tests.NdaRtfConverter
 
             string rtf = File.ReadAllText(output);
             Assert.StartsWith(@"{\rtf1", rtf);
-            Assert.Contains("I will keep it secret.", rtf);
+            // The signature follows the text in a paragraph of its own, the picture's bytes in hex.
+            var picture = Regex.Match(rtf, @"I will keep it secret\.[^{]*\\par[^{]*{\\pict\\pngblip\\picw40\\pich20 ([0-9A-F]+)}\s*}\s*$");
+            Assert.True(picture.Success, rtf);
+            string hex = picture.Groups[1].Value;
+            using (var image = new Bitmap(new MemoryStream(Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(2 * i, 2), 16)).ToArray())))
+                Assert.Equal(Color.Black.ToArgb(), image.GetPixel(3, 3).ToArgb());
         }
 
         [Fact]

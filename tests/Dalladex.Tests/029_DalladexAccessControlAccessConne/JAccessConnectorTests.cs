@@ -234,7 +234,7 @@ namespace Dalladex.Tests.AccessControlAccessConnector
             }
         }
 
-        /// <summary>No SQL Server here (see the Amag tests): an add without a card is refused before the server, its column blanked.</summary>
+        /// <summary>An add without a card is refused before the server, its column blanked.</summary>
         [Fact]
         public void AmagAddWithoutACardIsRefused()
         {
@@ -270,8 +270,9 @@ namespace Dalladex.Tests.AccessControlAccessConnector
         [Fact]
         public void TheSystemNumberPicksTheConnectorThatReadsTheSettings()
         {
-            var run = Run("Dalladex.AccessControl.AccessConnector.JAccessConnector", "ExecuteCommand", "7", "0", DsxSettings(), DsxRecord, "");
-            Assert.Equal("True\nacsResult=" + typeof(VbAcsResults).FullName, run);
+            var run = Run("Dalladex.AccessControl.AccessConnector.VbAcsResults", "+", "Dalladex.AccessControl.AccessConnector.JAccessConnector", "ExecuteCommand", "7", "0", DsxSettings(), DsxRecord, "@1");
+            Assert.StartsWith("True\nacsResult=@3\n", run);
+            Assert.Contains("\nResultCode=Success\n", run);
             Assert.Contains("|T Cards|F Code ^1001^^^|", TakeDsxScript());
 
             var primion = Execute(AcsTypes.Primion, AcsCommands.AddVisitor, DsxSettings(), DsxRecord);

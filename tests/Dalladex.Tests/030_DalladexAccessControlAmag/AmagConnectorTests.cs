@@ -1,107 +1,54 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
+using System.Linq;
 using System.Reflection;
-using System.Text;
-using System.Threading;
 using Dalladex.AccessControl.Amag;
 using Dalladex.AccessControl.Base;
+using MultiMaxImport;
 using SyneRa;
 using Xunit;
 
 namespace Dalladex.Tests.AccessControlAmag
 {
-    // No SQL Server here: the multiMAXImport server named by the settings is a 127.0.0.1 listener
-    // that speaks TDS only far enough to refuse every login (error 18456), as SQL Server does for a
-    // wrong password; SqlClient gives up on that at once instead of retrying for its timeout.
+    // The multiMAXImport server named by the settings is the stand-in (TDS on 127.0.0.1) with the log-in sa/secret.
     public class AmagConnectorTests : IDisposable
     {
-        private readonly TcpListener _server = new TcpListener(IPAddress.Loopback, 0);
+        private readonly ImportServer _amag = new ImportServer("sa", "secret");
 
         public AmagConnectorTests()
         {
-            _server.Start();
-            new Thread(() =>
-            {
-                try
-                {
-                    while (true)
-                    {
-                        using (var client = _server.AcceptTcpClient())
-                        {
-                            var stream = client.GetStream();
-                            ReadPacket(stream);
-                            // Pre-login answer: version 15.0, encryption not supported, default instance.
-                            WritePacket(stream, new byte[] { 0, 0, 16, 0, 6, 1, 0, 22, 0, 1, 2, 0, 23, 0, 1, 0xFF,
-                                15, 0, 0x07, 0xD0, 0, 0, 2, 0 });
-                            ReadPacket(stream);
-                            var error = new List<byte>();
-                            error.AddRange(BitConverter.GetBytes(18456));
-                            error.AddRange(new byte[] { 1, 14 });
-                            error.AddRange(BitConverter.GetBytes((ushort)LoginFailed.Length));
-                            error.AddRange(Encoding.Unicode.GetBytes(LoginFailed));
-                            error.AddRange(new byte[] { 0, 0, 1, 0 });
-                            var tokens = new List<byte> { 0xAA };
-                            tokens.AddRange(BitConverter.GetBytes((ushort)error.Count));
-                            tokens.AddRange(error);
-                            tokens.AddRange(new byte[] { 0xFD, 2, 0, 0, 0, 0, 0, 0, 0 });
-                            WritePacket(stream, tokens.ToArray());
-                        }
-                    }
-                }
-                catch (Exception)
-                {
-                    // The listener was stopped.
-                }
-            }) { IsBackground = true }.Start();
+            _amag.AddAccessCode(7, "Lobby");
+            _amag.Start();
         }
 
         public void Dispose()
         {
-            _server.Stop();
+            _amag.Dispose();
         }
 
-        private const string LoginFailed = "Login failed for user 'sa'.";
-
-        private static void ReadPacket(NetworkStream stream)
+        private string Settings(string cardType = "Cardholder", string password = "secret")
         {
-            var header = new byte[8];
-            for (int read = 0; read < 8; read += stream.Read(header, read, 8 - read)) { }
-            var body = new byte[(header[2] << 8) + header[3] - 8];
-            for (int read = 0; read < body.Length; read += stream.Read(body, read, body.Length - read)) { }
-        }
-
-        private static void WritePacket(NetworkStream stream, byte[] body)
-        {
-            int length = body.Length + 8;
-            stream.Write(new byte[] { 4, 1, (byte)(length >> 8), (byte)length, 0, 0, 1, 0 }, 0, 8);
-            stream.Write(body, 0, body.Length);
-        }
-
-        private string Settings(string cardType = "Cardholder")
-        {
-            int port = ((IPEndPoint)_server.LocalEndpoint).Port;
-            return "<settings><connectionsettings><servername>127.0.0.1," + port + "</servername>" +
+            return "<settings><connectionsettings><servername>127.0.0.1," + _amag.Port + "</servername>" +
                    "<usecurrentuserscredentials>False</usecurrentuserscredentials><username>sa</username>" +
-                   "<password>" + "secret".EncryptString() + "</password></connectionsettings>" +
+                   "<password>" + password.EncryptString() + "</password></connectionsettings>" +
                    "<fieldmappings><amaggrouptype>" + cardType + "</amaggrouptype><amagaccesscode>7</amagaccesscode>" +
                    "<cardnumber>CARD_NO</cardnumber><firstname>FIRST_NAME</firstname><lastname>LAST_NAME</lastname>" +
                    "<activatedate>START</activatedate><expriredate>END</expriredate></fieldmappings></settings>";
         }
 
-        private static string Record(string card)
+        private static string Record(string card, string lastName = "Lee")
         {
             return "<recordvalues><databasecolumn columnname=\"CARD_NO\">" + card + "</databasecolumn>" +
                    "<databasecolumn columnname=\"FIRST_NAME\">Ann</databasecolumn>" +
-                   "<databasecolumn columnname=\"LAST_NAME\">Lee</databasecolumn></recordvalues>";
+                   "<databasecolumn columnname=\"LAST_NAME\">" + lastName + "</databasecolumn>" +
+                   "<databasecolumn columnname=\"START\">2026-01-01 08:00</databasecolumn></recordvalues>";
         }
 
-        private CommandResult Execute(AcsCommands command, string card)
+        private CommandResult Execute(AcsCommands command, string card, string password = "secret", string cardType = "Cardholder", string lastName = "Lee")
         {
             CommandResult result;
-            Assert.True(new Connector().ExecuteCommand(command, Settings(), Record(card), out result));
+            Assert.True(new Connector().ExecuteCommand(command, Settings(cardType, password), Record(card, lastName), out result));
             Assert.Equal(command, result.Command);
             return result;
         }
@@ -113,29 +60,70 @@ namespace Dalladex.Tests.AccessControlAmag
         }
 
         [Fact]
-        public void AddWithTheLoginRefusedFailsAndLeavesTheCardNumber()
+        public void AVisitorAddedAndModifiedIsImportedUnderItsCardNumber()
         {
+            var result = Execute(AcsCommands.AddVisitor, "1001", cardType: "Visitor");
+            Assert.Equal(AcsCommandResultCodes.Success, result.ResultCode);
+            Assert.Equal("1001", CardColumnUpdate(result));
+            Assert.Equal("Lee", _amag.Visitors["1001"]["LastName"]);
+            Assert.Equal(7, _amag.Visitors["1001"]["AccessCodeID"]);
+            Assert.Equal(new DateTime(2026, 1, 1, 8, 0, 0), _amag.Visitors["1001"]["ActiveDate"]);
+
+            result = Execute(AcsCommands.ModifyVisitor, "1001", cardType: "Visitor", lastName: "Li");
+            Assert.Equal(AcsCommandResultCodes.Success, result.ResultCode);
+            Assert.Equal("Li", Assert.Single(_amag.Visitors).Value["LastName"]);
+            Assert.Empty(_amag.Cardholders);
+            // The modify's delete request carries no card number, so the import refuses it; the add replaces the record.
+            Assert.Equal(new object[] { ImportServer.Imported, ImportServer.NoCardNumber, ImportServer.Imported },
+                         _amag.Tables["VisitorDataImportTable"].Select(r => r["RecordStatus"]));
+        }
+
+        [Fact]
+        public void TheSetupWindowListsTheAccessCodes()
+        {
+            Execute(AcsCommands.GetBadgeIdColumnName, "1001");
+            var code = Assert.Single(DriverManager.Instance.GetAmagAccessCodes());
+            Assert.Equal("Lobby", code.Key);
+            Assert.Equal("7", code.Value);
+        }
+
+        [Fact]
+        public void AnImportRefusalFailsWithMessageTablesTextAndBlanksTheCardNumber()
+        {
+            _amag.Tables["AccessCodeTable"].Clear();
             var result = Execute(AcsCommands.AddVisitor, "1001");
             Assert.Equal(AcsCommandResultCodes.UnknownError, result.ResultCode);
+            Assert.Equal("Access code not found", result.ErrorMessage);
+            Assert.Equal("", CardColumnUpdate(result));
+            Assert.Empty(_amag.Cardholders);
+        }
+
+        [Fact]
+        public void AddWithAWrongLoginIsRefusedEvenAfterOneWithTheRightLogin()
+        {
+            Execute(AcsCommands.AddVisitor, "1001");
+            var result = Execute(AcsCommands.AddVisitor, "1002", "wrong");
+            Assert.Equal(AcsCommandResultCodes.UnknownError, result.ResultCode);
             Assert.Null(CardColumnUpdate(result));
+            Assert.Equal("1001", Assert.Single(_amag.Tables["DataImportTable"])["CardNumber"]);
             // The setup window's Login button gets the same refusal.
             Assert.Equal(AcsCommandResultCodes.UnknownError, DriverManager.Instance.Login());
         }
 
         [Fact]
-        public void ModifyDeletesFirstThenFailsOnTheAdd()
+        public void ModifyWithAWrongLoginDeletesFirstThenFailsOnTheAdd()
         {
-            var result = Execute(AcsCommands.ModifyVisitor, "1001");
+            var result = Execute(AcsCommands.ModifyVisitor, "1001", "wrong");
             Assert.Equal(AcsCommandResultCodes.UnknownError, result.ResultCode);
             Assert.Equal("", CardColumnUpdate(result));
         }
 
         [Fact]
-        public void DeactivateAndDeleteReportSuccessAndBlankTheCardNumber()
+        public void DeactivateAndDeleteWithAWrongLoginReportSuccessAndBlankTheCardNumber()
         {
             foreach (var command in new[] { AcsCommands.DeactivateVisitor, AcsCommands.DeleteVisitor })
             {
-                var result = Execute(command, "1001");
+                var result = Execute(command, "1001", "wrong");
                 Assert.Equal(AcsCommandResultCodes.Success, result.ResultCode);
                 Assert.Equal("", CardColumnUpdate(result));
             }

@@ -1,22 +1,25 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Dalladex.AccessControl.Base;
 using Dalladex.AccessControl.Lenel;
+using OnGuard;
 using SyneRa;
 using Xunit;
 
 namespace Dalladex.Tests.AccessControlLenel
 {
-    // OnGuard is reached through DataConduIT over WMI (System.Management), which Mono does not
-    // implement: the WMI scope \\127.0.0.1\root\OnGuard named by the settings never connects here,
-    // so each command runs the driver's path for a server that can't be reached.
+    // OnGuard is reached through DataConduIT over WMI: stubs/System.Management takes the scope
+    // \\<servername>\root\OnGuard to the OnGuard stand-in at that address. The settings' plain
+    // 127.0.0.1 is the default port, where nothing answers: a server that can't be reached.
     public class LenelConnectorTests
     {
-        private static string Settings()
+        private static string Settings(string server = "127.0.0.1", string password = "secret")
         {
-            return "<settings><connectionsettings><servername>127.0.0.1</servername>" +
+            return "<settings><connectionsettings><servername>" + server + "</servername>" +
                    "<usecurrentuserscredentials>False</usecurrentuserscredentials><username>admin</username>" +
-                   "<password>" + "secret".EncryptString() + "</password></connectionsettings>" +
+                   "<password>" + password.EncryptString() + "</password></connectionsettings>" +
                    "<fieldmappings><lenelrecordid>LENEL_ID</lenelrecordid><lenelaccesslevel>Lobby</lenelaccesslevel>" +
                    "<lenelcardtype>Visitor</lenelcardtype><cardnumber>CARD_NO</cardnumber><firstname>FIRST_NAME</firstname>" +
                    "<middlename>MIDDLE</middlename><lastname>LAST_NAME</lastname><socialsecuritynumber>SSN</socialsecuritynumber>" +
@@ -31,12 +34,78 @@ namespace Dalladex.Tests.AccessControlLenel
             "<databasecolumn columnname=\"START\">2024-01-31</databasecolumn><databasecolumn columnname=\"END\">2024-02-29</databasecolumn>" +
             "<databasecolumn columnname=\"PIN\">4321</databasecolumn></recordvalues>";
 
-        private static CommandResult Execute(AcsCommands command)
+        private static CommandResult Execute(AcsCommands command, string settings = null, string record = Record)
         {
             CommandResult result;
-            Assert.True(new Connector().ExecuteCommand(command, Settings(), Record, out result));
+            Assert.True(new Connector().ExecuteCommand(command, settings ?? Settings(), record, out result));
             Assert.Equal(command, result.Command);
             return result;
+        }
+
+        private static OnGuardServer StartOnGuard()
+        {
+            var server = new OnGuardServer("admin", "secret");
+            server.Put("__CLASS=Lnl_AccessLevel", "ID=1", "Name=Lobby");
+            server.Put("__CLASS=Lnl_AccessLevel", "ID=2", "Name=All doors");
+            server.Put("__CLASS=Lnl_BadgeType", "ID=1", "Name=Employee", "BadgeTypeClass=1");
+            server.Put("__CLASS=Lnl_BadgeType", "ID=2", "Name=Visitor", "BadgeTypeClass=2");
+            server.Start();
+            return server;
+        }
+
+        /// <summary>The setup window's Login with these settings: a new connection, whatever the driver held.</summary>
+        private static AcsCommandResultCodes LogIn(string settings)
+        {
+            Execute(AcsCommands.GetBadgeIdColumnName, settings);
+            return DriverManager.Instance.Login();
+        }
+
+        private static Dictionary<string, string> Single(OnGuardServer server, string className)
+        {
+            return Assert.Single(server.Instances, i => i["__CLASS"] == className);
+        }
+
+        [Fact]
+        public void AVisitorAddedAndModifiedThroughTheConnectorIsKeptByOnGuard()
+        {
+            using (var server = StartOnGuard())
+            {
+                var settings = Settings("127.0.0.1:" + server.Port);
+                Assert.Equal(AcsCommandResultCodes.Success, LogIn(settings));
+                var add = Execute(AcsCommands.AddVisitor, settings);
+                Assert.Equal(AcsCommandResultCodes.Success, add.ResultCode);
+                var added = add.DbColumnUpdates.GetColumnUpdates()["LENEL_ID"];
+                Assert.Equal(added, Single(server, "Lnl_Visitor")["ID"]);
+
+                // A modify deletes the visitor and the badge and adds them again, under a new ID.
+                var modify = Execute(AcsCommands.ModifyVisitor, settings, Record.Replace(">17<", ">" + added + "<").Replace(">Lee<", ">Park<"));
+                Assert.Equal(AcsCommandResultCodes.Success, modify.ResultCode);
+                Assert.Equal("1001", modify.DbColumnUpdates.GetColumnUpdates()["CARD_NO"]);
+                var visitor = Single(server, "Lnl_Visitor");
+                Assert.Equal(modify.DbColumnUpdates.GetColumnUpdates()["LENEL_ID"], visitor["ID"]);
+                Assert.Equal("Ann B Park 123-45-6789", string.Join(" ", visitor["FIRSTNAME"], visitor["MIDNAME"], visitor["LASTNAME"], visitor["SSNO"]));
+                var badge = Single(server, "Lnl_Badge");
+                Assert.Equal(new[] { "1001", visitor["ID"], "2", "1", "4321" }, new[] { "ID", "PERSONID", "TYPE", "STATUS", "PIN" }.Select(p => badge[p]));
+                Assert.StartsWith("20240131000000.000000", badge["ACTIVATE"]);
+                Assert.StartsWith("20240229000000.000000", badge["DEACTIVATE"]);
+                Assert.Equal("1", Single(server, "Lnl_AccessLevelAssignment")["ACCESSLEVELID"]);
+            }
+        }
+
+        [Fact]
+        public void AWrongPasswordIsRefusedAndTheRightOneListsTheServersLevelsAndTypes()
+        {
+            using (var server = StartOnGuard())
+            {
+                var wrong = Settings("127.0.0.1:" + server.Port, "wrong");
+                Assert.Equal(AcsCommandResultCodes.Unauthorized, LogIn(wrong));
+                Assert.NotEqual(AcsCommandResultCodes.Success, Execute(AcsCommands.AddVisitor, wrong).ResultCode);
+                Assert.Equal(4, server.Instances.Count);
+
+                Assert.Equal(AcsCommandResultCodes.Success, LogIn(Settings("127.0.0.1:" + server.Port)));
+                Assert.Equal(new[] { "Lobby", "All doors" }, DriverManager.Instance.GetLenelAccessLevels());
+                Assert.Equal(new[] { "Employee", "Visitor" }, DriverManager.Instance.GetLenelCardTypes());
+            }
         }
 
         private static void AssertBothColumnsBlanked(CommandResult result)
@@ -62,7 +131,7 @@ namespace Dalladex.Tests.AccessControlLenel
             Assert.Equal(AcsCommandResultCodes.InvalidBadgeId, result.ResultCode);
             AssertBothColumnsBlanked(result);
             // The setup window's Login button gets no connection either.
-            Assert.Equal(AcsCommandResultCodes.UnknownError, DriverManager.Instance.Login());
+            Assert.Equal(AcsCommandResultCodes.ConnectionTimeout, DriverManager.Instance.Login());
         }
 
         [Fact]

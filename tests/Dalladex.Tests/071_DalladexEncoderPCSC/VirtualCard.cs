@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text;
 using System.Threading;
 using Dalladex.Encoder.PCSC;
 using Xunit;
@@ -23,8 +24,9 @@ namespace Dalladex.Tests.Encoder
         public const string ImagePath = "/tmp/dalladex-card.bin";
         public static readonly byte[] Uid = { 0x04, 0xA1, 0xB2, 0xC3 };
 
-        /// <summary>Puts a blank card in the reader (key A and key B FF FF FF FF FF FF) and returns the reader name.</summary>
-        public static string Insert()
+        /// <summary>Puts a blank card in the reader (key A and key B FF FF FF FF FF FF), or a blank DESFire card (a card file
+        /// holding only "DESFire": PICC master key all zeros, no application), and returns the reader name.</summary>
+        public static string Insert(bool desFire = false)
         {
             var image = new byte[1024];
             Array.Copy(Uid, image, 4);
@@ -33,7 +35,7 @@ namespace Dalladex.Tests.Encoder
                 for (int i = 0; i < 16; i++)
                     image[trailer + i] = i < 6 || i > 9 ? (byte)0xFF : new byte[] { 0xFF, 0x07, 0x80, 0x69 }[i - 6];
             }
-            File.WriteAllBytes(ImagePath, image);
+            File.WriteAllBytes(ImagePath, desFire ? Encoding.ASCII.GetBytes("DESFire") : image);
 
             // pcscd looks for the card every 400 ms; closing the connection unpowers the card (ends any authentication)
             for (int attempt = 0; ; attempt++)

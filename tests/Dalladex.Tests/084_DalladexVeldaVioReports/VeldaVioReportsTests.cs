@@ -181,6 +181,17 @@ namespace Dalladex.Tests.Reports
             Assert.Equal(new[] { "Acme:5", "Zeta:3" }, totals.Select(row => row["LookupField1"] + ":" + row["AccumulatedHours"]).OrderBy(text => text));
         }
 
+        /// <summary>The filter window's criteria: a log column on the left, the typed text on the right (ReportFieldFiltersWindow.ReadValuesFromUi).</summary>
+        private static VbFilterCriteria FieldCriteria(int field, bool hostBorrower, DalladexCompareMethod method, string text)
+        {
+            var item = new VbFilterCriteria { CompareMethod = method };
+            item.SetLeftValueType(JdoColumnValueType.ColumnName);
+            item.SetLeftValue(Utilities.GetLogPersonLookupFieldColumnName(field, hostBorrower, true));
+            item.SetRightValueType(JdoColumnValueType.String);
+            item.SetRightValue(text);
+            return item;
+        }
+
         [Fact]
         public void FieldFiltersFromTheFilterWindowNarrowTheReport()
         {
@@ -189,27 +200,31 @@ namespace Dalladex.Tests.Reports
             var smithers = Log(today, lookup1: "Smithers", hostLookup1: "Brown");
             Log(today, lookup1: "Miller", hostLookup1: "Jones");
 
-            // The window's criteria: a log column on the left, the typed text on the right (ReportFieldFiltersWindow.ReadValuesFromUi).
-            Func<int, bool, DalladexCompareMethod, string, VbFilterCriteria> criteria = (field, hostBorrower, method, text) =>
-            {
-                var item = new VbFilterCriteria { CompareMethod = method };
-                item.SetLeftValueType(JdoColumnValueType.ColumnName);
-                item.SetLeftValue(Utilities.GetLogPersonLookupFieldColumnName(field, hostBorrower, true));
-                item.SetRightValueType(JdoColumnValueType.String);
-                item.SetRightValue(text);
-                return item;
-            };
             var filters = new VbReportFilters();
             filters.BuildTodaysReportFilters();
-            filters.SearchFieldFilter.AddFieldFilterCriteria(criteria(1, false, DalladexCompareMethod.Contains, "Smith"));
+            filters.SearchFieldFilter.AddFieldFilterCriteria(FieldCriteria(1, false, DalladexCompareMethod.Contains, "Smith"));
             Assert.Equal(new[] { smithers, smith }, LogIds(filters));
 
-            filters.HostBorrowerSearchFieldFilter.AddFieldFilterCriteria(criteria(1, true, DalladexCompareMethod.Matches, "Jones"));
+            filters.HostBorrowerSearchFieldFilter.AddFieldFilterCriteria(FieldCriteria(1, true, DalladexCompareMethod.Matches, "Jones"));
             Assert.Equal(new[] { smith }, LogIds(filters));
 
             // Without host or borrower lookup the host filter is not applied.
             Features.Instance().Init(Product.TimeTrack, Edition.Premier, DesignerMode.FullControl, ApplicationInterface.DataCenter);
             Assert.Equal(new[] { smithers, smith }, LogIds(filters));
+        }
+
+        [Theory]
+        [InlineData(DalladexCompareMethod.Equal, "Acme", "Acme")]
+        [InlineData(DalladexCompareMethod.NotEqual, "Acme", "O'Neil")]
+        [InlineData(DalladexCompareMethod.Like, "O'N%", "O'Neil")]
+        [InlineData(DalladexCompareMethod.NotLike, "O'N%", "Acme")]
+        public void AFieldFilterComparesTheTypedTextAsText(DalladexCompareMethod method, string text, string expected)
+        {
+            var logs = new[] { "Acme", "O'Neil" }.ToDictionary(name => name, name => Log(DateTime.Today.AddHours(9), lookup1: name));
+            var filters = new VbReportFilters();
+            filters.BuildTodaysReportFilters();
+            filters.SearchFieldFilter.AddFieldFilterCriteria(FieldCriteria(1, false, method, text));
+            Assert.Equal(new[] { logs[expected] }, LogIds(filters));
         }
 
         [Fact]

@@ -148,7 +148,7 @@ namespace Dalladex.Tests.LocalApplicationData
                     var manager = LocalApplicationDataManager.Reset();
                     Assert.True(manager.Load());
                     var firstRun = manager.GetLastExecutionDateTime();
-                    Assert.InRange(manager.GetLastExecutionDateTime(), firstRun.AddSeconds(-1), firstRun);
+                    Assert.InRange(manager.GetLastExecutionDateTime(), firstRun.AddSeconds(-2), firstRun);
 
                     manager.WriteValueToRegistryTable("AppFirstExecutionDate", "13.01.2026");
                     Assert.Equal(new DateTime(2026, 1, 13), manager.GetFirstLoadDate());

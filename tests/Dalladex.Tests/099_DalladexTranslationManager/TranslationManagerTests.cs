@@ -136,6 +136,23 @@ namespace Dalladex.Tests.TranslationManager
         }
 
         [Fact]
+        public void AnExportedFileEditedAndImportedBackSetsItsTexts()
+        {
+            WhenShown(f => f is EditTranslationsDialog, dialog =>
+            {
+                var file = ChooseFile("spanish.csv");
+                Find<Button>(dialog, "ExportButton").PerformClick();
+                File.WriteAllText(file, File.ReadAllText(file).Replace("\"Print\",\"\"", "\"Print\",\"Imprimir\""));
+                ChooseFile("spanish.csv");
+                ReadMessage((caption, text) => { });
+                Find<Button>(dialog, "ImportButton").PerformClick();
+                dialog.AcceptButton.PerformClick();
+            });
+            Assert.True(new VbTranslationManager().ShowTranslationMangerDialog(Languages.Spanish));
+            Assert.Equal("Imprimir", Saved(Languages.Spanish, "Print"));
+        }
+
+        [Fact]
         public void ImportCountsBadBlankAndUnknownLinesStopsAtABlankLineAndCancelSavesNothing()
         {
             string report = null, failure = null;

@@ -6,8 +6,8 @@ using Xunit;
 namespace Dalladex.Tests.LenelConnector
 {
     /// <summary>
-    /// The Lenel plug-in as 105's loader runs it: telnerenLenelConnector.dll beside the program. OnGuard's WMI
-    /// provider can't be reached here (Mono has no WMI), so an add takes the driver's path for an unreachable server.
+    /// The Lenel plug-in as 105's loader runs it: telnerenLenelConnector.dll beside the program. No OnGuard stand-in
+    /// answers at 127.0.0.1's default port, so an add takes the driver's path for an unreachable server.
     /// </summary>
     public class LenelPlugInTests
     {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -6,6 +7,7 @@ using Dalladex.Desktop;
 using Dalladex.Desktop.Common.Services;
 using Dalladex.LocalApplicationData;
 using Dalladex.Tests.LocalApplicationData;
+using Dalladex.Desktop.Common;
 using Dalladex.VeldaVio;
 using Dalladex.VeldaVio.Models;
 using SyneRa;
@@ -33,6 +35,21 @@ namespace Dalladex.Tests.Desktop
         private static string Setting(string name, string defaultValue)
         {
             return Environment.GetEnvironmentVariable(name) ?? defaultValue;
+        }
+
+        /// <summary>
+        /// The start on the test database, with the user (password s3cret) added there.
+        /// </summary>
+        private static IVb6App Connect(ProgramFolder folder, UserTable user)
+        {
+            folder.AddRegistryRow("CompanyAddress", "<Address><DatabaseType>7</DatabaseType><Location>" + Setting("DALLADEX_MYSQL_HOST", "127.0.0.1") +
+                "</Location><Database>" + Setting("DALLADEX_MYSQL_DATABASE", "dalladex_test") + "</Database><Login>" + Setting("DALLADEX_MYSQL_USER", "dalladex") +
+                "</Login><Password>" + Setting("DALLADEX_MYSQL_PASSWORD", "dalladex").EncryptString() + "</Password></Address>", null);
+            var app = Program.Prepare(AppFolderPaths.GetExeFolder());
+            VeldaVioDataManager.Instance().Insert(user);
+            user.Content = new UserAccountInfo(user.Id.Value, user.UserName, "s3cret").WriteClassToByteArray();
+            VeldaVioDataManager.Instance().Update(user);
+            return app;
         }
 
         private static (int ExitCode, string Output, string Error) Run(params string[] args)
@@ -67,7 +84,7 @@ namespace Dalladex.Tests.Desktop
         }
 
         [Fact]
-        public void AnUnknownClassOrMethodAWrongArgumentCountOrValueGiveAnErrorAndExitCodeOne()
+        public void AnUnknownClassOrMethodAWrongArgumentCountOrValueOrAnExceptionFromACallGiveAnErrorAndExitCodeOne()
         {
             Assert.Equal((1, "", "Unknown class: Dalladex.NoSuchClass"), Run("Dalladex.NoSuchClass", "Open"));
             Assert.Equal((1, "", "Unknown method: SyneRa.Vb6Encrypt.Open"), Run("SyneRa.Vb6Encrypt", "Open"));
@@ -76,6 +93,36 @@ namespace Dalladex.Tests.Desktop
             var notANumber = Run("DalladexTests.HostedWords", "Split", "front desk", "three");
             Assert.Equal(1, notANumber.ExitCode);
             Assert.StartsWith("Split: ", notANumber.Error);
+            Assert.Equal((1, "", "GetUniqueAlphanumericKey: Arithmetic operation resulted in an overflow."), Run("SyneRa.Vb6UniqueIdGenerator", "GetUniqueAlphanumericKey", "-3"));
+        }
+
+        [Fact]
+        public void OneRunLogsInSignsAVisitOutAndHandsAVisitItMadeToTheVisitorServerAsAnObjectOfTheRun()
+        {
+            var key = Guid.NewGuid().ToString("N").Substring(0, 8);
+            using (var folder = new ProgramFolder())
+            {
+                var user = new UserTable { UserName = "desk" + key };
+                Connect(folder, user);
+                var server = VeldaVioDataManager.Instance();
+                var visit = new VisitTable { VisitorPrimaryKey = key, Notes = "Lobby", ArrivalStatus = VisitArrivalStatuses.Arrived };
+                server.Insert(visit);
+                try
+                {
+                    var run = Run("Dalladex.Desktop.Common.Vb6App", "Init", AppFolderPaths.GetExeFolder(), "LogInToVeldaVio", user.UserName, "s3cret",
+                        "+", "Dalladex.VeldaVio.Visit.VeldaVioVisit", "AutoSignOutVisit", visit.Id.ToString(),
+                        "+", "Dalladex.VeldaVio.Models.Vb6Visit", "set_VisitorPrimaryKey", key, "set_Notes", "Dock", "+", "@2", "AddVisit", "@3");
+                    Assert.Equal((0, "True\nTrue\nTrue", ""), (run.ExitCode, run.Output.Replace("\r", ""), run.Error));
+                    Assert.Equal(new[] { "Departed Lobby", "NotArrived Dock" }, server.GetRecordList<VisitTable, Visit>(new VisitTable { VisitorPrimaryKey = key },
+                        new List<string> { VisitTable.ColumnVisitorPrimaryKey }, true, null).OrderBy(saved => saved.Id).Select(saved => saved.ArrivalStatus + " " + saved.Notes));
+                }
+                finally
+                {
+                    server.Logout();
+                    new VisitTable { VisitorPrimaryKey = key }.DeleteFromVeldaVio(new List<string> { VisitTable.ColumnVisitorPrimaryKey });
+                    server.Delete(user);
+                }
+            }
         }
 
         [Fact]
@@ -103,15 +150,9 @@ namespace Dalladex.Tests.Desktop
             var key = Guid.NewGuid().ToString("N").Substring(0, 8);
             using (var folder = new ProgramFolder())
             {
-                folder.AddRegistryRow("CompanyAddress", "<Address><DatabaseType>7</DatabaseType><Location>" + Setting("DALLADEX_MYSQL_HOST", "127.0.0.1") +
-                    "</Location><Database>" + Setting("DALLADEX_MYSQL_DATABASE", "dalladex_test") + "</Database><Login>" + Setting("DALLADEX_MYSQL_USER", "dalladex") +
-                    "</Login><Password>" + Setting("DALLADEX_MYSQL_PASSWORD", "dalladex").EncryptString() + "</Password></Address>", null);
-                var app = Program.Prepare(AppFolderPaths.GetExeFolder());
-                var server = VeldaVioDataManager.Instance();
                 var user = new UserTable { UserName = "desk" + key };
-                server.Insert(user);
-                user.Content = new UserAccountInfo(user.Id.Value, user.UserName, "s3cret").WriteClassToByteArray();
-                server.Update(user);
+                var app = Connect(folder, user);
+                var server = VeldaVioDataManager.Instance();
                 var cardSources = new[] { "Lobby " + key, "Dock " + key }
                     .Select(name => new CardSourceTable { Name = name, Contents = ("<CardSource><Name>" + name + "</Name></CardSource>").StringToDalladexBlob() }).ToList();
                 cardSources.ForEach(cardSource => server.Insert(cardSource));
