@@ -275,7 +275,11 @@ namespace Dalladex.Desktop
             }
             var isNew = !_objects.Contains(value);
             Console.WriteLine(label + "@" + Number(value));
-            foreach (var property in value.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => isNew && p.GetGetMethod() != null && p.GetIndexParameters().Length == 0))
+            if (!isNew)
+            {
+                return;
+            }
+            foreach (var property in value.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetGetMethod() != null && p.GetIndexParameters().Length == 0))
             {
                 string text;
                 try

@@ -158,48 +158,9 @@ namespace System.Management
             _objects = objects;
         }
 
-        public ManagementObjectEnumerator GetEnumerator()
+        public IEnumerator GetEnumerator()
         {
-            return new ManagementObjectEnumerator(_objects.GetEnumerator());
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
-        }
-
-        public class ManagementObjectEnumerator : IEnumerator, IDisposable
-        {
-            private readonly IEnumerator<ManagementObject> _objects;
-
-            internal ManagementObjectEnumerator(IEnumerator<ManagementObject> objects)
-            {
-                _objects = objects;
-            }
-
-            public ManagementBaseObject Current
-            {
-                get { return _objects.Current; }
-            }
-
-            object IEnumerator.Current
-            {
-                get { return Current; }
-            }
-
-            public bool MoveNext()
-            {
-                return _objects.MoveNext();
-            }
-
-            public void Reset()
-            {
-                _objects.Reset();
-            }
-
-            public void Dispose()
-            {
-            }
+            return _objects.GetEnumerator();
         }
     }
 
