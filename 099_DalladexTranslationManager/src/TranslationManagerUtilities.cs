@@ -126,8 +126,9 @@ namespace Dalladex.TranslationManager
                         continue;
                     }
                     // The write below goes to CurrentRow, so it relies on FindNext selecting the
-                    // matched English row.
-                    if (!dataGrid.FindNext(searchString, "English"))
+                    // matched English row. FindNext falls back to a row that only contains the text:
+                    // the import takes a whole-text match only.
+                    if (!dataGrid.FindNext(searchString, "English") || !string.Equals(Convert.ToString(dataGrid.CurrentRow.Cells["English"].Value), searchString, StringComparison.CurrentCultureIgnoreCase))
                     {
                         ++failedEntries;   //not found
                         continue;

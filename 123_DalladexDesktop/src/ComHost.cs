@@ -18,7 +18,7 @@ namespace Dalladex.Desktop
     /// run's Nth object), prints what it returns and its out and ref values, prints each event that the run's objects
     /// raise, and shows a control or form in a window. Errors are printed and give exit code 1.
     /// </summary>
-    internal static class ComHost
+    public static class ComHost
     {
         private const BindingFlags PublicMethods = BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
 
@@ -209,6 +209,14 @@ namespace Dalladex.Desktop
             if (type == typeof(byte[]))
             {
                 return Convert.FromBase64String(argument);
+            }
+            // An array's items from its one argument, separated by commas.
+            if (type.IsArray)
+            {
+                var items = argument.Split(',').Select(item => ConvertArgument(item, type.GetElementType())).ToArray();
+                var array = Array.CreateInstance(type.GetElementType(), items.Length);
+                Array.Copy(items, array, items.Length);
+                return array;
             }
             return TypeDescriptor.GetConverter(type).ConvertFromInvariantString(argument) ?? throw new ArgumentException("Cannot convert " + argument + " to " + type.FullName);
         }

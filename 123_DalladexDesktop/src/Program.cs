@@ -31,7 +31,10 @@ namespace Dalladex.Desktop
                 Start(args.Length == 1 ? args[0] : AppDomain.CurrentDomain.BaseDirectory);
                 return 0;
             }
-            return ComHost.Run(args);
+            // The run ends the process, as the VB6 program's exit did: a part may leave a foreground thread (092's MobileDeviceManager).
+            var exitCode = ComHost.Run(args);
+            Environment.Exit(exitCode);
+            return exitCode;
         }
 
         public static void Start(string productFolder)

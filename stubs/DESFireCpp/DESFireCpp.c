@@ -182,13 +182,17 @@ void DFDeleteHANDLE(DESFIRE *h)
 	free(h);
 }
 
-/* The card sends RndB enciphered, takes RndA and RndB' and answers RndA' if the key is its own */
-U32 DFAuthenticate(DESFIRE *h, BYTE8 KeyNumber, const BYTE8 *AccessKey)
+/* The card sends RndB enciphered, takes RndA and RndB' and answers RndA' if the key is its own. 006 hands the key
+ * reversed (a buffer of fixed length), so it is turned back to the order typed, the one ChangeKey's keys come in */
+U32 DFAuthenticate(DESFIRE *h, BYTE8 KeyNumber, const BYTE8 *Reversed)
 {
-	BYTE8 rndA[8], rndB[8], token[16];
+	BYTE8 rndA[8], rndB[8], token[16], AccessKey[16];
 	size_t length = sizeof rndB;
 	U32 status = Frame(h, 0x0A, &KeyNumber, 1, rndB, &length);
+	int i;
 
+	for (i = 0; i < 16; i++)
+		AccessKey[i] = Reversed[15 - i];
 	h->key = -1;
 	if (status != ADDITIONAL_FRAME)
 		return status;

@@ -16,7 +16,7 @@ namespace MultiMaxImport
     public class ImportServer : TdsServer
     {
         /// <summary>The RecordStatus values the import writes; MessageTable holds a text for each.</summary>
-        public const int NotProcessed = 0, Imported = 1, NoCardNumber = 2, UnknownAccessCode = 3, Delete = 42;
+        public const int NotProcessed = 0, Imported = 1, NoCardNumber = 2, UnknownAccessCode = 3, RecordNotFound = 4, Delete = 42;
 
         private static readonly KeyValuePair<string, Type>[] Import = Columns("RecordCount", typeof(int), "CardNumber", typeof(string),
             "AccessCodeID", typeof(int), "EmployeeReference", typeof(string), "FirstName", typeof(string), "InitLet", typeof(string),
@@ -42,7 +42,7 @@ namespace MultiMaxImport
         {
             foreach (var table in Schema.Keys)
                 Tables[table] = new List<Dictionary<string, object>>();
-            foreach (var message in new[] { "Record not processed", "Record imported", "No card number", "Access code not found" })
+            foreach (var message in new[] { "Record not processed", "Record imported", "No card number", "Access code not found", "Record not found" })
                 Tables["MessageTable"].Add(new Dictionary<string, object> { { "RecordStatus", Tables["MessageTable"].Count }, { "Message", message } });
         }
 
@@ -102,18 +102,22 @@ namespace MultiMaxImport
         }
 
         /// <summary>
-        /// What the multiMAX import does with a row: one without a card number, or naming an access code that
-        /// AccessCodeTable lacks, is refused; a delete request (42) removes the record of its card number, any other
-        /// request adds or replaces it.
+        /// What the multiMAX import does with a row: one naming an access code that AccessCodeTable lacks is refused;
+        /// a delete request (42) removes the record of its card number or, without one, the record its employee
+        /// reference (a visitor's first name, initial and last name) names, refused when none does; any other request
+        /// adds or replaces the record of its card number, refused without one.
         /// </summary>
         private int ImportRow(string table, Dictionary<string, object> row)
         {
             object card, accessCode;
-            if (!row.TryGetValue("CardNumber", out card) || string.IsNullOrEmpty((string)card))
-                return NoCardNumber;
+            var records = table == "VisitorDataImportTable" ? Visitors : Cardholders;
+            var names = table == "VisitorDataImportTable" ? new[] { "FirstName", "InitLet", "LastName" } : new[] { "EmployeeReference" };
+            if ((!row.TryGetValue("CardNumber", out card) || string.IsNullOrEmpty((string)card)) && Equals(row["RecordRequest"], Delete))
+                card = records.Keys.FirstOrDefault(k => names.All(n => Equals(Value(records[k], n), Value(row, n))));
+            if (string.IsNullOrEmpty((string)card))
+                return Equals(row["RecordRequest"], Delete) ? RecordNotFound : NoCardNumber;
             if (row.TryGetValue("AccessCodeID", out accessCode) && accessCode != null && Tables["AccessCodeTable"].All(c => !Equals(c["AccessCodeID"], accessCode)))
                 return UnknownAccessCode;
-            var records = table == "VisitorDataImportTable" ? Visitors : Cardholders;
             if (Equals(row["RecordRequest"], Delete))
                 records.Remove((string)card);
             else
@@ -123,7 +127,12 @@ namespace MultiMaxImport
 
         private static object[] Values(string table, Dictionary<string, object> row)
         {
-            return Schema[table].Select(c => row.ContainsKey(c.Key) ? row[c.Key] : null).ToArray();
+            return Schema[table].Select(c => Value(row, c.Key)).ToArray();
+        }
+
+        private static object Value(Dictionary<string, object> row, string column)
+        {
+            return row.ContainsKey(column) ? row[column] : null;
         }
 
         private static KeyValuePair<string, Type>[] Columns(params object[] namesAndTypes)

@@ -287,7 +287,7 @@ namespace Dalladex.Tests.AccessControlAccessConnector
             Console.SetOut(printed);
             try
             {
-                Assert.Equal(0, Program.Main(args));
+                Assert.Equal(0, ComHost.Run(args));
                 return printed.ToString().Trim().Replace("\r", "");
             }
             finally

@@ -73,9 +73,18 @@ namespace Dalladex.Tests.AccessControlAmag
             Assert.Equal(AcsCommandResultCodes.Success, result.ResultCode);
             Assert.Equal("Li", Assert.Single(_amag.Visitors).Value["LastName"]);
             Assert.Empty(_amag.Cardholders);
-            // The modify's delete request carries no card number, so the import refuses it; the add replaces the record.
-            Assert.Equal(new object[] { ImportServer.Imported, ImportServer.NoCardNumber, ImportServer.Imported },
+            // The modify's delete request carries no card number and names Ann Li, whom the import lacks; the add replaces the record.
+            Assert.Equal(new object[] { ImportServer.Imported, ImportServer.RecordNotFound, ImportServer.Imported },
                          _amag.Tables["VisitorDataImportTable"].Select(r => r["RecordStatus"]));
+        }
+
+        [Fact]
+        public void ADeleteRemovesOnlyTheVisitorItNames()
+        {
+            Execute(AcsCommands.AddVisitor, "1001", cardType: "Visitor");
+            Execute(AcsCommands.AddVisitor, "1002", cardType: "Visitor", lastName: "Li");
+            Assert.Equal(AcsCommandResultCodes.Success, Execute(AcsCommands.DeleteVisitor, "1001", cardType: "Visitor").ResultCode);
+            Assert.Equal("1002", Assert.Single(_amag.Visitors).Key);
         }
 
         [Fact]

@@ -75,5 +75,23 @@ namespace Dalladex.Tests.Encoder
             Assert.Equal("False", output[0]);
             Assert.Contains("Command: Authenticate (AUTHENTICATION_ERROR)", output[1]);
         }
+
+        [Fact]
+        public void AKeySetByChangeKeyAuthenticatesAsTyped()
+        {
+            const string key = "00112233445566778899AABBCCDDEEFF";
+            string[] output = Execute(VirtualCard.Insert(desFire: true),
+                Command("CreateApplication", "55825", "15", "1"),
+                Command("SelectApplication", "55825"),
+                Command("Authenticate", "0", "00000000000000000000000000000000"),
+                Command("CreateStdDataFile", "1", "0", "0", "16"),
+                Command("ChangeKey", "0", key),
+                Command("Authenticate", "0", key),
+                Command("WriteData", "1", "0", "4", "=CardData"),
+                Command("ReadData", "1", "0", "4", "=ReadBack"));
+
+            Assert.Equal("True", output[0]);
+            Assert.Contains("<dbcolumnupdate columnname=\"ReadBack\">CAFE0042</dbcolumnupdate>", output[1]);
+        }
     }
 }

@@ -41,7 +41,7 @@ namespace Dalladex.Tests.Encoder
             Console.SetOut(printed);
             try
             {
-                Assert.Equal(0, Program.Main(args));
+                Assert.Equal(0, ComHost.Run(args));
             }
             finally
             {

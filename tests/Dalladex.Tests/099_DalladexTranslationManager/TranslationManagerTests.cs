@@ -186,6 +186,22 @@ namespace Dalladex.Tests.TranslationManager
         }
 
         [Fact]
+        public void ImportTakesOnlyAWholeEnglishTextAndCountsAPartOfAnotherEntrysTextAsFailed()
+        {
+            string report = null;
+            WhenShown(f => f is EditTranslationsDialog, dialog =>
+            {
+                ChooseFile("italian.csv", "\"English\",\"Italian\"\n\"badge\",\"Stemma\"\n");
+                ReadMessage((caption, text) => report = text);
+                Find<Button>(dialog, "ImportButton").PerformClick();
+                dialog.AcceptButton.PerformClick();
+            });
+            Assert.True(new VbTranslationManager().ShowTranslationMangerDialog(Languages.Italian));
+            Assert.EndsWith("Failed To Import = 1", report);
+            Assert.Null(Saved(Languages.Italian, "Print badge"));
+        }
+
+        [Fact]
         public void ALanguagesFontAndTextDirectionAreSavedOnOkOnlyAndTheCurrentLanguageTakesThemAtOnce()
         {
             string font = null;

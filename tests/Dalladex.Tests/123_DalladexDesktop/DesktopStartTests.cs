@@ -61,7 +61,7 @@ namespace Dalladex.Tests.Desktop
             Console.SetError(errors);
             try
             {
-                return (Program.Main(args), printed.ToString().Trim(), errors.ToString().Trim());
+                return (ComHost.Run(args), printed.ToString().Trim(), errors.ToString().Trim());
             }
             finally
             {
@@ -81,6 +81,14 @@ namespace Dalladex.Tests.Desktop
             // Out and ref values follow the returned value; a second method follows the first one's arguments.
             var split = Run("DalladexTests.HostedWords", "Split", "front desk", "3", "Split", "lobby", "0");
             Assert.Equal((0, "True\nfirst=front\ncount=5\nTrue\nfirst=lobby\ncount=1", ""), (split.ExitCode, split.Output.Replace("\r", ""), split.Error));
+        }
+
+        [Fact]
+        public void AnArrayArgumentTakesItsItemsSeparatedByCommasAlsoByRef()
+        {
+            var run = Run("SyneRa.TokenValueDictionary", "AddTokenValuePair", "A", "1", "AddTokenValuePair", "B", "2", "GetSublistForTokens", "A,C",
+                "+", "Dalladex.Email.ReportEmail", "SetRecipientAddresses", "a@x.test,b@x.test", "GetRecipientAddresses");
+            Assert.Equal((0, "True\nTrue\n[A, 1]\nitems=a@x.test\nb@x.test\na@x.test\nb@x.test", ""), (run.ExitCode, run.Output.Replace("\r", ""), run.Error));
         }
 
         [Fact]
