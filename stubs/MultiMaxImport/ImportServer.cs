@@ -110,15 +110,17 @@ namespace MultiMaxImport
         private int ImportRow(string table, Dictionary<string, object> row)
         {
             object card, accessCode;
-            var records = table == "VisitorDataImportTable" ? Visitors : Cardholders;
-            var names = table == "VisitorDataImportTable" ? new[] { "FirstName", "InitLet", "LastName" } : new[] { "EmployeeReference" };
-            if ((!row.TryGetValue("CardNumber", out card) || string.IsNullOrEmpty((string)card)) && Equals(row["RecordRequest"], Delete))
+            var visitor = table == "VisitorDataImportTable";
+            var records = visitor ? Visitors : Cardholders;
+            var names = visitor ? new[] { "FirstName", "InitLet", "LastName" } : new[] { "EmployeeReference" };
+            var delete = Equals(row["RecordRequest"], Delete);
+            if ((!row.TryGetValue("CardNumber", out card) || string.IsNullOrEmpty((string)card)) && delete)
                 card = records.Keys.FirstOrDefault(k => names.All(n => Equals(Value(records[k], n), Value(row, n))));
             if (string.IsNullOrEmpty((string)card))
-                return Equals(row["RecordRequest"], Delete) ? RecordNotFound : NoCardNumber;
+                return delete ? RecordNotFound : NoCardNumber;
             if (row.TryGetValue("AccessCodeID", out accessCode) && accessCode != null && Tables["AccessCodeTable"].All(c => !Equals(c["AccessCodeID"], accessCode)))
                 return UnknownAccessCode;
-            if (Equals(row["RecordRequest"], Delete))
+            if (delete)
                 records.Remove((string)card);
             else
                 records[(string)card] = row;
