@@ -158,9 +158,49 @@ namespace System.Management
             _objects = objects;
         }
 
-        public IEnumerator GetEnumerator()
+        // 090 compiles against the framework's System.Management, so its foreach binds to this nested enumerator.
+        public ManagementObjectEnumerator GetEnumerator()
         {
-            return _objects.GetEnumerator();
+            return new ManagementObjectEnumerator(_objects.GetEnumerator());
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        public class ManagementObjectEnumerator : IEnumerator, IDisposable
+        {
+            private readonly IEnumerator<ManagementObject> _objects;
+
+            internal ManagementObjectEnumerator(IEnumerator<ManagementObject> objects)
+            {
+                _objects = objects;
+            }
+
+            public ManagementBaseObject Current
+            {
+                get { return _objects.Current; }
+            }
+
+            object IEnumerator.Current
+            {
+                get { return Current; }
+            }
+
+            public bool MoveNext()
+            {
+                return _objects.MoveNext();
+            }
+
+            public void Reset()
+            {
+                _objects.Reset();
+            }
+
+            public void Dispose()
+            {
+            }
         }
     }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using Dalladex.Licensing;
@@ -103,6 +104,11 @@ namespace Dalladex.Tests.Licensing
             Assert.Matches("^[0-9]{10}$", hardwareId);
             Assert.Equal(hardwareId, license.GetHardwareId());
             Assert.True(HardwareInfo.IsHardwareIdValid(hardwareId));
+
+            // Its WMI queries bind to the program's System.Management: root\cimv2 ends in a caught failure (null),
+            // not in a TypeLoadException for the collection's enumerator.
+            var query = typeof(HardwareInfo).GetMethod("GetWmiProperty", BindingFlags.NonPublic | BindingFlags.Static);
+            Assert.Null(query.Invoke(null, new object[] { "win32_diskdrive", "serialnumber" }));
         }
 
         [Fact]
