@@ -160,7 +160,7 @@ namespace Dalladex.Encoder.MifareCommands
             EncoderCommand command = null;
             // Starts at zero so an empty command list falls through to the success result, and
             // command stays null.
-            object oRetCode = 0;
+            object oRetCode = 0u;
             // Commands run in list order and the first failure stops the sequence. Outputs written
             // by earlier commands stay in outputRecordValues.
             for (int iCmd = 0; iCmd < Commands.Count; iCmd++)
