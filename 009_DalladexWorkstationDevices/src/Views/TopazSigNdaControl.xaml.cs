@@ -309,7 +309,8 @@ namespace Dalladex.WorkstationDevices.Views
                     temp += line[lineIndex];
                     lineWidth = sigPlusNet.LCDStringWidth(_displayFont, temp);
 
-                    if (lineWidth < _lcdWidth)
+                    // A word that is wider than the LCD on its own still starts a line by itself.
+                    if (lineWidth < _lcdWidth || tempLine.Length == 0)
                     {
                         tempLine = temp;
                         temp += " ";
