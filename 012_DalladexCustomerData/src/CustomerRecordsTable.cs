@@ -50,7 +50,7 @@ namespace Dalladex.CustomerData
                 if (Id.HasValue)
                     dataRow[ColumnNameId] = Id;
 
-                dataRow[ColumnNameCardSourceId] = CardSourceId;
+                dataRow[ColumnNameCardSourceId] = (object)CardSourceId ?? DBNull.Value;
                 dataRow[ColumnNameCardHolderId] = CardHolderId;
 
                 for (int i = 0; i < NumDisplayColumns; ++i)
