@@ -18,7 +18,7 @@ namespace Dalladex.AccessControl.ShiCCure800
         public bool ShowConfigurationUi(string settingsXml)
         {
             var ui = new AccessManagerUi(settingsXml);
-        	return ui.ShowDialog().HasValue;
+        	return ui.ShowDialog() == true;
         }
     }
 }

@@ -199,17 +199,19 @@ namespace Dalladex.AccessControl.ShiCCure800.Views
 		private void CmdSaveClick(object sender, RoutedEventArgs e)
 		{
 			// Validate first, then copy UI values into the mapping, then build the XML. The
-			// written document holds no cardsourceproperties element.
+			// file's cardsourceproperties element is written back unchanged.
 			if (!AreSettingsValid())
 				return;
 				
 			ReadValuesFromUi();
 
             var advancedOptions = AdvancedOptionsControl1.GetAdvancedOptions();
+            var existingDoc = XmlUtilities.LoadXmlFile(_settingsFileName);
+            var cardsNode = existingDoc == null ? null : existingDoc.SelectSingleNode("/accessmanager/cardsourceproperties");
 
 			var xml = "<accessmanager><settings><data>" + _settingsMapping.ToSettingsXml() + "</data>"
                     + advancedOptions.WriteXml()
-                    + "</settings></accessmanager>";
+                    + "</settings>" + (cardsNode != null ? cardsNode.OuterXml : string.Empty) + "</accessmanager>";
 			xml = XmlUtilities.ReformatXml(xml, new XmlWriterSettings { Indent = true, OmitXmlDeclaration = true });
 			try
 			{
@@ -220,9 +222,12 @@ namespace Dalladex.AccessControl.ShiCCure800.Views
 			catch (Exception exception)
 			{
 				exception.HandleException();
+				MessageBox.Show(exception.Message, lblTitle.Text, MessageBoxButton.OK, MessageBoxImage.Error);
+				return;
 			}
 			
-			Close();
+			// Only a save closes the dialog with true; Cancel and Exit leave it false.
+			DialogResult = true;
 		}
 
 		private void CmdCancelClick(object sender, RoutedEventArgs e)
