@@ -40,6 +40,7 @@ namespace Dalladex.AccessControl.ShiCCure800
 			const string xmlRecordValuesTag = "/recordvalues";
 
             using (var tracer = new DalladexTracer(this, MethodBase.GetCurrentMethod().Name))
+			lock (_transferLock)
 			{
 				try
 				{
@@ -119,8 +120,8 @@ namespace Dalladex.AccessControl.ShiCCure800
 
 		/// <summary>
 		/// Appends one row to import.csv in the configured folder. An exception that
-		/// HandleException does not rethrow is only logged, and the command still counts as
-		/// Success.
+		/// HandleException does not rethrow is reported through the result, and the command
+		/// does not count as Success.
 		/// </summary>
 		void AppendCsv(bool isDeleteRecord)
 		{
@@ -149,6 +150,9 @@ namespace Dalladex.AccessControl.ShiCCure800
 			{
 				if (exception.HandleException())
 					throw;
+
+				CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
+				CommandResult.ErrorMessage = exception.Message;
 			}
 		}
 
