@@ -83,11 +83,12 @@ namespace Dalladex.Database.DataFormattingTextFieldFormatting.Views
 
         private void WriteCaptureDeviceToUi(string captureDevice)
         {
-            // An empty name selects the first item, so the list needs at least one entry here. A
+            // An empty name selects the first item, if the list has one. A
             // name that is not in the list leaves the selection as it is.
             if (string.IsNullOrEmpty(captureDevice))
             {
-                cbCaptureDevices.SelectedIndex = 0;
+                if (cbCaptureDevices.Items.Count > 0)
+                    cbCaptureDevices.SelectedIndex = 0;
                 return;
             }
 
