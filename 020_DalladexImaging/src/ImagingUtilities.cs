@@ -148,11 +148,11 @@ namespace Dalladex.Imaging
 
             // Decodes, scales, then re-encodes. The result is always JPEG, whatever the input
             // format was.
-            return ImageToJpegByteArray(
-                ResizeImage(
-                GetImageFromBlob(imageBytes)
-                , newHeight
-                , newWidth));
+            using (Image sourceImage = GetImageFromBlob(imageBytes))
+            using (Image resizedImage = ResizeImage(sourceImage, newHeight, newWidth))
+            {
+                return ImageToJpegByteArray(resizedImage);
+            }
         }
         
         /// <summary>
