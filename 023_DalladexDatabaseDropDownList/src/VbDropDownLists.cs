@@ -163,9 +163,10 @@ namespace Dalladex.Database.DropDownList
                     xmlWriter.Close();
                 }
             }
-            catch (Exception exception)
+            catch (Exception)
             {
-                if (exception.HandleException()) throw;
+                // WriteObject handles the exception and returns an empty string.
+                throw;
             }
         }
 
