@@ -34,7 +34,7 @@ namespace Dalladex.TabletSignatureCapture
                 // Pixel size is the canvas's actual size truncated, so 200.7 by 80.4 gives 200 by
                 // 80. A canvas not yet laid out has size zero, which makes this throw into the
                 // handler below.
-                var rtb = new System.Windows.Media.Imaging.RenderTargetBitmap((int) SignatureCanvas.ActualWidth, (int) SignatureCanvas.ActualHeight, 100d, 100d, PixelFormats.Default);
+                var rtb = new System.Windows.Media.Imaging.RenderTargetBitmap((int) SignatureCanvas.ActualWidth, (int) SignatureCanvas.ActualHeight, 96d, 96d, PixelFormats.Default);
                 rtb.Render(SignatureCanvas);
                 var encoder = new System.Windows.Media.Imaging.BmpBitmapEncoder();
                 encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(rtb));
