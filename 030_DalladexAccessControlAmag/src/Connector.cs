@@ -16,9 +16,9 @@ namespace Dalladex.AccessControl.Amag
         public bool ShowConfigurationUi(string settingsXml)
         {
             var ui = new AccessManagerUi(settingsXml);
-            // Reports true whenever the dialog closed with any result, including a cancel that
+            // Reports true only when the dialog closed with an accepted result; a cancel
             // returns false.
-            return ui.ShowDialog().HasValue; 
+            return ui.ShowDialog() == true; 
         }
     }
 }

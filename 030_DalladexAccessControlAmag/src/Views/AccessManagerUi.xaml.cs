@@ -244,6 +244,7 @@ namespace Dalladex.AccessControl.Amag.Views
             // the settings already saved.
             if (Dalladex.AccessControl.Base.Localization.ShowSettingsSavedMessage())
             {
+                DialogResult = true;
                 Close();
             }
         }
