@@ -398,10 +398,12 @@ namespace Dalladex.AccessControl.Amag
 	            // column for the delete row.
 	            dataToDelete.CardNumber = "";
 
-                // The result of the delete request is ignored; the outcome is then set to Success
-                // and the mapped card number column is cleared, even if the import reported a
-                // failure.
-                AddRecordToImportTable(dataToDelete, AmagActions.Delete);
+                // When the delete request succeeds, the outcome is set to Success and the mapped
+                // card number column is cleared; on failure the result already set is kept.
+                if (!AddRecordToImportTable(dataToDelete, AmagActions.Delete))
+                {
+                    return;
+                }
 	            DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
 	            DriverManager.Instance.CommandResult.DbColumnUpdates.Add(DriverManager.Instance.Settings.FieldMappings.CardNumber, "");
 
