@@ -27,7 +27,7 @@ namespace Dalladex.AccessControl.Amag
         internal AmagSettings Settings;
         internal CardSourceProperties CardSourceProps;
         public CommandResult CommandResult;
-        private readonly AmagFieldMappings _amagDataToTransfer = new AmagFieldMappings();
+        private AmagFieldMappings _amagDataToTransfer = new AmagFieldMappings();
 
         private static readonly object InitLock = new object();
         private static readonly object TransferLock = new object();
@@ -72,8 +72,8 @@ namespace Dalladex.AccessControl.Amag
                         // never leak into this one.
                         Reset();
                         CommandResult.Command = command; 
-                        // A settings parse error is recorded in ErrorMessage without stopping, so
-                        // the command still runs with default settings.
+                        // A settings or record parse error stops the command; the catch below
+                        // records it in ErrorMessage.
                         LoadSettingsXml(settingsXml);
                         LoadAmagGroupFieldMappingsWithDataForTransfer(recordValuesXml);
                         _amagDriver.ExecuteCommand(_amagDataToTransfer, command);
@@ -242,12 +242,8 @@ namespace Dalladex.AccessControl.Amag
             }
             catch (Exception ex)
             {
-                if (ex.HandleException())
-                {
-                    throw;
-                }
-
-                CommandResult.ErrorMessage = ex.Message;
+                ex.HandleException();
+                throw;
             }
         }
 
@@ -306,6 +302,7 @@ namespace Dalladex.AccessControl.Amag
             // fall back to defaults.
             Settings = new AmagSettings(); 
             CardSourceProps = new CardSourceProperties(); 
+            _amagDataToTransfer = new AmagFieldMappings();
         }
 
         private void LoadAmagGroupFieldMappingsWithDataForTransfer(string recordValuesXml)
@@ -314,8 +311,7 @@ namespace Dalladex.AccessControl.Amag
             {
                 try
                 {
-                    // With no record XML, the transfer data keeps values from the previous
-                    // command, since Reset does not clear it.
+                    // With no record XML, the transfer data stays as Reset left it, empty.
                     if (string.IsNullOrEmpty(recordValuesXml))
                     {
                         return; 
@@ -341,10 +337,8 @@ namespace Dalladex.AccessControl.Amag
                 }
                 catch (Exception ex)
                 {
-                    if (ex.HandleException())
-                    {
-                        throw;
-                    }
+                    ex.HandleException();
+                    throw;
                 }
             }
         }
