@@ -33,15 +33,15 @@ namespace Dalladex.AccessControl.Base
         }
 
         /// <summary>
-        /// Each pair becomes its own dbcolumnupdate element with Key and Value children.
+        /// Each pair becomes its own dbcolumnupdate element with a columnname attribute and the value as text.
         /// </summary>
         public override void WriteXml(XmlClassWriter xmlClassWriter)
         {
             foreach (var kvp in ColumnUpdates)
             {
                 xmlClassWriter.XmlWriter.WriteStartElement("dbcolumnupdate");
-                xmlClassWriter.WriteString("Key", kvp.Key);
-                xmlClassWriter.WriteString("Value", kvp.Value);
+                xmlClassWriter.XmlWriter.WriteAttributeString("columnname", kvp.Key);
+                xmlClassWriter.XmlWriter.WriteString(kvp.Value);
                 xmlClassWriter.XmlWriter.WriteEndElement();
             }
         }

@@ -53,7 +53,7 @@ namespace Dalladex.Tests.DsxConnector
 
         private static string Update(XmlDocument result, string column)
         {
-            return result.SelectSingleNode("/commandresult/dbcolumnupdate[Key='" + column + "']/Value").InnerText;
+            return result.SelectSingleNode("/commandresult/dbcolumnupdate[@columnname='" + column + "']").InnerText;
         }
 
         [Fact]

@@ -67,7 +67,7 @@ namespace Dalladex.Tests.KantechConnector
         /// <summary>The value the host is to write into a record column.</summary>
         private static string Update(XmlDocument result, string column)
         {
-            return Text(result, "dbcolumnupdate[Key='" + column + "']/Value");
+            return Text(result, "dbcolumnupdate[@columnname='" + column + "']");
         }
 
         [Fact]

@@ -40,7 +40,7 @@ namespace Dalladex.Tests.LenelConnector
 
         private static string Update(XmlDocument result, string column)
         {
-            return result.SelectSingleNode("/commandresult/dbcolumnupdate[Key='" + column + "']/Value").InnerText;
+            return result.SelectSingleNode("/commandresult/dbcolumnupdate[@columnname='" + column + "']").InnerText;
         }
 
         [Fact]
