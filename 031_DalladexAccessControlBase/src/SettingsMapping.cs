@@ -365,7 +365,7 @@ namespace Dalladex.AccessControl.Base
                 // A field whose value is null or empty keeps its {TOKEN}, and that line is removed
                 // below. Values are XML-escaped, so "A&B" becomes "A&amp;B".
                 string tokenField = "{" + setting.ConnectorField + "}";
-                xml = xml.Replace(tokenField, SecurityElement.Escape(setting.RecordValue));
+                xml = xml.Replace(tokenField, SecurityElement.Escape(setting.RecordValue).Replace("{", "&#123;"));
             }
 
             // XML providers don't like null-nodes, remove any line still holding an unreplaced {TOKEN}, e.g.
