@@ -16,9 +16,9 @@ namespace Dalladex.AccessControl.Brivo
         public bool ShowConfigurationUi(string settingsXml)
         {
             AccessManagerUi dialog = new AccessManagerUi(settingsXml);
-            // This returns true whenever ShowDialog returns a value, including false when the
-            // dialog is cancelled.
-            return dialog.ShowDialog() != null;
+            // This returns true only when the dialog is accepted; a cancelled or closed
+            // dialog returns false.
+            return dialog.ShowDialog() == true;
         }
     }
 }
