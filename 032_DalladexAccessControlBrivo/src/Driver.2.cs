@@ -288,7 +288,7 @@ namespace Dalladex.AccessControl.Brivo
                             enabledDate = DateTime.Now;
                         // Converts to UTC, then formats and re-parses to get a DateTime without
                         // its Kind, which XML-RPC sends as a plain dateTime.iso8601.
-                        theStruct["enabled"] = DateTime.Parse(enabledDate.ToUniversalTime().ToString(System.Globalization.CultureInfo.InvariantCulture));
+                        theStruct["enabled"] = DateTime.Parse(enabledDate.ToUniversalTime().ToString(System.Globalization.CultureInfo.InvariantCulture), System.Globalization.CultureInfo.InvariantCulture);
                     }
                     
                     if (!string.IsNullOrEmpty(EndDate))
@@ -301,11 +301,11 @@ namespace Dalladex.AccessControl.Brivo
                             if (!string.IsNullOrEmpty(StartDate))
                             {
                                 if(expiresDate >= enabledDate)
-                                    theStruct["expires"] = DateTime.Parse(expiresDate.ToUniversalTime().ToString(System.Globalization.CultureInfo.InvariantCulture));
+                                    theStruct["expires"] = DateTime.Parse(expiresDate.ToUniversalTime().ToString(System.Globalization.CultureInfo.InvariantCulture), System.Globalization.CultureInfo.InvariantCulture);
                             }
                             else
                             {
-                                theStruct["expires"] = DateTime.Parse(expiresDate.ToUniversalTime().ToString(System.Globalization.CultureInfo.InvariantCulture));
+                                theStruct["expires"] = DateTime.Parse(expiresDate.ToUniversalTime().ToString(System.Globalization.CultureInfo.InvariantCulture), System.Globalization.CultureInfo.InvariantCulture);
                             }
                         }
                     }
