@@ -113,10 +113,10 @@ namespace Dalladex.AccessControl.Brivo.Views
 			//fetch groups
 			_brivoGroups = DriverManager.Instance.GetAllBrivoGroups();
 
-			// Login alone does not count as success; more than one group must come back. An
-			// account that returns exactly one group leaves _loginSuccessful false, so the
+			// Login alone does not count as success; at least one group must come back. An
+			// account that returns no groups leaves _loginSuccessful false, so the
 			// Settings tab is not selected automatically after login.
-			_loginSuccessful = _brivoGroups.Count > 1;
+			_loginSuccessful = _brivoGroups.Count > 0;
 			backgroundWorker.ReportProgress( 80, _loginSuccessful ? Dalladex.UiLocalization.UiLocalizationUtilities.Translate( "Success" ) : Dalladex.UiLocalization.UiLocalizationUtilities.Translate( "Unable to retrieve Brivo Groups" ) );
 			System.Threading.Thread.Sleep( 1500 );
 		}
@@ -203,7 +203,10 @@ namespace Dalladex.AccessControl.Brivo.Views
 			DriverManager.Instance.WriteAccessManagerSettingsToLobbyTrackTmpFile( _settingsFileName );
 
 			if ( Base.Localization.ShowSettingsSavedMessage() )
+			{
+				DialogResult = true;
 				Close();
+			}
 		}
 
 		private void CmdCancelClick( object sender , RoutedEventArgs e )
