@@ -66,8 +66,7 @@ namespace Dalladex.AccessControl.Dsx
                         // command uses only the settings passed with it.
                         Reset();
                         CommandResult.Command = command;
-                        // A failure while loading settings or the record is handled inside these
-                        // methods, and the command still runs with the values loaded so far.
+                        // A failure while loading the settings or the record stops the command.
                         LoadSettingsXml(settingsXml);
                         LoadDsxGroupFieldMappingsWithDataForTransfer(recordValuesXml);
 
@@ -209,9 +208,8 @@ namespace Dalladex.AccessControl.Dsx
             }
             catch (Exception exception)
             {
-                if (exception.HandleException())
-                    throw;
-                CommandResult.ErrorMessage = exception.Message;
+                exception.HandleException();
+                throw;
             }
         }
 
@@ -272,9 +270,21 @@ namespace Dalladex.AccessControl.Dsx
             {
                 try
                 {
-                    // An empty record leaves the previous field values in the shared object.
+                    // An empty record clears the previous record values in the shared object.
                     if (string.IsNullOrEmpty(recordValuesXml))
+                    {
+                        _dsxDataToTransfer.CardCode = string.Empty;
+                        _dsxDataToTransfer.CardNumber = string.Empty;
+                        _dsxDataToTransfer.UniqueId = string.Empty;
+                        _dsxDataToTransfer.FirstName = string.Empty;
+                        _dsxDataToTransfer.LastName = string.Empty;
+                        _dsxDataToTransfer.Company = string.Empty;
+                        _dsxDataToTransfer.StartDate = string.Empty;
+                        _dsxDataToTransfer.EndDate = string.Empty;
+                        _dsxDataToTransfer.Pin = string.Empty;
+                        _dsxDataToTransfer.ImageFilePath = string.Empty;
                         return;
+                    }
                     var xmlReader = XmlReader.Create(new StringReader(recordValuesXml));
                     var xmlDoc = new XmlDocument();
                     xmlDoc.Load(xmlReader);
@@ -304,8 +314,8 @@ namespace Dalladex.AccessControl.Dsx
                 }
                 catch (Exception exception)
                 {
-                    if (exception.HandleException())
-                        throw;
+                    exception.HandleException();
+                    throw;
                 }
             }
         }
