@@ -44,14 +44,15 @@ namespace Dalladex.AccessControl.JohnsonControls
         {
           foreach(var line in File.ReadAllLines(errorFile))
           {
-            // Each line is "code|text" or "first-last|text"; three fields means a range, and the
-            // last field is always the text.
-            var fields = line.Trim().Split('|', '-');
+            // Each line is "code|text" or "first-last|text"; two code fields means a range, and
+            // everything after the first '|' is the text.
+            var parts = line.Trim().Split(new[] { '|' }, 2);
+            var fields = parts[0].Split('-');
             int value = System.Convert.ToInt32(fields[0]);
-            int stop = fields.Length == 3 ?
+            int stop = fields.Length == 2 ?
               System.Convert.ToInt32(fields[1]) :
               value;
-            string text = fields[fields.Length - 1];
+            string text = parts[parts.Length - 1];
             // Fills every code in the inclusive range with the same text, e.g. "10-12|x" maps 10,
             // 11 and 12.
             while(value <= stop)
