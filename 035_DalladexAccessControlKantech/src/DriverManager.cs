@@ -25,7 +25,7 @@ namespace Dalladex.AccessControl.Kantech
 		private static volatile DriverManager _instance;
 		private bool _isInitialized;
 		private Driver _kantechDriver;
-		private readonly KantechFieldMappings _kantechDataToTransfer = new KantechFieldMappings();
+		private KantechFieldMappings _kantechDataToTransfer = new KantechFieldMappings();
 
 		internal KantechSettings Settings;
 		internal CardSourceProperties CardSourceProps;
@@ -55,10 +55,11 @@ namespace Dalladex.AccessControl.Kantech
 					{
 						if (_instance == null)
 						{
-							_instance = new DriverManager();
-							// Initialize runs before the instance leaves the lock, so no caller
+							var instance = new DriverManager();
+							// Initialize runs before the instance is published, so no caller
 							// can see CommandResult, Settings or the driver still null.
-							_instance.Initialize();
+							instance.Initialize();
+							_instance = instance;
 						}
 					}
 				}
@@ -89,8 +90,8 @@ namespace Dalladex.AccessControl.Kantech
 					// settings XML; nothing from the previous command's settings survives.
 					Reset();
 					CommandResult.Command = command;
-					// A malformed settings string does not stop the command: LoadSettingsXml
-					// records the error and the command runs on default settings.
+					// A malformed settings string stops the command; the catch below records the
+					// error.
 					LoadSettingsXml(settingsXml);
 					// Must run after the settings load, because the record columns to read are
 					// named by the freshly loaded field mappings.
@@ -238,7 +239,7 @@ namespace Dalladex.AccessControl.Kantech
 			catch (System.Exception ex)
 			{
 				ex.HandleException();
-				CommandResult.ErrorMessage = ex.Message;
+				throw;
 			}
 		}
 
@@ -280,22 +281,22 @@ namespace Dalladex.AccessControl.Kantech
 			_isInitialized = true;
 		}
 		/// <summary>
-		/// Only CommandResult is cleared in place; Settings and CardSourceProps get new objects, so
-		/// references taken earlier keep the old values.
+		/// Only CommandResult is cleared in place; Settings, CardSourceProps and the transfer
+		/// mappings get new objects, so references taken earlier keep the old values.
 		/// </summary>
 		private void Reset()
 		{
 			CommandResult.Reset();
 			Settings = new KantechSettings();
 			CardSourceProps = new CardSourceProperties();
+			_kantechDataToTransfer = new KantechFieldMappings();
 		}
 
 		private void LoadKantechGroupFieldMappingsWithDataForTransfer(string recordValuesXml)
 		{
 			try
 			{
-				// An empty record leaves the transfer object holding the previous command's
-				// values, since it is never recreated.
+				// An empty record leaves the transfer object as Reset recreated it, empty.
 				if (string.IsNullOrEmpty(recordValuesXml)) return;
 
 				var xmlReader = XmlReader.Create(new StringReader(recordValuesXml));
@@ -333,6 +334,7 @@ namespace Dalladex.AccessControl.Kantech
 			catch (System.Exception ex)
 			{
 				ex.HandleException();
+				throw;
 			}
 		}
 		#endregion 
