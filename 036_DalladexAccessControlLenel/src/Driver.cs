@@ -155,7 +155,7 @@ namespace Dalladex.AccessControl.Lenel
                     var searcher = new ManagementObjectSearcher(GetScope, query);
                     // If any badge type has a null Name, ToString throws. The catch below then
                     // reports the class as not a visitor.
-                    result.AddRange(searcher.Get().Cast<ManagementObject>().Where(queryObject => queryObject["Name"].ToString() == badgeType).Select(queryObject => queryObject["BadgeTypeClass"].ToString()));
+                    result.AddRange(searcher.Get().Cast<ManagementObject>().Where(queryObject => queryObject["Name"] != null && queryObject["Name"].ToString() == badgeType).Select(queryObject => queryObject["BadgeTypeClass"].ToString()));
 
                     if (result.Count < 1)
                     {
@@ -614,6 +614,7 @@ namespace Dalladex.AccessControl.Lenel
 
                     if (string.IsNullOrEmpty(cardNumber))
                     {
+                        SetResultException(AcsCommandResultCodes.InvalidBadgeId, null);
                         return false;
                     }
                     
