@@ -27,10 +27,10 @@ namespace Dalladex.AccessControl.Lenel
     private static volatile DriverManager _instance;
 
     /// <summary>
-    /// One reused object holds the per-command record values, written only under TransferLock;
-    /// values from an earlier call stay in place when no record XML is given.
+    /// Holds the per-command record values, written only under TransferLock; Reset replaces it, so
+    /// values from an earlier call are gone when no record XML is given.
     /// </summary>
-    private readonly LenelFieldMappings _lenelDataToTransfer = new LenelFieldMappings();
+    private LenelFieldMappings _lenelDataToTransfer = new LenelFieldMappings();
 
     private Driver _lenelDriver;
 
@@ -96,6 +96,11 @@ namespace Dalladex.AccessControl.Lenel
             LoadSettingsXml(settingsXml);
 
             LoadLenelGroupFieldMappingsWithDataForTransfer(recordValuesXml);
+
+            if (!string.IsNullOrEmpty(CommandResult.ErrorMessage))
+            {
+              return false;
+            }
 
             _lenelDriver.ExecuteCommand(_lenelDataToTransfer, command);
 
@@ -364,10 +369,12 @@ namespace Dalladex.AccessControl.Lenel
       Settings = new LenelSettings();
 
       CardSourceProps = new CardSourceProperties();
+
+      _lenelDataToTransfer = new LenelFieldMappings();
     }
 
     /// <summary>
-    /// Null or empty record XML returns early and leaves the previous transfer values untouched.
+    /// Null or empty record XML returns early, leaving the empty values that Reset made.
     /// </summary>
     private void LoadLenelGroupFieldMappingsWithDataForTransfer(string recordValuesXml)
     {
@@ -412,12 +419,14 @@ namespace Dalladex.AccessControl.Lenel
         }
         catch (Exception exc)
         {
-          // Exceptions that are not rethrown are swallowed without setting ErrorMessage, and the
-          // command still runs.
+          // Exceptions that are not rethrown are reported through ErrorMessage, and the command is
+          // not run.
           if (exc.HandleException())
           {
             throw;
           }
+
+          CommandResult.ErrorMessage = exc.Message;
         }
       }
     }
