@@ -26,10 +26,10 @@ namespace Dalladex.AccessControl.Primion
         Driver _driver;
         bool _isInitialized;
         /// <summary>
-        /// This one buffer is reused for every command, and fields are only overwritten when record
-        /// XML is given, so an empty record leaves the previous record's values in place.
+        /// Reset replaces this buffer for every command, so an empty record leaves it empty rather
+        /// than holding the previous record's values.
         /// </summary>
-        readonly PrimionFieldMappings _dataToTransfer = new PrimionFieldMappings();
+        PrimionFieldMappings _dataToTransfer = new PrimionFieldMappings();
         internal PrimionSettings Settings;
         internal CardSourceProperties CardSourceProps;
         /// <summary>
@@ -59,10 +59,11 @@ namespace Dalladex.AccessControl.Primion
                     {
                         if (_instance == null)
                         {
-                            _instance = new DriverManager();
+                            var instance = new DriverManager();
                             // Initialize runs inside the lock before other threads can see the
                             // instance, so the fields it creates are never seen as null.
-                            _instance.Initialize();
+                            instance.Initialize();
+                            _instance = instance;
                         }
                     }
                 }
@@ -240,8 +241,8 @@ namespace Dalladex.AccessControl.Primion
             }
             catch (Exception ex)
             {
-                CommandResult.ErrorMessage = ex.Message;
                 ex.HandleException();
+                throw;
             }
         }
 
@@ -300,6 +301,7 @@ namespace Dalladex.AccessControl.Primion
             CommandResult.Reset();
             Settings = new PrimionSettings();
             CardSourceProps = new CardSourceProperties();
+            _dataToTransfer = new PrimionFieldMappings();
         }
 
         private void LoadFieldMappingsWithDataForTransfer(string recordValuesXml)
@@ -347,6 +349,7 @@ namespace Dalladex.AccessControl.Primion
             catch (Exception ex)
             {
                 ex.HandleException();
+                throw;
             }
             finally
             {
