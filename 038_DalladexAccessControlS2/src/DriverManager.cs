@@ -32,7 +32,7 @@ namespace Dalladex.AccessControl.S2
         private static readonly object TransferLock = new object();
 
         // Objects containing information important to the driver
-        private readonly S2FieldMappings _s2DataToTransfer = new S2FieldMappings();
+        private S2FieldMappings _s2DataToTransfer = new S2FieldMappings();
         /// <summary>
         /// Created once in Initialize and reused for every command; Reset replaces Settings and
         /// CardSourceProps but never the driver.
@@ -149,9 +149,8 @@ namespace Dalladex.AccessControl.S2
                         // Execute the method
                         _s2Driver.ExecuteCommand(_s2DataToTransfer, command);
 
-                        // True means only that no exception reached this catch; errors swallowed
-                        // inside LoadSettingsXml or the mapping step still leave this true, with
-                        // any message in CommandResult.
+                        // True means no exception reached this catch; errors in LoadSettingsXml
+                        // or the mapping step are rethrown to it.
                         returnResult = true;
                     }
                 }
@@ -171,7 +170,10 @@ namespace Dalladex.AccessControl.S2
                 {
                     // Runs even after a failure or a rethrow, so every command ends with the
                     // session closed and _sessionId back at zero.
-                    Logout();
+                    lock (TransferLock)
+                    {
+                        Logout();
+                    }
                 }
                 // Returns the command result to SmartStream
                 commandResult = CommandResult;
@@ -344,9 +346,8 @@ namespace Dalladex.AccessControl.S2
         {
             try
             {
-                // Null settingsXml makes StringReader throw. Malformed XML or an error flagged as
-                // nonfatal is stored in CommandResult, and ExecuteCommand carries on with default
-                // settings.
+                // Null settingsXml makes StringReader throw. Malformed XML or any other error is
+                // rethrown, and ExecuteCommand reports it in CommandResult.
                 using (var settingsReader = XmlReader.Create(new StringReader(settingsXml)))
                 {
                     var doc = new XmlDocument();
@@ -363,11 +364,8 @@ namespace Dalladex.AccessControl.S2
             }
             catch (Exception error)
             {
-                if(error.HandleException())
-                {
-                    throw;
-                }
-                CommandResult.ErrorMessage = error.Message;
+                error.HandleException();
+                throw;
             }
         }
 
@@ -445,8 +443,9 @@ namespace Dalladex.AccessControl.S2
             {
                 try
                 {
-                    // An empty record leaves _s2DataToTransfer with the values from the previous
-                    // command, because that object is never reset.
+                    // An empty record leaves _s2DataToTransfer freshly reset, so no values from
+                    // the previous command are carried over.
+                    _s2DataToTransfer = new S2FieldMappings();
                     if (string.IsNullOrEmpty(recordValuesXml))
                     {
                         return;
@@ -470,12 +469,10 @@ namespace Dalladex.AccessControl.S2
                 }
                 catch (Exception error)
                 {
-                    // Nonfatal errors are swallowed without setting an error message, so the
-                    // driver still runs with partly filled data.
-                    if(error.HandleException())
-                    {
-                        throw;
-                    }
+                    // Rethrown, so ExecuteCommand reports the error and the driver does not run
+                    // with partly filled data.
+                    error.HandleException();
+                    throw;
                 }
             }
         }
