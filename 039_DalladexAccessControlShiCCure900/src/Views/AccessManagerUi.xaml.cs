@@ -192,9 +192,12 @@ namespace Dalladex.AccessControl.ShiCCure9000.Views
             ReadValuesFromUi();
             var advancedOptions = AdvancedOptionsControl1.GetAdvancedOptions();
             // Layout: <accessmanager><settings><data>mapping</data>advanced
-            // options</settings></accessmanager>.
+            // options</settings>card source properties</accessmanager>.
+            var existingDoc = XmlUtilities.LoadXmlFile(_settingsFileName);
+            var cardsNode = existingDoc == null ? null : existingDoc.SelectSingleNode(@"/accessmanager/cardsourceproperties");
             var settingsXml = @"<accessmanager><settings><data>" + _settingsMapping.ToSettingsXml() + "</data>" +
-                              advancedOptions.WriteXml() + "</settings></accessmanager>";
+                              advancedOptions.WriteXml() + "</settings>" +
+                              (cardsNode != null ? cardsNode.OuterXml : string.Empty) + "</accessmanager>";
             settingsXml = XmlUtilities.ReformatXml(settingsXml, new System.Xml.XmlWriterSettings { Indent = true, OmitXmlDeclaration = true });
 
             try
@@ -205,13 +208,14 @@ namespace Dalladex.AccessControl.ShiCCure9000.Views
             }
             catch (Exception ex)
             {
-                // Exceptions not rethrown are dropped, and the window closes without saved
-                // settings.
+                // Exceptions not rethrown are shown, and the window stays open with the changes.
                 if (ex.HandleException())
                     throw;
+                MessageBox.Show(ex.Message, lblTitle.Text, MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
             }
 
-            Close();
+            DialogResult = true;
         }
 
         private void CmdCancelClick(object sender, RoutedEventArgs e)
