@@ -419,8 +419,8 @@ namespace Dalladex.Barcode.Symbologies1D
                 for (Int32 index = 0; index < totalCharacters; index++)
                 {
                     Char charValue = Char.ToUpper(barcodeData[index]);
-                    // Characters outside CharacterSet are dropped rather than replaced.
-                    if (GetDataDigitIndex(charValue) >= 0)
+                    // Characters outside CharacterSet, and the '*' delimiter, are dropped rather than replaced.
+                    if (charValue != '*' && GetDataDigitIndex(charValue) >= 0)
                     {
                         finalString += charValue.ToString();
                     }
