@@ -327,7 +327,7 @@ namespace Dalladex.Barcode.Symbologies1D
                     finalData += codeSet;
 
                     // If global alignment doesnt have any space the append current final data to the fixed size selected.
-                    if (lengthWithoutAlignmentAdjustment + prefixStartBit.Length > maxLengthWithoutPrefix)
+                    if (lengthWithoutAlignmentAdjustment > maxLengthWithoutPrefix)
                     {
                         // The overflow counted in digits is removed from the end of the string,
                         // which also contains dashes, so the cut falls on the last digits added.
