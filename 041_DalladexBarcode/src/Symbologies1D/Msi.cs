@@ -136,9 +136,9 @@ namespace Dalladex.Barcode.Symbologies1D
             // Present the check digit only if the ShowCheckDigit is set to true.
             if (this.ShowCheckDigit)
             {
-                // This check digit is computed on the unrefined text; with non-digit characters
-                // ParseLong decides the result, so it can differ from the digit in the bars.
-                formattedData += this.GetCheckDigit(formattedData);
+                // This check digit is computed on the refined text, so it matches the digit in the
+                // bars.
+                formattedData += this.GetCheckDigit(this.GetRefinedData(barcodeData));
             }
 
             // Present the start and stop char around the data only if the ShowStartStopBit is set to true.
