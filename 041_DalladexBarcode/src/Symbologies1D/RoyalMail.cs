@@ -143,9 +143,9 @@ namespace Dalladex.Barcode.Symbologies1D
 			string returnValue = barcodeData;
 			if (ShowCheckDigit == true)
 			{
-				// The check character is worked out from the text as passed in, not from refined
-				// data, so unrefined input can give a different character than the one encoded.
-				returnValue = returnValue + GetCheckDigit(barcodeData);
+				// The check character is worked out from the refined data, so it matches the one
+				// encoded in the bars.
+				returnValue = returnValue + GetCheckDigit(GetRefinedData(barcodeData));
 			}
 			if (ShowStartStopBits == true)
 			{
