@@ -200,7 +200,7 @@ namespace Dalladex.Barcode.Symbologies1D
 				{
 					codeSpec = UccAiDb.GetAiSpec(DefaultApplicationCode);
 					aiCode = DefaultApplicationCode;
-					aiPartOfData = RefineAiSpecPart(codeSpec, ref aiCode, padData, valueHolder[0]);
+					aiPartOfData = RefineAiSpecPart(codeSpec, ref aiCode, padData, data);
 				}
 				else
 				{
@@ -248,13 +248,9 @@ namespace Dalladex.Barcode.Symbologies1D
 
 				if (codeSpec.ContainsDecimalInfo())
 				{
-					// For identifiers with a decimal-position digit, that last digit is clamped
-					// between MinLength and MaxLength.
-					if (ParseInt(aiCode.Substring(1)) < codeSpec.MinLength)
-					{
-						aiCode = aiCode.Substring(0, aiCode.Length - 1) + codeSpec.MinLength;
-					}
-					else if (ParseInt(aiCode.Substring(1)) > codeSpec.MaxLength)
+					// For identifiers with a decimal-position digit, that last digit is kept at
+					// most MaxLength, the number of data digits.
+					if (ParseInt(aiCode.Substring(aiCode.Length - 1)) > codeSpec.MaxLength)
 					{
 						aiCode = aiCode.Substring(0, aiCode.Length - 1) + codeSpec.MaxLength;
 					}
