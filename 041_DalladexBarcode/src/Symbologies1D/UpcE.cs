@@ -291,6 +291,10 @@ namespace Dalladex.Barcode.Symbologies1D
         public override String GetBarStream(String refinedData)
         {
             String barData = this.GetFinalData(refinedData);
+            if (String.IsNullOrEmpty(barData))
+            {
+                return String.Empty;
+            }
             String returnValue = this.GenerateBarStream(barData);
             String extensionStream = String.Empty;
             if (this.ExtensionType != Ean13Extension.Ean13ExtNone)
@@ -346,9 +350,12 @@ namespace Dalladex.Barcode.Symbologies1D
                     extensionTotalBars = this.Extension5Barcode.GetTotalItemsInBarStream(originalData);
                     break;
             }
-            // The 8-module gap is added whatever the ExtensionType. With extended text and no
-            // add-on this gives 51 + 14 + 8 = 73.
-            spacing += BarsBeforeExtension + extensionTotalBars;
+            // The 8-module gap comes only with an add-on, as in the bar stream. With extended text
+            // and no add-on this gives 51 + 14 = 65.
+            if (this.ExtensionType != Ean13Extension.Ean13ExtNone)
+            {
+                spacing += BarsBeforeExtension + extensionTotalBars;
+            }
             return spacing;
         }
 
@@ -411,7 +418,12 @@ namespace Dalladex.Barcode.Symbologies1D
                 String refinedData = this.GetRefinedData(originalData);
                 // The conversion yields the number system plus six compressed digits, or an empty
                 // string when no rule applies.
-                String convertedData = UpcE.ConvertFromUpcAToUpcE(this.GetFinalData(refinedData));
+                String finalData = this.GetFinalData(refinedData);
+                if (String.IsNullOrEmpty(finalData))
+                {
+                    return String.Empty;
+                }
+                String convertedData = UpcE.ConvertFromUpcAToUpcE(finalData);
                 // Drops the leading number-system character, so only the six compressed digits go
                 // out. For an empty conversion, Substring(1, -1) throws and the catch returns an
                 // empty string.
