@@ -98,6 +98,10 @@ namespace Dalladex.Barcode.Symbologies1D
         /// in case of invalid final data, the return value should be empty;</remarks>
         public override string GetBarStream(string refinedData)
         {
+            if (string.IsNullOrEmpty(refinedData))
+            {
+                return string.Empty;
+            }
             return GenerateBarStream(GetFinalData(refinedData));
         }
 
