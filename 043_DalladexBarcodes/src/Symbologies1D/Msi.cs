@@ -100,9 +100,9 @@ namespace Dalladex.Barcodes.Symbologies1D
 
             if (ShowCheckDigit)
             {
-                // The check digit is computed on the text as passed in, not on refined data, so
-                // non-digit characters go into the calculation unfiltered.
-                outputString = outputString + GetCheckDigit(outputString);
+                // The check digit is computed on the refined data, so non-digit characters are
+                // left out of the calculation.
+                outputString = outputString + GetCheckDigit(GetRefinedData(outputString));
             }
             if (ShowStartStopBit)
             {
