@@ -315,6 +315,10 @@ namespace Dalladex.Barcodes.Symbologies1D
             // The main symbol always comes first and the add-on bars are appended after it,
             // matching the order in which the text is split.
             string finalData = GetFinalData(refinedData);
+            if (string.IsNullOrEmpty(finalData))
+            {
+                return string.Empty;
+            }
             string barStreamFromFinalData = GenerateBarStream(finalData);
             string barStreamFromExtensionFinalData = string.Empty;
             // Add-on bars are produced only when an extension type is set, even if the refined
@@ -370,7 +374,7 @@ namespace Dalladex.Barcodes.Symbologies1D
                 }
             }
 
-            // extensionItems stays 0 when no add-on is chosen, so only the gap is added below.
+            // extensionItems stays 0 when no add-on is chosen, and then no gap is added below.
             int extensionItems = 0;
             switch (ExtensionType)
             {
@@ -381,8 +385,11 @@ namespace Dalladex.Barcodes.Symbologies1D
                     extensionItems = Extension5Barcode.GetTotalItemsInBarStream(originalData);
                     break;
             }
-            // Accounts for guard space
-            totalItems += BarsBeforeExtension + extensionItems;
+            if (ExtensionType != Ean13Extension.Ean13ExtNone)
+            {
+                // Accounts for guard space
+                totalItems += BarsBeforeExtension + extensionItems;
+            }
             return totalItems;
         }
 
@@ -438,7 +445,12 @@ namespace Dalladex.Barcodes.Symbologies1D
                 string refinedData = GetRefinedData(originalData);
                 // The final data is first rebuilt as a full 12-character code and then compressed
                 // to the short form used by thermal printing.
-                string thermalRefinedData = ConvertFromUpcAToUpcE(GetFinalData(refinedData));
+                string finalData = GetFinalData(refinedData);
+                if (string.IsNullOrEmpty(finalData))
+                {
+                    return string.Empty;
+                }
+                string thermalRefinedData = ConvertFromUpcAToUpcE(finalData);
                 // The leading number-system digit is dropped, leaving only the six encoded digits
                 // for the printer.
                 thermalRefinedData = thermalRefinedData.Substring(1, thermalRefinedData.Length - 1);
