@@ -252,12 +252,13 @@ namespace Dalladex.Barcode
                     // the principle is the closests matching tags cannot have another
                     // tag, either begin or end within them.
 
-                    int tempBeginPos = beginPos, tempEndPos = endPos;
+                    int tempBeginPos = beginPos, tempEndPos = beginPos + beginTag.Length - 1;
                     var firstTime = true;
 
                     while (firstTime)
                     {
-                        // tempEndPos starts at 0, so the first end-tag search begins at index 1.
+                        // tempEndPos starts at the last character of the begin tag, so the first end-tag
+                        // search begins just after the begin tag.
                         tempEndPos = buffer.IndexOf(endTag, tempEndPos + 1);
                         tempBeginPos = buffer.IndexOf(beginTag, tempBeginPos + 1);
 
