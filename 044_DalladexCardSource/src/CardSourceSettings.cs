@@ -282,6 +282,7 @@ namespace Dalladex.CardSource
             }
 
             settings.CustomerDatabaseSettings = CustomerDatabaseSettings.DeepClone();
+            settings.ActivitySessionList = new List<ActivitySession>(ActivitySessionList);
 
             return settings;
         }
