@@ -358,22 +358,22 @@ namespace Dalladex.CardSource
         /// <returns>Returns a deep cloned instance</returns>
         public OptionsPgTrackInfo DeepClone()
         {
-            // ImageSaveOptions and OptionsPgAutoSelect are cloned, but the three arrays,
-            // OptionsInventoryControl and LibraryCheckOutSettings are the same references as in
-            // the original, so changes made through either are seen by both. OptionsPgRecordLookup
-            // is not set here, so the clone has a new default one from the constructor.
+            // ImageSaveOptions and OptionsPgAutoSelect are cloned and the three arrays are copied,
+            // but OptionsPgRecordLookup, OptionsInventoryControl and LibraryCheckOutSettings are
+            // the same references as in the original, so changes made through either are seen by both.
             return new OptionsPgTrackInfo
                    {
                        ImageSaveOptions = ImageSaveOptions.DeepClone(),
                        ManualUpdateOnCheckIn = ManualUpdateOnCheckIn,
-                       ManualUpdateFieldsOnCheckIn = ManualUpdateFieldsOnCheckIn,
+                       ManualUpdateFieldsOnCheckIn = (string[])ManualUpdateFieldsOnCheckIn?.Clone(),
                        PerformManualUpdateBeforeCheckIn = PerformManualUpdateBeforeCheckIn,
                        ManualUpdateOnCheckOut = ManualUpdateOnCheckOut,
-                       ManualUpdateFieldsOnCheckOut = ManualUpdateFieldsOnCheckOut,
+                       ManualUpdateFieldsOnCheckOut = (string[])ManualUpdateFieldsOnCheckOut?.Clone(),
                        PerformManualUpdateBeforeCheckOut = PerformManualUpdateBeforeCheckOut,
                        ManualUpdateOnFixedAssetPresent = ManualUpdateOnFixedAssetPresent,
-                       ManualUpdateFieldsOnFixedAssetPresent = ManualUpdateFieldsOnFixedAssetPresent,
+                       ManualUpdateFieldsOnFixedAssetPresent = (string[])ManualUpdateFieldsOnFixedAssetPresent?.Clone(),
                        OptionsPgAutoSelect = OptionsPgAutoSelect.DeepClone(),
+                       OptionsPgRecordLookup = OptionsPgRecordLookup,
                        OptionsInventoryControl = OptionsInventoryControl,
                        LibraryCheckOutSettings = LibraryCheckOutSettings,
                    };
