@@ -649,7 +649,7 @@ namespace Dalladex.Cloud.TaskWizard.Controllers
                 tran?.Dispose();
             }
 
-            return true;
+            return false;
         }
 
         /// <summary>
