@@ -503,7 +503,7 @@ namespace Dalladex.Cloud.Api.Models
                     return null;
                 }
 
-                // The comma-separated parts are assigned in the order first, last, middle, suffix,
+                // The comma-separated parts are assigned in the order last, first, middle, suffix,
                 // up to four. Any further parts are ignored.
                 var names = entryData.Split(new[] { ',' });
                 if (names.Length == 0)
@@ -513,12 +513,12 @@ namespace Dalladex.Cloud.Api.Models
 
                 Dictionary<string, string> parsedData = new Dictionary<string, string>();
 
-                // Split always returns at least one element, so a first name is always added, even
+                // Split always returns at least one element, so a last name is always added, even
                 // when it is an empty string such as for a leading comma.
-                parsedData.Add(ScannerFieldMappingKeyFirstName, names[0]);
+                parsedData.Add(ScannerFieldMappingKeyLastName, names[0]);
                 if (names.Length >= 2)
                 {
-                    parsedData.Add(ScannerFieldMappingKeyLastName, names[1]);
+                    parsedData.Add(ScannerFieldMappingKeyFirstName, names[1]);
                 }
                 if (names.Length >= 3)
                 {
@@ -749,11 +749,11 @@ namespace Dalladex.Cloud.Api.Models
                 {
                     separator = temp.IndexOf('?');
                 }
-                // The substring keeps the terminator character itself. A terminator at position 0,
+                // The substring excludes the terminator character itself. A terminator at position 0,
                 // or no terminator at all, leaves the address empty.
                 if (separator > 0)
                 {
-                    addressString = temp.Substring(0, separator + 1);
+                    addressString = temp.Substring(0, separator);
                 }
 
                 track1ScanData.AddRange(ParseMagStripeAddress(addressString));
