@@ -32,9 +32,21 @@ namespace SyneRa
             if (list == null)
                 return;
 
-            // The items are read into a new copy, so the caller's sequence is never changed and
-            // the results of this overload are discarded.
-            new XmlListReader<T>(new List<T>(list)).ReadXml(xml);
+            // The items are read into a new list and then appended to the caller's sequence when it
+            // is a writable collection; otherwise the results of this overload are discarded.
+            var parsed = new List<T>();
+            new XmlListReader<T>(parsed).ReadXml(xml);
+            AddToCaller(list, parsed);
+        }
+
+        private static void AddToCaller(IEnumerable<T> list, List<T> parsed)
+        {
+            var target = list as ICollection<T>;
+            if (target == null || target.IsReadOnly)
+                return;
+
+            foreach (var item in parsed)
+                target.Add(item);
         }
 
         public static void ProcessList(XmlReader reader, List<T> list)
@@ -50,9 +62,11 @@ namespace SyneRa
             if (list == null)
                 return;
 
-            // As with the string overload, the results go into a private copy and are not returned
-            // to the caller.
-            new XmlListReader<T>(new List<T>(list)).ReadXml(reader);
+            // As with the string overload, the results go into a new list and are appended to the
+            // caller's sequence only when it is a writable collection.
+            var parsed = new List<T>();
+            new XmlListReader<T>(parsed).ReadXml(reader);
+            AddToCaller(list, parsed);
         }
 
         public override void ReadXmlElement(XmlReader reader, string currentElement)
