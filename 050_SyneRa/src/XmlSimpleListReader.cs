@@ -64,9 +64,11 @@ namespace SyneRa
             if (list == null)
                 return;
 
-            // The int and string values are read into a copy, so the caller's sequence is left
-            // unchanged and the values read are discarded.
-            new XmlSimpleListReader(new List<int>(list), itemTag).ReadXml(reader);
+            // The int and string values are read into a new list and then added to the caller's
+            // sequence when it is a writable collection.
+            var items = new List<int>();
+            new XmlSimpleListReader(items, itemTag).ReadXml(reader);
+            AddToCollection(list, items);
         }
 
         public static void ProcessList(XmlReader reader, IEnumerable<string> list, string itemTag)
@@ -74,7 +76,19 @@ namespace SyneRa
             if (list == null)
                 return;
 
-            new XmlSimpleListReader(new List<string>(list), itemTag).ReadXml(reader);
+            var items = new List<string>();
+            new XmlSimpleListReader(items, itemTag).ReadXml(reader);
+            AddToCollection(list, items);
+        }
+
+        private static void AddToCollection<T>(IEnumerable<T> list, List<T> items)
+        {
+            var collection = list as ICollection<T>;
+            if (collection == null || collection.IsReadOnly)
+                return;
+
+            foreach (var item in items)
+                collection.Add(item);
         }
 
         public override void ReadXmlElement(XmlReader reader, string currentElement)
