@@ -29,25 +29,24 @@ namespace Dalladex.Database
         }
 
         /// <summary>
-        /// Values are parsed with the current culture, but WriteXml formats them with the invariant
-        /// culture. On a machine that uses a decimal comma, a value such as "1.5" may be read
-        /// incorrectly. Unknown elements are ignored.
+        /// Values are parsed with the invariant culture, matching the format written by WriteXml.
+        /// Unknown elements are ignored.
         /// </summary>
         public override void ReadXmlElement(XmlReader reader, string currentElement)
         {
             switch (currentElement)
             {
                 case "X":
-                    X = Convert.ToDouble(reader.GetElementValue());
+                    X = Convert.ToDouble(reader.GetElementValue(), CultureInfo.InvariantCulture);
                     break;
                 case "Y":
-                    Y = Convert.ToDouble(reader.GetElementValue());
+                    Y = Convert.ToDouble(reader.GetElementValue(), CultureInfo.InvariantCulture);
                     break;
                 case "Height":
-                    Height = Convert.ToDouble(reader.GetElementValue());
+                    Height = Convert.ToDouble(reader.GetElementValue(), CultureInfo.InvariantCulture);
                     break;
                 case "Width":
-                    Width = Convert.ToDouble(reader.GetElementValue());
+                    Width = Convert.ToDouble(reader.GetElementValue(), CultureInfo.InvariantCulture);
                     break;
             }
         }
