@@ -95,9 +95,10 @@ namespace Dalladex.Database.ColumnFormating
                     CompressionMethod = Convert.ToInt32(reader.GetElementValue());
                     break;
 
-                // ImageAttributes must already be set before reading; this call does not create
-                // it.
+                // ImageAttributes is created here if it was not already set before reading.
                 case "ImageAttributes":
+                    if (ImageAttributes == null)
+                        ImageAttributes = new ImageAttributes();
                     ImageAttributes.ReadXml(reader);
                     break;
 
