@@ -152,6 +152,7 @@ namespace Dalladex.Database
 
                         try
                         {
+                            FixDateFormulaValue();
                             toReturn = FilterHelper.ApplyDateFormula((DateOptions)Value, Adjustment, jdoLiterals);
                         }
                         catch (Exception ex)
