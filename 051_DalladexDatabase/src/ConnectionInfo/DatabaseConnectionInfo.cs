@@ -177,12 +177,12 @@ namespace Dalladex.Database.ConnectionInfo
                 if (!connectionString.Substring(connectionString.Length - 1).Equals(";"))
                     cleanConnectionString += ";";
 
-                // Matching is case-sensitive, so only these exact spellings are removed; each
+                // Matching ignores letter case and spacing around the key and '='; each
                 // pattern needs a non-empty value.
-                cleanConnectionString = Regex.Replace(cleanConnectionString, "User ID=[^;]+;", string.Empty);
-                cleanConnectionString = Regex.Replace(cleanConnectionString, "Password=[^;]+;", string.Empty);
-                cleanConnectionString = Regex.Replace(cleanConnectionString, "UID=[^;]+;", string.Empty);
-                cleanConnectionString = Regex.Replace(cleanConnectionString, "PWD=[^;]+;", string.Empty);
+                cleanConnectionString = Regex.Replace(cleanConnectionString, @"User\s*ID\s*=[^;]+;", string.Empty, RegexOptions.IgnoreCase);
+                cleanConnectionString = Regex.Replace(cleanConnectionString, @"Password\s*=[^;]+;", string.Empty, RegexOptions.IgnoreCase);
+                cleanConnectionString = Regex.Replace(cleanConnectionString, @"UID\s*=[^;]+;", string.Empty, RegexOptions.IgnoreCase);
+                cleanConnectionString = Regex.Replace(cleanConnectionString, @"PWD\s*=[^;]+;", string.Empty, RegexOptions.IgnoreCase);
                 cleanConnectionString = Regex.Replace(cleanConnectionString, "uid=[^;]+;", string.Empty);
                 cleanConnectionString = Regex.Replace(cleanConnectionString, "pwd=[^;]+;", string.Empty);
                 return cleanConnectionString;
