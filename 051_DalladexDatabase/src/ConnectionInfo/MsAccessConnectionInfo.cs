@@ -37,14 +37,22 @@ namespace Dalladex.Database.ConnectionInfo
         {
             try
             {
-                // Shows the raw custom string or file path, without removing credentials.
-                return IsVeldaVio ? "Dalladex Server" : !string.IsNullOrEmpty(CustomConnectionString) ? CustomConnectionString : DataSource;
+                // Shows the custom string with its password entries removed, or the file path.
+                return IsVeldaVio ? "Dalladex Server" : !string.IsNullOrEmpty(CustomConnectionString) ? RemovePasswordForDisplay(CustomConnectionString) : DataSource;
             }
             catch (Exception exception)
             {
                 exception.HandleException();
                 return string.Empty;
             }
+        }
+
+        private static string RemovePasswordForDisplay(string connectionString)
+        {
+            var builder = new OleDbConnectionStringBuilder(connectionString);
+            builder.Remove(MsAccessPasswordKey);
+            builder.Remove("Password");
+            return builder.ToString();
         }
 
         protected override string BuildConnectionString()
