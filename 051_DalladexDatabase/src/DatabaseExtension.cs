@@ -492,10 +492,10 @@ namespace Dalladex.Database
         
         public static string GetPassword(string connectionString)
         {
-            // Matches "Password=", "PWD=" or "pwd=" case-insensitively and continues to the end of
-            // the line. The Replace calls that follow are case-sensitive, so only those exact
-            // spellings of the key are removed from the match.
-            Match m = Regex.Match(connectionString, @"(?i)P(?:asswor)?W?D?w?d=(?:[^;])(?:[^" + "\"" + @"])(?:[^\r\n])+");
+            // Matches "Password=", "PWD=" or "pwd=" case-insensitively and continues to the next
+            // semicolon or the end of the line. The Replace calls that follow are case-sensitive,
+            // so only those exact spellings of the key are removed from the match.
+            Match m = Regex.Match(connectionString, @"(?i)P(?:asswor)?W?D?w?d=(?:[^;])(?:[^" + "\"" + @"])(?:[^\r\n;])+");
             string password = string.Empty;
 
             if (m.Success)
@@ -713,14 +713,14 @@ namespace Dalladex.Database
         private static string GetOwner(string connectionString)
         {
             // The match requires a trailing semicolon, so a user id given as the last key without
-            // ";" is not found and an empty string is returned. As with the password, only the
-            // exact spellings "UID=", "User ID=" and "User Id=" are removed afterwards.
+            // ";" is not found and an empty string is returned. The key is removed afterwards in
+            // any letter case.
             Match m = Regex.Match(connectionString, @"(?i)U(?:ser )?I?D?d=[^;]+;");
             string userId = string.Empty;
             
             if (m.Success)
             {
-                userId = m.ToString().Replace("UID=", string.Empty);
+                userId = Regex.Replace(m.ToString(), @"(?i)^U(?:ser )?I?D?d=", string.Empty);
                 userId = userId.Replace("User ID=", string.Empty);
                 userId = userId.Replace("User Id=", string.Empty);
                 userId = userId.Replace(";", string.Empty);
