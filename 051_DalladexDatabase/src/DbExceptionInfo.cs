@@ -89,7 +89,7 @@ namespace Dalladex.Database
 
             foreach (KeyValuePair<string, object> column in columnCollection)
             {
-                ex.AddExtendedProperty(column.Key, column.Value.ToString());
+                ex.AddExtendedProperty(column.Key, Convert.ToString(column.Value));
             }
         }
 
