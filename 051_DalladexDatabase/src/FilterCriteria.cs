@@ -91,7 +91,7 @@ namespace Dalladex.Database
 			object columnValue)
 		{
 			this.BeginParenthesis = "(";
-			this.LeftValue = new ColumnValue { ColumnValueType = JdoColumnValueType.String, Value = columnName };
+			this.LeftValue = new ColumnValue { ColumnValueType = JdoColumnValueType.ColumnName, Value = columnName };
 			this.CompareMethod = compareMethod;
 			this.RightValue = new ColumnValue { ColumnValueType = JdoColumnValueType.String, Value = columnValue };
 			this.EndParenthesis = ")";
