@@ -28,8 +28,8 @@ namespace Dalladex.Database
         public Boolean CropEnabled { get; set; }
 
         /// <summary>
-        /// BoundingBox is never created here, so it stays null unless set before reading or
-        /// writing.
+        /// BoundingBox is not created by the constructor, so it stays null until it is set or
+        /// read from settings.
         /// </summary>
         [XmlElement("BoundingBox")]
         public BoundingBox BoundingBox { get; set; }
@@ -77,8 +77,9 @@ namespace Dalladex.Database
                     CropEnabled = Convert.ToBoolean(reader.GetElementValue());
                     break;
                 case "BoundingBox":
-                    // Reads into the existing BoundingBox rather than creating one, so it must be
-                    // non-null before ReadXml runs.
+                    // Reads into the existing BoundingBox, creating one first if it is still null.
+                    if (BoundingBox == null)
+                        BoundingBox = new BoundingBox();
                     BoundingBox.ReadXml(reader);
                     break;
                 case "Flip":
