@@ -155,9 +155,8 @@ namespace Dalladex.Database
 
                 // Save the data
                 var newRow = dataSet.Tables[0].NewRow();
-                // The result of WriteToDataRow is ignored here, unlike in Update, so a partly
-                // written row is still inserted.
-                mappedTable.WriteToDataRow(newRow);
+                // As in Update, a row that WriteToDataRow fails to fill is not inserted.
+                if (!mappedTable.WriteToDataRow(newRow)) return false;
                 dataSet.Tables[0].Rows.Add(newRow);
 
                 dataAdapter.Update(dataSet);
@@ -228,7 +227,7 @@ namespace Dalladex.Database
                     throw new InvalidDataException();
                 
                 // Identify the row(s) we're going to delete
-                var command = matchColumns == null 
+                var command = matchColumns == null || matchColumns.Count == 0
                     ? mappedTable.CreateDeleteCommandForMatchingPrimaryColumn(tableDatabaseLink)
                     : mappedTable.CreateDeleteCommandForMatchingColumns(tableDatabaseLink, matchColumns, exactMatch);
 
