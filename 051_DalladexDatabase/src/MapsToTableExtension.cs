@@ -426,9 +426,8 @@ namespace Dalladex.Database
             try
             {
                 int result;
-                // Only the non-transactional path copies the generated key back. Inside a
-                // transaction the identity comes back from the bulk call but is never applied, so
-                // newRow and the object keep their pre-insert key.
+                // Both paths copy the generated key back into newRow and the object. Inside a
+                // transaction the identity comes back from the bulk call.
                 if (command.Transaction == null)
                 {
                     result = tableSource.ExecuteInsertCommand(command, ref identity);
@@ -437,6 +436,7 @@ namespace Dalladex.Database
                 else
                 {
                     result = tableSource.ExecuteBulkInsertCommand(command, ref identity);
+                    SetIdentityValue(mapsToTable, newRow, identity);
                 }
                 return result;
             }
@@ -490,15 +490,14 @@ namespace Dalladex.Database
                 TableSource tableSource = CreateTableSource(mapsToTable, database);
                 if (tableSource == null) { throw new InvalidDataException(); }
                 DbCommand command;
-                if (matchColumns == null)
+                // A null or empty matchColumns list falls back to the primary key, so an empty
+                // list never builds an unfiltered delete.
+                if (matchColumns == null || matchColumns.Count == 0)
                 {
                     command = CreateDeleteCommandUsingPrimaryColumn(mapsToTable, tableSource);
                 }
                 else
                 {
-                    // An empty (non-null) matchColumns list builds no filter criteria, so this
-                    // command carries no filter at all, the same as DeleteAll. Only a null list
-                    // falls back to the primary key.
                     command = CreateDeleteCommand(mapsToTable, tableSource, matchColumns, exactMatch);
                 }
                 if (command == null) { return 0; }

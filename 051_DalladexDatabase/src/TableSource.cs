@@ -512,9 +512,10 @@ namespace Dalladex.Database
 
             try
             {
-                // No identity is read here; the identity argument is only recorded if an error
-                // occurs.
+                // The identity is read on the command's own connection and transaction, which
+                // still see the insert.
                 retVal = command.ExecuteNonQuery();
+                GetIdentity(command, ref identity);
             }
             catch (Exception exception)
             {
