@@ -318,7 +318,7 @@ namespace Dalladex.Database
                     return AllRows[_currentRowPosition][column];
                 }
 
-                if (_currentRow == null)
+                if (_currentRow == null || !_currentRow.Table.Columns.Contains(column))
                 {
                     ReadCurrentRow();
                 }
@@ -499,6 +499,8 @@ namespace Dalladex.Database
                 if (dataSet == null) return false;
 
                 _table = dataSet.Tables[0];
+                _currentRowPosition = 0;
+                _currentRow = null;
                 _ignoreBinaryColumns = ignoreBinaryColumns;
                 // Replacing the table resets the cursor to row 0 and clears the cached row; on an
                 // empty result MoveTo just returns false.
@@ -613,7 +615,7 @@ namespace Dalladex.Database
                     return false;
                 }
 
-                var command = CreateSelectCommandForCurrentRow(null);
+                var command = CreateSelectCommandForCurrentRow(TableSource.SchemaColumns.Keys.Select(key => new KeyValuePair<string, object>(key, null)).ToList());
 
                 var dataSet = TableSource.ExecuteSelectCommand(command);
 
