@@ -28,14 +28,19 @@ namespace Dalladex.Database
         }
 
         /// <summary>
-        /// Only a null argument has any effect: it resets to fresh literals. A non-null argument
-        /// leaves the current values unchanged.
+        /// A null argument resets to fresh literals. A non-null argument copies its database type,
+        /// identifier prefix and identifier suffix.
         /// </summary>
         public void AssignObject(IVbLiterals literals) {
             try {
                 if (literals == null) {
                     _literals = new Literals();
 
+                } else {
+                    var tempObj = (VbLiterals)literals;
+                    _literals.DbType = tempObj._literals.DbType;
+                    _literals.IndentifierPefix = tempObj._literals.IndentifierPefix;
+                    _literals.IndetifierSuffix = tempObj._literals.IndetifierSuffix;
                 }
 
             } catch (Exception ex) {
