@@ -28,13 +28,16 @@ namespace Dalladex.Database
         }
 
         /// <summary>
-        /// The deep clone replaces the inner object but is not subscribed to CanFilterRunEvent
-        /// here. The next Synchronize call subscribes it again.
+        /// The deep clone replaces the inner object and is subscribed to CanFilterRunEvent
+        /// here, while the previous inner object is unsubscribed.
         /// </summary>
         public void AssignObject(IVbSelectRecordFilterChoice selectFilterChoice) {
             try {
                 var filterChoice = (VbSelectRecordFilterChoice) selectFilterChoice;
-                _selectFilterChoice = filterChoice._selectFilterChoice.DeepClone();
+                var clone = filterChoice._selectFilterChoice.DeepClone();
+                _selectFilterChoice.CanFilterRunEvent -= SelectFilterChoiceCanFilterRun;
+                _selectFilterChoice = clone;
+                _selectFilterChoice.CanFilterRunEvent += SelectFilterChoiceCanFilterRun;
             } catch (Exception ex) {
                 ex.HandleException();
             }
