@@ -107,15 +107,16 @@ namespace Dalladex.Database.FilterUi.Views
 
         private void InitializeUiComponents()
         {
-            if (Filter is null)
+            RecordFilter filter = Filter;
+            if (filter is null)
             {
                 return;
             }
 
-            if (Filter.FilterCriteriaList is null)
+            if (filter.FilterCriteriaList is null)
             {
-                Filter.FilterCriteriaList = new List<FilterCriteria> {new FilterCriteria()};
-                ViewModel = FilterViewModel.CreateFromJdoFilter(Filter, _columns);
+                filter.FilterCriteriaList = new List<FilterCriteria> {new FilterCriteria()};
+                ViewModel = FilterViewModel.CreateFromJdoFilter(filter, _columns);
             }
 
             DataContext = ViewModel;
