@@ -221,8 +221,8 @@ namespace Dalladex.Database.FormEditor.Controls.DatabaseEditorCanvas.Base
                 FontSize = ColumnData.CaptionFontSize > 0 ? ColumnData.CaptionFontSize : 16,
                 FontFamily = string.IsNullOrEmpty(ColumnData.CaptionFontFamily) ? new FontFamily("Segoe UI") : new FontFamily(ColumnData.CaptionFontFamily),
                 Text = ColumnData.ColumnName,
-                Foreground = new BrushConverter().ConvertFromString(ColumnData.ColumnNameFontColor) as SolidColorBrush,
             };
+            SetTextBlockColor(ColumnNameTextBlock, ColumnData.ColumnNameFontColor);
             SetFontStyle(ColumnNameTextBlock, ColumnData.FontStyle);
         }
 
