@@ -130,7 +130,7 @@ namespace Dalladex.Database.FormEditor.Controls.DatabaseEditorCanvas.DatabaseGro
             // The full value from the picker is kept, but the textbox shows only the date. The
             // typed time stays in the combo box.
             CurrentDateTime = _datePickerWindow.GetDate();
-            _dateTextbox.Text = _datePickerWindow.GetDate().Date.ToString("M/d/yy");
+            _dateTextbox.Text = _datePickerWindow.GetDate().Date.ToString("d");
         }
 
         /// <summary>
@@ -138,9 +138,9 @@ namespace Dalladex.Database.FormEditor.Controls.DatabaseEditorCanvas.DatabaseGro
         /// </summary>
         public void ParseDateTime(DateTime dateTime)
         {
-            // The short date "M/d/yy" gives, for example, "3/7/24". The "t" time pattern depends
+            // The "d" short date pattern and the "t" time pattern both depend
             // on the current culture.
-            _date = dateTime.Date.ToString("M/d/yy");
+            _date = dateTime.Date.ToString("d");
             _time = dateTime.ToString("t");
         }
 
