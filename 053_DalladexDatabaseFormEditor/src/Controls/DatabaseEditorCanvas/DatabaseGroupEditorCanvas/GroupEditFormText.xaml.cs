@@ -79,15 +79,16 @@ namespace Dalladex.Database.FormEditor.Controls.DatabaseEditorCanvas.DatabaseGro
         private void _dataTextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
             // The listed ColumnType codes are treated as numeric. Text in these columns that does
-            // not parse as a number is reverted to the last accepted FormData, while empty text is
-            // allowed.
+            // not parse as a number is reverted to the last accepted FormData, while empty text and
+            // the IDNumber placeholder are allowed.
             if (ColumnData.ColumnType == 20 || ColumnData.ColumnType == 14 || ColumnData.ColumnType == 6 ||
                 ColumnData.ColumnType == 5 || ColumnData.ColumnType == 3 || ColumnData.ColumnType == 131 ||
                 ColumnData.ColumnType == 2 || ColumnData.ColumnType == 16 || ColumnData.ColumnType == 21
                 || ColumnData.ColumnType == 19 || ColumnData.ColumnType == 18 || ColumnData.ColumnType == 17 ||
                 ColumnData.ColumnType == 139)
             {
-                if (double.TryParse(_dataTextBox.Text, out _) || string.IsNullOrEmpty(_dataTextBox.Text))
+                if (ColumnData.Type == "IDNumber" || double.TryParse(_dataTextBox.Text, out _) ||
+                    string.IsNullOrEmpty(_dataTextBox.Text))
                 {
                     FormData = _dataTextBox.Text;
                 }
