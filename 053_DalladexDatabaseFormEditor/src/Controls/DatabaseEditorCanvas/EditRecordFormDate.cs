@@ -61,14 +61,14 @@ namespace Dalladex.Database.FormEditor.Controls.DatabaseEditorCanvas
             CurrentDateTime = _datePickerWindow.GetDate();
             // The date box gets only the date part; the picked time of day is kept in
             // CurrentDateTime but not shown.
-            _dateTextbox.Text = _datePickerWindow.GetDate().Date.ToString("M/d/yy");
+            _dateTextbox.Text = _datePickerWindow.GetDate().Date.ToString("d");
         }
 
         public void ParseDateTime(DateTime dateTime)
         {
-            // "M/d/yy" gives e.g. "3/7/24" for 7 March 2024; "t" is the culture's short time, such
-            // as "2:30 PM".
-            _date = dateTime.Date.ToString("M/d/yy");
+            // "d" and "t" are the culture's short date and time, such as "3/7/2024" and "2:30 PM",
+            // so GetDateTime reads them back in the same culture.
+            _date = dateTime.Date.ToString("d");
             _time = dateTime.ToString("t");
         }
 
@@ -148,7 +148,7 @@ namespace Dalladex.Database.FormEditor.Controls.DatabaseEditorCanvas
         public override DateTime GetDateTime()
         {
             DateTime parsedDateTime;
-            // Joins date and time, e.g. "3/7/24 2:00 PM", and parses with the current culture.
+            // Joins date and time, e.g. "3/7/2024 2:00 PM", and parses with the current culture.
             // Text that does not parse gives the current time.
             return DateTime.TryParse((_dateTextbox.Text + " " + _timeCombobox.Text).Trim(), out parsedDateTime) ? 
                 DateTime.Parse((_dateTextbox.Text + " " + _timeCombobox.Text).Trim()) : DateTime.Now;
