@@ -103,14 +103,14 @@ namespace Dalladex.Database.FormEditor.Controls.DrawingCanvas
 			this._list.RemoveAt(index);
 			this.OnPropertyChanged(() => this.Count);
 			this.OnCollectionChanged(NotifyCollectionChangedAction.Remove, obj, index);
-			return false;
+			return true;
 		}
 
 		public void Clear()
 		{
 			this._list.Clear();
 			this.OnPropertyChanged(() => this.Count);
-			this.OnCollectionChanged(NotifyCollectionChangedAction.Reset, this._list);
+			this.OnCollectionChanged(NotifyCollectionChangedAction.Reset);
 		}
 
 		public bool Contains(Visual item)
@@ -126,9 +126,11 @@ namespace Dalladex.Database.FormEditor.Controls.DrawingCanvas
 
 		public void Replace(Visual obj, int index)
 		{
+			Visual oldItem = this._list[index];
 			this._list.Insert(index, obj);
 			this._list.RemoveAt(index + 1);
-			this.OnCollectionChanged(NotifyCollectionChangedAction.Replace);
+			if (this._collectionChanged != null)
+				this._collectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, (object)obj, (object)oldItem, index));
 		}
 
 		//This is the important part of this class, the public access to the internal Listelements
