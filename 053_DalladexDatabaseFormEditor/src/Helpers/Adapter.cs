@@ -507,13 +507,13 @@ namespace Dalladex.Database.FormEditor.Helpers
                         data.ImageFormat = "Bitmap";
                         break;
                     case 1:
-                        data.ImageFormat = "Jpeg";
+                        data.ImageFormat = "JPEG";
                         break;
                     case 2:
-                        data.ImageFormat = "Png";
+                        data.ImageFormat = "PNG";
                         break;
                     case 3:
-                        data.ImageFormat = "Tiff";
+                        data.ImageFormat = "TIFF";
                         break;
                     default:
                         data.ImageFormat = "No Format";
