@@ -89,8 +89,9 @@ namespace Dalladex.Database.FormEditor.Helpers
         public void RemovePanel()
         {
             var panel = SelectedPanel;
-            // Needs a selected panel and at least two panels. With none selected, or the only
-            // panel removed, Panels[index] throws.
+            // Needs a selected panel. With none selected, Panels[index] throws. The only panel is
+            // never removed.
+            if (Panels.Count < 2) return;
             int index = Panels.IndexOf(panel);
 
             // Selects the panel before the removed one. Removing C from A, B, C selects B, and
@@ -110,8 +111,9 @@ namespace Dalladex.Database.FormEditor.Helpers
         {
             var currentLayout = SelectedPanel;
             int index = Panels.IndexOf(currentLayout);
+            // The panel at index 0 is already first and stays where it is.
+            if (index <= 0) return;
             Panels.Remove(currentLayout);
-            // Fails for the panel at index 0, because Insert(-1) throws.
             Panels.Insert(index - 1, currentLayout);
             // Same reference, so the setter returns early and raises no notification.
             SelectedPanel = currentLayout;
@@ -121,8 +123,9 @@ namespace Dalladex.Database.FormEditor.Helpers
         {
             var currentLayout = SelectedPanel;
             int index = Panels.IndexOf(currentLayout);
+            // The last panel is already at the bottom and stays where it is.
+            if (index >= Panels.Count - 1) return;
             Panels.Remove(currentLayout);
-            // Fails for the last panel, because after the removal index + 1 is past the end.
             Panels.Insert(index + 1, currentLayout);
             SelectedPanel = currentLayout;
         }
