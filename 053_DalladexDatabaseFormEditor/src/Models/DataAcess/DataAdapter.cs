@@ -764,16 +764,16 @@ namespace Dalladex.Database.FormEditor.Models.DataAcess
                             columnData.ImageFormat = "Bitmap";
                             break;
                         case 1:
-                            columnData.ImageFormat = "Jpeg";
+                            columnData.ImageFormat = "JPEG";
                             break;
                         default:
                             columnData.ImageFormat = "No Format";
                             break;
                         case 2:
-                            columnData.ImageFormat = "Png";
+                            columnData.ImageFormat = "PNG";
                             break;
                         case 3:
-                            columnData.ImageFormat = "Tiff";
+                            columnData.ImageFormat = "TIFF";
                             break;
                     }
                     switch (columnAttributese.Value.ColumnFormatting.BooleanColumnFormat.BooleanStyle)
