@@ -132,10 +132,12 @@ namespace Dalladex.Database.FormEditor.ViewModels
                     return;
                 _size = value;
                 // Saves the new size under the current data type so that each text type keeps its
-                // own size. DataType must be in DataTypeList, and its index must be valid in
-                // _textSizes (0 to 3). The four text types come first in every list that uses
-                // sizes, so their indexes line up with _textSizes.
-                _textSizes[DataTypeList.IndexOf(DataType)] = value;
+                // own size. The size is saved only when DataType is in DataTypeList at an index
+                // valid in _textSizes (0 to 3). The four text types come first in every list that
+                // uses sizes, so their indexes line up with _textSizes.
+                int textSizeIndex = DataTypeList.IndexOf(DataType);
+                if (textSizeIndex >= 0 && textSizeIndex < _textSizes.Count)
+                    _textSizes[textSizeIndex] = value;
                 OnPropertyChanged(() => Size);
             }
         }
