@@ -35,7 +35,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
         /// their value but do not rebuild NewColor, which stops each channel write from feeding
         /// back into a new colour mid-update.
         /// </summary>
-        private bool _canSelectedColorChanged;
+        private bool _canSelectedColorChanged = true;
         private double _colorVValue;
         private double _colorHValue;
         private double _colorSValue;
@@ -501,9 +501,11 @@ namespace Dalladex.Database.FormEditor.ViewModels
                 if (hue < 0.0)
                     hue += 360;
             }
+            _canSelectedColorChanged = false;
             ColorHValue = hue;
             ColorSValue = saturation;
             ColorVValue = max/255d;
+            _canSelectedColorChanged = true;
         }
 
         public void ColorToCmyk(Color color)
