@@ -1499,9 +1499,9 @@ namespace Dalladex.Database.FormEditor.ViewModels
                 int parsingResult;
                 if (selected.Count > 1)
                 {
-                    // Only the upper bound of a range is checked against the count. A start of 0
-                    // or below is not checked, and neither is a reversed range.
-                    if (int.TryParse(selected[0], out parsingResult) && int.TryParse(selected[1], out parsingResult) && _recordIdList.Count >= parsingResult)
+                    // The start of a range must be at least 1 and its end is checked against the
+                    // count. A reversed range is not checked.
+                    if (int.TryParse(selected[0], out parsingResult) && parsingResult >= 1 && int.TryParse(selected[1], out parsingResult) && _recordIdList.Count >= parsingResult)
                     {
                         for (int i = Convert.ToInt32(selected[0]); i <= Convert.ToInt32(selected[1]); i++)
                         {
@@ -1514,8 +1514,8 @@ namespace Dalladex.Database.FormEditor.ViewModels
                 }
                 else
                 {
-                    // Only the upper end is checked, so "0" leads to index -1.
-                    if (int.TryParse(selected[0], out parsingResult) && _recordIdList.Count >= parsingResult)
+                    // The number must be between 1 and the count.
+                    if (int.TryParse(selected[0], out parsingResult) && parsingResult >= 1 && _recordIdList.Count >= parsingResult)
                     {
                         if (!SelectedDataGridIds.Contains(_recordIdList[Convert.ToInt32(selected[0]) - 1]))
                         {
@@ -1568,7 +1568,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
         /// </summary>
         private bool SearchNextRecord(bool nextCommand)
         {
-            // This stays true on return as well; it keeps CurrentRecordIndex updates from
+            // This is cleared on return; it keeps CurrentRecordIndex updates from
             // triggering navigation while the index is rewritten.
             IsChangePageExecuting = true;
             DataAdapter dataAdapter = new DataAdapter();
@@ -1604,7 +1604,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
                     {
                         _currentId = i;
                         RefreshCurrentRecordIndex();
-                        _databaseEditor.RefreshDrawingCanvas();
+                        _databaseEditor.Dispatcher.Invoke(() => _databaseEditor.RefreshDrawingCanvas());
                         _searchedIds.Add(GetCurrentId());
                         _isSearched = true;
                         _isAllRecordsChecked = false;
@@ -1627,7 +1627,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
                         {
                             _currentId = i;
                             RefreshCurrentRecordIndex();
-                            _databaseEditor.RefreshDrawingCanvas();
+                            _databaseEditor.Dispatcher.Invoke(() => _databaseEditor.RefreshDrawingCanvas());
                             _searchedIds.Add(GetCurrentId());
                             _isAllRecordsChecked = false;
                             break;
@@ -1640,7 +1640,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
                             {
                                 _currentId = _recordIdList.IndexOf(_searchedIds[_searchedIds.Count - 1]);
                                 RefreshCurrentRecordIndex();
-                                _databaseEditor.RefreshDrawingCanvas();
+                                _databaseEditor.Dispatcher.Invoke(() => _databaseEditor.RefreshDrawingCanvas());
                                 MessageBox.Show("The records have been searched.", "Find");
                                 _isAllRecordsChecked = true;
                                 isAllSearched = true;
@@ -1680,7 +1680,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
                     {
                         _currentId = i;
                         RefreshCurrentRecordIndex();
-                        _databaseEditor.RefreshDrawingCanvas();
+                        _databaseEditor.Dispatcher.Invoke(() => _databaseEditor.RefreshDrawingCanvas());
                         _searchedIds.Add(GetCurrentId());
                         _isSearched = true;
                         _isAllRecordsChecked = false;
@@ -1701,7 +1701,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
                         {
                             _currentId = i;
                             RefreshCurrentRecordIndex();
-                            _databaseEditor.RefreshDrawingCanvas();
+                            _databaseEditor.Dispatcher.Invoke(() => _databaseEditor.RefreshDrawingCanvas());
                             _searchedIds.Add(GetCurrentId());
                             _isAllRecordsChecked = false;
                             break;
@@ -1712,7 +1712,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
                             {
                                 _currentId = _recordIdList.IndexOf(_searchedIds[_searchedIds.Count - 1]);
                                 RefreshCurrentRecordIndex();
-                                _databaseEditor.RefreshDrawingCanvas();
+                                _databaseEditor.Dispatcher.Invoke(() => _databaseEditor.RefreshDrawingCanvas());
                                 MessageBox.Show("The records have been searched.", "Find");
                                 _isAllRecordsChecked = true;
                                 isAllSearched = true;
@@ -1730,7 +1730,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
             }
 
             _isSameText = true;
-            IsChangePageExecuting = true;
+            IsChangePageExecuting = false;
             return isSearchTextFound;
         }
 
@@ -1926,7 +1926,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
             }
 
             _isSameText = true;
-            IsChangePageExecuting = true;
+            IsChangePageExecuting = false;
             return isSearchTextFound;
         }
 
@@ -2116,7 +2116,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
 
             RefreshSelectedRecordsList();
 
-            if(pageNumber < _dataViewList.Count)
+            if(pageNumber >= 0 && pageNumber < _dataViewList.Count)
             {
                 CurrentPage = pageNumber;
             }
