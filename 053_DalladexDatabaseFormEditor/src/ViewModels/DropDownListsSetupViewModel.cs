@@ -187,8 +187,15 @@ namespace Dalladex.Database.FormEditor.ViewModels
                 // Inserting before the old entry and then removing it replaces it at the same
                 // position. With index 2, the new list goes to 2, the old shifts to 3, and 3 is
                 // removed.
-                DropDownListDataCollection.Insert(dropDownListIndex, dropDownListDataNew);
-                DropDownListDataCollection.RemoveAt(dropDownListIndex + 1);
+                if (dropDownListIndex < 0)
+                {
+                    DropDownListDataCollection.Add(dropDownListDataNew);
+                }
+                else
+                {
+                    DropDownListDataCollection.Insert(dropDownListIndex, dropDownListDataNew);
+                    DropDownListDataCollection.RemoveAt(dropDownListIndex + 1);
+                }
 
                 RefreshListsNameList(DropDownListDataCollection);
                 // The count is unchanged by the replacement, so index 0 exists; selection returns
