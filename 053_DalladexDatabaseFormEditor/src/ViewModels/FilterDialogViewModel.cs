@@ -163,12 +163,12 @@ namespace Dalladex.Database.FormEditor.ViewModels
             {
                 query += filterRow.Begin; // append begin parenthesis
                 // Combo values are stored as "Kind: Name" or "Kind: Name, Extra", so splitting on
-                // both characters gives kind at [0], name at [1] and any extra part at [2]; for
-                // example "Date/Time: Current Date & Set Time, 9:00" splits into more than three
-                // parts because of the colon in the time.
+                // both characters into at most three parts gives kind at [0], name at [1] and any
+                // extra part at [2]; for example "Date/Time: Current Date & Set Time, 9:00" keeps
+                // the whole time, colon included, in the third part.
                 var charaters = new[] { ':', ',' }; // suit for any type of combo box values
-                var leftValues = filterRow.LeftValue.Split(charaters);
-                var rightValues = filterRow.RightValue.Split(charaters);
+                var leftValues = filterRow.LeftValue.Split(charaters, 3);
+                var rightValues = filterRow.RightValue.Split(charaters, 3);
 
 
                 // An empty LeftValue splits to a single empty element, which falls to the default
@@ -179,7 +179,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
                     case "Database Field":
                         // "ID Number" with a numeric third part becomes the field plus an offset,
                         // for example "Database Field: ID Number, 5" gives "'ID Number' +5".
-                        if (leftValues[1].Trim() == "ID Number" && double.TryParse(leftValues[2], out _numHelper))
+                        if (leftValues[1].Trim() == "ID Number" && leftValues.Length > 2 && double.TryParse(leftValues[2], out _numHelper))
                         {
                             query += "'" + leftValues[1].Trim() + "' +" + leftValues[2].Trim();
                             break;
@@ -266,7 +266,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
                 switch (rightValues[0])
                 {
                     case "Database Field":
-                        if (rightValues[1].Trim() == "ID Number" && double.TryParse(rightValues[2], out _numHelper))
+                        if (rightValues[1].Trim() == "ID Number" && rightValues.Length > 2 && double.TryParse(rightValues[2], out _numHelper))
                         {
                             query += "'" + rightValues[1].Trim() + "' +" + rightValues[2].Trim();
                             break;
@@ -300,25 +300,28 @@ namespace Dalladex.Database.FormEditor.ViewModels
                             // example "#1/02/20#".
                             if (leftValues.Length > 1 && leftValues[0] == "Date/Time")
                             {
-                                query += "#" + rightValues[1] + "#";
+                                if (rightValues.Length > 1)
+                                    query += "#" + rightValues[1] + "#";
                                 break;
                             }
                             
+                            var isDateField = false;
                             if (leftValues.Length >= 2)
                             {
-                                // Only the first column returned is examined, because the break is
-                                // outside the if.
+                                // Columns are examined until a date column with the left name
+                                // is found.
                                 foreach (var columnData in DataAdapter.GetAllColumnsData())
                                 {
-                                    if (columnData.ActualColumnName == leftValues[1].Trim() && columnData.Type == "Date")
+                                    if (rightValues.Length > 1 && columnData.ActualColumnName == leftValues[1].Trim() && columnData.Type == "Date")
                                     {
                                         query += "#" + rightValues[1].Trim() + "#";
+                                        isDateField = true;
+                                        break;
                                     }
-                                    break;
                                 }
                             }
 
-                            if (rightValues.Length > 1)
+                            if (!isDateField && rightValues.Length > 1)
                             {
                                 switch (filterRow.Condition)
                                 {
@@ -494,8 +497,8 @@ namespace Dalladex.Database.FormEditor.ViewModels
             {
                 var charactes = new[] { ':', ',' }; // will be applied both to left and right values
 
-                var leftValues = filterRow.LeftValue.Split(charactes);
-                var rightValues = filterRow.RightValue.Split(charactes);
+                var leftValues = filterRow.LeftValue.Split(charactes, 3);
+                var rightValues = filterRow.RightValue.Split(charactes, 3);
 
 
                 // Date adjustments are checked with DateTime.TryParse, which uses the current
@@ -524,6 +527,14 @@ namespace Dalladex.Database.FormEditor.ViewModels
                 {
                     Query = BuildQuery();
                     ShowMessageBoxNumericError();
+                    return false;
+                }
+
+                // Every left kind but a database field reads the right value's index 1, which
+                // needs the right value to contain a separator.
+                if (leftValues[0] != "Database Field" && rightValues.Length < 2)
+                {
+                    ShowMessageBoxValueError();
                     return false;
                 }
 
