@@ -24,8 +24,10 @@ namespace Dalladex.Database.FormEditor.ViewModels
 
             LayoutManager.RemoveVerticalSpacing(ActiveItem, list);
 
-            // No AddCommandToHistory call follows here, unlike the align and stretch commands.
+            // The command is added to the history after NewState, like the align and stretch commands.
             undoRedo.NewState();
+
+            PanelsManager.SelectedPanel.UndoManager.AddCommandToHistory(undoRedo);
         }
 
         private bool RemoveVerticalSpacingCanExecute(object obj)
@@ -48,6 +50,8 @@ namespace Dalladex.Database.FormEditor.ViewModels
             LayoutManager.MakeVerticalSpacingEqual(PanelsManager.SelectedPanel.ActiveItem, list);
 
             undoRedo.NewState();
+
+            PanelsManager.SelectedPanel.UndoManager.AddCommandToHistory(undoRedo);
         }
 
         private bool MakeVerticalSpacingEqualCanExecute(object obj)
