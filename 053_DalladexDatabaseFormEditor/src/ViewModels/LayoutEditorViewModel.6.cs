@@ -287,9 +287,11 @@ namespace Dalladex.Database.FormEditor.ViewModels
 
         private bool UnselectAllCommandCanExecute(object obj)
         {
-            // Unlike the other checks, this one and Select all assume that SelectedPanel and
-            // CurrentSelection are never null.
-            return PanelsManager.SelectedPanel.CurrentSelection.Any();
+            // Like the other checks, this one and Select all first make sure that SelectedPanel
+            // and CurrentSelection are not null.
+            return PanelsManager.SelectedPanel != null &&
+                   PanelsManager.SelectedPanel.CurrentSelection != null &&
+                   PanelsManager.SelectedPanel.CurrentSelection.Any();
         }
 
         private void UnselectAllCommandExecute(object obj)
@@ -303,7 +305,8 @@ namespace Dalladex.Database.FormEditor.ViewModels
 
         private bool SelectAllCommandCanExecute(object obj)
         {
-            return PanelsManager.SelectedPanel.Count > 0;
+            return PanelsManager.SelectedPanel != null &&
+                   PanelsManager.SelectedPanel.Count > 0;
         }
 
         private void SelectAllCommandExecute(object obj)
