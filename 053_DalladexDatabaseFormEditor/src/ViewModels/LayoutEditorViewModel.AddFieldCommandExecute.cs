@@ -45,9 +45,9 @@ namespace Dalladex.Database.FormEditor.ViewModels
             if (_addNewFieldDialog.AddNewFieldViewModel.IsOkPressed)
             {
                 // The new field goes 50 to the right of the rightmost edge; fields ending at 300
-                // and 750 give X 800. Max throws on an empty list, so at least one field must
-                // exist.
-                var lastColumnDataX = ColumnDataList.Max(m => m.X + m.Width) + 50;
+                // and 750 give X 800. With no fields yet the rightmost edge counts as 0, giving
+                // X 50.
+                var lastColumnDataX = ColumnDataList.Select(m => m.X + m.Width).DefaultIfEmpty(0).Max() + 50;
 
                 // Every string property is set to a value, most to empty, and the nested option
                 // objects are created, so later code meets no nulls. The first entries of
