@@ -62,14 +62,17 @@ namespace Dalladex.Database.FormEditor.ViewModels
             var lastRowIndex = selectedItemsForMove[selectedItemsForMove.Count - 1];
 
             // rows of a DataTable can't be moved by index, so instead of
-            // moving the selected rows down, the row after the last
-            // selected row is moved up in front of the first one
-            var lastRow = ColumnsDataTable.NewRow();
-            // With rows 2 and 3 selected, row 4 goes to index 2, so the selected rows end up at 3
-            // and 4.
-            lastRow.ItemArray = ColumnsDataTable.Rows[lastRowIndex+1].ItemArray;
-            ColumnsDataTable.Rows.RemoveAt(lastRowIndex + 1);
-            ColumnsDataTable.Rows.InsertAt(lastRow, firstRowIndex);
+            // moving each selected row down, the row after it is moved
+            // up in front of it, starting from the last selected row
+            for (var k = selectedItemsForMove.Count - 1; k >= 0; k--)
+            {
+                var lastRow = ColumnsDataTable.NewRow();
+                // With rows 2 and 3 selected, row 4 goes to index 3 and then to index 2, so the
+                // selected rows end up at 3 and 4.
+                lastRow.ItemArray = ColumnsDataTable.Rows[selectedItemsForMove[k] + 1].ItemArray;
+                ColumnsDataTable.Rows.RemoveAt(selectedItemsForMove[k] + 1);
+                ColumnsDataTable.Rows.InsertAt(lastRow, selectedItemsForMove[k]);
+            }
 
             // do the reast of work
             foreach (var i in selectedItemsForMove)
@@ -91,7 +94,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
         {
             // Disabled while any selected row is the last grid item, since no row below remains to
             // move up.
-            return !_tabOrderDialog.ColumnsDataGrid.SelectedItems.Cast<object>()
+            return _tabOrderDialog.ColumnsDataGrid.SelectedItems.Count > 0 && !_tabOrderDialog.ColumnsDataGrid.SelectedItems.Cast<object>()
                 .Any(item => _tabOrderDialog.ColumnsDataGrid.Items.IndexOf(item) == _tabOrderDialog.ColumnsDataGrid.Items.Count - 1);
         }
 
@@ -108,12 +111,16 @@ namespace Dalladex.Database.FormEditor.ViewModels
             var firstRowIndex = selectedItemsForMove[0];
             var lastRowIndex = selectedItemsForMove[selectedItemsForMove.Count - 1];
 
-            var lastRow = ColumnsDataTable.NewRow();
-            // After the row above the block is removed, the block sits one higher, so inserting at
-            // lastRowIndex places it just below. Rows 2 and 3 selected: row 1 goes to index 3.
-            lastRow.ItemArray = ColumnsDataTable.Rows[firstRowIndex-1].ItemArray;
-            ColumnsDataTable.Rows.RemoveAt(firstRowIndex-1);
-            ColumnsDataTable.Rows.InsertAt(lastRow, lastRowIndex);
+            for (var k = 0; k < selectedItemsForMove.Count; k++)
+            {
+                var lastRow = ColumnsDataTable.NewRow();
+                // After the row above a selected row is removed, that row sits one higher, so
+                // inserting at its old index places it just below. Rows 2 and 3 selected: row 1
+                // goes to index 2 and then to index 3.
+                lastRow.ItemArray = ColumnsDataTable.Rows[selectedItemsForMove[k] - 1].ItemArray;
+                ColumnsDataTable.Rows.RemoveAt(selectedItemsForMove[k] - 1);
+                ColumnsDataTable.Rows.InsertAt(lastRow, selectedItemsForMove[k]);
+            }
 
             foreach (var i in selectedItemsForMove)
             {
@@ -131,7 +138,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
         private bool MoveUpCanExecute(object obj)
         {
             // Disabled while any selected row is the first grid item.
-            return _tabOrderDialog.ColumnsDataGrid.SelectedItems.Cast<object>()
+            return _tabOrderDialog.ColumnsDataGrid.SelectedItems.Count > 0 && _tabOrderDialog.ColumnsDataGrid.SelectedItems.Cast<object>()
                 .All(item => _tabOrderDialog.ColumnsDataGrid.Items.IndexOf(item) != 0);
         }
 
