@@ -852,8 +852,9 @@ namespace Dalladex.Database.FormEditor.ViewModels {
 			TextFieldDatas = _textFileFormatDialog.TextFileFormatData.TextFields;
 			// TextFieldDatas is the list held by TextFileFormatData, not a copy, so adding,
 			// renaming or deleting a field here also changes the stored data before OK is pressed.
-			// Indexing at [0] needs at least one field.
-			SelectedTextFieldData = TextFieldDatas[0];
+			// An empty list leaves nothing selected.
+			SelectedTextFieldData = TextFieldDatas.FirstOrDefault();
+			IsFieldsEnabled = TextFieldDatas.Count > 0;
 
 			FileLocation = _textFileFormatDialog.FileLocation;
 			
@@ -984,9 +985,9 @@ namespace Dalladex.Database.FormEditor.ViewModels {
 
 			int lineNumber = 1;
 			foreach (string line in readerLists) {
-				// Each line goes whole into the first field column. It is not split by the
-				// delimiter, so this is a raw preview.
-				datatable.Rows.Add(lineNumber, line);
+				// Each line goes whole into the first field column, if there is one. It is not split
+				// by the delimiter, so this is a raw preview.
+				datatable.Rows.Add(datatable.Columns.Count > 1 ? new object[] { lineNumber, line } : new object[] { lineNumber });
 				lineNumber++;
 			}
 			DataViewList = ParseRecordsOnPages(datatable, ConvertRecordsPerPageToInt(RecordsPerPage));
@@ -1360,7 +1361,12 @@ namespace Dalladex.Database.FormEditor.ViewModels {
 			if (_isPatternChangedFromTextBox) {
 				Pattern = _textFileFormatDialog.PatternTextBox.Text;
 				var recentDateTime = DateTime.Now;
-				Preview = recentDateTime.Date.ToString(Pattern);
+				try {
+					Preview = recentDateTime.Date.ToString(Pattern);
+				}
+				catch (FormatException) {
+					// An incomplete pattern keeps the last preview.
+				}
 			}
 		}
 
