@@ -400,10 +400,10 @@ namespace Dalladex.Desktop.Common.Services
                 var serverName = table.Rows[i]["ServerName"].ToString();
                 var instanceName = table.Rows[i]["InstanceName"].ToString();
 
-                // instanceFilter must not be null. An instance name containing the filter,
+                // instanceFilter must not be null. An instance name containing a non-empty filter,
                 // ignoring case, adds the server name alone. For example, filter "express" with
                 // instance SQLEXPRESS on SRV1 adds "SRV1".
-                if (instanceName.ToUpper().Contains(instanceFilter.ToUpper()))
+                if (instanceFilter.Length > 0 && instanceName.ToUpper().Contains(instanceFilter.ToUpper()))
                 {
                     serverNames.Add(serverName);
                 }
