@@ -297,7 +297,7 @@ namespace Dalladex.Desktop.Wpf.Views
         private void TextBlockMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             // Clicking the text toggles the box only while the box is shown and enabled.
-            if (!this.ShowCheckbox || !this.IsCheckboxEnabled)
+            if (!this.ShowCheckbox || !this.IsEnabled || !this.IsCheckboxEnabled)
             {
                 return;
             }
