@@ -298,8 +298,8 @@ namespace Dalladex.Email
 				if (mxRecords != null)
 				{
 					// GetMxRecords never returns null. An empty array makes [0] throw, which the
-					// catch turns into an empty result. After a failed query, element 0 is the
-					// error text.
+					// catch turns into an empty result. A failed query throws, which the catch
+					// also turns into an empty result.
 					smtpServer = mxRecords[0];
 				}
 			}
@@ -333,7 +333,7 @@ namespace Dalladex.Email
 				int num7 = DnsQuery(ref domainName, QueryTypes.DnsTypeMx, QueryOptions.DnsQueryByPassCache, 0, ref ptr1, 0);
 				if (num7 != 0)
 				{
-					list1.Add(GetErrorDescription(num7, domainName));
+					throw new InvalidOperationException(GetErrorDescription(num7, domainName));
 				}
 
 				// Loop through the unmanaged memory block until the next pointer is NULL
@@ -450,7 +450,14 @@ namespace Dalladex.Email
 					List<Tuple<MemoryStream, string>> embeddedImageResult = ExtractEmbeddedImages(ref body, memoryStreamsForDisposal);			// Must add memory streams to collection before htmlView disposal!
 					AlternateView htmlView = AlternateView.CreateAlternateViewFromString(body, null, MediaTypeNames.Text.Html);
 					var barcodeList = smtpMail.BarcodeList;
-					AttachBarcodesToSendGridMessage(sendGridMessage, barcodeList);
+					if (smtpMail.DoesBarcodeListContainFilenames == true)
+					{
+						AttachBarcodeFilesToSendGridMessage(sendGridMessage, barcodeList);
+					}
+					else
+					{
+						AttachBarcodesToSendGridMessage(sendGridMessage, barcodeList);
+					}
 					AttachImagesToSendGridMessage(sendGridMessage, embeddedImageResult);
 					// Reading the view's content stream yields the rewritten body, where data-URI
 					// images are already replaced by cid references.
@@ -591,6 +598,14 @@ namespace Dalladex.Email
 						}
 						messageToSend.IsBodyHtml = true;
 						messageToSend.Subject = smtpMail.Subject;
+						if (!string.IsNullOrEmpty(smtpMail.CcAddress))
+						{
+							messageToSend.CC.Add(smtpMail.CcAddress);
+						}
+						if (!string.IsNullOrEmpty(smtpMail.BccAddress))
+						{
+							messageToSend.Bcc.Add(smtpMail.BccAddress);
+						}
 					}
 					else
 					{
@@ -1009,6 +1024,22 @@ namespace Dalladex.Email
 							sendGridMessage.AddAttachment("barcode.jpg", Convert.ToBase64String(myMemoryStream.ToArray()), "jpg", "inline", pair.Key);
 						}
 					}
+				}
+			}
+		}
+
+		private static void AttachBarcodeFilesToSendGridMessage(SendGridMessage sendGridMessage, Dictionary<string, string> barcodeList)
+		{
+			if (barcodeList == null)
+			{
+				return;
+			}
+
+			foreach (KeyValuePair<string, string> pair in barcodeList)
+			{
+				if (!String.IsNullOrEmpty(pair.Value) && File.Exists(pair.Value))
+				{
+					sendGridMessage.AddAttachment("barcode.jpg", Convert.ToBase64String(File.ReadAllBytes(pair.Value)), "jpg", "inline", pair.Key);
 				}
 			}
 		}
