@@ -227,6 +227,8 @@ public partial class ReportEmailView : DialogView, IDalladexViewController<Repor
         // controls.
         _viewModel = (ReportEmail)viewModel.DeepClone();
 
+        ToAddressComboBox.Items.Clear();
+
         if (_viewModel.SavedToAddresses != null)
         {
             // Populate the items in the Combo Box.
@@ -241,11 +243,11 @@ public partial class ReportEmailView : DialogView, IDalladexViewController<Repor
                     ToAddressComboBox.Items.Add(item);
                 }
             }
-
-            ToAddressComboBox.Text = _viewModel.ToAddress;
-            CcAddressTextBox.Text = _viewModel.CcAddress;
-            BccAddressTextBox.Text = _viewModel.BccAddress;
         }
+
+        ToAddressComboBox.Text = _viewModel.ToAddress;
+        CcAddressTextBox.Text = _viewModel.CcAddress;
+        BccAddressTextBox.Text = _viewModel.BccAddress;
 
         SaveToAddressCheckBox.Checked = _viewModel.AddToSavedToAddresses;
         SubjectText.Text = _viewModel.Subject;
