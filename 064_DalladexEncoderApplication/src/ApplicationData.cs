@@ -301,10 +301,14 @@ namespace Dalladex.Encoder.Application
 				}
 				catch (Exception exc)
 				{
-					// Parse errors are handled and swallowed, so after bad settings _encoder may
-					// be null or left at an earlier value, and CommandType keeps its earlier
-					// value.
+					// Parse errors are handled and swallowed, so after bad settings _encoder keeps
+					// an earlier value or falls back to a default device, and CommandType keeps
+					// its earlier value.
 					exc.HandleException();
+					if (_encoder == null)
+					{
+						_encoder = new EncoderDevice();
+					}
 				}
 			}
 		}
