@@ -745,6 +745,7 @@ namespace Dalladex.Encoder.Application
                     if (ShowApduCommandPropertiesDialog(ref smartCommand, GetSelectedFamilyFromUi()))
                     {
                         _apduCommandList[index] = smartCommand;
+                        FillCommandList();
                         // Selecting by display text picks the first row with that name when
                         // several commands share it.
                         commandListBox.SelectedValue = smartCommand.GetCommandName().Translate();
@@ -756,6 +757,7 @@ namespace Dalladex.Encoder.Application
                     if (ShowDesFireCommandPropertiesDialog(ref encoderCommand))
                     {
                         _encoderCommandList.Commands[index] = encoderCommand;
+                        FillCommandList();
                         commandListBox.SelectedValue = encoderCommand.Name;
                     }
                     break;
@@ -793,6 +795,7 @@ namespace Dalladex.Encoder.Application
                 // CommandType must be updated before FillCardFamilyBox, which branches on it.
                 CommandType = commandType;
                 FillCardFamilyBox();
+                FillCommandList();
                 ToggleCardFamilyUi();
             }
 
