@@ -118,8 +118,14 @@ namespace Dalladex.Encoder.Connector
                     if (app.Encoder.IsEncoderInPrinter)
                     {
                         app.ConnectToPrinter();
-                        app.EjectCard();
-                        app.DisconnectFromPrinter();
+                        try
+                        {
+                            app.EjectCard();
+                        }
+                        finally
+                        {
+                            app.DisconnectFromPrinter();
+                        }
                     }
 
                     app.GetResultXml(out resultXml);
@@ -245,6 +251,15 @@ namespace Dalladex.Encoder.Connector
                 catch (Exception ex)
                 {
                     ex.HandleException();
+
+                    try
+                    {
+                        app.DisconnectFromPrinter();
+                    }
+                    catch (Exception disconnectEx)
+                    {
+                        disconnectEx.HandleException();
+                    }
                 }
 
                 // Reached only after an exception was handled; resultXml may then still hold the
