@@ -112,7 +112,7 @@ namespace Dalladex.Encoder.IClassCommands
                 userMemBlockContent = new byte[8];
                 if (startMemBlockNumber >= 24)
                 {
-                    i = 18;
+                    i = 26;
                     lsBit = 0;
                 }
                 else
