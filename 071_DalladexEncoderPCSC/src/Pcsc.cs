@@ -811,6 +811,6 @@ namespace Dalladex.Encoder.PCSC
         /// must be loadable when the method is first called.
         /// </summary>
         [DllImport("scardsyn.dll")]
-        public static extern uint SCardCLICCTransmit(IntPtr hCardContext, [In, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 3)] byte[] sendBuffer, uint sendLength, [Out, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 3)] byte[] recvBuffer, ref uint recvLength);
+        public static extern uint SCardCLICCTransmit(IntPtr hCardContext, [In, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 2)] byte[] sendBuffer, uint sendLength, [Out, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 4)] byte[] recvBuffer, ref uint recvLength);
     }
 }
