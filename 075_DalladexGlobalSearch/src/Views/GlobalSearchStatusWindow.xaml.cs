@@ -65,9 +65,9 @@ namespace Dalladex.GlobalSearch.Views
         /// <param name="e">The <see cref="RoutedEventArgs"/> instance containing the event data.</param>
         private void CancelButtonClick(object sender, RoutedEventArgs e)
         {
-            // Cancel is ignored once Value reaches 100, so a finished search is not flagged as
+            // Cancel is ignored once Value reaches Maximum, so a finished search is not flagged as
             // cancelled.
-            if (Value < 100.0)
+            if (Value < Maximum)
             {
                 // Only a flag is set; the search loop has to poll it and stop on its own.
                 CancelRequested = true;
