@@ -98,8 +98,8 @@ namespace Dalladex.Imaging.ImportExport.Views
                     cbPathField.SelectedItem = importExportOptions.ImageField;
                     break;
             }
-            if (cbImageFields.SelectedIndex < 0) cbImageFields.SelectedIndex = 0;
-            if (cbPathField.SelectedIndex < 0) cbPathField.SelectedIndex = 0;
+            if (cbImageFields.SelectedIndex < 0 && cbImageFields.Items.Count > 0) cbImageFields.SelectedIndex = 0;
+            if (cbPathField.SelectedIndex < 0 && cbPathField.Items.Count > 0) cbPathField.SelectedIndex = 0;
         }
 
         public ImportExportOptions ReadValuesFromUi()
@@ -113,7 +113,7 @@ namespace Dalladex.Imaging.ImportExport.Views
             {
                 case ImageImportExportDialogStyle.Export:
                     options.ImageField = cbImageFields.SelectedItem.ToString();
-                    options.ExportPathDbField = cbPathField.SelectedItem.ToString();
+                    options.ExportPathDbField = cbPathField.SelectedItem?.ToString();
                     options.PathOptions = saveAsImagePathCtl1.ReadValuesFromUi();
                     break;
                 case ImageImportExportDialogStyle.Import:
@@ -141,7 +141,7 @@ namespace Dalladex.Imaging.ImportExport.Views
                 if (string.IsNullOrEmpty(binaryField)) continue;
                 cbImageFields.Items.Add(binaryField);
             }
-            cbImageFields.SelectedIndex = 0;
+            if (cbImageFields.Items.Count > 0) cbImageFields.SelectedIndex = 0;
         }
 
         private void LoadAsciiFields(IEnumerable<string> asciiFields)
@@ -152,7 +152,7 @@ namespace Dalladex.Imaging.ImportExport.Views
                 if (string.IsNullOrEmpty(asciiField)) continue;
                 cbPathField.Items.Add(asciiField);
             }
-            cbPathField.SelectedIndex = 0;
+            if (cbPathField.Items.Count > 0) cbPathField.SelectedIndex = 0;
         }
 
         #endregion
