@@ -11,8 +11,7 @@ namespace Dalladex.VeldaVio
         public const string VeldaVioDefaultInstanceName = "\\DALLADEX";
         public const string VeldaVioDefaultDatabaseName = "Dalladex";
         /// <summary>
-        /// Placeholders are replaced textually; values are not escaped, so a ';' or quote in a
-        /// value changes the string's meaning.
+        /// Placeholders are replaced textually; values are quoted before insertion.
         /// </summary>
         private const string TokenizedConnectionString =
             @"metadata=res://*/VeldaVioDataModel.csdl|res://*/VeldaVioDataModel.ssdl|res://*/VeldaVioDataModel.msl;provider=System.Data.SqlClient;provider connection string=""data source=@ServerName;initial catalog=@Database;@Authentication;multipleactiveresultsets=True;App=EntityFramework""";
@@ -30,16 +29,16 @@ namespace Dalladex.VeldaVio
         {
             get
             {
-                // DataSource and Database are inserted as given. Given ServerName "srv" and
-                // Database "Dalladex", this yields "data source=srv;initial catalog=Dalladex".
-                string connectionString = TokenizedConnectionString.Replace(ConnectionStringTokenServerName, DataSource);
-                connectionString = connectionString.Replace(ConnectionStringTokenDatabase, Database);
+                // DataSource and Database are inserted quoted. Given ServerName "srv" and
+                // Database "Dalladex", this yields "data source='srv';initial catalog='Dalladex'".
+                string connectionString = TokenizedConnectionString.Replace(ConnectionStringTokenServerName, QuoteValue(DataSource));
+                connectionString = connectionString.Replace(ConnectionStringTokenDatabase, QuoteValue(Database));
 
                 // SQL authentication is used only when both user and password are non-empty;
                 // otherwise Windows integrated security is used.
                 if (!string.IsNullOrEmpty(UserId) && !string.IsNullOrEmpty(Password))
                 {
-                    string authentication = "user id=" + UserId + ";password=" + Password;
+                    string authentication = "user id=" + QuoteValue(UserId) + ";password=" + QuoteValue(Password);
                     connectionString = connectionString.Replace(ConnectionStringTokenAuthentication, authentication);
                 }
                 else
@@ -49,6 +48,17 @@ namespace Dalladex.VeldaVio
 
                 return connectionString;
             }
+        }
+
+        private static string QuoteValue(string value)
+        {
+            if (string.IsNullOrEmpty(value))
+            {
+                return value;
+            }
+
+            string quoted = "'" + value.Replace("'", "''") + "'";
+            return quoted.Replace("\"", "\"\"");
         }
 
         /// <summary>
