@@ -172,18 +172,18 @@ namespace Dalladex.VeldaVio.MobileVeldaVio
             try
             {
                 // Write the persisted data into the data row
-                dataRow[ColumnNameId] = Id;
-                // Null nullable values are boxed as null references; whether DataRow accepts them
-                // for non-nullable columns depends on the table schema.
-                dataRow[ColumnNameActionId] = ActionId;
-                dataRow[ColumnNameResultId] = ResultId;
-                dataRow[ColumnNameUserId] = UserId;
-                dataRow[ColumnNameLocationId] = LocationId;
-                dataRow[ColumnNameCardSourceId] = CardSourceId;
-                dataRow[ColumnNameFlagId] = FlagId;
-                dataRow[ColumnNameDateOfEvent] = DateOfEvent;
-                dataRow[ColumnNameComments] = Comments;
-                dataRow[ColumnNameCardHolderId] = CardHolderId;
+                dataRow[ColumnNameId] = (object)Id ?? DBNull.Value;
+                // Null values are written as DBNull.Value, which DataRow accepts for any column
+                // type.
+                dataRow[ColumnNameActionId] = (object)ActionId ?? DBNull.Value;
+                dataRow[ColumnNameResultId] = (object)ResultId ?? DBNull.Value;
+                dataRow[ColumnNameUserId] = (object)UserId ?? DBNull.Value;
+                dataRow[ColumnNameLocationId] = (object)LocationId ?? DBNull.Value;
+                dataRow[ColumnNameCardSourceId] = (object)CardSourceId ?? DBNull.Value;
+                dataRow[ColumnNameFlagId] = (object)FlagId ?? DBNull.Value;
+                dataRow[ColumnNameDateOfEvent] = (object)DateOfEvent ?? DBNull.Value;
+                dataRow[ColumnNameComments] = (object)Comments ?? DBNull.Value;
+                dataRow[ColumnNameCardHolderId] = (object)CardHolderId ?? DBNull.Value;
 
                 // Writes columns ReportField1 to ReportField8 from array slots 0 to 7, mirroring
                 // ReadFromDataRow.
