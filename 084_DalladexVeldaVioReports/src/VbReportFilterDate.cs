@@ -72,9 +72,9 @@ namespace Dalladex.VeldaVio.Reports
                     _dateFilter = new ReportFilterDate();
                     return;
                 }
-                // Shares the source's filter instance without a clone, so both wrappers see each
-                // other's later changes.
-                _dateFilter = vbReportFilterDate._dateFilter;
+                // Stores a deep clone of the source's filter, so later changes to either wrapper
+                // do not reach the other.
+                _dateFilter = vbReportFilterDate._dateFilter.DeepClone();
             }
             catch (Exception ex)
             {
