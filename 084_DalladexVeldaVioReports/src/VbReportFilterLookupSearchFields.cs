@@ -70,9 +70,10 @@ namespace Dalladex.VeldaVio.Reports
                     _fieldFilters = new ReportFilterLookupSearchFields();
                     return;
                 }
-                // Shares the source's instance without a clone, so both wrappers see each other's
-                // later changes.
-                _fieldFilters = vbReportFilterFields._fieldFilters;
+                // Copies the source's filters through XML, so each wrapper holds its own instance.
+                var copy = new ReportFilterLookupSearchFields();
+                copy.ReadXml(vbReportFilterFields._fieldFilters.WriteXml());
+                _fieldFilters = copy;
             }
             catch (Exception ex)
             {
