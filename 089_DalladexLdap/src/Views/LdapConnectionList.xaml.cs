@@ -110,6 +110,12 @@ namespace Dalladex.Ldap.Views
     /// </summary>
     private void EditSelectedItem()
     {
+      // Nothing selected, nothing to edit
+      if ((connectionsListBox.SelectedIndex < 0) || (connectionsListBox.SelectedItem == null))
+      {
+        return;
+      }
+
       var ldapSettings = (LdapSettings) connectionsListBox.SelectedItem;
 
       // Show the form
