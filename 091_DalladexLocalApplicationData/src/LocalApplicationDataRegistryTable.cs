@@ -43,8 +43,8 @@ namespace Dalladex.LocalApplicationData
 			try
 			{
 				dataRow[ColumnNameKey] = Key;
-				dataRow[ColumnNameValue] = Value;
-				dataRow[ColumnNameBinaryValue] = BinaryValue;
+				dataRow[ColumnNameValue] = (object)Value ?? DBNull.Value;
+				dataRow[ColumnNameBinaryValue] = (object)BinaryValue ?? DBNull.Value;
 
 				return (true);
 			}
