@@ -479,14 +479,15 @@ namespace Dalladex.MobileSync.Services
                 if (_remoteDevice == null)
                     return;
 
-                string remoteFolderPath = GetRemoteFolderPath(_remoteDevice, useSdMemory, specialFolder);
+                string remoteFolderPath = GetRemoteFolderPath(_remoteDevice, useSdMemory, specialFolder, false);
 
-                // The folder that is removed is the resolved application folder, including
-                // everything inside it.
+                // The folder that is removed is the named directory inside the special folder
+                // (the app's own folder when its name is given), including everything inside it.
                 if (string.IsNullOrEmpty(directoryName) || string.IsNullOrEmpty(remoteFolderPath)) return;
-                if (RemoteDirectory.Exists(_remoteDevice, remoteFolderPath))
+                string remoteDirectoryPath = Path.Combine(remoteFolderPath, directoryName);
+                if (RemoteDirectory.Exists(_remoteDevice, remoteDirectoryPath))
                 {
-                    DeleteFiles(remoteFolderPath);
+                    DeleteFiles(remoteDirectoryPath);
                 }
 
                 _threadReturnValue = true;
@@ -533,7 +534,7 @@ namespace Dalladex.MobileSync.Services
                 // value of "Storage Card\0" becomes "\Storage Card". When the value is missing,
                 // the "NoCardFound" default gives a path that is not expected to exist, so the
                 // check below falls back to main memory.
-                sdMemoryPath = "\\" + subKey.GetValue("Folder", "NoCardFound").ToString().Replace("\0", "");
+                sdMemoryPath = "\\" + (subKey?.GetValue("Folder", "NoCardFound") ?? "NoCardFound").ToString().Replace("\0", "");
 
                 // When no memory card folder is present, the path falls back to the device's own
                 // storage by leaving the prefix empty.
@@ -547,8 +548,8 @@ namespace Dalladex.MobileSync.Services
             // "\My Documents" this gives "\Storage Card\My Documents". The application folder is
             // then appended to that, for example "\Storage Card\My Documents\AssetTrackMobile".
             string returnPath = sdMemoryPath + remoteDevice.GetFolderPath(specialFolder);
-            // Only DeleteFile passes false here, which lets it target files directly inside the
-            // special folder.
+            // DeleteFile and DeleteDirectory pass false here, which lets them target entries
+            // directly inside the special folder.
             if (!useApplicationFolder)
                 return returnPath;
 
