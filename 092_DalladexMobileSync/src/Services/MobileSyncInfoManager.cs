@@ -465,9 +465,14 @@ namespace Dalladex.MobileSync.Services
                     this.Reset();
                     this.ReadSyncInfo(localSyncInfoFile);
                 }
+                else
+                {
+                    // The copy from the device failed: the in-memory state is reset and false is
+                    // returned.
+                    this.Reset();
+                    return false;
+                }
 
-                // Also true when the copy from the device fails: the in-memory state is then left
-                // as it was, not reset.
                 return true;
             }
             catch (Exception error)
@@ -688,10 +693,10 @@ namespace Dalladex.MobileSync.Services
                 {
                     throw;
                 }
+
+                return false;
             }
 
-            // True is also returned when HandleException swallows an error, so the caller may copy
-            // a stale or empty temp file to the device.
             return true;
         }
 
