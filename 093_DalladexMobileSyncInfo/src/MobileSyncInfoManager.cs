@@ -232,9 +232,8 @@ namespace Dalladex.MobileSyncInfo
         }
 
         /// <summary>
-        /// Returns true even when the copy from the device fails and nothing is read; false only
-        /// when an exception is swallowed by HandleException. The temporary file is removed in
-        /// every case.
+        /// Returns false when the copy from the device fails (the state is then reset) or an
+        /// exception is swallowed by HandleException. The temporary file is removed in every case.
         /// </summary>
         public bool LoadMobileDeviceSyncInfo()
         {
@@ -246,7 +245,11 @@ namespace Dalladex.MobileSyncInfo
                 {
                     ReadSyncInfo(tempPath);
                 }
-                return true;
+                else
+                {
+                    Reset();
+                }
+                return result;
             }
             catch (Exception e)
             {
@@ -618,7 +621,7 @@ namespace Dalladex.MobileSyncInfo
 
         /// <summary>
         /// Writes to a side file first and only then replaces the target, so a failed write leaves
-        /// the previous file in place. Returns true even when an exception is swallowed by
+        /// the previous file in place. Returns false when an exception is swallowed by
         /// HandleException.
         /// </summary>
         private bool WriteSyncInfo(string syncInfoPath)
@@ -655,6 +658,7 @@ namespace Dalladex.MobileSyncInfo
                 {
                     throw;
                 }
+                return false;
             }
             return true;
         }
