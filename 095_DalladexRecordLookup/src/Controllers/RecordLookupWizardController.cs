@@ -320,6 +320,7 @@ namespace Dalladex.RecordLookup.Controllers
             SelectedVisit = null;
             SelectedRecord = null;
             ResultRecords = null;
+            VisitRetrievedByConfirmationCode = false;
 
             var visitFound = GetVisitForPreRegCode(preRegCode);
 
@@ -372,6 +373,7 @@ namespace Dalladex.RecordLookup.Controllers
         {
             visitFound = false;
             SelectedVisit = null;
+            VisitRetrievedByConfirmationCode = false;
             SelectedRecord = null;
             ResultRecords = null;
 
@@ -550,6 +552,7 @@ namespace Dalladex.RecordLookup.Controllers
             if (clearSelectedVisit)
             {
                 SelectedVisit = null;
+                VisitRetrievedByConfirmationCode = false;
             }
             
             SelectedRecord = null;
