@@ -380,6 +380,7 @@ namespace Dalladex.RecordLookup.WizardSteps
             messageTextBlock.Visibility = Visibility.Collapsed;
 
             preRegCodeColumnValueTextBox.Text = string.Empty;
+            barcodeColumnValuePasswordBox.Password = string.Empty;
 
             searchColumnValue0TextBox.Text = string.Empty;
             searchColumnValue1TextBox.Text = string.Empty;
