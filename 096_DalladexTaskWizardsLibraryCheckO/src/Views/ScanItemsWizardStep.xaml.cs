@@ -222,6 +222,7 @@ namespace Dalladex.TaskWizards.LibraryCheckOut.Views
             // Uses the selected row as the one to remove. Clicking a row's delete button selects
             // that row first.
             int index = itemsDataGrid.SelectedIndex;
+            if (index < 0 || index >= _itemsList.Count) return;
 
             var itemToRemove = _itemsList[index];
             if (itemToRemove == null) return;
@@ -397,11 +398,12 @@ namespace Dalladex.TaskWizards.LibraryCheckOut.Views
         #region Event Handlers     
 
         /// <summary>
-        /// Starting an already running System.Timers.Timer does not restart its interval, so the
-        /// search fires 2000 ms after the first key rather than after the last one.
+        /// Starting an already running System.Timers.Timer does not restart its interval, so it is
+        /// stopped first and the search fires 2000 ms after the last key.
         /// </summary>
         private void SearchTextBoxKeyDown(object sender, KeyEventArgs e)
         {
+            _searchTextTimer.Stop();
             _searchTextTimer.Start();
         }
 
@@ -413,6 +415,7 @@ namespace Dalladex.TaskWizards.LibraryCheckOut.Views
 
         private void SearchTextBoxTextChanged(object sender, TextChangedEventArgs e)
         {
+            _searchTextTimer.Stop();
             _searchTextTimer.Start();
             messageTextBlock.Visibility = Visibility.Collapsed;
             ToggleSearchButton();
@@ -483,6 +486,10 @@ namespace Dalladex.TaskWizards.LibraryCheckOut.Views
         /// </summary>
         private void DeleteButtonOnClick(object sender, RoutedEventArgs e)
         {
+            if ((sender as FrameworkElement)?.DataContext is ItemDescriptor clickedItem)
+            {
+                itemsDataGrid.SelectedIndex = _itemsList.IndexOf(clickedItem);
+            }
             RemoveItem();
         }
 
