@@ -342,7 +342,7 @@ namespace Dalladex.UiWizard
                 {
                     return;
                 }
-                RequestShowConfigureTaskButton(sender, e);
+                RequestShowConfigureTaskButton(this, e);
             }
         }
 
