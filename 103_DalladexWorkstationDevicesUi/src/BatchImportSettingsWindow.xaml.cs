@@ -56,11 +56,12 @@ namespace Dalladex.WorkstationDevices.Ui
         AllowLoadScansFromDevice = CheckBoxAllowImportFromDevice.IsChecked.GetValueOrDefault()
       };
 
-      int deviceType;
-      // If no device item is selected or its tag doesn't parse, deviceType stays 0 and is cast to
-      // that enum value.
-      int.TryParse(ComboDeviceType.GetTagFromSelectedItem(), out deviceType);
-      updatedSettings.DeviceType = (BatchImportSettings.BatchBarcodeReaderDevices)deviceType;
+      BatchImportSettings.BatchBarcodeReaderDevices deviceType;
+      // If no device item is selected or its tag doesn't parse, deviceType is the zero enum
+      // value.
+      Enum.TryParse<BatchImportSettings.BatchBarcodeReaderDevices>(
+        ComboDeviceType.GetTagFromSelectedItem(), out deviceType);
+      updatedSettings.DeviceType = deviceType;
       // This unboxing cast needs a selected item; WriteValuesToUi sets the first port as the
       // fallback.
       updatedSettings.PortNumber = (int)(ComboPortNumber.SelectedItem);
