@@ -66,10 +66,9 @@ namespace Dalladex.WorkstationTaskSettings
         /// <returns>SolidColorBrush created from the background color.</returns>
         public SolidColorBrush GetBackgroundColorBrush()
         {
-            // FromArgb(int) takes the alpha from the top byte, so the default 16777215
-            // (0x00FFFFFF) gives white with alpha 0, which is fully transparent.
-            System.Drawing.Color color = System.Drawing.Color.FromArgb(BackgroundColor);
-            System.Drawing.Color msoColor = System.Drawing.Color.FromArgb(color.A, color.R, color.G, color.B);
+            // BackgroundColor is an OLE colour (0x00BBGGRR), which the WinForms side reads with
+            // FromOle too; FromOle gives it opaque, so the default 16777215 is opaque white.
+            System.Drawing.Color msoColor = System.Drawing.ColorTranslator.FromOle(BackgroundColor);
 
             return new SolidColorBrush(System.Windows.Media.Color.FromArgb(msoColor.A, msoColor.R, msoColor.G, msoColor.B));
         }
