@@ -35,7 +35,7 @@ namespace Dalladex.AccessConnector.Base
     {
       using (var textWriter = new StringWriter())
       {
-        var settings = new XmlWriterSettings { Indent = true, OmitXmlDeclaration = true };
+        var settings = new XmlWriterSettings { Indent = true, OmitXmlDeclaration = true, ConformanceLevel = ConformanceLevel.Fragment };
         using (var writer = XmlWriter.Create(textWriter, settings))
         {
           if (writer == null)
@@ -44,7 +44,7 @@ namespace Dalladex.AccessConnector.Base
 
           foreach (var node in nodes)
           {
-            writer.WriteElementString(node.Name, SecurityElement.Escape(node.Value));
+            writer.WriteElementString(node.Name, node.Value);
           }
 
 
@@ -67,7 +67,7 @@ namespace Dalladex.AccessConnector.Base
           if (writer == null)
             return string.Empty;
 
-          writer.WriteElementString(node.Name, SecurityElement.Escape(node.Value));
+          writer.WriteElementString(node.Name, node.Value);
 
           writer.Close();
 
