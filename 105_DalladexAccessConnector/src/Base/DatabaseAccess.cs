@@ -321,9 +321,9 @@ namespace Dalladex.AccessConnector.Base
                 // with "A" and "5".
                 string parameterName = "@p" + parameters.Count;
                 values += comma + parameterName;
-                // Every value is sent as a string parameter. Convert.ToString turns null and
-                // DBNull into an empty string, so those insert an empty string, not NULL.
-                parameters.Add(new SqlParameter(parameterName, Convert.ToString(pair.Value)));
+                // Every value is sent as a string parameter, except null and DBNull, which are
+                // sent as DBNull so they insert NULL.
+                parameters.Add(new SqlParameter(parameterName, pair.Value == null || pair.Value is DBNull ? (object)DBNull.Value : Convert.ToString(pair.Value)));
             }
 
             // generate the query
@@ -479,11 +479,11 @@ namespace Dalladex.AccessConnector.Base
         /// <returns>the generated connect string</returns>
         public static string GetConnectString(string serverName, string databaseName, string userId = null, string password = null)
         {
-            var connectString = "Data Source=" + serverName + ";";
+            var connectString = "Data Source=" + QuoteValue(serverName) + ";";
             // The database entry is left out when no name is given.
             if (!string.IsNullOrEmpty(databaseName))
             {
-                connectString += "Database=" + databaseName + ";";
+                connectString += "Database=" + QuoteValue(databaseName) + ";";
             }
 
             // A password is added only together with a user id. Without a user id, Windows
@@ -491,10 +491,10 @@ namespace Dalladex.AccessConnector.Base
             // Source=srv;Database=db;UID=u;PWD=p;".
             if (!string.IsNullOrEmpty(userId))
             {
-                connectString += "UID=" + userId + ";";
+                connectString += "UID=" + QuoteValue(userId) + ";";
                 if (!string.IsNullOrEmpty(password))
                 {
-                    connectString += "PWD=" + password + ";";
+                    connectString += "PWD=" + QuoteValue(password) + ";";
                 }
             }
             else
@@ -504,6 +504,21 @@ namespace Dalladex.AccessConnector.Base
             }
 
             return connectString;
+        }
+
+        /// <summary>
+        /// Quotes a connection string value when it holds characters that need quoting.
+        /// </summary>
+        /// <param name="value">The value.</param>
+        /// <returns>The value, quoted if needed.</returns>
+        private static string QuoteValue(string value)
+        {
+            if (string.IsNullOrEmpty(value) || (value.IndexOfAny(new[] { ';', '=', '"', '\'' }) < 0 && value.Trim() == value))
+            {
+                return value;
+            }
+
+            return "\"" + value.Replace("\"", "\"\"") + "\"";
         }
     }
 }
