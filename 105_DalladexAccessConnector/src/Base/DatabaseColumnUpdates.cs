@@ -34,8 +34,8 @@ namespace Dalladex.AccessConnector.Base
     /// <param name="databaseColumnUpdates"></param>
     public override void Assign(DatabaseColumnUpdates databaseColumnUpdates)
     {
-      // Takes the other object's list itself, so both objects then share one list.
-      ColumnUpdates = databaseColumnUpdates.ColumnUpdates;
+      // Copies the other object's entries into a new list, so the two objects stay independent.
+      ColumnUpdates = new List<DataPair>(databaseColumnUpdates.ColumnUpdates);
     }
 
     /// <summary>
