@@ -239,27 +239,26 @@ namespace Dalladex.AccessConnector.Base
         }
 
         /// <summary>
-        /// Replaces each {ConnectorField} with its XML-escaped value, then deletes every line that
-        /// still holds a '{' along with the line breaks that follow it.
+        /// Deletes every line holding a {name} placeholder that has no value, along with the line
+        /// breaks that follow it, then replaces each {ConnectorField} with its XML-escaped value.
         /// </summary>
         public string ToMergedXml(string skeletonFormat)
         {
             if (SettingsList == null) return String.Empty;
 
             string xml = skeletonFormat;
-            foreach (Node node in SettingsList)
-            {
-                if (!String.IsNullOrEmpty(node.RecordValue))
-                {
-                    string t = "{" + node.ConnectorField + "}";
-                    xml = xml.Replace(t, SecurityElement.Escape(node.RecordValue));
-                }
-            }
 
             // Remove unfilled empty data nodes in XML.
             char[] skipChars = "\r\n".ToCharArray();
             for (int i = 0; i < xml.Length && (i = xml.IndexOf("{", i)) >= 0;)
             {
+                int close = xml.IndexOf('}', i + 1);
+                int eol = xml.IndexOfAny(skipChars, i + 1);
+                if (close < 0 || (eol >= 0 && eol < close) || IsFilled(xml.Substring(i + 1, close - i - 1)))
+                {
+                    i++;
+                    continue;
+                }
                 if (i >= 0)
                 {
                     // Include only cases such as:
@@ -276,7 +275,26 @@ namespace Dalladex.AccessConnector.Base
                 xml = xml.Substring(0, i) + xml.Substring(j);
             }
 
+            foreach (Node node in SettingsList)
+            {
+                if (!String.IsNullOrEmpty(node.RecordValue))
+                {
+                    string t = "{" + node.ConnectorField + "}";
+                    xml = xml.Replace(t, SecurityElement.Escape(node.RecordValue));
+                }
+            }
+
             return xml;
+        }
+
+        private bool IsFilled(string connectorField)
+        {
+            foreach (Node node in SettingsList)
+            {
+                if (node.ConnectorField == connectorField && !String.IsNullOrEmpty(node.RecordValue))
+                    return true;
+            }
+            return false;
         }
 
         public Dictionary<string, Object> ToMergedMap()
