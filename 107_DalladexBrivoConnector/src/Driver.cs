@@ -228,7 +228,7 @@ namespace Dalladex.BrivoConnector
                 // An empty Brivo user id in the struct marks this as a new user for create_user.
                 XmlRpcStruct userXmlRpcStruct = newUser.GetUserXmlRpcStruct(visitorData, this.GetAllBrivoCustomFieldIds(), string.Empty, brivoCardId);
                 // This overload also passes the user struct to Utils.SerializeToStream before the
-                // request is serialized into the same stream.
+                // request is serialized into a stream of its own.
                 string responseString = SendRpcXmlRequestToBrivo("create_user", GetRpcXmlRequestArgArray(accountBrivoId, userXmlRpcStruct), userXmlRpcStruct);
                 
                 if (ProcessXmlRequestResultStatus(responseString))
@@ -328,12 +328,12 @@ namespace Dalladex.BrivoConnector
 
                 string responseString = SendRpcXmlRequestToBrivo("delete_user", GetRpcXmlRequestArgArray(accountBrivoId, userExternalId));
 
-                // The status result is ignored, and Success is set right after. A failed or
-                // faulted delete still reports Success, although ErrorMessage may have been filled
-                // in.
-                ProcessXmlRequestResultStatus(responseString);
-
-                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
+                // Success is set only when the status check passes. A failed or faulted delete
+                // keeps the UnknownError set by the status check.
+                if (ProcessXmlRequestResultStatus(responseString))
+                {
+                    DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
+                }
             }
             catch (Exception ex)
             {
@@ -769,7 +769,9 @@ namespace Dalladex.BrivoConnector
 
                 // serialize request and send
                 XmlRpcSerializer serializer = new XmlRpcSerializer { Indentation = 2 };
-                Stream serializeStream = Utils.SerializeToStream("Serialize.XmlRpcStruct", structToSerialize, Encoding.UTF8, MappingAction.Ignore);
+                Stream structStream = Utils.SerializeToStream("Serialize.XmlRpcStruct", structToSerialize, Encoding.UTF8, MappingAction.Ignore);
+                structStream.Close();
+                Stream serializeStream = new MemoryStream();
                 serializer.SerializeRequest(serializeStream, req);
                 serializeStream.Position = 0;
 
