@@ -72,11 +72,15 @@ namespace Dalladex.BrivoConnector
                 {
                     lock (InitLock)
                     {
-                        // The null test is not repeated inside the lock, so two threads that both
-                        // saw null each build and initialize an instance and the later assignment
-                        // replaces the earlier one.
-                        _instance = new DriverManager();
-                        _instance.Initialize();
+                        // The null test is repeated inside the lock, so only the first thread to
+                        // enter builds and initializes the instance, and it is published only
+                        // once initialized.
+                        if (_instance == null)
+                        {
+                            var instance = new DriverManager();
+                            instance.Initialize();
+                            _instance = instance;
+                        }
                     }
                 }
 
@@ -90,42 +94,45 @@ namespace Dalladex.BrivoConnector
                                    ref string resultXml)
         {
             bool returnValue;
-            try
+            lock (_transferLock)
             {
-                GetLogger.RecordMessage("ExecuteCommand: Start ");
-                lock (_transferLock)
+                try
                 {
-                    GetLogger.RecordMessage("ExecuteCommand::Command: " + command);
-                    // Every command starts from empty settings, mappings and result, so what it
-                    // uses comes only from settingsXml and recordValuesXml; this also throws away
-                    // anything set earlier through SetBrivoGroupFieldMappings or LoadSettingsFile.
-                    Reset();
-                    CommandResult.Command = command;
-                    // The mappings must be parsed before the record values are read, because
-                    // LoadRecordValuesXml looks up each column by the mapped name.
-                    LoadSettingsXml(settingsXml);
-                    LoadRecordValuesXml(recordValuesXml);
-                    _driver.ExecuteCommand(_dataToTransfer, command);
-                    returnValue = true;
+                    GetLogger.RecordMessage("ExecuteCommand: Start ");
+                    lock (_transferLock)
+                    {
+                        GetLogger.RecordMessage("ExecuteCommand::Command: " + command);
+                        // Every command starts from empty settings, mappings and result, so what it
+                        // uses comes only from settingsXml and recordValuesXml; this also throws away
+                        // anything set earlier through SetBrivoGroupFieldMappings or LoadSettingsFile.
+                        Reset();
+                        CommandResult.Command = command;
+                        // The mappings must be parsed before the record values are read, because
+                        // LoadRecordValuesXml looks up each column by the mapped name.
+                        LoadSettingsXml(settingsXml);
+                        LoadRecordValuesXml(recordValuesXml);
+                        _driver.ExecuteCommand(_dataToTransfer, command);
+                        returnValue = true;
+                    }
                 }
-            }
-            catch (Exception e)
-            {
-                GetLogger.RecordMessage("ExecuteCommand::ExecuteCommand ", LogBase.MessageType.error);
-                GetLogger.RecordMessage(e, LogBase.MessageType.error);
-                // Both loaders catch and log their own errors, so a bad settings or record string
-                // does not land here; the driver call still runs with whatever was parsed.
-                CommandResult.ErrorMessage = e.Message;
-                returnValue = false;
-            }
-            finally
-            {
-                GetLogger.RecordMessage("ExecuteCommand: End ");
-            }
+                catch (Exception e)
+                {
+                    GetLogger.RecordMessage("ExecuteCommand::ExecuteCommand ", LogBase.MessageType.error);
+                    GetLogger.RecordMessage(e, LogBase.MessageType.error);
+                    // Both loaders log and rethrow their errors, so a bad settings or record string
+                    // lands here and the driver call does not run.
+                    CommandResult.ErrorMessage = e.Message;
+                    returnValue = false;
+                }
+                finally
+                {
+                    GetLogger.RecordMessage("ExecuteCommand: End ");
+                }
 
-            // Runs after the catch as well, so a failed command still returns XML carrying the
-            // error message.
-            resultXml = GetResultXml();
+                // Runs after the catch as well, so a failed command still returns XML carrying the
+                // error message.
+                resultXml = GetResultXml();
+            }
             return returnValue;
         }
 
@@ -217,6 +224,7 @@ namespace Dalladex.BrivoConnector
             {
                 GetLogger.RecordMessage("LoadSettingsXml Error: ", LogBase.MessageType.error);
                 GetLogger.RecordMessage(e, LogBase.MessageType.error);
+                throw;
             }
         }
 
@@ -234,7 +242,7 @@ namespace Dalladex.BrivoConnector
                 var xmlDoc = new XmlDocument();
                 xmlDoc.Load(reader);
 
-                // _dataToTransfer is not cleared by Reset, so it keeps values from the previous
+                // _dataToTransfer is cleared by Reset, so it holds no values from the previous
                 // command if this method returns early on an empty string or fails partway.
                 _dataToTransfer.LobbyTrackRecordId =
                     Utilities.GetRecordColumnValue(xmlDoc, _brivoGroupToLobbyTrackFieldMappings.LobbyTrackRecordId);
@@ -255,6 +263,7 @@ namespace Dalladex.BrivoConnector
             {
                 GetLogger.RecordMessage("LoadRecordValuesXml ", LogBase.MessageType.error);
                 GetLogger.RecordMessage(e, LogBase.MessageType.error);
+                throw;
             }
             finally
             {
@@ -527,6 +536,7 @@ namespace Dalladex.BrivoConnector
             CommandResult = new CommandResult();
             BrivoConnSettings = new BrivoConnectionSettings();
             _brivoGroupToLobbyTrackFieldMappings = new BrivoGroupFieldMappings();
+            _dataToTransfer.Assign(new BrivoGroupFieldMappings());
             AdvancedOptions = new AcsAdvancedOptions();
             CardSourceName = string.Empty;
             CardSourceDatabaseFields = new List<string>();
@@ -607,6 +617,7 @@ namespace Dalladex.BrivoConnector
             {
                 GetLogger.RecordMessage("ParseConnAndFieldMappings ", LogBase.MessageType.error);
                 GetLogger.RecordMessage(e, LogBase.MessageType.error);
+                throw;
             }
             finally
             {
