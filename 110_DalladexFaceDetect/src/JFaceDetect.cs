@@ -157,12 +157,12 @@ namespace Dalladex.FaceDetect
                         // Auto mode only shrinks images whose longer side exceeds MaxSize. With
                         // preserve-scale on, the image fits inside DownSampleSize on both sides,
                         // e.g. 1000x800 becomes 300x240. Smaller images keep full resolution.
-                        grayImage = grayImage.Resize(DownSampleSize, DownSampleSize, INTER.CV_INTER_CUBIC, true);                    
+                        using (Image<Gray, Byte> fullImage = grayImage) grayImage = fullImage.Resize(DownSampleSize, DownSampleSize, INTER.CV_INTER_CUBIC, true);
                     }
                 }
                 else
                 {
-                    grayImage = grayImage.Resize(downSampleFactor, INTER.CV_INTER_CUBIC);
+                    using (Image<Gray, Byte> fullImage = grayImage) grayImage = fullImage.Resize(downSampleFactor, INTER.CV_INTER_CUBIC);
                 }
             }
 
@@ -172,6 +172,8 @@ namespace Dalladex.FaceDetect
             // Load the TreeCascade from its compiled xml resource and get the detections in the gray image
             if (!CreateCascadeFile())
             {
+                grayImage.Dispose();
+                sourceImage.Dispose();
                 return false;
             }
 
@@ -182,6 +184,8 @@ namespace Dalladex.FaceDetect
             }
             catch
             {
+                grayImage.Dispose();
+                sourceImage.Dispose();
                 return false;
             }
             // HaarCascade has read the temp file by this point, so the file is removed before
@@ -198,10 +202,13 @@ namespace Dalladex.FaceDetect
                 HAAR_DETECTION_TYPE.DO_CANNY_PRUNING,
                 new Size(20, 20)
                 );
+            cascade.Dispose();
 
             // Check results
             if (facesDetected[0].Length == 0)
             {
+                grayImage.Dispose();
+                sourceImage.Dispose();
                 return false;
             }
 
@@ -234,6 +241,8 @@ namespace Dalladex.FaceDetect
             // Save the detection box
             _detectedFace = new Rectangle(sourceImage.ROI.Left, sourceImage.ROI.Top, 
                                           sourceImage.ROI.Width, sourceImage.ROI.Height);
+            grayImage.Dispose();
+            sourceImage.Dispose();
             return true;
         }
 

@@ -10,7 +10,7 @@ using OpenCvSharp;
 namespace Emgu.CV
 {
     /// <summary>A Haar classifier cascade read from an OpenCV cascade XML file.</summary>
-    public class HaarCascade
+    public class HaarCascade : IDisposable
     {
         private readonly CascadeClassifier _classifier;
 
@@ -33,6 +33,11 @@ namespace Emgu.CV
             Rect[] found = _classifier.DetectMultiScale(gray, scaleFactor, minNeighbors, (HaarDetectionTypes)flag,
                 new OpenCvSharp.Size(minSize.Width, minSize.Height));
             return found.Select(r => new MCvAvgComp { rect = new Rectangle(r.X, r.Y, r.Width, r.Height) }).ToArray();
+        }
+
+        public void Dispose()
+        {
+            _classifier.Dispose();
         }
     }
 }

@@ -8,7 +8,7 @@ using OpenCvSharp;
 namespace Emgu.CV
 {
     /// <summary>An image of colour type TColor (Bgr or Gray) with a region of interest that Save and the detectors use.</summary>
-    public class Image<TColor, TDepth> where TColor : struct
+    public class Image<TColor, TDepth> : IDisposable where TColor : struct
     {
         private static readonly int Channels = typeof(TColor) == typeof(Gray) ? 1 : 3;
         private readonly Mat _mat;
@@ -127,6 +127,11 @@ namespace Emgu.CV
         {
             Rectangle roi = ROI;
             return new Mat(_mat, new Rect(roi.X, roi.Y, roi.Width, roi.Height));
+        }
+
+        public void Dispose()
+        {
+            _mat.Dispose();
         }
     }
 }
