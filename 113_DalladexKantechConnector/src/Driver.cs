@@ -269,6 +269,7 @@ namespace Dalladex.KantechConnector
             catch (Exception ex)
             {
                 ex.HandleException();
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
             }
             finally
             {
