@@ -31,7 +31,7 @@ namespace Dalladex.KantechConnector
         
         public CommandResult CommandResult;
 
-        private readonly KantechFieldMappings _kantechDataToTransfer = new KantechFieldMappings();
+        private KantechFieldMappings _kantechDataToTransfer = new KantechFieldMappings();
         private Driver _kantechDriver;
         public Dictionary<string, string> CardInfoFieldLabels { get; set; }
 
@@ -50,10 +50,11 @@ namespace Dalladex.KantechConnector
                     {
                         if (_instance == null)
                         {
-                            _instance = new DriverManager();
-                            // Initialize runs inside the lock, before any other thread can get
-                            // past the outer null check.
-                            _instance.Initialize(); 
+                            var instance = new DriverManager();
+                            // Initialize runs inside the lock and completes before the instance
+                            // is published, so no thread can see a half-initialized manager.
+                            instance.Initialize(); 
+                            _instance = instance;
                         }
                     }
                 }
@@ -97,8 +98,8 @@ namespace Dalladex.KantechConnector
             }
             catch (Exception ex)
             {
-                // Errors that LoadSettingsXml or the record loader catch themselves never reach
-                // here, so the method can still return true after those steps failed.
+                // Errors from LoadSettingsXml and the record loader are rethrown to here, so the
+                // method returns false when those steps fail.
                 ex.HandleException();
                 CommandResult.ErrorMessage = ex.Message;
                 returnValue = false;
@@ -287,6 +288,7 @@ namespace Dalladex.KantechConnector
             {
                 ex.HandleException();
                 CommandResult.ErrorMessage = ex.Message;
+                throw;
             }
         }
         
@@ -349,6 +351,7 @@ namespace Dalladex.KantechConnector
             CommandResult.Reset();
             Settings = new KantechSettings();
             CardSourceProps = new CardSourceProperties();
+            _kantechDataToTransfer = new KantechFieldMappings();
         }
 
         /// <summary>
@@ -360,8 +363,7 @@ namespace Dalladex.KantechConnector
         {
             try
             {
-                // With no record values the transfer mappings keep whatever they held from the
-                // previous command, since Reset does not clear them.
+                // With no record values the transfer mappings stay as Reset recreated them, empty.
                 if (string.IsNullOrEmpty(recordValuesXml))
                 {
                     return;
@@ -393,6 +395,7 @@ namespace Dalladex.KantechConnector
             catch (Exception ex)
             {
                 ex.HandleException();
+                throw;
             }
         }
     }
