@@ -127,7 +127,7 @@ namespace Dalladex.LenelConnector
                 // Badge type names are matched exactly and case-sensitively, and the first match's
                 // BadgeTypeClass decides. No match or a query error returns false, so the person
                 // is handled as a cardholder.
-                stringList.AddRange(new ManagementObjectSearcher(this.GetScope, objectQuery).Get().Cast<ManagementObject>().Where<ManagementObject>((Func<ManagementObject, bool>)(queryObject => queryObject["Name"].ToString() == badgeType)).Select<ManagementObject, string>((Func<ManagementObject, string>)(queryObject => queryObject["BadgeTypeClass"].ToString())));
+                stringList.AddRange(new ManagementObjectSearcher(this.GetScope, objectQuery).Get().Cast<ManagementObject>().Where<ManagementObject>((Func<ManagementObject, bool>)(queryObject => queryObject["Name"] != null && queryObject["Name"].ToString() == badgeType)).Select<ManagementObject, string>((Func<ManagementObject, string>)(queryObject => queryObject["BadgeTypeClass"].ToString())));
                 if (stringList.Count < 1)
                     return false;
                 return stringList[0] == "2";
@@ -518,6 +518,7 @@ namespace Dalladex.LenelConnector
                     DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                     GetLogger.RecordMessage("DeleteVisitor ", LogBase.MessageType.Error);
                     GetLogger.RecordMessage(ex, LogBase.MessageType.Error);
+                    return;
                 }
             }
             finally
@@ -541,7 +542,10 @@ namespace Dalladex.LenelConnector
                 string cardNumber = dataToTransfer.CardNumber;
 
                 if (string.IsNullOrEmpty(cardNumber))
+                {
+                    DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.CardNumberIsEmpty;
                     return false;
+                }
 
                 if (!IsWqlInteger(cardNumber))
                 {
