@@ -191,7 +191,9 @@ namespace Dalladex.ShiCCure9000Connector.Views
 
             // The root matches the "/accessmanager/settings/data" path that InitData and
             // DriverManager read.
-            var xml = "<accessmanager><settings><data>" + _settingsMapping.ToSettingsXml() + options.WriteXml() + "</data></settings></accessmanager>";
+            XmlDocument existing = XmlUtilities.LoadXmlFile( _settingsFileName );
+            XmlNode cardsNode = existing != null ? existing.SelectSingleNode( "/accessmanager/cardsourceproperties" ) : null;
+            var xml = "<accessmanager>" + ( cardsNode != null ? cardsNode.OuterXml : string.Empty ) + "<settings><data>" + _settingsMapping.ToSettingsXml() + options.WriteXml() + "</data></settings></accessmanager>";
 
             // PrettyPrint
             var settings = new XmlWriterSettings();
@@ -209,6 +211,8 @@ namespace Dalladex.ShiCCure9000Connector.Views
             catch( Exception ex )
             {
                 ex.HandleException();
+                MessageBox.Show( ex.Message, lblTitle.Text, MessageBoxButton.OK, MessageBoxImage.Error );
+                return;
             }
 
             Application.Current.Shutdown();
