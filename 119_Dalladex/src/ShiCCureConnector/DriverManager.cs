@@ -68,6 +68,8 @@ namespace Dalladex.ShiCCureConnector
         /// <returns></returns>
         public bool ExecuteCommand(AcsCommands command, string settingsXml, string recordValuesXml, ref string resultXml)
         {
+            lock (_transferLock)
+            {
             try
             {
                 GetLogger.RecordMessage("ExecuteCommand: Start", LogBase.MessageType.Information);
@@ -132,6 +134,7 @@ namespace Dalladex.ShiCCureConnector
             // Success code.
             resultXml = _commandResult.GetResultXml();
             return ( _commandResult.ResultCode == CommandResultCodes.Success );
+            }
         }
 
         #endregion
