@@ -193,9 +193,12 @@ namespace Dalladex.ShiCCureConnector.Views
                 return;
 
             ReadValuesFromUI();
-            // Only the settings/data section is written to the file, wrapped in the accessmanager
-            // root that InitData reads.
+            // The settings/data section is written to the file, wrapped in the accessmanager root
+            // that InitData reads, with the file's cardsourceproperties section kept.
+            XmlDocument existingDoc = Utilities.LoadXmlFile(_settingsFileName);
+            XmlNode cardsNode = existingDoc != null ? existingDoc.SelectSingleNode("/accessmanager/cardsourceproperties") : null;
             String sSettingsXml = "<accessmanager>" +
+                (cardsNode != null ? cardsNode.OuterXml : String.Empty) +
                 "<settings>" +
                     "<data>" + _settingsMapping.ToSettingsXml() + "</data>" +
                 "</settings>" +
@@ -211,9 +214,10 @@ namespace Dalladex.ShiCCureConnector.Views
                     File.WriteAllText(_settingsFileName, sSettingsXml);
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message, lblTitle.Text, MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
             }
 
             Application.Current.Shutdown();
