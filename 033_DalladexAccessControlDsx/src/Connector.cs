@@ -20,9 +20,8 @@ namespace Dalladex.AccessControl.Dsx
         public bool ShowConfigurationUi(string settingsXml)
         {
             var accessMgr = new AccessManagerUi(settingsXml);
-            // ShowDialog returns a nullable bool, so this is true whenever the dialog closes with
-            // either true or false. Only a null dialog result counts as not shown.
-            return accessMgr.ShowDialog() != null;
+            // Only a dialog closed with Save counts as accepted; Cancel or closing gives false.
+            return accessMgr.ShowDialog() == true;
         }
     }
 }

@@ -17,8 +17,8 @@ namespace Dalladex.AccessControl.JohnsonControls
     {
       var ui = new AccessManagerUi(settingsXml);
       var result = ui.ShowDialog();
-      // Any closed dialog counts as shown, because only a null result counts as failure.
-      return result != null;
+      // Only a dialog closed with Save counts as accepted; Cancel or closing gives false.
+      return result == true;
     }
   }
 }

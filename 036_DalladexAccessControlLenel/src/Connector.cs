@@ -15,9 +15,8 @@ namespace Dalladex.AccessControl.Lenel
 
         public bool ShowConfigurationUi(string settingsXml)
         {
-            // Returns true whenever the dialog closes, whether it was confirmed or cancelled,
-            // because ShowDialog returns a value in both cases.
-            return new AccessManagerUi(settingsXml).ShowDialog().HasValue;
+            // Returns true only when the dialog was closed with Save; a cancel gives false.
+            return new AccessManagerUi(settingsXml).ShowDialog() == true;
         }
     }
 }

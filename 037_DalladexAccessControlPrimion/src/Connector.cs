@@ -33,9 +33,8 @@ namespace Dalladex.AccessControl.Primion
         {
             var ui = new Views.AccessManagerUi(settingsXml);
 
-            // ShowDialog returns a nullable bool, so this is true whether the dialog was accepted
-            // or cancelled; it is false only when no result is set.
-            return ui.ShowDialog() != null;
+            // Only a dialog closed with Save counts as accepted; Cancel or closing gives false.
+            return ui.ShowDialog() == true;
         }
     }
 }

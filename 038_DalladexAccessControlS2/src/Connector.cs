@@ -41,10 +41,9 @@ namespace Dalladex.AccessControl.S2
         /// <returns> A value indicating whether the dialog returned a result. </returns>
         public bool ShowConfigurationUi(string settingsXml)
         {
-            // Blocks until the dialog closes. HasValue is true whenever ShowDialog returns,
-            // whether the user confirmed or cancelled.
+            // Blocks until the dialog closes. Only a dialog closed with Save returns true.
             var accessManagerUi = new AccessManagerUi(settingsXml);
-            return accessManagerUi.ShowDialog().HasValue;
+            return accessManagerUi.ShowDialog() == true;
         }
     }
 }

@@ -35,13 +35,11 @@ namespace Dalladex.AccessControl.ShiCCure9000
         /// Show the configuration UI.
         /// </summary>
         /// <param name="settingsXml">The current settings XML.</param>
-        /// <returns>true once the dialog has been shown and closed.</returns>
+        /// <returns>true when the settings were saved; false on cancel or close.</returns>
         public bool ShowConfigurationUi(string settingsXml)
         {
-            // ShowDialog returns a nullable bool that always has a value once the window closes,
-            // so Save and Cancel both give true here.
-            return new AccessManagerUi(settingsXml).ShowDialog()
-                .HasValue;
+            // Only Save sets the dialog result to true.
+            return new AccessManagerUi(settingsXml).ShowDialog() == true;
         }
 
         #endregion

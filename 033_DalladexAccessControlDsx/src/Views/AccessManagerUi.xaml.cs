@@ -310,7 +310,10 @@ namespace Dalladex.AccessControl.Dsx.Views
             DriverManager.Instance.WriteAccessManagerSettingsToLobbyTrackTmpFile(_settingsFileName);
 
             if (Base.Localization.ShowSettingsSavedMessage())
+            {
+                DialogResult = true;
                 Close();
+            }
         }
 
         private void CmdCancelClick(object sender, RoutedEventArgs e)

@@ -371,6 +371,7 @@ namespace Dalladex.AccessControl.JohnsonControls.Views
                 exception.HandleException();
             }
 
+            DialogResult = true;
             Close();
         }
 

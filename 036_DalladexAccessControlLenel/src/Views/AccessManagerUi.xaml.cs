@@ -262,6 +262,7 @@ namespace Dalladex.AccessControl.Lenel.Views
             // stays open after writing.
             if (Dalladex.AccessControl.Base.Localization.ShowSettingsSavedMessage())
             {
+                DialogResult = true;
                 Close();
             }
         }

@@ -417,6 +417,7 @@ namespace Dalladex.AccessControl.Primion.Views {
                 , MessageBoxImage.Question) != MessageBoxResult.Yes) {
                 return;
             }
+            DialogResult = true;
             Close();
         }
         /// <summary>

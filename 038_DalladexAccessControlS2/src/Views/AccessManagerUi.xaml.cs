@@ -158,6 +158,7 @@ namespace Dalladex.AccessControl.S2.Views
             if (Base.Localization.ShowSettingsSavedMessage())
             {
                 DriverManager.Instance.Logout();
+                DialogResult = true;
                 Close();
             }
         }
