@@ -79,6 +79,7 @@ namespace Dalladex.AccessControl.ShiCCure9000
             string recordValuesXml, out CommandResult commandResult)
         {
             using (new DalladexTracer(this, MethodInfo.GetCurrentMethod().Name))
+            lock (_transferLock)
             {
                 try
                 {

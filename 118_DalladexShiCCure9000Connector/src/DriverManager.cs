@@ -48,6 +48,8 @@ namespace Dalladex.ShiCCure9000Connector
         // public interface
         public bool ExecuteCommand( AcsCommands command, string settingsXml, string recordValuesXml, ref string resultXml )
         {
+            lock( _transferLock )
+            {
             bool isSuccess;
 
             try
@@ -113,6 +115,7 @@ namespace Dalladex.ShiCCure9000Connector
             resultXml = CommandResult.GetResultXml();
             isSuccess = ( CommandResult.ResultCode == AcsCommandResultCodes.Success );
             return isSuccess;
+            }
         }
 
         #region debug logging

@@ -207,9 +207,12 @@ namespace Dalladex.ShiCCure800Connector.Views {
             ReadValuesFromUi();
             AcsAdvancedOptions advancedOptions = advancedOptionsControl1.GetAdvancedOptions();
 
-            // The saved document has no cardsourceproperties node; only the mapping and advanced
-            // options are written under accessmanager/settings/data.
+            // The mapping and advanced options are written under accessmanager/settings/data; the
+            // file's cardsourceproperties node is written back unchanged.
+            XmlDocument existingDoc = XmlUtilities.LoadXmlFile(_settingsFileName);
+            XmlNode cardsNode = existingDoc?.SelectSingleNode("/accessmanager/cardsourceproperties");
             string settingsXml = @"<accessmanager>" +
+                             (cardsNode != null ? cardsNode.OuterXml : string.Empty) +
                              @"<settings>" +
                              @"<data>" +
                              _settingsMapping.ToSettingsXml() +
@@ -232,9 +235,11 @@ namespace Dalladex.ShiCCure800Connector.Views {
             }
             catch ( Exception ex ) {
                 ex.HandleException();
+                MessageBox.Show(ex.Message, lblTitle.Text, MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
             }
 
-            // The application closes after Save even when writing the file failed.
+            // The application closes after a successful Save.
             Application.Current.Shutdown();
         }
 
