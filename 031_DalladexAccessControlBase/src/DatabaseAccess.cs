@@ -112,12 +112,12 @@ namespace Dalladex.AccessControl.Base
             {
                 // Columns and parameters are joined with commas. For {Name: "Ann", Badge: 7} this
                 // gives "[Name],[Badge]" and "@p0,@p1". Values are sent as strings, and a null
-                // value becomes an empty string.
+                // or DBNull value as DBNull, so it inserts NULL.
                 var value = string.IsNullOrEmpty(strColumns) ? string.Empty : ",";
                 var parameterName = "@p" + parameters.Count;
                 strColumns += value + QuoteIdentifier(pair.Key);
                 strValues += value + parameterName;
-                parameters.Add(new SqlParameter(parameterName, Convert.ToString(pair.Value)));
+                parameters.Add(new SqlParameter(parameterName, pair.Value == null || pair.Value is DBNull ? (object)DBNull.Value : Convert.ToString(pair.Value)));
             }
 
             // Add database entry
@@ -213,22 +213,34 @@ namespace Dalladex.AccessControl.Base
         {
             // Without userId, Windows authentication is used and any password is ignored. ("SRV",
             // "Db") gives "Data Source=SRV;Database=Db;Integrated Security=SSPI;".
-            var connectString = "Data Source=" + serverName + ";";
+            var connectString = "Data Source=" + QuoteValue(serverName) + ";";
 
             if (!string.IsNullOrEmpty(databaseName))
-                connectString += "Database=" + databaseName + ";";
+                connectString += "Database=" + QuoteValue(databaseName) + ";";
 
             if (!string.IsNullOrEmpty(userId))
             {
-                connectString += "UID=" + userId + ";";
+                connectString += "UID=" + QuoteValue(userId) + ";";
 
                 if (!string.IsNullOrEmpty(password))
-                    connectString += "PWD=" + password + ";";
+                    connectString += "PWD=" + QuoteValue(password) + ";";
             }
             else
                 connectString += "Integrated Security=SSPI;";
 
             return connectString;
+        }
+
+        /// <summary>
+        /// A value holding ';', '=', a quote or outer spaces is put in double quotes, with inner
+        /// double quotes doubled; any other value is kept as it is.
+        /// </summary>
+        private static string QuoteValue(string value)
+        {
+            if (string.IsNullOrEmpty(value) || (value.IndexOfAny(new[] { ';', '=', '"', '\'' }) < 0 && value.Trim() == value))
+                return value;
+
+            return "\"" + value.Replace("\"", "\"\"") + "\"";
         }
 
         private CommandResult _commandResult;
