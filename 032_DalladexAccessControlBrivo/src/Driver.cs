@@ -220,8 +220,8 @@ namespace Dalladex.AccessControl.Brivo
                     BrivoStructId accountIdStruct = new BrivoStructId("brivo_id", GetBrivoAccountId());
                     BrivoStructId userIdStruct = new BrivoStructId("external_id", visitorData.LobbyTrackRecordId);
                     string response = SendRpcXmlRequestToBrivo("delete_user", GetRpcXmlRequestArgArray(accountIdStruct, userIdStruct));
+                    // The status check sets Success or UnknownError.
                     ProcessXmlRequestResultStatus(response);
-                    DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
                 }
                 catch (Exception exc)
                 {

@@ -66,9 +66,11 @@ namespace Dalladex.AccessControl.Brivo
         {
             using (new DalladexTracer(this, MethodBase.GetCurrentMethod().Name))
             {
-                try
+                // The lock covers the catch and the hand-over of the result as well, so a
+                // concurrent call cannot swap CommandResult before this call has returned it.
+                lock (_transferLock)
                 {
-                    lock (_transferLock)
+                    try
                     {
                         DalladexFileLogger.Instance().Write("ExecuteCommand::Command: " + command, MessageType.Info);
 
@@ -87,22 +89,20 @@ namespace Dalladex.AccessControl.Brivo
                         LoadRecordValuesXml(recordValuesXml);
 
                         _driver.ExecuteCommand(_dataToTransfer, command);
+                        commandResult = CommandResult;
+                        return true;
                     }
-                    // Read outside the lock, so a concurrent call may already have swapped
-                    // CommandResult for a new instance.
+                    catch (Exception e)
+                    {
+                        if (e.HandleException())
+                            throw;
+                        // Reached only when HandleException returns false; the failure is reported
+                        // through the result and the false return instead of a throw.
+                        CommandResult.ErrorMessage = e.Message;
+                    }
                     commandResult = CommandResult;
-                    return true;
+                    return false;
                 }
-                catch (Exception e)
-                {
-                    if (e.HandleException())
-                        throw;
-                    // Reached only when HandleException returns false; the failure is reported
-                    // through the result and the false return instead of a throw.
-                    CommandResult.ErrorMessage = e.Message;
-                }
-                commandResult = CommandResult;
-                return false;
             }
         }
 
@@ -197,8 +197,8 @@ namespace Dalladex.AccessControl.Brivo
             }
             catch (Exception e)
             {
-                if (e.HandleException())
-                    throw;
+                e.HandleException();
+                throw;
             }
 
         }
@@ -230,8 +230,8 @@ namespace Dalladex.AccessControl.Brivo
                 }
                 catch (Exception e)
                 {
-                    if (e.HandleException())
-                        throw;
+                    e.HandleException();
+                    throw;
                 }
             }
         }
@@ -452,6 +452,7 @@ namespace Dalladex.AccessControl.Brivo
             CommandResult = new CommandResult();
             BrivoConnSettings = new BrivoConnectionSettings();
             _brivoGroupToLobbyTrackFieldMappings = new BrivoGroupFieldMappings();
+            _dataToTransfer.Assign(null);
             AdvancedOptions = new AcsAdvancedOptions();
             CardSourceName = string.Empty;
             CardSourceDatabaseFields = new List<string>();
@@ -560,8 +561,8 @@ namespace Dalladex.AccessControl.Brivo
                 }
                 catch (Exception e)
                 {
-                    if (e.HandleException())
-                        throw;
+                    e.HandleException();
+                    throw;
                 }
             }
         }
