@@ -305,6 +305,7 @@ namespace Dalladex.AccessControl.Kantech
             catch (System.Exception ex)
             {
                 ex.HandleException();
+                DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
             }
             finally
             {
