@@ -52,11 +52,12 @@ namespace Dalladex.JohnsonControlsConnector
                     foreach (var s in strings)
                     {
                         // Each line is either "code|text" or "start-stop|text". A range assigns
-                        // the same text to every code in it. Text that itself holds '|' or '-'
-                        // splits into more parts and breaks this parsing.
-                        var lines = s.Trim().Split(new[] { '|', '-' });
-                        var nStart = Convert.ToInt32(lines[0]);
-                        var nStop = (lines.Length == 3) ? Convert.ToInt32(lines[1]) : nStart;
+                        // the same text to every code in it. Everything after the first '|' is
+                        // the text.
+                        var lines = s.Trim().Split(new[] { '|' }, 2);
+                        var codes = lines[0].Split('-');
+                        var nStart = Convert.ToInt32(codes[0]);
+                        var nStop = (codes.Length == 2) ? Convert.ToInt32(codes[1]) : nStart;
                         var sText = lines[lines.Length - 1];
                         while (nStart <= nStop)
                         {
