@@ -94,14 +94,14 @@ namespace Dalladex.FaceDetect
                         // Fixed 300x300 ignores the source aspect ratio, so non-square images are
                         // distorted before detection. Only images whose longer side is over 500
                         // pixels are shrunk; smaller ones stay at full size.
-                        improvedGrayscale = improvedGrayscale.Resize(300, 300, Emgu.CV.CvEnum.INTER.CV_INTER_CUBIC, true);
+                        using (Image<Gray, Byte> fullImage = improvedGrayscale) improvedGrayscale = fullImage.Resize(300, 300, Emgu.CV.CvEnum.INTER.CV_INTER_CUBIC, true);
                     }
                 }
                 else
                 {
                     // Scale factor, so 0.5 halves each side and 0.25 quarters it; a 2000x1600
                     // image becomes 500x400 at 0.25.
-                    improvedGrayscale = improvedGrayscale.Resize(downSampleFactor, Emgu.CV.CvEnum.INTER.CV_INTER_CUBIC);
+                    using (Image<Gray, Byte> fullImage = improvedGrayscale) improvedGrayscale = fullImage.Resize(downSampleFactor, Emgu.CV.CvEnum.INTER.CV_INTER_CUBIC);
                 }
             }
 
@@ -112,6 +112,8 @@ namespace Dalladex.FaceDetect
             // first create the cascade file
             if (!CreateCascadeFile())
             {
+                improvedGrayscale.Dispose();
+                inputImage.Dispose();
                 return false;
             }
 
@@ -123,6 +125,8 @@ namespace Dalladex.FaceDetect
             }
             catch
             {
+                improvedGrayscale.Dispose();
+                inputImage.Dispose();
                 return false;
             }
 
@@ -136,11 +140,14 @@ namespace Dalladex.FaceDetect
                 5,
                 Emgu.CV.CvEnum.HAAR_DETECTION_TYPE.DO_CANNY_PRUNING,
                 new Size(20, 20));
+            faceDetect.Dispose();
 
             // was a face detected?
             // if not then bail with error
             if (resultAvgCompArray.Length == 0)
             {
+                improvedGrayscale.Dispose();
+                inputImage.Dispose();
                 return false;
             }
 
@@ -175,6 +182,8 @@ namespace Dalladex.FaceDetect
                 inputImage.ROI.Top,
                 inputImage.ROI.Width,
                 inputImage.ROI.Height);
+            improvedGrayscale.Dispose();
+            inputImage.Dispose();
 
             return true;
         }
