@@ -700,16 +700,15 @@ namespace Dalladex.Database.Extensions
         public static string GetPassword(string connectionString)
         {
             // The optional groups let one pattern match "Password=", "PWD=", "pwd=" and other
-            // mixed-case or shortened forms. After the "=", the match runs to the end of the line,
-            // including any keys that follow.
-            var match = Regex.Match(connectionString, @"(?i)P(?:asswor)?W?D?w?d=(?:[^;])(?:[^""])(?:[^\r\n])+");
+            // mixed-case or shortened forms. After the "=", the match runs to the next ";" or the
+            // end of the line.
+            var match = Regex.Match(connectionString, @"(?i)P(?:asswor)?W?D?w?d=(?:[^;])(?:[^""])(?:[^\r\n;])+");
 
             var pwd = string.Empty;
             if (match.Success)
             {
                 // Only the exact spellings "Password=", "PWD=" and "pwd=" are removed. Other
-                // casings keep their key in the result. All semicolons are removed too, so text
-                // from later keys is merged onto the password.
+                // casings keep their key in the result.
                 pwd = match.ToString().Replace("Password=", string.Empty);
                 pwd = pwd.Replace("PWD=", string.Empty);
                 pwd = pwd.Replace("pwd=", string.Empty);
@@ -1126,9 +1125,8 @@ namespace Dalladex.Database.Extensions
             var result = string.Empty;
             if (match.Success)
             {
-                // Only the spellings "UID=", "User ID=" and "User Id=" are removed. Other casings,
-                // such as "uid=", leave the key in the returned value.
-                result = match.ToString().Replace("UID=", string.Empty);
+                // The key is removed in any letter case.
+                result = Regex.Replace(match.ToString(), @"(?i)^U(?:ser )?I?D?d=", string.Empty);
                 result = result.Replace("User ID=", string.Empty);
                 result = result.Replace("User Id=", string.Empty);
                 result = result.Replace(";", string.Empty);
