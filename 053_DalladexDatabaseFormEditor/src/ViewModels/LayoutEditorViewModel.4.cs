@@ -254,19 +254,19 @@ namespace Dalladex.Database.FormEditor.ViewModels
 		#region COLOR PICKER
 		private bool ChooseDataRowBackgroundCanExecute(object obj)
 		{
-			return PanelsManager.SelectedPanel.CurrentSelection.Count >= 1;
+			return PanelsManager.SelectedPanel != null && PanelsManager.SelectedPanel.CurrentSelection.Count >= 1;
 		}
 		private bool ChooseColumnFontColorCanExecute(object obj)
 		{
-			return PanelsManager.SelectedPanel.CurrentSelection.Count >= 1;
+			return PanelsManager.SelectedPanel != null && PanelsManager.SelectedPanel.CurrentSelection.Count >= 1;
 		}
 		private bool ChooseColumnBackgroundCanExecute(object obj)
 		{
-			return PanelsManager.SelectedPanel.CurrentSelection.Count >= 1;
+			return PanelsManager.SelectedPanel != null && PanelsManager.SelectedPanel.CurrentSelection.Count >= 1;
 		}
 		private bool ChooseDataFontColorCanExecute(object obj)
 		{
-			return PanelsManager.SelectedPanel.CurrentSelection.Count >= 1;
+			return PanelsManager.SelectedPanel != null && PanelsManager.SelectedPanel.CurrentSelection.Count >= 1;
 		}
 
 		private void ChooseDataRowBackgroundExecute(object obj)
@@ -679,6 +679,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
 			var changeStateCommand = new ChangeStateCommand(new ObservableCollection<IBox>(selectedBoxList.ToList()));
 			LayoutManager.IncreaseHorizontalSpacing(PanelsManager.SelectedPanel.ActiveItem, selectedBoxList);
 			changeStateCommand.NewState();
+			PanelsManager.SelectedPanel.UndoManager.AddCommandToHistory(changeStateCommand);
 		}
 		private bool IncreaseHorizontalSpacingCanExecute(object obj)
 		{
@@ -693,6 +694,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
 			var changeStateCommand = new ChangeStateCommand(new ObservableCollection<IBox>(selectedBoxList.ToList()));
 			LayoutManager.DecreaseHorizontalSpacing(PanelsManager.SelectedPanel.ActiveItem, selectedBoxList);
 			changeStateCommand.NewState();
+			PanelsManager.SelectedPanel.UndoManager.AddCommandToHistory(changeStateCommand);
 		}
 
 		private bool DecreaseHorizontalSpacingCanExecute(object obj)
@@ -706,6 +708,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
 			var changeStateCommand = new ChangeStateCommand(new ObservableCollection<IBox>(selectedBoxList.ToList()));
 			LayoutManager.RemoveHorizontalSpacing(PanelsManager.SelectedPanel.ActiveItem, selectedBoxList);
 			changeStateCommand.NewState();
+			PanelsManager.SelectedPanel.UndoManager.AddCommandToHistory(changeStateCommand);
 		}
 
 		private bool RemoveHorizontalSpacingCanExecute(object obj)
@@ -719,6 +722,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
 			var changeStateCommand = new ChangeStateCommand(new ObservableCollection<IBox>(selectedBoxList.ToList()));
 			LayoutManager.MakeHorizontalSpacingEqual(PanelsManager.SelectedPanel.ActiveItem, selectedBoxList);
 			changeStateCommand.NewState();
+			PanelsManager.SelectedPanel.UndoManager.AddCommandToHistory(changeStateCommand);
 		}
 
 		private bool MakeHorizontalSpacingEqualCanExecute(object obj)
@@ -732,6 +736,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
 			var changeStateCommand = new ChangeStateCommand(new ObservableCollection<IBox>(selectedBoxList.ToList()));
 			LayoutManager.IncreaseVerticalSpacing(PanelsManager.SelectedPanel.ActiveItem, selectedBoxList);
 			changeStateCommand.NewState();
+			PanelsManager.SelectedPanel.UndoManager.AddCommandToHistory(changeStateCommand);
 		}
 		private bool IncreaseVerticalSpacingCanExecute(object obj)
 		{
@@ -744,6 +749,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
 			var changeStateCommand = new ChangeStateCommand(new ObservableCollection<IBox>(selectedBoxList.ToList()));
 			LayoutManager.DecreaseVerticalSpacing(PanelsManager.SelectedPanel.ActiveItem, selectedBoxList);
 			changeStateCommand.NewState();
+			PanelsManager.SelectedPanel.UndoManager.AddCommandToHistory(changeStateCommand);
 		}
 
 		private bool DecreaseVerticalSpacingCanExecute(object obj)

@@ -205,8 +205,11 @@ namespace Dalladex.Database.FormEditor.Controls.DatabaseEditorCanvas.DatabaseGro
             {
                 FontSize = 18,
                 Text = ColumnData.ColumnName,
-                Foreground = new BrushConverter().ConvertFromString(ColumnData.ColumnNameFontColor) as SolidColorBrush
             };
+            if (ColumnData.ColumnNameFontColor != null)
+            {
+                ColumnNameTextBlock.Foreground = new BrushConverter().ConvertFromString(ColumnData.ColumnNameFontColor) as SolidColorBrush;
+            }
 
             // The caption uses the field's FontStyle setting, not a data-row setting.
             SetFontStyle(ColumnNameTextBlock, ColumnData.FontStyle);
