@@ -89,6 +89,14 @@ namespace Dalladex.Tests.MifareCommands
         }
 
         [Fact]
+        public void AnEmptyListRunsAsSuccess()
+        {
+            // No command reaches the card, so none is connected.
+            object[] result = new DESFireCommand().Run(IntPtr.Zero, null, new Dictionary<string, string>());
+            Assert.Equal(new object[] { 0u, null, null }, result);
+        }
+
+        [Fact]
         public void PrototypesFollowTheDeviceMethodsWithTheirTypesAndBufferLengths()
         {
             var prototypes = new DESFireCommand();
