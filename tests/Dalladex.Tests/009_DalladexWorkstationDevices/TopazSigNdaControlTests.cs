@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Dalladex.WorkstationDevices.Views;
 using SyneRa;
 using Xunit;
@@ -78,6 +79,16 @@ namespace Dalladex.Tests.WorkstationDevices
             _control.Pad.Stroke(NextOrDone);
             Assert.Equal(1, _ndaDone);
             Assert.Equal(0, _signed);
+        }
+
+        [Fact]
+        public void AWordWiderThanThePadStandsOnALineOfItsOwn()
+        {
+            _control.InitializeControl(false, false, null, 10);
+            Task shown = Task.Run(() => _control.DisplayNda("I agree to " + new string('W', 40) + " and more."));
+            Assert.True(shown.Wait(TimeSpan.FromSeconds(30)));
+            _control.Pad.Stroke(NextOrDone);
+            Assert.Equal(1, _ndaDone);
         }
     }
 }
