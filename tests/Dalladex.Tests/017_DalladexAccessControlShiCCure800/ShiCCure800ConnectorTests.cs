@@ -107,6 +107,16 @@ namespace Dalladex.Tests.AccessControlShiCCure800
             Assert.Equal(new[] { "True,1001,,,,,,,,", "True,1002,,,,,,,," }, Rows());
         }
 
+        /// <summary>An import folder that does not exist gets no row, and the command fails with the reason.</summary>
+        [Fact]
+        public void AnAddToAMissingImportFolderFails()
+        {
+            var result = Run(AcsCommands.AddVisitor, Record("1001"), Settings().Replace(_folder, Path.Combine(_folder, "missing")));
+
+            Assert.Equal(AcsCommandResultCodes.UnknownError, result.ResultCode);
+            Assert.NotEmpty(result.ErrorMessage);
+        }
+
         [Fact]
         public void GetBadgeIdColumnNameReturnsTheMappedCardColumnAndUnknownFails()
         {
