@@ -124,17 +124,17 @@ namespace Dalladex.Tests.AccessControlAmag
         {
             var result = Execute(AcsCommands.ModifyVisitor, "1001", "wrong");
             Assert.Equal(AcsCommandResultCodes.UnknownError, result.ResultCode);
-            Assert.Equal("", CardColumnUpdate(result));
+            Assert.Null(CardColumnUpdate(result));
         }
 
         [Fact]
-        public void DeactivateAndDeleteWithAWrongLoginReportSuccessAndBlankTheCardNumber()
+        public void DeactivateAndDeleteWithAWrongLoginFailAndKeepTheCardNumber()
         {
             foreach (var command in new[] { AcsCommands.DeactivateVisitor, AcsCommands.DeleteVisitor })
             {
                 var result = Execute(command, "1001", "wrong");
-                Assert.Equal(AcsCommandResultCodes.Success, result.ResultCode);
-                Assert.Equal("", CardColumnUpdate(result));
+                Assert.Equal(AcsCommandResultCodes.UnknownError, result.ResultCode);
+                Assert.Null(CardColumnUpdate(result));
             }
         }
 
