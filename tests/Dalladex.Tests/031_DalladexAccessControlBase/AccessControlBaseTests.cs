@@ -160,6 +160,48 @@ namespace Dalladex.Tests.AccessControlBase
             Assert.False(Utilities.WaitForFile(fileName, 100, 2));
         }
 
+        /// <summary>A value with a brace is merged like any other; only lines with an unfilled {TOKEN} are left out.</summary>
+        [Fact]
+        public void AValueWithABraceIsMergedNotLeftOut()
+        {
+            var mapping = new SettingsMapping();
+            mapping.LoadSettings(SettingsXml, "/accessmanager/settings/data");
+            mapping.LoadRecordValues(Record("Ann {Guest}", "1001"), "/recordvalues");
+
+            var xml = mapping.ToMergedXml("<Person>\r\n<First>{FirstName}</First>\r\n<Last>{LastName}</Last>\r\n</Person>");
+
+            var document = new XmlDocument();
+            document.LoadXml(xml);
+            Assert.Equal("Ann {Guest}", document.SelectSingleNode("/Person/First").InnerText);
+            Assert.Null(document.SelectSingleNode("/Person/Last"));
+        }
+
+        /// <summary>The column updates in a result's XML read back as the columns and values that were written.</summary>
+        [Fact]
+        public void ColumnUpdatesReadBackFromTheResultXml()
+        {
+            var result = new CommandResult { Command = AcsCommands.AddVisitor, ResultCode = AcsCommandResultCodes.Success };
+            result.DbColumnUpdates.Add("CARD_NO", "1001");
+            result.DbColumnUpdates.Add("ACS_ID", "77");
+
+            var read = new CommandResult();
+            read.ReadXml(result.GetResultXml());
+
+            var updates = read.DbColumnUpdates.GetColumnUpdates();
+            Assert.Equal(2, updates.GetNumberOfEntries());
+            Assert.Equal("1001", updates.GetValueForToken("CARD_NO"));
+            Assert.Equal("77", updates.GetValueForToken("ACS_ID"));
+        }
+
+        [Fact]
+        public void APasswordWithASemicolonStaysOnePassword()
+        {
+            var builder = new System.Data.SqlClient.SqlConnectionStringBuilder(DatabaseAccess.GetConnectString("SRV", "P2000", "sa", "pa;ss=1"));
+
+            Assert.Equal("sa", builder.UserID);
+            Assert.Equal("pa;ss=1", builder.Password);
+        }
+
         [Fact]
         public void SqlServerConnectionStringAndAFailedOpenReportedInTheResult()
         {
