@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using BrivoApi;
 using Dalladex.AccessControl.Base;
 using Dalladex.AccessControl.Brivo;
@@ -90,6 +92,27 @@ namespace Dalladex.Tests.AccessControlBrivo
             Assert.Contains("create_user", _server.Calls);
         }
 
+        /// <summary>Where the day is written first (en-GB), the start and end dates still reach Brivo as given.</summary>
+        [Fact]
+        public void DatesReachBrivoUnderADayFirstCulture()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-GB");
+            try
+            {
+                DateTime start = new DateTime(2030, 3, 14, 9, 0, 0), end = start.AddDays(7);
+                Execute(AcsCommands.AddVisitor, Record("1001", start: start.ToString(), end: end.ToString()));
+
+                var user = _server.UserByExternalId("V-1");
+                Assert.Equal(start.ToUniversalTime().ToString("s"), ((DateTime)user["enabled"]).ToString("s"));
+                Assert.Equal(end.ToUniversalTime().ToString("s"), ((DateTime)user["expires"]).ToString("s"));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
         [Fact]
         public void ModifyVisitorStoresTheChangesAndMovesTheCard()
         {
@@ -127,6 +150,13 @@ namespace Dalladex.Tests.AccessControlBrivo
             Assert.Equal(AcsCommandResultCodes.Success, result.ResultCode);
             Assert.Empty(_server.Users);
             Assert.Null(_server.Cards.Single(c => c.Id == "901").UserId);
+        }
+
+        /// <summary>A delete that Brivo refuses, of a user it does not hold, fails.</summary>
+        [Fact]
+        public void ADeleteThatBrivoRefusesFails()
+        {
+            Assert.Equal(AcsCommandResultCodes.UnknownError, Execute(AcsCommands.DeleteVisitor, Record("1001")).ResultCode);
         }
 
         [Fact]
