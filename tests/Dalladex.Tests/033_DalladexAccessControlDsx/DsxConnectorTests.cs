@@ -131,6 +131,17 @@ namespace Dalladex.Tests.AccessControlDsx
             Assert.Equal(Header + NL + Lines("T Names", "F FName ^Ann^^^", "F LName ^Smith^^^", "D", ""), TakeScript());
         }
 
+        /// <summary>A command without a record writes nothing of the cardholder that the command before it named.</summary>
+        [Fact]
+        public void ACommandWithoutARecordDoesNotActOnThePreviousCardholder()
+        {
+            Run(AcsCommands.AddVisitor, Record("1001"), Settings());
+            TakeScript();
+
+            Run(AcsCommands.DeleteVisitor, "", Settings());
+            Assert.DoesNotContain(Directory.GetFiles(_folder), file => File.ReadAllText(file).Contains("Smith"));
+        }
+
         [Fact]
         public void GetBadgeIdColumnNameReturnsTheCardCodeColumn()
         {
