@@ -214,5 +214,22 @@ namespace Dalladex.Tests.AccessControlJohnsonControls
                 File.Delete("Johnson-errors.txt");
             }
         }
+
+        /// <summary>A text may hold a hyphen: it stays whole, and the lines after it are read too.</summary>
+        [Fact]
+        public void AnErrorTextMayHoldAHyphen()
+        {
+            File.WriteAllLines("Johnson-errors.txt", new[] { "7|Badge not found - check the reader", "8-9|Door held" });
+            try
+            {
+                var util = new JohnsonControlsUtil();
+                Assert.Equal("7: Badge not found - check the reader", util.GetErrorText(7));
+                Assert.Equal("9: Door held", util.GetErrorText(9));
+            }
+            finally
+            {
+                File.Delete("Johnson-errors.txt");
+            }
+        }
     }
 }
