@@ -92,6 +92,18 @@ namespace Dalladex.Tests.AccessControlLenel
             }
         }
 
+        /// <summary>A badge type without a name on the server does not turn a visitor into a cardholder.</summary>
+        [Fact]
+        public void ABadgeTypeWithoutANameLeavesAVisitorAVisitor()
+        {
+            using (var server = StartOnGuard())
+            {
+                server.Put("__CLASS=Lnl_BadgeType", "ID=3", "BadgeTypeClass=1");
+                Assert.Equal(AcsCommandResultCodes.Success, Execute(AcsCommands.AddVisitor, Settings("127.0.0.1:" + server.Port)).ResultCode);
+                Single(server, "Lnl_Visitor");
+            }
+        }
+
         [Fact]
         public void AWrongPasswordIsRefusedAndTheRightOneListsTheServersLevelsAndTypes()
         {
@@ -153,6 +165,15 @@ namespace Dalladex.Tests.AccessControlLenel
                 // The setup window's Debug tab shows the same result as XML.
                 Assert.Contains("<resultcode>-1</resultcode>", DriverManager.Instance.GetResultXml());
             }
+        }
+
+        /// <summary>A record that can't be read stops the command: false, with the reader's message.</summary>
+        [Fact]
+        public void ARecordThatCannotBeReadStopsTheCommand()
+        {
+            CommandResult result;
+            Assert.False(new Connector().ExecuteCommand(AcsCommands.AddVisitor, Settings(), Record.Substring(0, 80), out result));
+            Assert.NotEmpty(result.ErrorMessage);
         }
 
         [Fact]
