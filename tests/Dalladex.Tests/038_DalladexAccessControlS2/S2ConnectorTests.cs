@@ -119,6 +119,18 @@ namespace Dalladex.Tests.AccessControlS2
             Assert.Empty(_netBox.Credentials);
         }
 
+        /// <summary>A delete without a record removes no one, though the command before it named a person.</summary>
+        [Fact]
+        public void ADeleteWithoutARecordLeavesThePreviousCommandsPerson()
+        {
+            var personId = Update(Run(AcsCommands.AddVisitor, Record("", "1001")), "S2_ID");
+            Run(AcsCommands.ModifyVisitor, Record(personId, "1001"));
+
+            CommandResult result;
+            new Connector().ExecuteCommand(AcsCommands.DeleteVisitor, Settings(), "", out result);
+            Assert.Equal(personId, Assert.Single(_netBox.People).Key);
+        }
+
         [Fact]
         public void GetBadgeIdColumnNameReturnsTheMappedCardColumn()
         {
