@@ -124,6 +124,33 @@ namespace Dalladex.Tests.Barcode
             Assert.Equal("0425261", Run(BarcodeCommand.ConvertFromUpcAToUpcE, BarcodeType.BarcodeUpcE, "04210000526"));
         }
 
+        [Fact]
+        public void ReadableTextShowsTheCheckCharacterThatTheBarsHold()
+        {
+            Assert.Equal("1234-5674", Run(BarcodeCommand.GetFormattedData, BarcodeType.BarcodeMsi, "1234-567"));
+            Assert.Equal("ab1G", Run(BarcodeCommand.GetFormattedData, BarcodeType.BarcodeRoyalMail, "ab1"));
+        }
+
+        [Fact]
+        public void Code39DataTypedBetweenAsterisksIsEncodedOnceBetweenTheDelimiters()
+        {
+            Assert.Equal("*CODE-39P*", Code39(Draw(BarcodeType.BarcodeCode39, "*code-39*")));
+        }
+
+        [Fact]
+        public void Ucc128DecimalPositionOfAnIdentifierIsKept()
+        {
+            Assert.Equal("(3102)001250", Run(BarcodeCommand.GetRefinedData, BarcodeType.BarcodeUcc128, "(3102)001250"));
+            Assert.Equal("(3922)1234", Run(BarcodeCommand.GetRefinedData, BarcodeType.BarcodeUcc128, "(3922)1234"));
+        }
+
+        [Fact]
+        public void UpcEDataThatNoCompressionRuleFitsGivesNoBars()
+        {
+            // 0-12345-67890: product 67890 fits none of the four rules, so no all-zero UPC-E is drawn instead.
+            Assert.Equal(string.Empty, Run(BarcodeCommand.GetBarStream, BarcodeType.BarcodeUpcE, Run(BarcodeCommand.GetRefinedData, BarcodeType.BarcodeUpcE, "01234567890")));
+        }
+
         internal static string Run(BarcodeCommand command, BarcodeType type, string data, string xml = Xml)
         {
             return new BarcodeComInterface().ExecuteBarcodeCommand((int)command, (int)type, data, xml, AiDatabase);
