@@ -82,6 +82,26 @@ namespace Dalladex.Tests.CardSource
         }
 
         [Fact]
+        public void ACopyOfTheSettingsKeepsItsSessionsAndRecordLookupAndHasItsOwnFieldLists()
+        {
+            new Vb6Features().Initialize((int)Product.LobbyTrack, (int)Edition.Premier, (int)DesignerMode.FullControl, (int)ApplicationInterface.DataCenter);
+            var contents = "<CardSource><Name>Lobby</Name><OptionsPGTrack><OptionsPGRecordLookup><AllowCardActivation>True</AllowCardActivation>" +
+                           "</OptionsPGRecordLookup></OptionsPGTrack></CardSource>";
+            var document = "<JDOSession><Address><DBType>" + (int)DatabaseType.Sqlite + "</DBType><ConnectionSettings>Data Source=visitors.db</ConnectionSettings>" +
+                           "</Address><Command><SelectStatement><SelectTableChoice><TableList>Visitors</TableList><PrimaryKey>VisitorID</PrimaryKey>" +
+                           "</SelectTableChoice></SelectStatement></Command></JDOSession>";
+            var settings = new CardSourceSettings(new Models.CardSource { Id = 3, Contents = Blob(contents), Document = Blob(document) });
+            settings.ActivitySessionList.Add(new Dalladex.MobileSyncInfo.ActivitySession { Name = "Morning" });
+
+            var copy = settings.DeepClone();
+            copy.OptionsPgTrackInfo.ManualUpdateFieldsOnCheckIn[0] = "room";
+
+            Assert.Equal(new[] { "Morning" }, copy.ActivitySessionList.Select(session => session.Name));
+            Assert.True(copy.OptionsPgTrackInfo.OptionsPgRecordLookup.AllowCardActivation);
+            Assert.Null(settings.OptionsPgTrackInfo.ManualUpdateFieldsOnCheckIn[0]);
+        }
+
+        [Fact]
         public void MissingSectionsLeaveTheDefaults()
         {
             // No key fields, no document, and host lookup settings that may not load: the rest is still read.
