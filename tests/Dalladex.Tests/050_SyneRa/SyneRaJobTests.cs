@@ -237,6 +237,18 @@ namespace Dalladex.Tests.SyneRa
             Assert.Empty(DriversLicenseScanHelper.ParseScannedBarcodeData(string.Empty, out error, out invalid));
         }
 
+        [Fact]
+        public void ScannedFullNameGivesTheFamilyNameAsLastNameAndTheMagStripeTheAddressWithoutItsSeparator()
+        {
+            var name = DriversLicenseScanHelper.ParseScannedBarcodeData(
+                "@\n\u001e\rANSI 6360140101DL00290250DLDAQ123\nDAASMITH,JOHN,Q\nDAJNY\nDBB01151980\n\r\n", out _, out _);
+            var stripe = DriversLicenseScanHelper.ParseScannedBarcodeData(
+                "%NYALBANY^SMITH$JOHN^123 MAIN ST$APT 4^?;6360141234567=250119800115?%!!12207      ?", out _, out _);
+            Assert.Equal(new[] { "SMITH", "JOHN", "123 MAIN ST", "APT 4" }, new[] { name[DriversLicenseScanHelper.ScannerFieldMappingKeyLastName],
+                name[DriversLicenseScanHelper.ScannerFieldMappingKeyFirstName], stripe[DriversLicenseScanHelper.ScannerFieldMappingKeyAddress1],
+                stripe[DriversLicenseScanHelper.ScannerFieldMappingKeyAddress2] });
+        }
+
         private static int FreePort()
         {
             var socket = new TcpListener(IPAddress.Loopback, 0);
