@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using System.Linq;
 using Dalladex.Database;
+using Dalladex.Database.ColumnFormating;
 using Dalladex.Database.ConnectionInfo;
 using Dalladex.Database.Extensions;
 using SyneRa;
@@ -128,6 +131,118 @@ namespace Dalladex.Tests.Database
                 new KeyValuePair<string, object>("Company", company),
                 new KeyValuePair<string, object>("Visits", visits)
             };
+        }
+
+        /// <summary>A visitor row as the program's models map one: the key is the table's identity.</summary>
+        private class Visitor : IMapsToTable
+        {
+            private readonly string _tableName;
+            public Visitor(string tableName) { _tableName = tableName; }
+            public int Id { get; set; }
+            public string FirstName { get; set; }
+            public bool ReadFromDataRow(DataRow dataRow)
+            {
+                Id = Convert.ToInt32(dataRow["Id"]);
+                FirstName = dataRow["FirstName"].ToString();
+                return true;
+            }
+            public bool WriteToDataRow(DataRow dataRow)
+            {
+                dataRow["Id"] = Id;
+                dataRow["FirstName"] = FirstName;
+                return true;
+            }
+            public string GetTableName() => _tableName;
+            public string GetPrimaryColumnName() => "Id";
+            public string GetIdentityColumnName() => "Id";
+            public object GetColumnValue(string columnName) => columnName == "Id" ? (object)Id : FirstName;
+        }
+
+        [Fact]
+        public void AnInsertInsideATransactionGivesTheObjectItsNewKey()
+        {
+            var info = Engine("sqlite");
+            CreateVisitorsTable(info);
+            Execute(info, "INSERT INTO " + _table + " (FirstName) VALUES ('Ada')");
+            var database = info.CreateDatabase();
+            var visitor = new Visitor(_table) { FirstName = "Grace" };
+            var tableSource = visitor.CreateTableSource(database);
+            var newRow = visitor.CreateNewRow(visitor.CreateDataSet(tableSource).Tables[0]);
+            using (var connection = database.CreateConnection())
+            {
+                connection.Open();
+                using (var transaction = connection.BeginTransaction())
+                using (var command = visitor.CreateInsertCommand(tableSource, newRow))
+                {
+                    command.Connection = connection;
+                    command.Transaction = transaction;
+                    Assert.Equal(1, visitor.Insert(tableSource, command, newRow));
+                    transaction.Commit();
+                }
+            }
+            Assert.Equal(2, visitor.Id);
+        }
+
+        [Fact]
+        public void ADeleteWithAnEmptyColumnListRemovesOnlyTheObjectsRow()
+        {
+            var info = Engine("sqlite");
+            CreateVisitorsTable(info);
+            Execute(info, "INSERT INTO " + _table + " (FirstName) VALUES ('Ada'), ('Grace')");
+            Assert.Equal(1, new Visitor(_table) { Id = 1 }.Delete(info.CreateDatabase(), null, null, new List<string>(), true));
+            var rows = new TableRows(new TableSource(info.CreateDatabase(), _table, "Id", info.DatabaseType));
+            Assert.True(rows.Read());
+            Assert.Equal("Grace", rows.GetColumnValue("firstname"));
+        }
+
+        [Fact]
+        public void GetColumnValueFetchesABinaryColumnLeftOutOfTheRead()
+        {
+            var info = Engine("sqlite");
+            Execute(info, "CREATE TABLE " + _table + " (Id INTEGER PRIMARY KEY AUTOINCREMENT, FirstName VARCHAR(50), Photo BLOB)");
+            Execute(info, "INSERT INTO " + _table + " (FirstName, Photo) VALUES ('Ada', X'0102')");
+            var rows = new TableRows(new TableSource(info.CreateDatabase(), _table, "Id", info.DatabaseType));
+            Assert.True(rows.Read());
+            Assert.Equal(new byte[] { 1, 2 }, rows.GetColumnValue("photo"));
+        }
+
+        [Fact]
+        public void ConnectionStringCredentialsEndAtTheirSemicolon()
+        {
+            Assert.Equal("secret", DatabaseExtension.GetPassword("Server=db;Password=secret;Database=visitors"));
+            Assert.Equal("scott", DatabaseExtension.GetUser("Data Source=orcl;user id=scott;Password=tiger"));
+        }
+
+        [Fact]
+        public void ACriterionMadeFromAColumnNameComparesThatColumn()
+        {
+            var literals = new Literals { DbType = DatabaseType.Sqlite, IndentifierPefix = "[", IndetifierSuffix = "]" };
+            Assert.Equal("([Company] = 'Navy') ", new FilterCriteria("Company", DalladexCompareMethod.Equal, "Navy").GetMatchCondition(literals));
+        }
+
+        [Fact]
+        public void SavedImageSettingsOfABinaryColumnLoadIntoANewFormat()
+        {
+            var saved = new BinaryColumnFormat
+            {
+                DeviceName = "Camera",
+                ImageAttributes = new ImageAttributes { Angle = 90, BoundingBox = new BoundingBox { X = 1.5, Y = 2, Width = 30.25, Height = 40 } }
+            };
+            var xml = saved.WriteXml();
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var loaded = new BinaryColumnFormat();
+                loaded.ReadXml(xml);
+                Assert.Equal(90, loaded.ImageAttributes.Angle);
+                Assert.Equal(1.5, loaded.ImageAttributes.BoundingBox.X);
+                Assert.Equal(30.25, loaded.ImageAttributes.BoundingBox.Width);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]
