@@ -106,6 +106,30 @@ namespace Dalladex.Tests.DatabaseFormEditor
         }
 
         /// <summary>
+        /// A photo column's image format is kept when a layout is loaded and saved again: the
+        /// names that ConvertToCommonData gives back are the ones ConvertToRecordView stores.
+        /// </summary>
+        [Fact]
+        public void AnImageFormatSurvivesASecondSaveOfTheLayout()
+        {
+            var photo = new ColumnData
+            {
+                ActualColumnName = "Photo", ColumnName = "Photo", Type = "Binary", ColumnType = 205,
+                Width = 400, Height = 400, CurrentFormat = "Binary image", ImageFormat = "JPEG"
+            };
+            var layout = new CommonData
+            {
+                ColumnDataList = new ObservableCollection<ColumnData> { photo },
+                DropDownListDataList = new ObservableCollection<DropDownListData>()
+            };
+
+            CommonData loaded = Adapter.ConvertToCommonData(Adapter.ConvertToRecordView(layout));
+            CommonData loadedAgain = Adapter.ConvertToCommonData(Adapter.ConvertToRecordView(loaded));
+
+            Assert.Equal("JPEG", loadedAgain.ColumnDataList.Single().ImageFormat);
+        }
+
+        /// <summary>
         /// The editor's undo history: undo and redo walk back and forth, and a new step after an
         /// undo drops the steps that could have been redone.
         /// </summary>
