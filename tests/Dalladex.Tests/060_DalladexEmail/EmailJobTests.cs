@@ -136,6 +136,8 @@ namespace Dalladex.Tests.Email
                 Assert.Equal(SmtpResultCode.Success, SmtpMailQueue.SendEmail(mail, out error));
                 message = server.Next();
                 Assert.Contains("Subject: Visitor arrived" + Environment.NewLine, message);
+                Assert.Contains("RCPT TO:<host@example.com>", message);
+                Assert.Contains("RCPT TO:<audit@example.com>", message);
                 Assert.Contains("DTSTART:20240105T143000Z" + Environment.NewLine + "SUMMARY:Visitor arrived", message);
             }
         }
