@@ -141,6 +141,24 @@ namespace Dalladex.Tests.EmailUi
         }
 
         [Fact]
+        public void TheReportDialogShowsItsPresetRecipientsAndEachSavedAddressOnceWhenFilledAgain()
+        {
+            var report = new ReportEmail { ToAddress = "ada@example.com", CcAddress = "host@example.com" };
+            using (var dialog = new ReportEmailView())
+            {
+                dialog.InitializeUi(report);
+                Assert.Equal(new[] { "ada@example.com", "host@example.com" },
+                    new[] { Find<ComboBox>(dialog, "ToAddressComboBox").Text, Find<TextBox>(dialog, "CcAddressTextBox").Text });
+
+                var savedAddresses = new[] { "security@example.com" };
+                report.SetRecipientAddresses(ref savedAddresses);
+                dialog.InitializeUi(report);
+                dialog.InitializeUi(report);
+                Assert.Equal(savedAddresses, dialog.ReadValuesFromUi().GetRecipientAddresses());
+            }
+        }
+
+        [Fact]
         public void DetectingTheMailServerWithoutWindowsDnsReportsItAndKeepsTheHostTyped()
         {
             using (var window = new Form())
