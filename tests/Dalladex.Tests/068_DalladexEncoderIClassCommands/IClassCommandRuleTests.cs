@@ -136,5 +136,14 @@ namespace Dalladex.Tests.IClassCommands
                 Assert.Equal(0, none.Status);
             }
         }
+
+        [Fact]
+        public void UserBlock9IsReadFromItsOwnPacBytesWhenItIsFull()
+        {
+            // 24 data bytes (byte 1 = 25): block 9 is data bytes 19 to 26.
+            byte[] pac = Enumerable.Range(0, 27).Select(i => (byte)i).ToArray();
+            pac[1] = 25;
+            Assert.Equal("131415161718191A", Hex(Utilities.GetMemoryBlockFromPacBits(pac, 9)));
+        }
     }
 }
