@@ -265,5 +265,14 @@ namespace Dalladex.Tests.GlobalSearch
             Assert.True(status.WasCancelPressed());
             Assert.Equal("Canceling search...", window.Text);
         }
+
+        [Fact]
+        public void ACancelCountsPartWayThroughASearchOfMoreThanAHundredSteps()
+        {
+            var status = new Vb6GlobalSearchResultStatusWindowController();
+            status.ShowWindow(150, 400, "Visitors");
+            ((GlobalSearchStatusWindow)Window.Shown.Last()).ClickCancel();
+            Assert.True(status.WasCancelPressed());
+        }
     }
 }
