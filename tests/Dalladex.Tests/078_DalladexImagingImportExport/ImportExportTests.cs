@@ -72,6 +72,15 @@ namespace Dalladex.Tests.Imaging
         }
 
         [Fact]
+        public void ImagesExportFromAProjectWithNoTextFields()
+        {
+            Dialogs.WhenShown<ImportExportForm>(form => form.AcceptButton.PerformClick());
+            var options = new VbImageImportExportOptions();
+            Assert.True(options.ShowConfigurationDialog(ImageImportExportDialogStyle.Export, "Photo", "", out var changed));
+            Assert.Equal("Photo", options.GetImageField());
+        }
+
+        [Fact]
         public void WithNoImageFieldsImportAndExportSaySoAndOpenNoDialog()
         {
             var said = 0;
