@@ -213,6 +213,24 @@ namespace Dalladex.Tests.Reports
             Assert.Equal(new[] { smithers, smith }, LogIds(filters));
         }
 
+        [Fact]
+        public void AFilterAssignedFromAnotherChangesApartFromIt()
+        {
+            var date = new VbReportFilterDate { DateOption = ReportFilterDate.LogChoiceDateRange.Yesterday };
+            var dateCopy = new VbReportFilterDate();
+            dateCopy.AssignObject(date);
+            dateCopy.DateOption = ReportFilterDate.LogChoiceDateRange.All;
+            Assert.Equal(ReportFilterDate.LogChoiceDateRange.Yesterday, date.DateOption);
+
+            var fields = new VbReportFilterLookupSearchFields();
+            fields.AddFieldFilterCriteria(FieldCriteria(1, false, DalladexCompareMethod.Contains, "Smith"));
+            var fieldsCopy = new VbReportFilterLookupSearchFields();
+            fieldsCopy.AssignObject(fields);
+            Assert.Equal(fields.GetSqlString(false), fieldsCopy.GetSqlString(false));
+            fieldsCopy.ClearReportFieldFilters();
+            Assert.Equal(1, fields.GetCriteriaCount());
+        }
+
         [Theory]
         [InlineData(DalladexCompareMethod.Equal, "Acme", "Acme")]
         [InlineData(DalladexCompareMethod.NotEqual, "Acme", "O'Neil")]
