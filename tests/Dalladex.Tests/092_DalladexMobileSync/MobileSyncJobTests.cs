@@ -301,6 +301,21 @@ namespace Dalladex.Tests.MobileSync
         }
 
         [Fact]
+        public void DeletingADirectoryOnTheDeviceRemovesThatDirectoryOnly()
+        {
+            var other = Path.Combine(DeviceFolder, "Application Data", "Other");
+            Directory.CreateDirectory(Path.Combine(other, "Sub"));
+            File.WriteAllText(Path.Combine(other, "Sub", "notes.txt"), "kept elsewhere");
+            Directory.CreateDirectory(Path.GetDirectoryName(OnDevice("sync-info.xml")));
+            File.WriteAllText(OnDevice("sync-info.xml"), "<syncInfo />");
+
+            Assert.True(MobileDeviceManager.Instance().DeleteDirectory(System.Devices.SpecialFolder.ApplicationData, "Other"));
+
+            Assert.False(Directory.Exists(other));
+            Assert.True(File.Exists(OnDevice("sync-info.xml")));
+        }
+
+        [Fact]
         public void AttendancePairsEachCheckOutWithTheNearestOpenCheckInAndSplitsAPunchThatAnEventFallsIn()
         {
             var file = DeviceDatabase(Path.Combine(Path.GetTempPath(), "dalladex-092-" + _key + ".sqlite"));
