@@ -214,6 +214,13 @@ namespace Dalladex.Tests.RecordLookup
             wizard.SearchForVisitForSelectedVisitor(false, out found);
             Assert.True(found);
             Assert.Equal("1", wizard.SelectedVisit.VisitorPrimaryKey);
+
+            // A search on the same pass that picks another visitor looks up that visitor's visit.
+            Search(wizard, Typed("LastName", "jones"));
+            wizard.SelectedRecord = wizard.GetSearchResultViewModel().SearchResultsList.Single();
+            wizard.SearchForVisitForSelectedVisitor(true, out found);
+            Assert.True(found);
+            Assert.Equal(signedIn.Id, wizard.SelectedVisit.Id);
         }
 
         [Fact]
