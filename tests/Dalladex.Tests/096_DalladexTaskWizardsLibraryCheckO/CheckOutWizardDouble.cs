@@ -39,7 +39,8 @@ namespace Dalladex.TaskWizards.LibraryCheckOut
     }
 
     public class TextBlock : TextBox { }
-    public class Button : UiElement { }
+    public class FrameworkElement : UiElement { public object DataContext { get; set; } }
+    public class Button : FrameworkElement { }
     public class Popup : UiElement { public bool IsOpen { get; set; } }
     public class Hyperlabel : UiElement { public Action OnClick; }
     public class CheckBox : UiElement { public bool? IsChecked { get; set; } }
@@ -249,6 +250,12 @@ namespace Dalladex.TaskWizards.LibraryCheckOut.Views
         {
             itemsDataGrid.SelectedIndex = index;
             DeleteButtonOnClick(null, new RoutedEventArgs());
+        }
+
+        /// <summary>Clicks the delete button in a row's cell (its DataContext is the row's item), leaving the selection as it is.</summary>
+        public void ClickDeleteButtonOfRow(int index)
+        {
+            DeleteButtonOnClick(new Button { DataContext = _itemsList[index] }, new RoutedEventArgs());
         }
     }
 

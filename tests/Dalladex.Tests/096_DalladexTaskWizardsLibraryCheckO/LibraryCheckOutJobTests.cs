@@ -337,6 +337,11 @@ namespace Dalladex.Tests.TaskWizards.LibraryCheckOut
             Assert.False(scan.NextButtonEnabled);
             scan.Scan("B100");
             Assert.Equal(1, scan.itemsDataGrid.Items.Count);
+            // A row's delete button removes its own row, whichever row is selected.
+            scan.Scan("B200");
+            scan.ClickDeleteButtonOfRow(1);
+            Assert.True(_controller.IsItemAlreadySelected("B100"));
+            Assert.False(_controller.IsItemAlreadySelected("B200"));
             scan.CheckActionRules -= HostRules;
             scan.Scan("B200");
             Assert.Equal(1, scan.itemsDataGrid.Items.Count);
