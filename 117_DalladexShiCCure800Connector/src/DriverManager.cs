@@ -58,6 +58,7 @@ namespace Dalladex.ShiCCure800Connector {
         #region Methods
 
         public bool ExecuteCommand(AcsCommands command, string settingsXml, string recordValuesXml, ref string resultXml) {
+            lock ( _transferLock ) {
             try {
                 Logger.RecordMessage("ExecuteCommand: Start", LogBase.MessageType.Info);
 
@@ -131,6 +132,7 @@ namespace Dalladex.ShiCCure800Connector {
 
             bool success = CommandResult.ResultCode == AcsCommandResultCodes.Success;
             return success;
+            }
         }
 
         private void InitializeLogger() {
@@ -165,12 +167,15 @@ namespace Dalladex.ShiCCure800Connector {
                 Logger.RecordMessage($"Wrote import file{(File.Exists(fileName) ? string.Empty : " (missing)")}: {fileName}", LogBase.MessageType.Info);
             }
             catch ( Exception ex ) {
-                // Swallows the error unless the shared handler asks for a rethrow; a swallowed
-                // error leaves the command reported as success.
+                // Rethrows when the shared handler asks for it; otherwise the error is reported
+                // through the result, so the command does not count as success.
                 bool reThrow = ex.HandleException();
                 if ( reThrow ) {
                     throw;
                 }
+
+                CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
+                CommandResult.ErrorMessage = ex.Message;
             }
         }
 
