@@ -141,9 +141,9 @@ namespace Dalladex.BrivoConnector.Views
             }
             bw.ReportProgress(50, MsgRetrievingGroups);
             _brivoGroups = DriverManager.Instance.GetAllBrivoGroups();
-            // Login counts as successful only when more than one group comes back. A count of 0 or
-            // 1 reports failure and leaves the Settings tab unselected.
-            _loginSuccessful = _brivoGroups.Count > 1;
+            // Login counts as successful only when at least one group comes back. A count of 0
+            // reports failure and leaves the Settings tab unselected.
+            _loginSuccessful = _brivoGroups.Count > 0;
             bw.ReportProgress(80, _loginSuccessful ? MsgSuccess : MsgUnableToRetrieveGroups);
             // This pause keeps the final status text readable, because the completed handler hides
             // the panel right away.
