@@ -320,8 +320,8 @@ namespace Dalladex.Database.RaldaVia.Controllers
         void TransferServicesTransferCancelEvent(object sender, DbTransferServicesEventArgs e)
         {
             bool result = OnTransferCancelEvent(e);
-            // The processing flag follows the subscriber's answer: true only if the cancel request
-            // was confirmed.
+            // The processing flag follows the subscriber's answer: true when the cancel request was
+            // withdrawn (e.Cancel), so the transfer goes on.
             _statusWindow.IsProcessingInfo = result;
         }
 
