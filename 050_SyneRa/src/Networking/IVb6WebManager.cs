@@ -1,27 +1,22 @@
 using System;
+using System.Security.Cryptography.X509Certificates;
+using System.Net.Cache;
 using System.Runtime.InteropServices;
+using Drawing = System.Drawing;
 
 namespace SyneRa.Networking
 {
     /// <summary>
-    /// COM clients bind to this fixed class GUID; changing it breaks callers that are already
-    /// registered.
+    /// This is a dual interface, so members are bound by position as well as by name. Add new
+    /// members only at the end.
     /// </summary>
-    [Guid("2EE0EED9-EDEA-493F-A51B-14441D28D12C")]
-    [ClassInterface(ClassInterfaceType.None)]
-    [ComVisible(true)]
-    public class Vb6WebManager : IVb6WebManager
+    [ComVisible(true), Guid("E194E828-2AD5-4FF4-9702-82EDEB2E5493"), InterfaceType(ComInterfaceType.InterfaceIsDual)]
+    public interface IVb6WebManager
     {
-        public int GetHttpResponse(string url, out string response)
-        {
-            // The result is cast to int so the return type suits COM; callers compare plain
-            // numbers, so the numeric values must not be reordered.
-            return (int)new WebManager().GetHttpResponse(url, out response);
-        }
-
-        public int GetHttpImage(string url, string imagePath)
-        {
-            return (int)new WebManager().GetHttpImage(url, imagePath);
-        }
+        /// <summary>
+        /// The int result holds the outcome and the page body comes back through the out parameter.
+        /// </summary>
+        int GetHttpResponse(string url, out string response);
+        int GetHttpImage(string url, string imagePath);
     }
 }

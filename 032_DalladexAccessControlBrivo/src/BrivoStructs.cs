@@ -47,8 +47,7 @@ namespace Dalladex.AccessControl.Brivo
             // Direct casts throw if a member is missing or has another type; the null check above
             // covers only a null struct.
             Name = (string)theStruct["name"];
-            XmlRpcStruct temp = (XmlRpcStruct)theStruct["brivo_id"];
-            BrivoId.ReadFromXmlRpcStructure(temp);
+            BrivoId.ReadFromXmlRpcStructure((XmlRpcStruct)theStruct["brivo_id"]);
             MemberCount = (int)theStruct["member_count"];
 
             return true;
