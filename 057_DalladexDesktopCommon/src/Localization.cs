@@ -619,98 +619,98 @@ namespace Dalladex.Desktop.Common
         /// <summary>
         /// The "check in" question in times when it also makes sense to phrase is at "sign in". 
         /// 
-        /// Example: SCH-65, Mobile Admin Display of a Single Visit
+        /// Example: Mobile Admin Display of a Single Visit
         /// </summary>
         internal const string CheckInStringCheckIn = "Check In";
 
         /// <summary>
         /// The "check in" question in times when it also makes sense to phrase is at "sign out". 
         /// 
-        /// Example: SCH-65, Mobile Admin Display of a Single Visit
+        /// Example: Mobile Admin Display of a Single Visit
         /// </summary>
         internal const string CheckOutStringCheckOut = "Check Out";
 
         /// <summary>
         /// The "sign in" question only makes sense to be used when Check-In is available, so in that case, we can use "sign in" rather than the "check in" phrase. 
         /// 
-        /// Example: SCH-65, Mobile Admin Display of a Single Visit
+        /// Example: Mobile Admin Display of a Single Visit
         /// </summary>
         internal const string CheckInStringSignIn = "Sign In";
 
         /// <summary>
         /// The "sign out" question only makes sense to be used when Check-In is available, so in that case, we can use "sign in" rather than the "check in" phrase. 
         /// 
-        /// Example: SCH-65, Mobile Admin Display of a Single Visit
+        /// Example: Mobile Admin Display of a Single Visit
         /// </summary>
         internal const string CheckOutStringSignOut = "Sign Out";
 
         /// <summary>
         /// The "return" question in equivalent to the "check in" question. 
         /// 
-        /// Example: SCH-65, Mobile Admin Display of a Single Visit
+        /// Example: Mobile Admin Display of a Single Visit
         /// </summary>
         internal const string CheckInStringReturn = "Return";
 
         /// <summary>
         /// The "add" question in equivalent to the "check in" question. 
         /// 
-        /// Example: SCH-65, Mobile Admin Display of a Single Visit
+        /// Example: Mobile Admin Display of a Single Visit
         /// </summary>
         internal const string CheckInStringAdd = "Add";
 
         /// <summary>
         /// The "remove" question in equivalent to the "check in" question. 
         /// 
-        /// Example: SCH-65, Mobile Admin Display of a Single Visit
+        /// Example: Mobile Admin Display of a Single Visit
         /// </summary>
         internal const string CheckOutStringRemove = "Remove";
 
         /// <summary>
         /// The "checked in" question only makes sense to be used when Check-In is available, so in that case, we can use "checked out" rather than the "Checked Out" phrase. 
         /// 
-        /// Example: SCH-65, Mobile Admin Responses for "Checked In"
+        /// Example: Mobile Admin Responses for "Checked In"
         /// </summary>
         internal const string CheckedInStringCheckIn = "Checked In";
 
         /// <summary>
         /// The "checked out" question only makes sense to be used when Check-In is available, so in that case, we can use "checked out" rather than the "Checked Out" phrase.  
         /// 
-        /// Example: SCH-65, Mobile Admin Responses for "Checked Out"
+        /// Example: Mobile Admin Responses for "Checked Out"
         /// </summary>
         internal const string CheckedOutStringCheckOut = "Checked Out";
 
         /// <summary>
         /// The "signed in" question only makes sense to be used when Check-In is available, so in that case, we can use "signed in" rather than the "Checked In" phrase. 
         /// 
-        /// Example: SCH-65, Mobile Admin Responses for "Checked In"
+        /// Example: Mobile Admin Responses for "Checked In"
         /// </summary>
         internal const string CheckedInStringSignIn = "Signed In";
 
         /// <summary>
         /// The "signed out" question only makes sense to be used when Check-In is available, so in that case, we can use "signed out" rather than the "Checked Out" phrase. 
         /// 
-        /// Example: SCH-65, Mobile Admin Responses for "Checked Out"
+        /// Example: Mobile Admin Responses for "Checked Out"
         /// </summary>
         internal const string CheckedOutStringSignOut = "Signed Out";
 
         /// <summary>
         /// The "returned" equivalent to "checked in". 
         /// 
-        /// Example: SCH-65, Mobile Admin Responses for "Checked In"
+        /// Example: Mobile Admin Responses for "Checked In"
         /// </summary>
         internal const string CheckedInStringReturn = "Returned";
 
         /// <summary>
         /// The "added" equivalent to "checked in". 
         /// 
-        /// Example: SCH-65, Mobile Admin Responses for "Checked In"
+        /// Example: Mobile Admin Responses for "Checked In"
         /// </summary>
         internal const string CheckedInStringAdd = "Added";
 
         /// <summary>
         /// The "removed" equivalent to "checked out". 
         /// 
-        /// Example: SCH-65, Mobile Admin Responses for "Checked Out"
+        /// Example: Mobile Admin Responses for "Checked Out"
         /// </summary>
         internal const string CheckedOutStringRemove = "Removed";
 
@@ -1200,7 +1200,7 @@ namespace Dalladex.Desktop.Common
                     VersionFormat,
                     UnableToOpenHelpTitle,
 
-                    // SCH-65, for "check in" question
+                    // For "check in" question
                     CheckInStringCheckIn,
                     CheckOutStringCheckOut,
                     CheckInStringSignIn,
@@ -1209,7 +1209,7 @@ namespace Dalladex.Desktop.Common
                     CheckInStringAdd,
                     CheckOutStringRemove,
 
-                    // SCH-65, for "checked in" question responses
+                    // For "checked in" question responses
                     CheckedInStringCheckIn,
                     CheckedOutStringCheckOut,
                     CheckedInStringSignIn,

@@ -16,7 +16,7 @@ using Xunit;
 namespace Dalladex.Tests.DatabaseGartaFen
 {
     /// <summary>
-    /// J023 from the host's call: the migration tool opens on the internal server that the settings name, takes the
+    /// From the host's call: the migration tool opens on the internal server that the settings name, takes the
     /// destination server and the typed YES, and stops where this machine stops it: no SQL Server answers.
     /// </summary>
     [Collection("Program data folder")]

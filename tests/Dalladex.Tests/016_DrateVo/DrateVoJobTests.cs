@@ -9,7 +9,7 @@ using Xunit;
 namespace Dalladex.Tests.DrateVo
 {
     /// <summary>
-    /// J020: the Canon camera control on the EDSDK stand-in (stubs/EDSDK), whose camera is the image file that
+    /// The Canon camera control on the EDSDK stand-in (stubs/EDSDK), whose camera is the image file that
     /// DALLADEX_CAMERA_IMAGE names.
     /// </summary>
     public class DrateVoJobTests : IDisposable
