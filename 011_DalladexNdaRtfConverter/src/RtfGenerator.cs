@@ -33,15 +33,15 @@ namespace Dalladex.NdaRtfConverter
                 {
                     // Any failure in loading or writing the image is swallowed, so the file is
                     // still written without the signature.
-                    Image image1 = Image.FromFile(signatureFileName);
+                    Image signatureImage = Image.FromFile(signatureFileName);
 
                     box.AppendText(Environment.NewLine);
 
                     // The image goes in as an RTF picture (PNG, its size in pixels) written here, as
                     // the box pastes none under Mono.
                     MemoryStream png = new MemoryStream();
-                    image1.Save(png, ImageFormat.Png);
-                    picture = string.Format(@"{{\pict\pngblip\picw{0}\pich{1} {2}}}", image1.Width, image1.Height, BitConverter.ToString(png.ToArray()).Replace("-", ""));
+                    signatureImage.Save(png, ImageFormat.Png);
+                    picture = string.Format(@"{{\pict\pngblip\picw{0}\pich{1} {2}}}", signatureImage.Width, signatureImage.Height, BitConverter.ToString(png.ToArray()).Replace("-", ""));
                 } catch (Exception) {
                     
                 }

@@ -387,19 +387,19 @@ namespace Dalladex.AccessControl.Base
                 }
 
                 // Find end of line
-                int vlw = xml.IndexOfAny(vbCrLf, ptr + 1);
-                if (vlw < 0)
+                int eol = xml.IndexOfAny(vbCrLf, ptr + 1);
+                if (eol < 0)
                 {
-                    vlw = xml.Length;
+                    eol = xml.Length;
                 }
                 else
                 {
                     // Skip past CRLF
-                    while (++vlw < xml.Length && (xml[vlw] == '\r' || xml[vlw] == '\n')) ;
+                    while (++eol < xml.Length && (xml[eol] == '\r' || xml[eol] == '\n')) ;
                 }
 
                 // Create the altered string
-                xml = xml.Substring(0, ptr) + xml.Substring(vlw);
+                xml = xml.Substring(0, ptr) + xml.Substring(eol);
             }
 
             return xml;

@@ -51,10 +51,10 @@ namespace SyneRa {
                 if (path.EndsWith(@"\")) path = path.TrimEnd(new char[] {'\\'});
                 path = Directory.GetParent(path).ToString();
                 return !Directory.Exists(path) ? Directory.GetCurrentDirectory() : path;
-            } catch (Exception xle) {
+            } catch (Exception ex) {
                 // HandleException runs before the rethrow, and the bare throw keeps the original
                 // stack trace, so callers still see the exception.
-                xle.HandleException();
+                ex.HandleException();
                 throw;
             }
 		}
@@ -69,8 +69,8 @@ namespace SyneRa {
                 object folder = AppDomain.CurrentDomain.GetData(DataDirectory);
                 // The returned folder keeps the trailing backslash it was stored with.
                 return (folder != null && Directory.Exists(folder.ToString())) ? folder.ToString() : Directory.GetCurrentDirectory();	// app data dir			
-            } catch (Exception xle) {
-                xle.HandleException();
+            } catch (Exception ex) {
+                ex.HandleException();
                 throw;
             }
         }
@@ -104,8 +104,8 @@ namespace SyneRa {
                 var path = Path.Combine(CommonLibraryFolder, Version.ShortNumber);
                 var result = Path.Combine(container, path);
                 return Directory.Exists(result) ? result : Directory.GetCurrentDirectory();
-            } catch (Exception xle) {
-                xle.HandleException();
+            } catch (Exception ex) {
+                ex.HandleException();
                 throw;
             }
 		}
@@ -118,8 +118,8 @@ namespace SyneRa {
             try {
                 string path = Path.Combine(GetExeFolder(), SampleDatabaseFolder);
                 return Directory.Exists(path) ? path : Directory.GetCurrentDirectory();
-            } catch (Exception xle) {
-                xle.HandleException();
+            } catch (Exception ex) {
+                ex.HandleException();
                 throw;
             }
         }
@@ -134,8 +134,8 @@ namespace SyneRa {
                 // An empty string, not null, means the file is missing, so callers must test for
                 // empty.
                 return File.Exists(path) ? path : string.Empty;
-            } catch (Exception xle) {
-                xle.HandleException();
+            } catch (Exception ex) {
+                ex.HandleException();
                 throw;
             }
         }
@@ -148,8 +148,8 @@ namespace SyneRa {
             try {
                 string path = Path.Combine(GetSampleCompanyFolder(), SampleCompanyFileName);
                 return File.Exists(path) ? path : string.Empty;
-            } catch (Exception xle) {
-                xle.HandleException();
+            } catch (Exception ex) {
+                ex.HandleException();
                 throw;
             }
         }
@@ -158,8 +158,8 @@ namespace SyneRa {
             try {
                 string path = Path.Combine(GetExeFolder(), SampleCompanyFolder);
                 return Directory.Exists(path) ? path : Directory.GetCurrentDirectory();
-            } catch (Exception xle) {
-                xle.HandleException();
+            } catch (Exception ex) {
+                ex.HandleException();
                 throw;
             }
         }
@@ -172,8 +172,8 @@ namespace SyneRa {
             try {
                 string path = Path.Combine(GetExeFolder(), ApplicationDataFolder);
                 return Directory.Exists(path) ? path : Directory.GetCurrentDirectory();
-            } catch (Exception xle) {
-                xle.HandleException();
+            } catch (Exception ex) {
+                ex.HandleException();
                 throw;
             }
         }

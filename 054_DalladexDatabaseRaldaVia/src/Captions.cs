@@ -42,11 +42,11 @@ namespace Dalladex.Database.RaldaVia
         internal const string MainViewInstructions = "Instructions";
         internal const string MainViewStep1 = "1. Install VeldaVio on a networked workstation or server.";
         /// <summary>
-        /// Shows step "2." even though the name says Step3. The numbers are written into the texts,
-        /// not taken from the names, so renumbering a step means editing these strings.
+        /// The numbers are written into the texts, not taken from the names, so renumbering a step
+        /// means editing these strings.
         /// </summary>
-        internal const string MainViewStep3 = "2. Select the workstation or server where VeldaVio is installed.";
-        internal const string MainViewStep4 = "3. Click the Transfer Data button to transfer the data to VeldaVio.";
+        internal const string MainViewStep2 = "2. Select the workstation or server where VeldaVio is installed.";
+        internal const string MainViewStep3 = "3. Click the Transfer Data button to transfer the data to VeldaVio.";
         internal const string MainViewUnableToConnectToDestinationServerMessage = "Unable to connect to the Destination VeldaVio. Please check your connection settings and try again.";
         internal const string MainViewUnableToConnectToDestinationServerMessageTitle = "Connection Failed";
         /// <summary>
@@ -169,8 +169,8 @@ namespace Dalladex.Database.RaldaVia
             captions.Add(MainViewError);
             captions.Add(MainViewInstructions);
             captions.Add(MainViewStep1);
+            captions.Add(MainViewStep2);
             captions.Add(MainViewStep3);
-            captions.Add(MainViewStep4);
             captions.Add(MainViewUnableToConnectToDestinationServerMessage);
             captions.Add(MainViewUnableToConnectToDestinationServerMessageTitle);
             captions.Add(MainViewWarningLabel);

@@ -324,47 +324,46 @@ namespace Dalladex.Email
 				throw new NotSupportedException();
 			}
 
-			IntPtr ptr1 = IntPtr.Zero;
-			ArrayList list1 = new ArrayList();
+			IntPtr queryResults = IntPtr.Zero;
+			ArrayList exchanges = new ArrayList();
 
 			try
 			{
 				// Get the record collection for the specified DNS
-				int num7 = DnsQuery(ref domainName, QueryTypes.DnsTypeMx, QueryOptions.DnsQueryByPassCache, 0, ref ptr1, 0);
-				if (num7 != 0)
+				int errorCode = DnsQuery(ref domainName, QueryTypes.DnsTypeMx, QueryOptions.DnsQueryByPassCache, 0, ref queryResults, 0);
+				if (errorCode != 0)
 				{
-					throw new InvalidOperationException(GetErrorDescription(num7, domainName));
+					throw new InvalidOperationException(GetErrorDescription(errorCode, domainName));
 				}
 
 				// Loop through the unmanaged memory block until the next pointer is NULL
-				IntPtr ptr2 = ptr1;
+				IntPtr recordPointer = queryResults;
 				// The results form a linked list in unmanaged memory that ends at a null pNext.
 				// Records of other types are walked past but not collected.
-				while (!ptr2.Equals(System.IntPtr.Zero))
+				while (!recordPointer.Equals(System.IntPtr.Zero))
 				{
 					// Get the next record in the list
-					MxRecord record1 = (MxRecord)Marshal.PtrToStructure(ptr2, typeof(MxRecord));
-					// 15 is the same value as QueryTypes.DnsTypeMx.
-					if (record1.wType == 15)
+					MxRecord record = (MxRecord)Marshal.PtrToStructure(recordPointer, typeof(MxRecord));
+					if (record.wType == (int)QueryTypes.DnsTypeMx)
 					{
 						// If the record type is for an MX record, then save it
-						string text1 = Marshal.PtrToStringAuto(record1.pNameExchange);
-						if (text1 != null)
+						string exchange = Marshal.PtrToStringAuto(record.pNameExchange);
+						if (exchange != null)
 						{
-							list1.Add(text1);
+							exchanges.Add(exchange);
 						}
 					}
-					ptr2 = record1.pNext;
+					recordPointer = record.pNext;
 				}
 			}
 			finally
 			{
 				// The whole list is released in one call from its head pointer. This runs even
 				// when the walk throws partway through.
-				DnsRecordListFree(ptr1, 0);
+				DnsRecordListFree(queryResults, 0);
 			}
 
-			return (String[])list1.ToArray(typeof(string));
+			return (String[])exchanges.ToArray(typeof(string));
 		}
 
 		/// <summary>

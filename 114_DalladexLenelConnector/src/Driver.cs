@@ -22,10 +22,10 @@ namespace Dalladex.LenelConnector
             {
                 if (this._scope == null || !this._scope.IsConnected)
                 {
-                    AcsCommandResultCodes looCommandResultCodes = this.Login();
-                    if (looCommandResultCodes != AcsCommandResultCodes.Success)
+                    AcsCommandResultCodes commandResultCodes = this.Login();
+                    if (commandResultCodes != AcsCommandResultCodes.Success)
                     {
-                        SetResultException(looCommandResultCodes, null);
+                        SetResultException(commandResultCodes, null);
                         return null;
                     }
                 }
@@ -45,16 +45,16 @@ namespace Dalladex.LenelConnector
         {
             try
             {
-                ConnectionOptions loponnectionOptions = new ConnectionOptions();
+                ConnectionOptions connectionOptions = new ConnectionOptions();
                 // When the current user's credentials are used, Username and Password stay unset
                 // and the connection runs under the process identity.
                 if (!DriverManager.Instance.Settings.ConnectionSettings.UseCurrentUsersCredentials)
                 {
-                    loponnectionOptions.Username = DriverManager.Instance.Settings.ConnectionSettings.Username;
-                    loponnectionOptions.Password = DriverManager.Instance.Settings.ConnectionSettings.Password;
+                    connectionOptions.Username = DriverManager.Instance.Settings.ConnectionSettings.Username;
+                    connectionOptions.Password = DriverManager.Instance.Settings.ConnectionSettings.Password;
                 }
                 // Example: a server name of acs01 gives the path \\acs01\root\OnGuard.
-                this._scope = new ManagementScope("\\\\" + DriverManager.Instance.Settings.ConnectionSettings.ServerName + "\\root\\OnGuard", loponnectionOptions);
+                this._scope = new ManagementScope("\\\\" + DriverManager.Instance.Settings.ConnectionSettings.ServerName + "\\root\\OnGuard", connectionOptions);
                 this._scope.Connect();
             }
             catch (UnauthorizedAccessException)
@@ -155,7 +155,7 @@ namespace Dalladex.LenelConnector
                 if (dataToTransfer == null || command == AcsCommands.NoCommand)
                     return;
 
-                GetLogger.RecordMessage("ExecuteCommand::Command: " + (object)command, LogBase.MessageType.Information);
+                GetLogger.RecordMessage("ExecuteCommand::Command: " + command, LogBase.MessageType.Information);
 
                 if (command == AcsCommands.GetBadgeIdColumnName)
                     Driver.GetBadgeIdColumnName();

@@ -69,40 +69,40 @@ namespace Dalladex.LenelConnector
 
                 // Declared outside the try so that the finally block can dispose it when a write
                 // throws part way.
-                XmlWriter looXmlWriter = null;
+                XmlWriter xmlWriter = null;
 
                 try
                 {
-                    looXmlWriter = XmlWriter.Create(stringWriter, xmlWriterSettings);
+                    xmlWriter = XmlWriter.Create(stringWriter, xmlWriterSettings);
 
-                    if (looXmlWriter == null)
+                    if (xmlWriter == null)
                         return String.Empty;
 
-                    looXmlWriter.WriteStartElement(SaveTag);
+                    xmlWriter.WriteStartElement(SaveTag);
 
-                    looXmlWriter.WriteElementString("lenelrecordid", LenelRecordId);
-                    looXmlWriter.WriteElementString("lenelaccesslevel", LenelAccessLevel);
-                    looXmlWriter.WriteElementString("lenelcardtype", LenelCardType);
-                    looXmlWriter.WriteElementString("cardnumber", CardNumber);
-                    looXmlWriter.WriteElementString("firstname", FirstName);
-                    looXmlWriter.WriteElementString("middlename", MiddleName);
-                    looXmlWriter.WriteElementString("lastname", LastName);
-                    looXmlWriter.WriteElementString("socialsecuritynumber", SocialSecurityNumber);
-                    looXmlWriter.WriteElementString("enabledate", EnableDate);
-                    looXmlWriter.WriteElementString("expirationdate", ExpirationDate);
-                    looXmlWriter.WriteElementString("pin", Pin);
+                    xmlWriter.WriteElementString("lenelrecordid", LenelRecordId);
+                    xmlWriter.WriteElementString("lenelaccesslevel", LenelAccessLevel);
+                    xmlWriter.WriteElementString("lenelcardtype", LenelCardType);
+                    xmlWriter.WriteElementString("cardnumber", CardNumber);
+                    xmlWriter.WriteElementString("firstname", FirstName);
+                    xmlWriter.WriteElementString("middlename", MiddleName);
+                    xmlWriter.WriteElementString("lastname", LastName);
+                    xmlWriter.WriteElementString("socialsecuritynumber", SocialSecurityNumber);
+                    xmlWriter.WriteElementString("enabledate", EnableDate);
+                    xmlWriter.WriteElementString("expirationdate", ExpirationDate);
+                    xmlWriter.WriteElementString("pin", Pin);
 
-                    looXmlWriter.WriteEndElement();
+                    xmlWriter.WriteEndElement();
                     // Close flushes the writer into stringWriter, so it must come before ToString
                     // or buffered output would be missing.
-                    looXmlWriter.Close();
+                    xmlWriter.Close();
 
                     str = stringWriter.ToString();
                 }
                 finally
                 {
-                    if (looXmlWriter != null)
-                       ((IDisposable)looXmlWriter).Dispose();
+                    if (xmlWriter != null)
+                       xmlWriter.Dispose();
                 }
             }
 

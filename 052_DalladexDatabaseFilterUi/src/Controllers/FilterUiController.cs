@@ -107,11 +107,11 @@ namespace Dalladex.Database.FilterUi.Controllers
             addedFilter = form.GetRecordFilter();
             
             // Need to update the server with this new filter
-            VeldaVioFilter revlet = new VeldaVioFilter(addedFilter, cardSourceId);
+            VeldaVioFilter serverFilter = new VeldaVioFilter(addedFilter, cardSourceId);
 
             // The return value reflects the server add, so a filter the user confirmed can still
             // give false.
-            return revlet.AddToServer();
+            return serverFilter.AddToServer();
         }
 
         /// <summary>
@@ -141,7 +141,7 @@ namespace Dalladex.Database.FilterUi.Controllers
                 // Edits go into a deep copy so the caller's filter stays untouched if the user
                 // cancels or the sync fails.
                 RecordFilter editedFilter = filter.DeepClone();
-                var revlet = new VeldaVioFilter(editedFilter, cardSourceId);
+                var serverFilter = new VeldaVioFilter(editedFilter, cardSourceId);
 
                 // Setup the transaction handlers to deal with responses from the server.
                 transaction.LockExists += TransactionLockExists;
@@ -154,7 +154,7 @@ namespace Dalladex.Database.FilterUi.Controllers
 
                 // The serverUtilities will return False if the user declines to break an existing lock. In this
                 // instance we won't do anything and simply return.
-                if (!transaction.BeginTransaction(revlet, userId, false, out noObjectFound))
+                if (!transaction.BeginTransaction(serverFilter, userId, false, out noObjectFound))
                 {                    
                     return false;
                 }
@@ -177,8 +177,8 @@ namespace Dalladex.Database.FilterUi.Controllers
 
                 // The server object is pointed at the new filter and its id is reset, since
                 // SetFilter alone may not carry the preserved id.
-                revlet.SetFilter(editedFilter, cardSourceId);
-                revlet.Id = editedFilter.Id;
+                serverFilter.SetFilter(editedFilter, cardSourceId);
+                serverFilter.Id = editedFilter.Id;
 
                 bool success = transaction.SyncWithServer(userId, out noObjectFound);
                 // Ended early so the lock is released before the result is checked; the finally
@@ -192,7 +192,7 @@ namespace Dalladex.Database.FilterUi.Controllers
 
                 // The caller's reference is replaced only on success, with a copy of what was
                 // synced, so later edits do not alter the server object.
-                filter = revlet.FilterObject.FilterData.DeepClone();
+                filter = serverFilter.FilterObject.FilterData.DeepClone();
 
                 return true;
             }
@@ -229,7 +229,7 @@ namespace Dalladex.Database.FilterUi.Controllers
                     return false;
                 }
 
-                var revlet = new VeldaVioFilter(filter, cardSourceId);
+                var serverFilter = new VeldaVioFilter(filter, cardSourceId);
 
                 // Setup the transaction handlers to deal with responses from the server.
                 transaction.LockExists += TransactionLockExists;
@@ -239,7 +239,7 @@ namespace Dalladex.Database.FilterUi.Controllers
 
                 // The serverUtilities will return False if the user declines to break an existing lock. In this instance
                 // we won't do anything and simply return.
-                if (!transaction.BeginTransaction(revlet, userId, false, out noObjectFound))
+                if (!transaction.BeginTransaction(serverFilter, userId, false, out noObjectFound))
                 {
                     return false;
                 }
@@ -273,8 +273,8 @@ namespace Dalladex.Database.FilterUi.Controllers
 
                 if (okClicked)
                 {
-                    revlet.FilterObject.Name = newFilterName;
-                    revlet.FilterObject.FilterData.Name = newFilterName;
+                    serverFilter.FilterObject.Name = newFilterName;
+                    serverFilter.FilterObject.FilterData.Name = newFilterName;
 
                     transaction.SyncWithServer(userId, out noObjectFound);
                     
@@ -311,10 +311,10 @@ namespace Dalladex.Database.FilterUi.Controllers
             noObjectFound = false;
             // No null check is done here, unlike EditFilter and RenameFilter, and the name is read
             // before anything else.
-            var revlet = new VeldaVioFilter(filter, cardSourceId);
+            var serverFilter = new VeldaVioFilter(filter, cardSourceId);
 
             // Confirmation comes before the transaction so no lock is taken if the user says No.
-            if (MessageBox.Show(UiLocalizationUtilities.Translate("Are you sure that you want to permanently delete <ST>?", revlet.FilterObject.Name), UiLocalizationUtilities.Translate("Delete Filter"), MessageBoxButton.YesNo) != MessageBoxResult.Yes)
+            if (MessageBox.Show(UiLocalizationUtilities.Translate("Are you sure that you want to permanently delete <ST>?", serverFilter.FilterObject.Name), UiLocalizationUtilities.Translate("Delete Filter"), MessageBoxButton.YesNo) != MessageBoxResult.Yes)
             {
                 return false;
             }
@@ -328,7 +328,7 @@ namespace Dalladex.Database.FilterUi.Controllers
             transaction.ResourceNotFound += TransactionResourceNotFound;
             transaction.DataLockBrokeByAdmin += TransactionLockBroken;
 
-            if (!transaction.BeginTransaction(revlet, userId, false, out noObjectFound))
+            if (!transaction.BeginTransaction(serverFilter, userId, false, out noObjectFound))
             {
                 // User declined to break the existing lock.
                 return false;

@@ -129,7 +129,7 @@ namespace Dalladex.Database.FilterUi.ViewModels
 
                 RecordFilter recordFilter = _filterList[index];
 
-                var revlet = new VeldaVioFilter(recordFilter, _cardSourceId);
+                var serverFilter = new VeldaVioFilter(recordFilter, _cardSourceId);
 
                 // Setup the transaction handlers to deal with responses from the server.
                 transaction.LockExists += TransactionLockExists;
@@ -138,7 +138,7 @@ namespace Dalladex.Database.FilterUi.ViewModels
 
                 // False means a lock exists and the user chose not to break it, so no prompt is
                 // shown.
-                if (!transaction.BeginTransaction(revlet, _userId, false, out noObjectFound))
+                if (!transaction.BeginTransaction(serverFilter, _userId, false, out noObjectFound))
                 {
                     return false;
                 }
@@ -171,8 +171,8 @@ namespace Dalladex.Database.FilterUi.ViewModels
                 {
                     // Both the server object and its filter data carry the name, and both must
                     // change or the saved filter and its listing disagree.
-                    revlet.FilterObject.Name = newFilterName;
-                    revlet.FilterObject.FilterData.Name = newFilterName;
+                    serverFilter.FilterObject.Name = newFilterName;
+                    serverFilter.FilterObject.FilterData.Name = newFilterName;
 
                     transaction.SyncWithServer(_userId, out noObjectFound);
                     // The local name changes even if the sync reports no object found, so the list

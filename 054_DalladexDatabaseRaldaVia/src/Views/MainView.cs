@@ -51,8 +51,8 @@ namespace Dalladex.Database.RaldaVia.Views
         {
             Text = Captions.Title.Translate();
             InstructionsLabel.Text = Captions.MainViewStep1.Translate() + Environment.NewLine +
-                                     Captions.MainViewStep3.Translate() + Environment.NewLine +
-                                     Captions.MainViewStep4.Translate();
+                                     Captions.MainViewStep2.Translate() + Environment.NewLine +
+                                     Captions.MainViewStep3.Translate();
             WarningLabel.Text = Captions.MainViewWarningLabel.Translate();
             TransferDataButton.Text = Captions.TransferDataButtonText.Translate();
             CloseButton.Text = Captions.CloseButton.Translate();
