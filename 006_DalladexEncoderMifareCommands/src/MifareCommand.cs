@@ -42,7 +42,7 @@ namespace Dalladex.Encoder.MifareCommands
         /// </summary>
         public override string GetSubFamilyDisplayName(int family)
         {
-            return "MIFARE Classic";
+            return Localization.SubFamilyClassic;
         }
         #endregion
 

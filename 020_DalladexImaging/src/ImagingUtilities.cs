@@ -310,7 +310,7 @@ namespace Dalladex.Imaging
             if (quality < 0 || quality > 100)
             {
                 throw new ArgumentOutOfRangeException(
-                    "Jpeg image quality must be between 0 and 100, with 100 being the highest quality.  A value of <ST> was specified."
+                    Localization.JpgQualityValueError
                         .Translate(quality.ToString(CultureInfo.InvariantCulture))
                     );
             }

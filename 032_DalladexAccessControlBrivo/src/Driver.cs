@@ -606,7 +606,7 @@ namespace Dalladex.AccessControl.Brivo
                 };
 
                 //  Convert to XML for submission purposes...
-                XmlRpcSerializer serializer = new XmlRpcSerializer { Indentation = 2 };
+                XmlRpcSerializer serializer = new XmlRpcSerializer { Indentation = Constants.Indentsize };
                 Stream stream = Utils.SerializeToStream("Serialize.XmlRpcStruct", structToSerialize, Encoding.UTF8, MappingAction.Ignore);
                 // The request follows the struct document in the stream; only the request is sent.
                 long requestStart = stream.Position;

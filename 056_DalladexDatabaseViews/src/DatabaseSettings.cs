@@ -216,7 +216,7 @@ namespace Dalladex.Database.Views
             // A type of -1 from the editor means the connection is taken from ApplicationServices
             // instead of from the editor's result.
             _dalladexDatabaseSettings.DatabaseConnectionInfo =
-                (int)eventArgs.DatabaseConnectionInfo.DatabaseType == -1
+                eventArgs.DatabaseConnectionInfo.DatabaseType == DatabaseType.VeldaVio
                     ? ApplicationServices.GetLinkedDalladexGroupTablesConnectionInfo()
                     : eventArgs.DatabaseConnectionInfo;
             // Resets the retrieved flags so tables and columns are fetched again for the new

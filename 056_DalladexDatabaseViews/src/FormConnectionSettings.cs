@@ -113,7 +113,7 @@ namespace Dalladex.Database.Views
         {
             // Dalladex Server is selected by key -1, the key FillDatabaseTypesCombo gives that
             // entry. Every other type uses its enum value as the key.
-            int databaseTypeKey = _databaseConnectionInfo.IsVeldaVio ? -1 : ((int)_databaseConnectionInfo.DatabaseType);
+            int databaseTypeKey = _databaseConnectionInfo.IsVeldaVio ? (int)DatabaseType.VeldaVio : ((int)_databaseConnectionInfo.DatabaseType);
             comboBoxDatabaseType.SelectItemByKey(databaseTypeKey);
         }
 
@@ -368,13 +368,13 @@ namespace Dalladex.Database.Views
             DatabaseType linkedSystemDatabaseType = ApplicationServices.GetLinkedDalladexGroupTablesConnectionInfo().DatabaseType;
             comboBoxDatabaseType.Items.Add((linkedSystemDatabaseType == DatabaseType.SampleDatabase ||
                                             linkedSystemDatabaseType == DatabaseType.ProgressMeOpenEdgeRdbms)
-                                              ? new SyneRa.DalladexKeyValuePair<int, string>(0, Translate("Internal"))
-                                              : new SyneRa.DalladexKeyValuePair<int, string>(-1, "Dalladex Server"));
-            comboBoxDatabaseType.Items.Add(new SyneRa.DalladexKeyValuePair<int, string>(1, @"MS Access (*.mdb, *.accdb)"));
-            comboBoxDatabaseType.Items.Add(new SyneRa.DalladexKeyValuePair<int, string>(10, Translate("OLE DB Connection String")));
-            comboBoxDatabaseType.Items.Add(new SyneRa.DalladexKeyValuePair<int, string>(9, Translate("OLE DB UDL File (*.udl)")));
-            comboBoxDatabaseType.Items.Add(new SyneRa.DalladexKeyValuePair<int, string>(8, Translate("ODBC Data Source Name")));
-            comboBoxDatabaseType.Items.Add(new SyneRa.DalladexKeyValuePair<int, string>(7, Translate("ODBC DSN File (*.dsn)")));
+                                              ? new SyneRa.DalladexKeyValuePair<int, string>((int)DatabaseType.SampleDatabase, Translate("Internal"))
+                                              : new SyneRa.DalladexKeyValuePair<int, string>((int)DatabaseType.VeldaVio, "Dalladex Server"));
+            comboBoxDatabaseType.Items.Add(new SyneRa.DalladexKeyValuePair<int, string>((int)DatabaseType.MsAccess, @"MS Access (*.mdb, *.accdb)"));
+            comboBoxDatabaseType.Items.Add(new SyneRa.DalladexKeyValuePair<int, string>((int)DatabaseType.OleDbConnectionString, Translate("OLE DB Connection String")));
+            comboBoxDatabaseType.Items.Add(new SyneRa.DalladexKeyValuePair<int, string>((int)DatabaseType.OleDbUdlFile, Translate("OLE DB UDL File (*.udl)")));
+            comboBoxDatabaseType.Items.Add(new SyneRa.DalladexKeyValuePair<int, string>((int)DatabaseType.OdbcNamedDsn, Translate("ODBC Data Source Name")));
+            comboBoxDatabaseType.Items.Add(new SyneRa.DalladexKeyValuePair<int, string>((int)DatabaseType.OdbcDsnFile, Translate("ODBC DSN File (*.dsn)")));
         }
 
         /// <summary>

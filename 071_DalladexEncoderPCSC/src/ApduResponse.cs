@@ -54,18 +54,18 @@ namespace Dalladex.Encoder.PCSC
             // larger than the reply. Replies shorter than 2 bytes, null buffers, and lengths past
             // the buffer end fail this check. The status bytes then keep their earlier values and
             // Data becomes null.
-            if (buffer != null && buffer.Length >= 2 && responseLength >= 2 && responseLength <= buffer.Length)
+            if (buffer != null && buffer.Length >= StatusLength && responseLength >= StatusLength && responseLength <= buffer.Length)
             {
                 // The status bytes are the last two bytes of the reply, not the last two of the
                 // buffer.
-                Status1 = buffer[responseLength - 2];
+                Status1 = buffer[responseLength - StatusLength];
                 Status2 = buffer[responseLength - 1];
 
                 // A reply that holds only the 2 status bytes leaves Data null rather than an empty
                 // array.
-                if (responseLength > 2)
+                if (responseLength > StatusLength)
                 {
-                    data = new byte[responseLength - 2];
+                    data = new byte[responseLength - StatusLength];
                     // This copies the leading responseLength - 2 bytes. For a 5-byte reply that is
                     // bytes 0 to 2, with the status in bytes 3 and 4.
                     Array.Copy(buffer, data, data.Length);

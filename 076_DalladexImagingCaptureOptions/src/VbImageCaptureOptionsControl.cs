@@ -75,21 +75,21 @@ namespace Dalladex.Imaging.CaptureOptions
         protected override void WndProc(ref Message m)
         {
             // Forwards focus from the host as Enter, so focus moves on into a child control.
-            if (m.Msg == 7) // WM_SETFOCUS
+            if (m.Msg == ActiveXControlHelpers.WM_SETFOCUS)
             {
                 OnEnter(EventArgs.Empty);
             }
-            else if (m.Msg == 528) // WM_PARENTNOTIFY
+            else if (m.Msg == ActiveXControlHelpers.WM_PARENTNOTIFY)
             {
                 // A mouse click on a child while focus is outside this control also counts as
                 // entering it.
-                if (m.WParam.ToInt32() == 513 || m.WParam.ToInt32() == 516) // WM_LBUTTONDOWN or WM_RBUTTONDOWN
+                if (m.WParam.ToInt32() == ActiveXControlHelpers.WM_LBUTTONDOWN || m.WParam.ToInt32() == ActiveXControlHelpers.WM_RBUTTONDOWN)
                 {
                     if (!ContainsFocus)
                         OnEnter(EventArgs.Empty);
                 }
             }
-            else if (m.Msg == 2)
+            else if (m.Msg == ActiveXControlHelpers.WM_DESTROY)
             {
                 // Disposes on message 2 at most once. base.WndProc still receives the message
                 // afterwards.

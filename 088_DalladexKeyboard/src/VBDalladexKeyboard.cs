@@ -159,7 +159,7 @@ public class VBDalladexKeyboard :UserControl, IVBDalladexKeyboardMembers    {
 			{
 				//left or right mouse button pressed inside the control
 
-				if (m.WParam.ToInt32() == 513 || m.WParam.ToInt32() == 516)
+				if (m.WParam.ToInt32() == ActiveXControlHelpers.WM_LBUTTONDOWN || m.WParam.ToInt32() == ActiveXControlHelpers.WM_RBUTTONDOWN)
 				{
 					// Only when focus is outside, so a click on a key while the keyboard already
 					// has focus does not move focus again.

@@ -90,7 +90,7 @@ public class LdapSettings : DalladexBaseClass<LdapSettings>
 	/// </summary>
 	public LdapSettings()
 	{
-		this.AuthenticationMethod = LdapAuthenticationMethod.WindowsSecurity;
+		this.AuthenticationMethod = DefaultAuthenticationMethod;
 		this.ConnectTimeout = DefaultConnectTimeout;
 	}
 

@@ -161,7 +161,7 @@ namespace Dalladex.ProgramSettings.Ui
                 if (ContainsFocus == false)
                     OnEnter(System.EventArgs.Empty);
             }
-            else if (m.Msg == 0x2 && (IsDisposed == false && Disposing == false))
+            else if (m.Msg == ActiveXControlHelpers.WM_DESTROY && (IsDisposed == false && Disposing == false))
             {
                 Dispose();
             }
@@ -196,7 +196,7 @@ namespace Dalladex.ProgramSettings.Ui
 
                 // The picture is offset by left and top and sized to this control's width and
                 // height.
-                settingsExpanderControl1.Background = ActiveXControlHelpers.PictureDispToImageBrush(this.CreateGraphics(), pictureDisp, (long)left, (long)top, (double)this.Width, (double)this.Height);
+                settingsExpanderControl1.Background = ActiveXControlHelpers.PictureDispToImageBrush(this.CreateGraphics(), pictureDisp, left, top, this.Width, this.Height);
             }
             catch (System.Exception ex)
             {

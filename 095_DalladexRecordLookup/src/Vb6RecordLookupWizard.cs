@@ -116,7 +116,7 @@ namespace Dalladex.RecordLookup
                 // The brush is built from the picture, the left and top offsets, and this
                 // control's current size. A result that is not an ImageBrush gives a null
                 // Background.
-                recordLookupWizard1.Background = ActiveXControlHelpers.PictureDispToImageBrush(CreateGraphics(), pictureDisp, left, top, Width, Height) as ImageBrush;
+                recordLookupWizard1.Background = ActiveXControlHelpers.PictureDispToImageBrush(CreateGraphics(), pictureDisp, left, top, Width, Height);
             }
             catch (Exception ex)
             {
@@ -703,14 +703,14 @@ namespace Dalladex.RecordLookup
         protected override void WndProc(ref Message m)
         {
             // Process messages that should be handled by Windows.Forms
-            if (m.Msg == 0x0007)
+            if (m.Msg == ActiveXControlHelpers.WM_SETFOCUS)
                 OnEnter(EventArgs.Empty);
-            else if (m.Msg == 0x0210)
+            else if (m.Msg == ActiveXControlHelpers.WM_PARENTNOTIFY)
             {
-                if (((int)m.WParam == 0x0201 || (int)m.WParam == 0x0204) && !ContainsFocus)
+                if (((int)m.WParam == ActiveXControlHelpers.WM_LBUTTONDOWN || (int)m.WParam == ActiveXControlHelpers.WM_RBUTTONDOWN) && !ContainsFocus)
                     OnEnter(EventArgs.Empty);
             }
-            else if (m.Msg == 0x0002 && !IsDisposed && !Disposing)
+            else if (m.Msg == ActiveXControlHelpers.WM_DESTROY && !IsDisposed && !Disposing)
                 Dispose();
 
             // Always forward all events directly to VB/COM

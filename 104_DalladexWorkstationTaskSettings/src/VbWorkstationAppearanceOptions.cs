@@ -57,8 +57,7 @@ namespace Dalladex.WorkstationTaskSettings
                 catch (Exception e)
                 {
                     e.HandleException();
-                    // Same value as DefaultBackgroundColor.
-                    return 16777215;
+                    return WorkstationAppearanceOptions.DefaultBackgroundColor;
                 }
             }
             set

@@ -55,10 +55,10 @@ namespace Dalladex.WorkstationDevices.Interop
             elementHost1.TabIndex = 0;
             elementHost1.TabStop = false;
             elementHost1.Text = "elementHost1";
-            elementHost1.Child = (System.Windows.UIElement)topazSigNdaControl1;
+            elementHost1.Child = topazSigNdaControl1;
             AutoScaleDimensions = new SizeF(6f, 13f);
             AutoScaleMode = AutoScaleMode.Font;
-            Controls.Add((Control)elementHost1);
+            Controls.Add(elementHost1);
             Name = "VbTopazSigNdaControl";
             Size = new Size(432, 150);
             ResumeLayout(false);
@@ -158,19 +158,19 @@ namespace Dalladex.WorkstationDevices.Interop
         {
             get
             {
-                return (Image)null;
+                return null;
             }
             set
             {
                 if (value != null)
                     MessageBox.Show(BackgroundImageText, BackgroundImageTitle);
-                base.BackgroundImage = (Image)null;
+                base.BackgroundImage = null;
             }
         }
 
         private void VbTopazSigNdaControlLostFocus(object sender, EventArgs e)
         {
-            ActiveXControlHelpers.HandleFocus((UserControl)this);
+            ActiveXControlHelpers.HandleFocus(this);
         }
 
         public VbTopazSigNdaControl()
@@ -195,16 +195,16 @@ namespace Dalladex.WorkstationDevices.Interop
         [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.UnmanagedCode)]
         protected override void WndProc(ref Message m)
         {
-            if (m.Msg == 7)
+            if (m.Msg == ActiveXControlHelpers.WM_SETFOCUS)
             {
                 this.OnEnter(EventArgs.Empty);
             }
-            else if (m.Msg == 528 && ((int)m.WParam == 513 || (int)m.WParam == 516))
+            else if (m.Msg == ActiveXControlHelpers.WM_PARENTNOTIFY && ((int)m.WParam == ActiveXControlHelpers.WM_LBUTTONDOWN || (int)m.WParam == ActiveXControlHelpers.WM_RBUTTONDOWN))
             {
                 if (!this.ContainsFocus)
                     this.OnEnter(EventArgs.Empty);
             }
-            else if (m.Msg == 2 && (!this.IsDisposed && !this.Disposing))
+            else if (m.Msg == ActiveXControlHelpers.WM_DESTROY && (!this.IsDisposed && !this.Disposing))
             {
                 base.Dispose();
             }
@@ -224,8 +224,7 @@ namespace Dalladex.WorkstationDevices.Interop
             }
             catch (Exception ex)
             {
-                Exception e = ex;
-                ExceptionExtension.HandleException(e);
+                ExceptionExtension.HandleException(ex);
             }
         }
 
@@ -246,9 +245,9 @@ namespace Dalladex.WorkstationDevices.Interop
             this.OnLeave(e);
             if (!this.CausesValidation)
                 return;
-            CancelEventArgs e1 = new CancelEventArgs();
-            this.OnValidating((CancelEventArgs)e1);
-            if (e1.Cancel && this.ActiveControl != null)
+            CancelEventArgs args = new CancelEventArgs();
+            this.OnValidating(args);
+            if (args.Cancel && this.ActiveControl != null)
                 this.ActiveControl.Focus();
             else
                 this.OnValidated(e);
@@ -300,8 +299,7 @@ namespace Dalladex.WorkstationDevices.Interop
             }
             catch (Exception ex)
             {
-                Exception e = ex;
-                ExceptionExtension.HandleException(e);
+                ExceptionExtension.HandleException(ex);
             }
         }
 
@@ -317,8 +315,7 @@ namespace Dalladex.WorkstationDevices.Interop
             }
             catch (Exception ex)
             {
-                Exception e = ex;
-                ExceptionExtension.HandleException(e);
+                ExceptionExtension.HandleException(ex);
             }
         }
 

@@ -252,21 +252,21 @@ namespace Dalladex.WorkstationDevices.Views
             _lcdAdjustedHeight = _lcdHeight - 20;
 
             // Gets the size of the button's on the topaz for centering
-            _backText = UiLocalizationUtilities.Translate("Back");
+            _backText = UiLocalizationUtilities.Translate(Localization.LcdBackButtonCaption);
             _backwidth = SigPlusNet1.LCDStringWidth(_displayFont, _backText);
             _backLeft = 15;
 
-            _nextText = UiLocalizationUtilities.Translate("Next");
+            _nextText = UiLocalizationUtilities.Translate(Localization.LcdNextButtonCaption);
             _nextWidth = SigPlusNet1.LCDStringWidth(_displayFont, _nextText);
             // Next and Done are right-aligned with a 15-pixel margin and share the same spot. Only
             // one of them is shown at a time.
             _nextLeft = (int)(_lcdWidth - _nextWidth - 15);
 
-            _doneText = UiLocalizationUtilities.Translate("Done");
+            _doneText = UiLocalizationUtilities.Translate(Localization.LcdDoneButtonCaption);
             _doneWidth = SigPlusNet1.LCDStringWidth(_displayFont, _doneText);
             _doneLeft = (int)(_lcdWidth - _doneWidth - 15);
 
-            _clearText = UiLocalizationUtilities.Translate("Clear");
+            _clearText = UiLocalizationUtilities.Translate(Localization.LcdClearButtonCaption);
             _clearWidth = SigPlusNet1.LCDStringWidth(_displayFont, _clearText);
             // Clear is centred horizontally. For example, a 320-pixel LCD and a 40-pixel label
             // give a left edge of 140.
@@ -382,15 +382,15 @@ namespace Dalladex.WorkstationDevices.Views
                 ex.HandleException();
                 // A SystemException is reported as a Line Tolerance problem. That setting feeds
                 // LinesPerRefresh.
-                MessageBox.Show(UiLocalizationUtilities.Translate("Unable to parse NDA text. Lower the signature pad's Line Tolerance in the Workstation Options and try again"),
-                                UiLocalizationUtilities.Translate("Error Generating NDA"));
+                MessageBox.Show(UiLocalizationUtilities.Translate(Localization.UnableToParseAdjustRefreshString),
+                                UiLocalizationUtilities.Translate(Localization.ParsingErrorTitle));
                 return null;
             }
             catch (Exception ex)
             {
                 ex.HandleException();
-                MessageBox.Show(UiLocalizationUtilities.Translate("Unable to parse NDA text, see dalladex.log for more information"),
-                                UiLocalizationUtilities.Translate("Error Generating NDA"));
+                MessageBox.Show(UiLocalizationUtilities.Translate(Localization.UnableToParseNdaString),
+                                UiLocalizationUtilities.Translate(Localization.ParsingErrorTitle));
                 return null;
             }
             finally

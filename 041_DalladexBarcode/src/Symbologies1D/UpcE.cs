@@ -1067,7 +1067,7 @@ namespace Dalladex.Barcode.Symbologies1D
                 case Ean13Extension.Ean13Ext5Digit:
                     return 16;
                 default:
-                    return 11;
+                    return MaximumLengthOfCode;
             }
         }
 

@@ -205,12 +205,12 @@ namespace Dalladex.GlobalSearch.Interop
     {
       // Initially when previous control loses focus this window receives a WM_SETFOCUS message while the ContainsFocus is still false for this window
       // Checking if the ContainsFocus is false here, if its false we raise the enter event explicitly
-      if (m.Msg == 0x0007)
+      if (m.Msg == ActiveXControlHelpers.WM_SETFOCUS)
       {
         // WM_SETFOCUS (0x0007) raises Enter every time the window receives focus.
         OnEnter(EventArgs.Empty);
       }
-      else if (m.Msg == 0x0210 && (m.WParam.ToInt32() == 0x0201 || m.WParam.ToInt32() == 0x0204))
+      else if (m.Msg == ActiveXControlHelpers.WM_PARENTNOTIFY && (m.WParam.ToInt32() == ActiveXControlHelpers.WM_LBUTTONDOWN || m.WParam.ToInt32() == ActiveXControlHelpers.WM_RBUTTONDOWN))
       {
         // WM_PARENTNOTIFY (0x0210) for a left (0x0201) or right (0x0204) button press on a child
         // raises Enter only when focus is not already inside, so clicks within the control do not
@@ -220,7 +220,7 @@ namespace Dalladex.GlobalSearch.Interop
           OnEnter(EventArgs.Empty);
         }
       }
-      else if (m.Msg == 0x0002)
+      else if (m.Msg == ActiveXControlHelpers.WM_DESTROY)
       {
         // WM_DESTROY (0x0002) disposes the control along with its window; the checks stop a second
         // Dispose while one is already running.
@@ -264,7 +264,7 @@ namespace Dalladex.GlobalSearch.Interop
 
         // Width and Height are read at the time of the call and passed with left and top to build
         // the brush.
-        globalSearchBox1.Background = (System.Windows.Media.Brush)ActiveXControlHelpers.PictureDispToImageBrush(CreateGraphics(), pictureDisp, left, top, Width, Height);
+        globalSearchBox1.Background = ActiveXControlHelpers.PictureDispToImageBrush(CreateGraphics(), pictureDisp, left, top, Width, Height);
       }
       catch (Exception e)
       {

@@ -193,16 +193,16 @@ namespace Dalladex.TaskWizards.LibraryCheckOut.Views
 		{
 
 			// WM_SETFOCUS Message
-			if (m.Msg == 0x0007)
+			if (m.Msg == ActiveXControlHelpers.WM_SETFOCUS)
 			{
 				// Enter is raised by hand on WM_SETFOCUS so Vb6LibraryCheckOutWizardEnter moves
 				// focus on to a child control.
 				OnEnter(new EventArgs());
 			}
 			// WM_PARENTNOTIFY message
-			if (m.Msg == 0x0210) {
+			if (m.Msg == ActiveXControlHelpers.WM_PARENTNOTIFY) {
 				// A mouse button went down within this control.
-				if (m.WParam.ToInt32() == 0x0201 || m.WParam.ToInt32() == 0x0204)
+				if (m.WParam.ToInt32() == ActiveXControlHelpers.WM_LBUTTONDOWN || m.WParam.ToInt32() == ActiveXControlHelpers.WM_RBUTTONDOWN)
 				{
 					// 0x0201 and 0x0204 are left and right button down. Enter is raised only when
 					// focus is outside the control, so a click on a child already holding focus is
@@ -215,7 +215,7 @@ namespace Dalladex.TaskWizards.LibraryCheckOut.Views
 			}
 
 			// WM_DESTROY message
-			if (m.Msg == 0x0002 && !IsDisposed && !Disposing)
+			if (m.Msg == ActiveXControlHelpers.WM_DESTROY && !IsDisposed && !Disposing)
 			{
                 // When the window is destroyed the control disposes itself. The checks stop a
                 // second Dispose while one is running or already done.
