@@ -39,8 +39,7 @@ namespace Dalladex.Database.DataFormattingTextFieldFormatting
         /// </summary>
         public void AssignObject(IVbTextColumnFormat textFormatting)
         {
-            var textFormatting1 = (VbTextColumnFormat)textFormatting;
-            _textColumnFormat = textFormatting1._textColumnFormat.DeepClone();
+            _textColumnFormat = ((VbTextColumnFormat)textFormatting)._textColumnFormat.DeepClone();
         }
         /// <summary>
         /// This reads into the existing instance. ReadXmlElement only sets members whose element is

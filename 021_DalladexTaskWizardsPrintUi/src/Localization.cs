@@ -7,8 +7,7 @@ namespace Dalladex.TaskWizards.Print.Ui
     {
         public static IEnumerable<string> GetProjectCaptions()
         {
-            var captions = new List<string>();
-            return captions;
+            return new List<string>();
         }
 
         public static void LoadObjects()

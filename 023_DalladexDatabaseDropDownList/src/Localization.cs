@@ -59,8 +59,8 @@ namespace Dalladex.Database.DropDownList
         /// </summary>
         public static void LoadObjects()
         {
-            var dummy02 = new DropDownListPropertiesDialog();
-            var dummy03 = new ManageDropDownListsDialog();
+            new DropDownListPropertiesDialog();
+            new ManageDropDownListsDialog();
         }
     }
 }

@@ -59,7 +59,7 @@ namespace Dalladex.AccessControl.Dsx
     /// </summary>
     public static void LoadObjects()
     {
-      var dummy = new AccessManagerUi();
+      new AccessManagerUi();
     }
   }
 }

@@ -79,7 +79,7 @@ namespace Dalladex.AccessControl.Kantech
 		/// </summary>
 		public static void LoadObjects()
 		{
-			var view = new AccessManagerUi();
+			new AccessManagerUi();
 		}
 
 	}

@@ -97,7 +97,7 @@ namespace Dalladex.AccessControl.Lenel
     /// </summary>
     public static void LoadObjects()
     {
-      var analyticsUi = new AccessManagerUi();
+      new AccessManagerUi();
     }
   }
 }

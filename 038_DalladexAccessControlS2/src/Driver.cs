@@ -891,8 +891,7 @@ namespace Dalladex.AccessControl.S2
                     xmlWriter.WriteEndElement();
                     xmlWriter.Close();
 
-                    var xmlString = textWriter.ToString();
-                    return xmlString;
+                    return textWriter.ToString();
                 }
             }
         }
@@ -909,8 +908,7 @@ namespace Dalladex.AccessControl.S2
                     xmlWriter.WriteEndElement();
                     xmlWriter.Close();
 
-                    var xmlString = textWriter.ToString();
-                    return xmlString;
+                    return textWriter.ToString();
                 }
             }
         }
@@ -930,8 +928,7 @@ namespace Dalladex.AccessControl.S2
                     xmlWriter.WriteEndElement();
                     xmlWriter.Close();
 
-                    var xmlString = textWriter.ToString();
-                    return xmlString;
+                    return textWriter.ToString();
                 }
             }
         }
@@ -959,8 +956,7 @@ namespace Dalladex.AccessControl.S2
                 return null;
             }
 
-            var detailsNode = responseNode.SelectSingleNode(nodeName);
-            return detailsNode;
+            return responseNode.SelectSingleNode(nodeName);
         }
 
         /// <summary>
@@ -974,8 +970,7 @@ namespace Dalladex.AccessControl.S2
                 return null;
             }
 
-            var detailsNode = responseNode.SelectSingleNode(nodeName);
-            return detailsNode;
+            return responseNode.SelectSingleNode(nodeName);
         }
 
         private bool WasActionSuccessful(XmlDocument responseXml)

@@ -250,8 +250,7 @@ namespace Dalladex.AccessControl.S2
 
         public Base.AcsCommandResultCodes Login()
         {
-            var acsCommandResultCodes = _s2Driver.Login(ref _sessionId);
-            return acsCommandResultCodes;
+            return _s2Driver.Login(ref _sessionId);
         }
 
         public Base.AcsCommandResultCodes Logout()

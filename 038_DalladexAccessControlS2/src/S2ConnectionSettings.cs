@@ -17,8 +17,7 @@ namespace Dalladex.AccessControl.S2
 
         public string GenerateWebAddress()
         {
-            var address = "http://" + IpAddress + ":" + Port + "/goforms/nbapi";
-            return address;
+            return "http://" + IpAddress + ":" + Port + "/goforms/nbapi";
         }
 
         public override void WriteXml(XmlClassWriter xmlClassWriter)

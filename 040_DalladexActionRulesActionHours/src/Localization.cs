@@ -30,8 +30,8 @@ namespace Dalladex.ActionRules.ActionHours
         /// instances are then dropped.
         /// </summary>
         public static void LoadObjects() {
-            var dl = new Views.ActionHoursDialog();
-            var sc = new Views.DaysSelectorCtl();
+            new Views.ActionHoursDialog();
+            new Views.DaysSelectorCtl();
         }
     }
 }

@@ -385,7 +385,7 @@ namespace Dalladex.Desktop.Wpf
             {
                 // The brush is sized to Width and Height at call time, so a later resize does not
                 // rescale it.
-                this.workstationTaskSettings.Background = (System.Windows.Media.Brush)ActiveXControlHelpers.PictureDispToImageBrush(this.CreateGraphics(), pictureDisp, left, top, this.Width, this.Height);
+                this.workstationTaskSettings.Background = ActiveXControlHelpers.PictureDispToImageBrush(this.CreateGraphics(), pictureDisp, left, top, this.Width, this.Height);
             }
             catch (Exception ex)
             {

@@ -769,7 +769,7 @@ namespace Dalladex.Encoder.Application
                     if (ShowCertificateRequestCommandPropertiesDialog(ref adcsCommand))
                     {
                         _adcsCommandList[index] = adcsCommand;
-                        commandListBox.SelectedValue = ((AdcsCommand)adcsCommand).GetCommandName().Translate();
+                        commandListBox.SelectedValue = adcsCommand.GetCommandName().Translate();
                     }
                     break;
             }

@@ -130,8 +130,7 @@ namespace Dalladex.ShiCCure800Connector {
             // message.
             resultXml = CommandResult.GetResultXml();
 
-            bool success = CommandResult.ResultCode == AcsCommandResultCodes.Success;
-            return success;
+            return CommandResult.ResultCode == AcsCommandResultCodes.Success;
             }
         }
 

@@ -15,8 +15,7 @@ namespace Dalladex.ShiCCure9000Connector
         /// </summary>
         public bool ExecuteCommand( AcsCommands command, string settingsXml, string recordValuesXml, ref string resultXml )
         {
-            bool returnResult = DriverManager.Instance.ExecuteCommand( command, settingsXml, recordValuesXml, ref resultXml);
-            return returnResult;
+            return DriverManager.Instance.ExecuteCommand( command, settingsXml, recordValuesXml, ref resultXml);
         }
     }
 

@@ -120,12 +120,12 @@ namespace Dalladex.TaskWizards.Print.Ui.Views
 			{
 				BackgroundColor = ActiveWorkstationSettings.Instance().AppearanceOptions.BackgroundColor;
 				recordSelectMethodControl1.Background =
-					(Brush) ActiveWorkstationSettings.Instance().AppearanceOptions.GetBackgroundColorBrush();
+					ActiveWorkstationSettings.Instance().AppearanceOptions.GetBackgroundColorBrush();
 				return;
 			}
 			// The brush is sized from ActualWidth and ActualHeight, which are zero until the WPF
 			// control has been laid out.
-			recordSelectMethodControl1.Background = (Brush)ActiveXControlHelpers.PictureDispToImageBrush(CreateGraphics(), pictureDisp, left, top, recordSelectMethodControl1.ActualWidth, recordSelectMethodControl1.ActualHeight);
+			recordSelectMethodControl1.Background = ActiveXControlHelpers.PictureDispToImageBrush(CreateGraphics(), pictureDisp, left, top, recordSelectMethodControl1.ActualWidth, recordSelectMethodControl1.ActualHeight);
 		}
 
 		private void VbRecordSelectMethodControlLostFocus(object sender, EventArgs e)

@@ -205,7 +205,7 @@ namespace Dalladex.Cloud.TaskWizard.Controllers
                 while (containsMoreRecords && !worker.CancellationPending)
                 {
                     // invoke the api to get the data
-                    worker.ReportProgress((int)5 + (int)((((double)(ImportedRecordsCount)) / ((double)(totalRecords))) * 100), "Connecting to Eventleaf Online...".Translate());
+                    worker.ReportProgress(5 + (int)((((double)(ImportedRecordsCount)) / ((double)(totalRecords))) * 100), "Connecting to Eventleaf Online...".Translate());
                     var commandResult = DesktopApiClient.GetAttendees(Email,
                         Password,
                         SelectedEventModel.EventId,
@@ -611,7 +611,7 @@ namespace Dalladex.Cloud.TaskWizard.Controllers
                         {
                             break;
                         }
-                        worker.ReportProgress((int)5 + (int) ((((double) (ImportedRecordsCount)) / ((double) (totalRecords))) * 100),
+                        worker.ReportProgress(5 + (int) ((((double) (ImportedRecordsCount)) / ((double) (totalRecords))) * 100),
                             "Importing Record <ST> of <ST>".Translate((ImportedRecordsCount + 1).ToString(), totalRecords.ToString()));
 
                         try

@@ -56,8 +56,7 @@ namespace Dalladex.AccessConnector.Base
             public int CompareTo(object obj)
             {
                 Node other = (Node) obj;
-                int ret = ConnectorField.CompareTo(other.ConnectorField);
-                return ret;
+                return ConnectorField.CompareTo(other.ConnectorField);
             }
 
             #endregion

@@ -490,8 +490,7 @@ namespace Dalladex.BrivoConnector.Views
         {
             try
             {
-                var debug = SyneRa.ConfigurationHelper.GetAppSettingsItem("debug") == "1";
-                return debug;
+                return SyneRa.ConfigurationHelper.GetAppSettingsItem("debug") == "1";
             }
             catch
             {

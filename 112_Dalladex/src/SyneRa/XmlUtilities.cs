@@ -77,8 +77,7 @@ namespace SyneRa
                     doc.WriteContentTo(writer);
                 }
 
-                var formattedText = outputStringWriter.ToString();
-                return formattedText;
+                return outputStringWriter.ToString();
             }
         }
 

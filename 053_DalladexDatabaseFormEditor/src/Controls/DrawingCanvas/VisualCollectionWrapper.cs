@@ -47,13 +47,13 @@ namespace Dalladex.Database.FormEditor.Controls.DrawingCanvas
 		protected virtual void OnCollectionChanged(NotifyCollectionChangedAction action, Visual item, int index)
 		{
 			if (this._collectionChanged != null)
-				this._collectionChanged(this, new NotifyCollectionChangedEventArgs(action, (object)item, index));
+				this._collectionChanged(this, new NotifyCollectionChangedEventArgs(action, item, index));
 		}
 
 		protected virtual void OnCollectionChanged(NotifyCollectionChangedAction action, VisualCollection itemlist)
 		{
 			if (this._collectionChanged != null)
-				this._collectionChanged(this, new NotifyCollectionChangedEventArgs(action, (object)itemlist));
+				this._collectionChanged(this, new NotifyCollectionChangedEventArgs(action, itemlist));
 		}
 
 		#endregion
@@ -130,7 +130,7 @@ namespace Dalladex.Database.FormEditor.Controls.DrawingCanvas
 			this._list.Insert(index, obj);
 			this._list.RemoveAt(index + 1);
 			if (this._collectionChanged != null)
-				this._collectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, (object)obj, (object)oldItem, index));
+				this._collectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, obj, oldItem, index));
 		}
 
 		//This is the important part of this class, the public access to the internal Listelements

@@ -50,8 +50,7 @@ namespace Dalladex.Database.FormEditor.Models.DataAcess
 
         public static ObservableCollection<ColumnData> GetColumnDataList()
         {
-            var columnDataList = new ObservableCollection<ColumnData>();
-            return columnDataList;
+            return new ObservableCollection<ColumnData>();
         }
 
         /// <summary>

@@ -451,7 +451,7 @@ namespace Dalladex.Database.FormEditor.Controls.DrawingCanvas.Helpers
             BackgroundGradientBrushType = ((IGraphicsRectangleBase)item).BackgroundGradientBrushType,
             BackgroundPatternBrushType = ((IGraphicsRectangleBase)item).BackgroundPatternBrushType
           };
-          listToFill.Add((IGraphicsBase)itemToAdd);
+          listToFill.Add(itemToAdd);
         }
         else if (item is IGraphicsGroupRectangle)
         {
@@ -471,7 +471,7 @@ namespace Dalladex.Database.FormEditor.Controls.DrawingCanvas.Helpers
             BackgroundPatternBrushType = ((IGraphicsGroupRectangle)item).BackgroundPatternBrushType,
             GroupObjects = ((IGraphicsGroupRectangle)item).GroupObjects
           };
-          listToFill.Add((IGraphicsBase)itemToAdd);
+          listToFill.Add(itemToAdd);
         }
         else
         {
@@ -486,7 +486,7 @@ namespace Dalladex.Database.FormEditor.Controls.DrawingCanvas.Helpers
             BorderColor = item.BorderColor,
             BackgroundColor = item.BackgroundColor
           };
-          listToFill.Add((IGraphicsBase)itemToAdd);
+          listToFill.Add(itemToAdd);
         }
       }
     }

@@ -92,8 +92,7 @@ namespace Dalladex.Database.FormEditor.Controls.DatabaseEditorCanvas.DatabaseGro
         /// </summary>
         public virtual DateTime GetDateTime()
         {
-            DateTime dateTime = new DateTime();
-            return dateTime;
+            return new DateTime();
         }
 
         /// <summary>
