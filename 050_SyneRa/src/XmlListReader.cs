@@ -36,17 +36,7 @@ namespace SyneRa
             // is a writable collection; otherwise the results of this overload are discarded.
             var parsed = new List<T>();
             new XmlListReader<T>(parsed).ReadXml(xml);
-            AddToCaller(list, parsed);
-        }
-
-        private static void AddToCaller(IEnumerable<T> list, List<T> parsed)
-        {
-            var target = list as ICollection<T>;
-            if (target == null || target.IsReadOnly)
-                return;
-
-            foreach (var item in parsed)
-                target.Add(item);
+            XmlSimpleListReader.AddToCollection(list, parsed);
         }
 
         public static void ProcessList(XmlReader reader, List<T> list)
@@ -66,7 +56,7 @@ namespace SyneRa
             // caller's sequence only when it is a writable collection.
             var parsed = new List<T>();
             new XmlListReader<T>(parsed).ReadXml(reader);
-            AddToCaller(list, parsed);
+            XmlSimpleListReader.AddToCollection(list, parsed);
         }
 
         public override void ReadXmlElement(XmlReader reader, string currentElement)

@@ -81,7 +81,7 @@ namespace SyneRa
             AddToCollection(list, items);
         }
 
-        private static void AddToCollection<T>(IEnumerable<T> list, List<T> items)
+        internal static void AddToCollection<T>(IEnumerable<T> list, List<T> items)
         {
             var collection = list as ICollection<T>;
             if (collection == null || collection.IsReadOnly)
