@@ -83,6 +83,10 @@ namespace Dalladex.Barcode.Symbologies1D
 
 		public override string GetBarStream(string refinedData)
 		{
+			if (string.IsNullOrEmpty(refinedData))
+			{
+				return string.Empty;
+			}
 			return GenerateBarStream(GetFinalData(refinedData));
 		}
 

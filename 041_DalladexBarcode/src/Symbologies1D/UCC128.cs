@@ -52,6 +52,10 @@ namespace Dalladex.Barcode.Symbologies1D
 
 		public override string GetBarStream(string refinedData)
 		{
+			if (string.IsNullOrEmpty(refinedData))
+			{
+				return string.Empty;
+			}
 			return Code128.GenerateBarStream(GetFinalData(refinedData));
 		}
 

@@ -10,7 +10,7 @@ using Xunit;
 namespace Dalladex.Tests.Barcode
 {
     /// <summary>
-    /// J148 through the COM entry as VB6 called it: refine the data, take the bar stream, draw it and read
+    /// The barcodes through the COM entry as VB6 called it: refine the data, take the bar stream, draw it and read
     /// the bars back from the image against each symbology's standard.
     /// </summary>
     public class BarcodeJobTests
@@ -149,6 +149,14 @@ namespace Dalladex.Tests.Barcode
         {
             // 0-12345-67890: product 67890 fits none of the four rules, so no all-zero UPC-E is drawn instead.
             Assert.Equal(string.Empty, Run(BarcodeCommand.GetBarStream, BarcodeType.BarcodeUpcE, Run(BarcodeCommand.GetRefinedData, BarcodeType.BarcodeUpcE, "01234567890")));
+        }
+
+        [Fact]
+        public void Code128DataThatNoCodeSetHoldsGivesNoBars()
+        {
+            // With no data left the stream would hold a check value and the stop, without a start code.
+            Assert.Equal(string.Empty, Run(BarcodeCommand.GetBarStream, BarcodeType.BarcodeCode128, Run(BarcodeCommand.GetRefinedData, BarcodeType.BarcodeCode128, "é")));
+            Assert.Equal(string.Empty, Run(BarcodeCommand.GetBarStream, BarcodeType.BarcodeUcc128, string.Empty));
         }
 
         internal static string Run(BarcodeCommand command, BarcodeType type, string data, string xml = Xml)
