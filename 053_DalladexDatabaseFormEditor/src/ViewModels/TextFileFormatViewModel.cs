@@ -841,7 +841,12 @@ namespace Dalladex.Database.FormEditor.ViewModels {
 				var recentDateTime = DateTime.Now;
 				// Preview shows only the date part of the current moment in the custom pattern, so
 				// time specifiers render as midnight.
-				Preview = recentDateTime.Date.ToString(Pattern);
+				try {
+					Preview = recentDateTime.Date.ToString(Pattern);
+				}
+				catch (FormatException) {
+					// An incomplete pattern, stored by OK while it was being typed, keeps the preview.
+				}
 			}
 
 			// This is set explicitly as well as in the IsCustomize setter, because the setter
