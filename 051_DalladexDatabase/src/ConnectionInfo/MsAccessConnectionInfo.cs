@@ -38,21 +38,13 @@ namespace Dalladex.Database.ConnectionInfo
             try
             {
                 // Shows the custom string with its password entries removed, or the file path.
-                return IsVeldaVio ? "Dalladex Server" : !string.IsNullOrEmpty(CustomConnectionString) ? RemovePasswordForDisplay(CustomConnectionString) : DataSource;
+                return IsVeldaVio ? "Dalladex Server" : !string.IsNullOrEmpty(CustomConnectionString) ? DatabaseUtilities.RemovePasswordFromConnectionString(CustomConnectionString) : DataSource;
             }
             catch (Exception exception)
             {
                 exception.HandleException();
                 return string.Empty;
             }
-        }
-
-        private static string RemovePasswordForDisplay(string connectionString)
-        {
-            var builder = new OleDbConnectionStringBuilder(connectionString);
-            builder.Remove(MsAccessPasswordKey);
-            builder.Remove("Password");
-            return builder.ToString();
         }
 
         protected override string BuildConnectionString()

@@ -214,6 +214,15 @@ namespace Dalladex.Tests.Database
         }
 
         [Fact]
+        public void AnAccessConnectionStringIsShownWithoutItsPassword()
+        {
+            var info = new MsAccessConnectionInfo { CustomConnectionString = @"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=C:\Data\visitors.mdb;Jet OLEDB:Database Password=secret" };
+            var shown = info.GetDatabaseNameForDisplay();
+            Assert.Contains(@"C:\Data\visitors.mdb", shown);
+            Assert.DoesNotContain("secret", shown);
+        }
+
+        [Fact]
         public void ACriterionMadeFromAColumnNameComparesThatColumn()
         {
             var literals = new Literals { DbType = DatabaseType.Sqlite, IndentifierPefix = "[", IndetifierSuffix = "]" };
