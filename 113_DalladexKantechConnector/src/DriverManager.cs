@@ -74,6 +74,10 @@ namespace Dalladex.KantechConnector
         public bool ExecuteCommand(AcsCommands command, string settingsXml, string recordValuesXml, out string resultXml)
         {
             bool returnValue;
+            // The lock covers the catch and the result XML as well, so a concurrent call cannot
+            // reset CommandResult before this call has read it.
+            lock (TransferLock)
+            {
             try
             {
                 // Reset, load and execute must run as one unit because Settings, CardSourceProps
@@ -110,6 +114,7 @@ namespace Dalladex.KantechConnector
             resultXml = GetResultXml();
 
             return returnValue;
+            }
         }
 
         public string GetSessionKey
@@ -235,11 +240,16 @@ namespace Dalladex.KantechConnector
                 {
                     CommandResult.ErrorMessage = string.Empty;
 
+                    // The file's cardsourceproperties section is read before the file is
+                    // overwritten and written back unchanged, so LoadSettingsFile finds it again.
+                    XmlNode cardsNode = XmlUtilities.LoadXmlFile(fileName)?.SelectSingleNode("/accessmanager/cardsourceproperties");
+
                     var settings = new XmlWriterSettings { Indent = true };
                     using (XmlWriter writer = XmlWriter.Create(fileName, settings))
                     {
                         writer.WriteStartDocument(true);
                         writer.WriteStartElement("accessmanager");
+                        cardsNode?.WriteTo(writer);
                         
                         // Settings XML is written raw inside the accessmanager element;
                         // LoadSettingsFile later reads it back from /accessmanager/settings.

@@ -123,6 +123,7 @@ namespace Dalladex.Tests.KantechConnector
                 var saved = new XmlDocument();
                 saved.Load(file);
                 Assert.Equal("S1", saved.SelectSingleNode("/accessmanager/settings//Session").InnerText);
+                Assert.Equal("NAME", saved.SelectSingleNode("/accessmanager/cardsourceproperties/databasecolumn").InnerText);
                 Assert.Equal(AcsCommandResultCodes.Success, Code(Execute(AcsCommands.AddVisitor, saved.SelectSingleNode("/accessmanager/settings").OuterXml)));
             }
             finally
