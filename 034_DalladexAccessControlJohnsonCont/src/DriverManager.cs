@@ -39,6 +39,7 @@ namespace Dalladex.AccessControl.JohnsonControls
     public bool ExecuteCommand(AcsCommands command, string settingsXml, string recordValuesXml, out CommandResult commandResult)
     {
       using (new DalladexTracer(this, MethodInfo.GetCurrentMethod().Name))
+      lock (_transferLock)
       {
         try
         {
@@ -92,11 +93,11 @@ namespace Dalladex.AccessControl.JohnsonControls
           CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
           CommandResult.ErrorMessage = ex.Message;
         }
-      }
 
-      commandResult = CommandResult;
-      // Callers get the same object that is stored in the field, which the next command replaces.
-      return CommandResult.ResultCode == AcsCommandResultCodes.Success;
+        commandResult = CommandResult;
+        // Callers get the same object that is stored in the field, which the next command replaces.
+        return CommandResult.ResultCode == AcsCommandResultCodes.Success;
+      }
     }
 
     public const string P2000Database = "pegasys";

@@ -232,7 +232,7 @@ namespace Dalladex.AccessControl.JohnsonControls.Views
                 distinctIntegers.Add(facilityCode);
             }
 
-            var ls = new List<Dictionary<string, object>>();
+            var rows = new List<Dictionary<string, object>>();
             // Sorting after deduplication gives an ascending list, for example site codes 12, 5
             // and terminal codes 5, 0 yield 0, 5, 12.
             distinctIntegers.Sort();
@@ -242,9 +242,9 @@ namespace Dalladex.AccessControl.JohnsonControls.Views
                 // read it the same way it reads the access group and time zone rows.
                 var dict = new Dictionary<string, object>();
                 dict["FacilityCode"] = facilityCode;
-                ls.Add(dict);
+                rows.Add(dict);
             }
-            return ls.ToArray();
+            return rows.ToArray();
         }
 
         private void CmdLoginClick(object sender, RoutedEventArgs e)
@@ -348,10 +348,15 @@ namespace Dalladex.AccessControl.JohnsonControls.Views
             ReadValuesFromUi();
 
             var advancedOptions = AdvancedOptionsControl1.GetAdvancedOptions();
+            // The file's cardsourceproperties element, which InitData reads, is written back
+            // unchanged.
+            var existingDoc = XmlUtilities.LoadXmlFile(_settingsFileName);
+            var cardsNode = existingDoc == null ? null : existingDoc.SelectSingleNode("/accessmanager/cardsourceproperties");
 
             var newSettingsXml = "<accessmanager><settings><data>" +
                                  _settingsMapping.ToSettingsXml() + advancedOptions.WriteXml() +
-                                 "</data></settings></accessmanager>";
+                                 "</data></settings>" +
+                                 (cardsNode != null ? cardsNode.OuterXml : string.Empty) + "</accessmanager>";
 
 
             // The settings are reformatted before they are written, and an empty result leaves the
