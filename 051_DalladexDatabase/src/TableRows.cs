@@ -527,8 +527,8 @@ namespace Dalladex.Database
         {
             try
             {
-                // Passing null here, as ReadCurrentRow does, throws in Select; the catch then
-                // returns null unless the handler rethrows.
+                // Passing null here throws in Select; the catch then returns null unless the
+                // handler rethrows.
                 List<string> columnsToRead = columnValues.Select(column => column.Key).ToList();
                 List<FilterCriteria> filterCriteria = new List<FilterCriteria>()
                         {

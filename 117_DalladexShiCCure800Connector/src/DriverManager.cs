@@ -86,7 +86,7 @@ namespace Dalladex.ShiCCure800Connector {
                     // Act on command.
                     switch ( command ) {
                         case AcsCommands.Unknown:
-                            // Initialization is reported as UnknownError, so this command always
+                            // An unknown command is reported as UnknownError, so it always
                             // returns false.
                             CommandResult.ResultCode = AcsCommandResultCodes.UnknownError;
                             break;

@@ -363,8 +363,8 @@ namespace Dalladex.Database.FormEditor.ViewModels
                                         break;
                                 }
                             }
-                            // Together with the check at the top of this branch, a Date/Time left
-                            // side appends the right value twice.
+                            // Reached only by a bare "Date/Time" left value: the check at the top of
+                            // this branch has already left for a Date/Time left side with a name.
                             if (leftValues[0] == "Date/Time")
                             {
                                 query += "#" + rightValues[1] + "#";

@@ -54,24 +54,20 @@ namespace Dalladex.Database.FormEditor.ViewModels
                     .Where(a => a.item.ItemArray[0] == a.selectedItem.Row.ItemArray[0])
                     .Select(a => ColumnsDataTable.Rows.IndexOf(a.item))
                     .ToList();
-            // Sorted so the first and last entries bound the selected block; at least one selected
-            // row is expected.
+            // Sorted so the selected rows are taken in grid order.
             selectedItemsForMove.Sort();
-
-            var firstRowIndex = selectedItemsForMove[0];
-            var lastRowIndex = selectedItemsForMove[selectedItemsForMove.Count - 1];
 
             // rows of a DataTable can't be moved by index, so instead of
             // moving each selected row down, the row after it is moved
             // up in front of it, starting from the last selected row
             for (var k = selectedItemsForMove.Count - 1; k >= 0; k--)
             {
-                var lastRow = ColumnsDataTable.NewRow();
+                var adjacentRow = ColumnsDataTable.NewRow();
                 // With rows 2 and 3 selected, row 4 goes to index 3 and then to index 2, so the
                 // selected rows end up at 3 and 4.
-                lastRow.ItemArray = ColumnsDataTable.Rows[selectedItemsForMove[k] + 1].ItemArray;
+                adjacentRow.ItemArray = ColumnsDataTable.Rows[selectedItemsForMove[k] + 1].ItemArray;
                 ColumnsDataTable.Rows.RemoveAt(selectedItemsForMove[k] + 1);
-                ColumnsDataTable.Rows.InsertAt(lastRow, selectedItemsForMove[k]);
+                ColumnsDataTable.Rows.InsertAt(adjacentRow, selectedItemsForMove[k]);
             }
 
             // do the reast of work
@@ -108,18 +104,15 @@ namespace Dalladex.Database.FormEditor.ViewModels
                     .ToList();
             selectedItemsForMove.Sort();
 
-            var firstRowIndex = selectedItemsForMove[0];
-            var lastRowIndex = selectedItemsForMove[selectedItemsForMove.Count - 1];
-
             for (var k = 0; k < selectedItemsForMove.Count; k++)
             {
-                var lastRow = ColumnsDataTable.NewRow();
+                var adjacentRow = ColumnsDataTable.NewRow();
                 // After the row above a selected row is removed, that row sits one higher, so
                 // inserting at its old index places it just below. Rows 2 and 3 selected: row 1
                 // goes to index 2 and then to index 3.
-                lastRow.ItemArray = ColumnsDataTable.Rows[selectedItemsForMove[k] - 1].ItemArray;
+                adjacentRow.ItemArray = ColumnsDataTable.Rows[selectedItemsForMove[k] - 1].ItemArray;
                 ColumnsDataTable.Rows.RemoveAt(selectedItemsForMove[k] - 1);
-                ColumnsDataTable.Rows.InsertAt(lastRow, selectedItemsForMove[k]);
+                ColumnsDataTable.Rows.InsertAt(adjacentRow, selectedItemsForMove[k]);
             }
 
             foreach (var i in selectedItemsForMove)

@@ -210,7 +210,7 @@ namespace Dalladex.Database.FormEditor.Controls.DatabaseEditorCanvas.DatabaseGro
 
         public override DateTime GetDateTime()
         {
-            // The date and time texts are combined before parsing, for example "3/7/24 1:00 PM".
+            // The date and time texts are combined before parsing, for example "3/7/2024 1:00 PM".
             // Trim handles an empty time. Input that cannot be parsed gives the current time, not
             // an error.
             if (!DateTime.TryParse((_dateTextbox.Text + " " + _timeCombobox.Text).Trim(), out var outTime))
