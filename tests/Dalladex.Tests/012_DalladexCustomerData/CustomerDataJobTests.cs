@@ -162,6 +162,23 @@ namespace Dalladex.Tests.CustomerData
         }
 
         [Fact]
+        public void ARecordWithoutACardSourceIsWrittenWithANullCardSource()
+        {
+            var table = new DataTable();
+            table.Columns.Add("Id", typeof(int));
+            table.Columns.Add("CardSourceId", typeof(int));
+            table.Columns.Add("CardHolderId", typeof(string));
+            for (int i = 1; i <= CustomerRecords.NumDisplayColumns; i++)
+                table.Columns.Add("DisplayField" + i, typeof(string));
+            table.Columns.Add("Photo", typeof(byte[]));
+            var row = table.NewRow();
+
+            Assert.True(new CustomerRecordsTable { CardHolderId = "7" }.WriteToDataRow(row));
+            Assert.Equal(DBNull.Value, row["CardSourceId"]);
+            Assert.Equal("7", row["CardHolderId"]);
+        }
+
+        [Fact]
         public void RecordKeysThatAreNotUniqueAreReported()
         {
             var info = Engine("sqlite");

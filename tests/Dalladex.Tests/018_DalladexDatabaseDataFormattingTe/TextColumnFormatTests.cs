@@ -79,6 +79,16 @@ namespace Dalladex.Tests.DataFormatting
         }
 
         [Fact]
+        public void WithNoCaptureDevicesOfferedAFormatWithoutADeviceLoadsAndKeepsNone()
+        {
+            using (var form = new ImagePathFormatSetupForm(new[] { "BadgeId" }, new string[0]))
+            {
+                form.WriteValuesToUi(new DbTextColumnFormat());
+                Assert.Null(form.ReadValuesFromUi().DeviceName);
+            }
+        }
+
+        [Fact]
         public void EachFormatChangesTheValueItsOwnWayAndAnEmptyValueStaysEmpty()
         {
             var format = new DbTextColumnFormat();
