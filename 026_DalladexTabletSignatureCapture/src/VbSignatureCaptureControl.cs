@@ -165,17 +165,14 @@ namespace Dalladex.TabletSignatureCapture
         {
             // Enter is raised from the window messages themselves, so it fires when focus arrives
             // in this window or a child is clicked.
-            if (m.Msg == 0x0007)
+            if (m.Msg == ActiveXControlHelpers.WM_SETFOCUS)
             {
-                // WM_SETFOCUS
                 OnEnter(EventArgs.Empty);
             }
-            else if (m.Msg == 0x0210)
+            else if (m.Msg == ActiveXControlHelpers.WM_PARENTNOTIFY)
             {
-                // WM_PARENTNOTIFY
-                if (m.WParam.ToInt32() == 0x0201 || m.WParam.ToInt32() == 0x0204)
+                if (m.WParam.ToInt32() == ActiveXControlHelpers.WM_LBUTTONDOWN || m.WParam.ToInt32() == ActiveXControlHelpers.WM_RBUTTONDOWN)
                 {
-                    // WM_LBUTTONDOWN or WM_RBUTTONDOWN
                     if (!ContainsFocus)
                     {
                         // A mouse press in a child window reaches this control only as a parent
@@ -185,9 +182,8 @@ namespace Dalladex.TabletSignatureCapture
                     }
                 }
             }
-            else if (m.Msg == 0x0002)
+            else if (m.Msg == ActiveXControlHelpers.WM_DESTROY)
             {
-                // WM_DESTROY
                 if (!IsDisposed && !Disposing)
                 {
                     // Destroying the window disposes the control, and the check keeps Dispose from

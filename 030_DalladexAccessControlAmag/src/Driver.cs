@@ -487,8 +487,8 @@ namespace Dalladex.AccessControl.Amag
 
 				//get the id of the row we just added
 				string selectLastInsertedId = "SELECT @@IDENTITY";
-				SqlCommand cmd1 = new SqlCommand(selectLastInsertedId, GetConnection);
-				var lastInsertedId = cmd1.ExecuteScalar();
+				SqlCommand lastInsertedIdCommand = new SqlCommand(selectLastInsertedId, GetConnection);
+				var lastInsertedId = lastInsertedIdCommand.ExecuteScalar();
 
 				//have a delay afer adding the date and let the amag server process the result
 				Thread.Sleep(500);
@@ -527,7 +527,7 @@ namespace Dalladex.AccessControl.Amag
 			{
 				// Three polls one second apart; a row still at status 0 after the third poll falls
 				// out of the loop and is reported as imported.
-				for (var i = 0; i < 3; i++)
+				for (var i = 0; i < Constants.RecordStatusCheckAttempts; i++)
 				{
 					string selectString = BuildSelectStatementForResults(amagCardType);
 					SqlCommand cmd = new SqlCommand(selectString, GetConnection);
@@ -547,13 +547,13 @@ namespace Dalladex.AccessControl.Amag
 
 					string resultStatus = addedRow["RecordStatus"].ToString();
 
-					if (resultStatus == "1"/*import successful*/)
+					if (resultStatus == Constants.RecordStatusUpdateSuccessful)
 					{
 						return true;
 					}
 					// Any status other than 0 or 1 is a server-side rejection; its text comes from
 					// MessageTable through the join on RecordStatus.
-					if (resultStatus != "0"/*not processed*/)
+					if (resultStatus != Constants.RecordStatusUpdateNotPerformed)
 					{
 						//this is an error - jump out and set a failure
 						DriverManager.Instance.CommandResult.DbColumnUpdates.Clear();

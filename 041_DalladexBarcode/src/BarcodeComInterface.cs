@@ -33,9 +33,9 @@ namespace Dalladex.Barcode
             // The database path is set on every call and shared statically by all instances, so
             // the latest caller's path wins for later AI lookups.
             UccAiDb.InitializeDatabase(databasePath);
-            // Command 8 skips reading the XML settings, so for that command barcodeXmlData may be
-            // absent or unparsable.
-            if (!barcodeCommand.Equals(8))
+            // IsFnc1CharRequired skips reading the XML settings, so for that command barcodeXmlData
+            // may be absent or unparsable.
+            if (!barcodeCommand.Equals((int)BarcodeCommand.IsFnc1CharRequired))
             {
                 barcode.ReadXmlData(Barcode.CreateBarcodeXmlNodeFromString(barcodeXmlData));
             }
@@ -45,8 +45,7 @@ namespace Dalladex.Barcode
         public string GenerateBarcode2DArray(int barcode2DType, string encodedData)
         {
             // Always returns an empty string; the parameters are not read.
-            string resultString = String.Empty;
-            return resultString;
+            return String.Empty;
         }
 
         #endregion

@@ -583,7 +583,7 @@ namespace Dalladex.Encoder.Application
                             response.Data = sc.GetAttribute(smartCommand.GetCommandCardAttribute());
                         }
                         // iCLASS command family
-                        else if (smartCommand.GetFamily() == 2)
+                        else if (smartCommand.GetFamily() == (int)SmartCommand.SmartCommand.SmartCommandFamily.IClass)
                         {
                             response = ExecuteIClassCommand(sc, smartCommand, _encoder.SecureCommunicationMode);
                         }

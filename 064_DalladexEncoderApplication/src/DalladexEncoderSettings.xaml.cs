@@ -491,13 +491,13 @@ namespace Dalladex.Encoder.Application
             cardFamilyComboBox.Items.Clear();
             ArrayList list = new ArrayList();
 
-            foreach (KeyValuePair<string, int> x in families)
+            foreach (KeyValuePair<string, int> family in families)
             {
                 // Values are stored as invariant strings because GetSelectedFamilyFromUi parses
                 // them back with Convert.ToInt16. A family value outside the Int16 range would
                 // throw OverflowException there.
-                int i = list.Add(new KeyValuePair<string, string>(x.Key, x.Value.ToString(CultureInfo.InvariantCulture)));
-                if (x.Value == _selectedCardFamily)
+                int i = list.Add(new KeyValuePair<string, string>(family.Key, family.Value.ToString(CultureInfo.InvariantCulture)));
+                if (family.Value == _selectedCardFamily)
                 {
                     index = i;
                 }
@@ -676,9 +676,8 @@ namespace Dalladex.Encoder.Application
 
         private void AdjustSecureCommunicationVisibility()
         {
-            // The secure communication controls are shown only when the selected family value is
-            // 2.
-            IclassSecureModeTextBlock.Visibility = GetSelectedFamilyFromUi() == 2 ? Visibility.Visible : Visibility.Collapsed;
+            // The secure communication controls are shown only for the iCLASS family.
+            IclassSecureModeTextBlock.Visibility = GetSelectedFamilyFromUi() == (int)SmartCommand.SmartCommand.SmartCommandFamily.IClass ? Visibility.Visible : Visibility.Collapsed;
             IClassSecureModeCombo.Visibility = IclassSecureModeTextBlock.Visibility;
         }
 

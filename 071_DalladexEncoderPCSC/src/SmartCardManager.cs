@@ -272,9 +272,7 @@ namespace Dalladex.Encoder.PCSC
             };
 
             ApduResponse response;
-            bool result = this.TransmitSicSendBuffer(tempDatagram, IclassRecieveBufferLength + 2, out response);
-
-            return result;
+            return this.TransmitSicSendBuffer(tempDatagram, IclassRecieveBufferLength + ApduResponse.StatusLength, out response);
         }
 
         ///<summary>Ends the iClass secure session.</summary> 
@@ -348,9 +346,9 @@ namespace Dalladex.Encoder.PCSC
         /// <param name="apduCommand">Apdu command to send</param>
         public ApduResponse Transmit(ApduCommand apduCommand)
         {
-            nuint pufRecvLength = (nuint)(apduCommand.RecvLengthExpected + 2);
+            nuint pufRecvLength = (nuint)(apduCommand.RecvLengthExpected + ApduResponse.StatusLength);
             byte[] baSendBuff = apduCommand.ConvertToBuffer(apduCommand.RecvLengthExpected > 0);
-            byte[] baRecvBuff = new byte[apduCommand.RecvLengthExpected + 2];
+            byte[] baRecvBuff = new byte[apduCommand.RecvLengthExpected + ApduResponse.StatusLength];
             var stIORequest = new Pcsc.CardIoRequest()
             {
                 Protocol = (uint)this._cardProtocol,
@@ -565,7 +563,7 @@ namespace Dalladex.Encoder.PCSC
             };
 
             ApduResponse response;
-            this._secureIclassSessionStarted = this.TransmitSicSendBuffer(intitialDatagram, IclassRecieveBufferLength + 2, out response);
+            this._secureIclassSessionStarted = this.TransmitSicSendBuffer(intitialDatagram, IclassRecieveBufferLength + ApduResponse.StatusLength, out response);
             return this._secureIclassSessionStarted;
         }
 
@@ -581,7 +579,7 @@ namespace Dalladex.Encoder.PCSC
             };
             uint recievedDataLength = 26;
             byte[] recievedData = new byte[recievedDataLength];
-            var error = Pcsc.SCardCLICCTransmit(this._hCardContext, disengage, (uint)disengage.Length, recievedData,
+            Pcsc.SCardCLICCTransmit(this._hCardContext, disengage, (uint)disengage.Length, recievedData,
                 ref recievedDataLength);
         }
 
@@ -643,9 +641,7 @@ namespace Dalladex.Encoder.PCSC
                 desEncrypted[7]
             };
 
-            byte[] sicDatagram = Encryption.EncryptTripleDes(dataTBeEncrypted, encKey, iv);
-
-            return sicDatagram;
+            return Encryption.EncryptTripleDes(dataTBeEncrypted, encKey, iv);
         }
 
         private bool TransmitSicSendBuffer(byte[] sendBuffer, int expectedRecieveBuffLength, out ApduResponse apduResponse)
@@ -655,13 +651,13 @@ namespace Dalladex.Encoder.PCSC
             uint recievedDataLength = (uint)recievedData.Length;
             this._pcscError = Pcsc.SCardCLICCTransmit(this._hCardContext, sendBuffer, (uint)sendBuffer.Length, recievedData, ref recievedDataLength);
 
-            byte status1 = recievedData[recievedDataLength - 2];
+            byte status1 = recievedData[recievedDataLength - ApduResponse.StatusLength];
             byte status2 = recievedData[recievedDataLength - 1];
 
             if (!(status1 == 0x90 && status2 == 0x00))
             {
                 var statusData = new byte[] { status1, status2 };
-                apduResponse = new ApduResponse(statusData, 2);
+                apduResponse = new ApduResponse(statusData, ApduResponse.StatusLength);
                 //Transmit failed
                 return false;
             }

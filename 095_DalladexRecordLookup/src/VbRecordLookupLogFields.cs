@@ -19,8 +19,8 @@ namespace Dalladex.RecordLookup
 
 		public VbRecordLookupLogFields()
 		{
-			SearchFields = new RecordLookupFieldCollection(4);
-			LogFields = new RecordLookupFieldCollection(8);
+			SearchFields = new RecordLookupFieldCollection(Settings.RecordLookupSettings.NumSearchFields);
+			LogFields = new RecordLookupFieldCollection(Settings.RecordLookupSettings.NumLogFields);
 		}
 
 		/// <summary>

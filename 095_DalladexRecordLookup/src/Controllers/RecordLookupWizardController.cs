@@ -422,14 +422,14 @@ namespace Dalladex.RecordLookup.Controllers
 
         private static VisitTable GetVisitForPreRegCode(string preRegCode)
         {
-            var preRegCodeViewModel = new VisitTable
+            var visitForPreRegCode = new VisitTable
             {
                 PreRegCode = preRegCode
             };
 
-            var status = preRegCodeViewModel.ReadFromVeldaVio(new List<string>{"PreRegCode"}, false);
+            var status = visitForPreRegCode.ReadFromVeldaVio(new List<string>{"PreRegCode"}, false);
 
-            return !status ? null : preRegCodeViewModel;
+            return !status ? null : visitForPreRegCode;
         }
 
         private VisitTable GetVisitForSelectedVisitor(bool isForSignOut)

@@ -80,12 +80,12 @@ namespace Dalladex.RecordLookup.SettingsWindows
             // reading, so every returned entry is a new RecordLookupField even if its combo box
             // has no selection; callers never see a null slot.
             RecordLookupFieldCollection logFields =
-                new RecordLookupFieldCollection(8);
+                new RecordLookupFieldCollection(RecordLookupSettings.NumLogFields);
 
             // Index i here must match the combo box index used below and in WriteValuesToUi; the
             // XAML orders the boxes 0, 2, 1, 3, 4, 6, 5, 7 on screen, so the on-screen position is
             // not the slot number.
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < RecordLookupSettings.NumLogFields; i++)
             {
                 logFields[i] = new RecordLookupField();
             }

@@ -49,8 +49,8 @@ namespace Dalladex.RecordLookup.SettingsWindows
         {
             // Always returns exactly four slots, each with a fresh field object, so unmapped slots
             // come back as empty fields rather than null.
-            var fields = new RecordLookupFieldCollection(4);
-            for (int index = 0; index < 4; index++)
+            var fields = new RecordLookupFieldCollection(RecordLookupSettings.NumSearchFields);
+            for (int index = 0; index < RecordLookupSettings.NumSearchFields; index++)
             {
                 fields[index] = new RecordLookupField();
             }

@@ -251,12 +251,12 @@ namespace Dalladex.RecordLookup.SettingsWindows
 
             // Slot counts match the dialog's limits: four search fields and eight log fields. The
             // collections are assumed to already hold at least that many slots.
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < RecordLookupSettings.NumSearchFields; i++)
             {
                 _recordLookupSettings.SearchFields[i] = new RecordLookupField();
             }
 
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < RecordLookupSettings.NumLogFields; i++)
             {
                 _recordLookupSettings.LogFields[i] = new RecordLookupField();
             }
@@ -539,7 +539,7 @@ namespace Dalladex.RecordLookup.SettingsWindows
         {
             // A missing collection is replaced by four empty slots, matching the limit of four
             // search fields.
-            var hostLookupFieldCollection = _recordLookupSettings.SearchFields ?? new RecordLookupFieldCollection(4);
+            var hostLookupFieldCollection = _recordLookupSettings.SearchFields ?? new RecordLookupFieldCollection(RecordLookupSettings.NumSearchFields);
             Controller.ShowRecordLookupSearchFieldsForm(this.GetHostFields(false), ref hostLookupFieldCollection, (this.ActiveDirectoryRadioButton.IsChecked == true) ? RecordLookupSettings.DataSourceOptions.Ldap : RecordLookupSettings.DataSourceOptions.Database, this._usage);
             _recordLookupSettings.SearchFields = hostLookupFieldCollection;
         }
@@ -549,9 +549,9 @@ namespace Dalladex.RecordLookup.SettingsWindows
             // Stale database fields are cleared first, so the form does not show selections that
             // no longer exist.
             this.ValidateFields();
-            var recordLookupFieldColleciton = _recordLookupSettings.LogFields ?? new RecordLookupFieldCollection(8);
-            Controller.ShowRecordLookupLogFieldsForm(this.GetHostFields(false), ref recordLookupFieldColleciton, (this.ActiveDirectoryRadioButton.IsChecked == true) ? RecordLookupSettings.DataSourceOptions.Ldap : RecordLookupSettings.DataSourceOptions.Database);
-            _recordLookupSettings.LogFields = recordLookupFieldColleciton;
+            var recordLookupFieldCollection = _recordLookupSettings.LogFields ?? new RecordLookupFieldCollection(RecordLookupSettings.NumLogFields);
+            Controller.ShowRecordLookupLogFieldsForm(this.GetHostFields(false), ref recordLookupFieldCollection, (this.ActiveDirectoryRadioButton.IsChecked == true) ? RecordLookupSettings.DataSourceOptions.Ldap : RecordLookupSettings.DataSourceOptions.Database);
+            _recordLookupSettings.LogFields = recordLookupFieldCollection;
         }
 
         private void DalladexWindowContentRendered(object sender, EventArgs e)

@@ -581,26 +581,25 @@ namespace Dalladex.Email.Ui.Views
         [System.Security.Permissions.SecurityPermission(System.Security.Permissions.SecurityAction.LinkDemand, Flags = System.Security.Permissions.SecurityPermissionFlag.UnmanagedCode)]
         protected override void WndProc(ref System.Windows.Forms.Message m)
         {
-            // 0x0007 is the Win32 WM_SETFOCUS message. Enter is raised by hand so the host sees
-            // focus arrive when the native window takes it.
-            if (m.Msg == 0x0007)
+            // Enter is raised by hand so the host sees focus arrive when the native window takes
+            // it.
+            if (m.Msg == ActiveXControlHelpers.WM_SETFOCUS)
             {
                 OnEnter(System.EventArgs.Empty);
             }
-            else if (m.Msg == 0x0210)
+            else if (m.Msg == ActiveXControlHelpers.WM_PARENTNOTIFY)
             {
-                // 0x0210 is WM_PARENTNOTIFY; its WParam carries the child's mouse message (0x0201
-                // left button down, 0x0204 right button down). A click on a child while focus is
+                // Its WParam carries the child's mouse message. A click on a child while focus is
                 // outside the control counts as entering it.
-                if (m.WParam.ToInt32() == 0x0201 || m.WParam.ToInt32() == 0x0204)
+                if (m.WParam.ToInt32() == ActiveXControlHelpers.WM_LBUTTONDOWN || m.WParam.ToInt32() == ActiveXControlHelpers.WM_RBUTTONDOWN)
                 {
                     if (!ContainsFocus)
                         OnEnter(System.EventArgs.Empty);
                 }
             }
-            else if (m.Msg == 0x0002)
+            else if (m.Msg == ActiveXControlHelpers.WM_DESTROY)
             {
-                // 0x0002 is WM_DESTROY. When the host destroys the window the control disposes
+                // When the host destroys the window the control disposes
                 // itself; the checks stop Dispose running again while it is already tearing down.
                 if (!IsDisposed && !Disposing)
                     Dispose();
