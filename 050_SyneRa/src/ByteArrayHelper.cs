@@ -28,9 +28,7 @@ namespace SyneRa
         // This method returns 4 bytes from the start offset as an integer.
         public static long BytesToLong(byte[] inBytes)
         {
-            var returnValue = BitConverter.ToInt32(inBytes, 0);
-
-            return returnValue;
+            return BitConverter.ToInt32(inBytes, 0);
         }
 
         public static byte[] ObjectToByteArray(object objectToConvert)
@@ -51,9 +49,7 @@ namespace SyneRa
             var binForm = new BinaryFormatter();
             memStream.Write(arrayBytes, 0, arrayBytes.Length);
             memStream.Seek(0, SeekOrigin.Begin);
-            var obj = binForm.Deserialize(memStream);
-
-            return obj;
+            return binForm.Deserialize(memStream);
         }
     }
 }

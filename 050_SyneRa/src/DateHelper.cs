@@ -6,24 +6,17 @@ namespace SyneRa
     {
         public static string GetUniqueId()
         {
-            var uniqueId =
-                String.Concat(DateTime.Now.ToString("yyMMddHHmmssFFF"));
-
-            return uniqueId;
+            return String.Concat(DateTime.Now.ToString("yyMMddHHmmssFFF"));
         }
 
         public static TimeSpan GetStartOfDay()
         {
-            var timeSpan = new TimeSpan(0, 0, 0);
-
-            return timeSpan;
+            return new TimeSpan(0, 0, 0);
         }
 
         public static TimeSpan GetEndOfDay()
         {
-            var timeSpan = new TimeSpan(23, 59, 59);
-
-            return timeSpan;
+            return new TimeSpan(23, 59, 59);
         }
     }
 }

@@ -52,8 +52,7 @@ namespace SyneRa
                     doc.WriteContentTo(writer);
                 }
 
-                var formattedText = outputStringWriter.ToString();
-                return formattedText;
+                return outputStringWriter.ToString();
             }
         }
 

@@ -232,11 +232,9 @@ namespace Dalladex.Email {
         /// throws.
         /// </summary>
         public void SetBarcodeArray(ref string[] items) {
-            var temp = items;
-
             BarcodeList.Clear();
-            for (int i = 0; i < temp.Length; i++) {
-                var barcodeElement = temp[i];
+            for (int i = 0; i < items.Length; i++) {
+                var barcodeElement = items[i];
 
                 if (string.IsNullOrEmpty(barcodeElement))
                     continue;

@@ -60,9 +60,9 @@ namespace Dalladex.GlobalSearch
     {
       // Each call constructs all three views, so whatever their constructors do runs every time
       // this is called.
-      var globalSearchBox = new GlobalSearchBox();
-      var globalSearchResultsWizardStep = new GlobalSearchResultsWizardStep();
-      var globalResultWindow = new GlobalSearchStatusWindow();
+      new GlobalSearchBox();
+      new GlobalSearchResultsWizardStep();
+      new GlobalSearchStatusWindow();
     }
   }
 }

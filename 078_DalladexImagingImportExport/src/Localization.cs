@@ -51,7 +51,7 @@ namespace Dalladex.Imaging.ImportExport
         /// </summary>
         public static void LoadObjects()
         {
-            var form = new ImportExportForm();
+            new ImportExportForm();
         }
     }
 }

@@ -20,8 +20,7 @@ namespace Dalladex.VeldaVio
         {
             // The nested initializer sets Id on the CardSource made in the private constructor,
             // and the other fields keep their defaults.
-            var cardSourceInfo = new CardSourceInfo { CardSource = { Id = cardSourceId } };
-            return cardSourceInfo;
+            return new CardSourceInfo { CardSource = { Id = cardSourceId } };
         }
     }
 }

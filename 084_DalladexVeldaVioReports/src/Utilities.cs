@@ -246,8 +246,7 @@ namespace Dalladex.VeldaVio.Reports
                     }
                 case ReportFilterDate.LogChoiceDateRange.CurrentWeek:
                     {
-                        DateTime currentWeekStart = DateTime.Today.GetFirstDayOfWeek(CultureInfo.CurrentCulture);
-                        return currentWeekStart;
+                        return DateTime.Today.GetFirstDayOfWeek(CultureInfo.CurrentCulture);
                     }
                 case ReportFilterDate.LogChoiceDateRange.PreviousMonth:
                     {
@@ -302,8 +301,7 @@ namespace Dalladex.VeldaVio.Reports
                     }
                 case ReportFilterDate.LogChoiceDateRange.CurrentWeek:
                     {
-                        DateTime currentWeekEnd = DateTime.Today.GetLastDayOfWeek(CultureInfo.CurrentCulture);
-                        return currentWeekEnd;
+                        return DateTime.Today.GetLastDayOfWeek(CultureInfo.CurrentCulture);
                     }
                 case ReportFilterDate.LogChoiceDateRange.PreviousMonth:
                     {

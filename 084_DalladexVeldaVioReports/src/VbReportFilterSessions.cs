@@ -1,7 +1,6 @@
 using SyneRa;
 using SyneRa.Exceptions;
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 
@@ -175,7 +174,7 @@ namespace Dalladex.VeldaVio.Reports
                     {
                         // Copied into a new List so that later changes to the caller's
                         // VbStringList do not reach the filter.
-                        _sessionFilter.SessionList = ((IEnumerable<string>)value.StringList).ToList();
+                        _sessionFilter.SessionList = value.StringList.ToList();
                     }
                 }
                 catch (Exception ex)

@@ -80,14 +80,14 @@ namespace Dalladex.LenelConnector
 
         public System.Collections.Generic.List<string> GetLenelAccessLevels()
         {
-            System.Collections.Generic.List<string> stringList = new System.Collections.Generic.List<string>();
+            System.Collections.Generic.List<string> accessLevels = new System.Collections.Generic.List<string>();
             GetLogger.RecordMessage("GetLenelAccessLevels: Start ", LogBase.MessageType.Verbose);
             try
             {
                 ObjectQuery objectQuery = new ObjectQuery("SELECT * FROM Lnl_AccessLevel");
                 // Rows without NAME are skipped. A query error is logged and yields whatever was
                 // collected so far.
-                stringList.AddRange(new ManagementObjectSearcher(this.GetScope, objectQuery).Get().Cast<ManagementObject>().Where<ManagementObject>((Func<ManagementObject, bool>)(queryObject => queryObject["NAME"] != null)).Select<ManagementObject, string>((Func<ManagementObject, string>)(queryObject => queryObject["NAME"].ToString())));
+                accessLevels.AddRange(new ManagementObjectSearcher(this.GetScope, objectQuery).Get().Cast<ManagementObject>().Where<ManagementObject>(queryObject => queryObject["NAME"] != null).Select<ManagementObject, string>(queryObject => queryObject["NAME"].ToString()));
             }
             catch (Exception ex)
             {
@@ -95,18 +95,18 @@ namespace Dalladex.LenelConnector
                 GetLogger.RecordMessage(ex, LogBase.MessageType.Error);
             }
             GetLogger.RecordMessage("GetLenelAccessLevels: End ", LogBase.MessageType.Verbose);
-            return stringList;
+            return accessLevels;
         }
 
         public System.Collections.Generic.List<string> GetLenelCardTypes()
         {
-            System.Collections.Generic.List<string> stringList = new System.Collections.Generic.List<string>();
+            System.Collections.Generic.List<string> cardTypes = new System.Collections.Generic.List<string>();
             GetLogger.RecordMessage("GetLenelCardTypes: Start ", LogBase.MessageType.Verbose);
             try
             {
                 ObjectQuery objectQuery = new ObjectQuery("SELECT * FROM Lnl_BadgeType");
                 // Also skips empty names, which the access level list keeps.
-                stringList.AddRange(new ManagementObjectSearcher(this.GetScope, objectQuery).Get().Cast<ManagementBaseObject>().Where<ManagementBaseObject>((Func<ManagementBaseObject, bool>)(queryObject => queryObject["Name"] != null)).Where<ManagementBaseObject>((Func<ManagementBaseObject, bool>)(queryObject => !string.IsNullOrEmpty(queryObject["Name"].ToString()))).Select<ManagementBaseObject, string>((Func<ManagementBaseObject, string>)(queryObject => queryObject["Name"].ToString())));
+                cardTypes.AddRange(new ManagementObjectSearcher(this.GetScope, objectQuery).Get().Cast<ManagementBaseObject>().Where<ManagementBaseObject>(queryObject => queryObject["Name"] != null).Where<ManagementBaseObject>(queryObject => !string.IsNullOrEmpty(queryObject["Name"].ToString())).Select<ManagementBaseObject, string>(queryObject => queryObject["Name"].ToString()));
             }
             catch (Exception ex)
             {
@@ -114,12 +114,12 @@ namespace Dalladex.LenelConnector
                 GetLogger.RecordMessage(ex, LogBase.MessageType.Error);
             }
             GetLogger.RecordMessage("GetLenelCardTypes: End ", LogBase.MessageType.Verbose);
-            return stringList;
+            return cardTypes;
         }
 
         public bool IsVisitorClass(string badgeType)
         {
-            System.Collections.Generic.List<string> stringList = new System.Collections.Generic.List<string>();
+            System.Collections.Generic.List<string> badgeTypeClasses = new System.Collections.Generic.List<string>();
             GetLogger.RecordMessage("IsVisitorClass: Start ", LogBase.MessageType.Verbose);
             try
             {
@@ -127,10 +127,10 @@ namespace Dalladex.LenelConnector
                 // Badge type names are matched exactly and case-sensitively, and the first match's
                 // BadgeTypeClass decides. No match or a query error returns false, so the person
                 // is handled as a cardholder.
-                stringList.AddRange(new ManagementObjectSearcher(this.GetScope, objectQuery).Get().Cast<ManagementObject>().Where<ManagementObject>((Func<ManagementObject, bool>)(queryObject => queryObject["Name"] != null && queryObject["Name"].ToString() == badgeType)).Select<ManagementObject, string>((Func<ManagementObject, string>)(queryObject => queryObject["BadgeTypeClass"].ToString())));
-                if (stringList.Count < 1)
+                badgeTypeClasses.AddRange(new ManagementObjectSearcher(this.GetScope, objectQuery).Get().Cast<ManagementObject>().Where<ManagementObject>(queryObject => queryObject["Name"] != null && queryObject["Name"].ToString() == badgeType).Select<ManagementObject, string>(queryObject => queryObject["BadgeTypeClass"].ToString()));
+                if (badgeTypeClasses.Count < 1)
                     return false;
-                return stringList[0] == "2";
+                return badgeTypeClasses[0] == "2";
             }
             catch (Exception ex)
             {
@@ -385,14 +385,14 @@ namespace Dalladex.LenelConnector
 
         private string GetLenelCardTypeId()
         {
-            string str = string.Empty;
+            string cardTypeId = string.Empty;
 
             try
             {
                 string lenelCardType = DriverManager.Instance.Settings.FieldMappings.LenelCardType;
 
                 if (string.IsNullOrEmpty(lenelCardType))
-                    return str;
+                    return cardTypeId;
 
                 // Quotes and backslashes in the name are escaped before it is placed in the quoted
                 // WQL literal.
@@ -405,28 +405,28 @@ namespace Dalladex.LenelConnector
                     if (baseObj["ID"] == null)
                         break;
 
-                    str = baseObj["ID"].ToString();
+                    cardTypeId = baseObj["ID"].ToString();
                     break;
                 }
             }
             catch
             {
-                return str;
+                return cardTypeId;
             }
 
-            return str;
+            return cardTypeId;
         }
 
         private string GetLenelAccessLevelId()
         {
-            string str = string.Empty;
+            string accessLevelId = string.Empty;
 
             try
             {
                 string lenelAccessLevel = DriverManager.Instance.Settings.FieldMappings.LenelAccessLevel;
 
                 if (string.IsNullOrEmpty(lenelAccessLevel))
-                    return str;
+                    return accessLevelId;
 
                 ObjectQuery query = new ObjectQuery("SELECT * FROM Lnl_AccessLevel WHERE NAME = '" + EscapeWqlString(lenelAccessLevel) + "'");
 
@@ -435,16 +435,16 @@ namespace Dalladex.LenelConnector
                     if (baseObj["ID"] == null)
                         break;
 
-                    str = baseObj["ID"].ToString();
+                    accessLevelId = baseObj["ID"].ToString();
                     break;
                 }
             }
             catch
             {
-                return str;
+                return accessLevelId;
             }
 
-            return str;
+            return accessLevelId;
         }
 
         private bool DeleteCard(string cardNumber)

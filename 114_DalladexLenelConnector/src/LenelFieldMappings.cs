@@ -57,7 +57,7 @@ namespace Dalladex.LenelConnector
         /// </summary>
         public override string WriteXmlNode()
         {
-            string str;
+            string xml;
 
             using (StringWriter stringWriter = new StringWriter())
             {
@@ -97,7 +97,7 @@ namespace Dalladex.LenelConnector
                     // or buffered output would be missing.
                     xmlWriter.Close();
 
-                    str = stringWriter.ToString();
+                    xml = stringWriter.ToString();
                 }
                 finally
                 {
@@ -106,7 +106,7 @@ namespace Dalladex.LenelConnector
                 }
             }
 
-            return str;
+            return xml;
         }
 
         /// <summary>

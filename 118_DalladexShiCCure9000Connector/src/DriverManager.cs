@@ -50,8 +50,6 @@ namespace Dalladex.ShiCCure9000Connector
         {
             lock( _transferLock )
             {
-            bool isSuccess;
-
             try
             {
                 Logger.RecordMessage( "ExecuteCommand: Start", LogBase.MessageType.Info );
@@ -113,8 +111,7 @@ namespace Dalladex.ShiCCure9000Connector
 
             // Built outside the try, so the result XML is returned even after an exception.
             resultXml = CommandResult.GetResultXml();
-            isSuccess = ( CommandResult.ResultCode == AcsCommandResultCodes.Success );
-            return isSuccess;
+            return ( CommandResult.ResultCode == AcsCommandResultCodes.Success );
             }
         }
 
@@ -169,13 +166,13 @@ namespace Dalladex.ShiCCure9000Connector
             // A GUID gives each import a unique name, so the .error, .results and .completed files
             // can be found by adding a suffix.
             string importId = Guid.NewGuid().ToString();
-            string command2 = string.Format(pattern, importId);
+            string fileName = string.Format(pattern, importId);
 
-            var importFileName = Path.Combine( importFileDir, command2 ); // pattern changed: includes original so we don't have to know # to get .results, .error back and have to cleanup!
+            var importFileName = Path.Combine( importFileDir, fileName ); // pattern changed: includes original so we don't have to know # to get .results, .error back and have to cleanup!
             // Written in the temp folder and then moved in, so C-CURE never picks up a
             // half-written file. A move across volumes copies, so this only holds when both
             // folders are on one volume.
-            var fileNamePath = Path.Combine( Path.GetTempPath(), command2 );   // we use temppath as subfolder doesn't exist in production and shouldn't!
+            var fileNamePath = Path.Combine( Path.GetTempPath(), fileName );   // we use temppath as subfolder doesn't exist in production and shouldn't!
             File.WriteAllText( fileNamePath, command );
             File.Move( fileNamePath, importFileName );
 

@@ -49,8 +49,7 @@ namespace Dalladex.Barcode.Database
             // normalised key gives the same result, for example "3102" gives "310y", and "310y"
             // again gives "310y".
             UccAiSpec spec = GetAiSpec(StripLotOrDecimalNumber(ai));
-            bool returnValue = (null != spec);
-            return returnValue;
+            return (null != spec);
         }
 
         /// <summary>

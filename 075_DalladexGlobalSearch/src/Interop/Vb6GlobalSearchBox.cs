@@ -258,7 +258,7 @@ namespace Dalladex.GlobalSearch.Interop
         if (!ActiveWorkstationSettings.Instance().AppearanceOptions.IsBackgroundImageAvailable())
         {
           BackgroundColor = ActiveWorkstationSettings.Instance().AppearanceOptions.BackgroundColor;
-          globalSearchBox1.Background = (System.Windows.Media.Brush)ActiveWorkstationSettings.Instance().AppearanceOptions.GetBackgroundColorBrush();
+          globalSearchBox1.Background = ActiveWorkstationSettings.Instance().AppearanceOptions.GetBackgroundColorBrush();
           return;
         }
 

@@ -227,7 +227,7 @@ namespace Dalladex.GlobalSearch.Interop
         if (!ActiveWorkstationSettings.Instance().AppearanceOptions.IsBackgroundImageAvailable())
         {
           BackgroundColor = ActiveWorkstationSettings.Instance().AppearanceOptions.BackgroundColor;
-          globalSearchResultsWizard1.Background = (System.Windows.Media.Brush)ActiveWorkstationSettings.Instance().AppearanceOptions.GetBackgroundColorBrush();
+          globalSearchResultsWizard1.Background = ActiveWorkstationSettings.Instance().AppearanceOptions.GetBackgroundColorBrush();
           return;
         }
 

@@ -442,7 +442,7 @@ namespace Dalladex.BrivoConnector.Views
         /// </summary>
         private BrivoGroupFieldMappings ReadDebugDataFromUi()
         {
-            var tmpFieldMap = new BrivoGroupFieldMappings
+            return new BrivoGroupFieldMappings
             {
                 FirstName = txtFirstname.Text,
                 LastName = txtLastname.Text,
@@ -452,7 +452,6 @@ namespace Dalladex.BrivoConnector.Views
                 StartDate = txtStartDate.Text,
                 EndDate = txtEndDate.Text
             };
-            return tmpFieldMap;
         }
 
         private void CmdAddVisitorClick(object sender, RoutedEventArgs e)
