@@ -101,9 +101,9 @@ namespace Dalladex.AccessControl.Base
             var currentKeyValuePair = new KeyValuePair<string, string>();
 
             // Names match exactly and case-sensitively.
-            foreach (var kvp1 in ColumnUpdates.Where(dp => dp.Key == columnName))
+            foreach (var kvp in ColumnUpdates.Where(dp => dp.Key == columnName))
             {
-                currentKeyValuePair = kvp1;
+                currentKeyValuePair = kvp;
                 break;
             }
 

@@ -100,22 +100,22 @@ namespace Dalladex.AccessControl.Kantech
 
                 // Each row holds key/value pairs; only the PKDATA and DESCRIPTION keys are used,
                 // as the id and the display text.
-                foreach (XElement x in cardTypesXml.Elements())
+                foreach (XElement rowXml in cardTypesXml.Elements())
                 {
                     string key = string.Empty;
                     string value = string.Empty;
 
                     // Pairs missing any part of the key/string or value/SmartLinkDataValue/Value
                     // path are skipped without failing the row.
-                    foreach (XElement xx in x.Elements())
+                    foreach (XElement pairXml in rowXml.Elements())
                     {
-                        XElement keyXml = xx.Element("key");
+                        XElement keyXml = pairXml.Element("key");
                         if (keyXml == null) continue;
 
                         XElement keyValueXml = keyXml.Element("string");
                         if (keyValueXml == null) continue;
 
-                        XElement valueXml = xx.Element("value");
+                        XElement valueXml = pairXml.Element("value");
                         if (valueXml == null) continue;
 
                         XElement dataValueXml = valueXml.Element("SmartLinkDataValue");
@@ -167,24 +167,24 @@ namespace Dalladex.AccessControl.Kantech
 
                 // An entry missing Session, ID or Description is skipped whole, so the list never
                 // holds partly filled levels.
-                foreach (XElement x in accessLevelsXml.Elements())
+                foreach (XElement levelXml in accessLevelsXml.Elements())
                 {
                     KantechAccessLevel accessLevel = new KantechAccessLevel();
 
-                    XElement sessionXml = x.Element("Session");
-                    if (sessionXml == null)
+                    XElement fieldXml = levelXml.Element("Session");
+                    if (fieldXml == null)
                         continue;
-                    accessLevel.Session = sessionXml.Value;
+                    accessLevel.Session = fieldXml.Value;
 
-                    sessionXml = x.Element("ID");
-                    if (sessionXml == null)
+                    fieldXml = levelXml.Element("ID");
+                    if (fieldXml == null)
                         continue;
-                    accessLevel.AccessLevelId = sessionXml.Value;
+                    accessLevel.AccessLevelId = fieldXml.Value;
 
-                    sessionXml = x.Element("Description");
-                    if (sessionXml == null)
+                    fieldXml = levelXml.Element("Description");
+                    if (fieldXml == null)
                         continue;
-                    accessLevel.Description = sessionXml.Value;
+                    accessLevel.Description = fieldXml.Value;
 
                     kantechAccessLevels.Add(accessLevel);
                 }
@@ -321,9 +321,9 @@ namespace Dalladex.AccessControl.Kantech
         {
             try
             {
-                KantechFieldMappings cmdData = DriverManager.Instance.Settings.FieldMappings;
+                KantechFieldMappings fieldMappings = DriverManager.Instance.Settings.FieldMappings;
                 DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
-                DriverManager.Instance.CommandResult.ResultText = cmdData.CardNumber;
+                DriverManager.Instance.CommandResult.ResultText = fieldMappings.CardNumber;
             }
             catch (System.Exception ex)
             {

@@ -122,16 +122,16 @@ namespace Dalladex.AccessControl.Kantech
 		{
 			// The stream is read back after writing, so Position is rewound to 0 first; otherwise
 			// ReadToEnd would return nothing.
-			Stream w = new MemoryStream();
-			using (var v = new XmlTextWriter(w, Encoding.UTF8))
+			Stream stream = new MemoryStream();
+			using (var xmlTextWriter = new XmlTextWriter(stream, Encoding.UTF8))
 			{
-				v.Formatting = Formatting.Indented;
-				CommandResult.WriteXml(v);
-				v.Flush();
-				w.Position = 0;
-				using (var r = new StreamReader(w))
+				xmlTextWriter.Formatting = Formatting.Indented;
+				CommandResult.WriteXml(xmlTextWriter);
+				xmlTextWriter.Flush();
+				stream.Position = 0;
+				using (var reader = new StreamReader(stream))
 				{
-					return r.ReadToEnd();
+					return reader.ReadToEnd();
 				}
 			}
 		}

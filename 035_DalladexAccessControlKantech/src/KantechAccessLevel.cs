@@ -25,10 +25,10 @@ namespace Dalladex.AccessControl.Kantech
 		public string BuildXml()
 		{
 			string retVal;
-			using (var ms = new StringWriter(CultureInfo.InvariantCulture))
+			using (var stringWriter = new StringWriter(CultureInfo.InvariantCulture))
 			{
 				var xws = new XmlWriterSettings { Indent = true, OmitXmlDeclaration = true };
-				using (var xw = XmlWriter.Create(ms, xws))
+				using (var xw = XmlWriter.Create(stringWriter, xws))
 				{
 					xw.WriteStartElement("CardAccessLevel"); 
 					xw.WriteElementString("GatewaySiteID", GatewaySiteId);
@@ -43,7 +43,7 @@ namespace Dalladex.AccessControl.Kantech
 					xw.WriteElementString("State", "Added");
 					xw.WriteEndElement();
 					xw.Close();
-					retVal = ms.ToString();
+					retVal = stringWriter.ToString();
 				}
 			}
 			return retVal;

@@ -241,9 +241,9 @@ namespace Dalladex.AccessControl.Lenel
         {
             try
             {
-                var settings = DriverManager.Instance.Settings.FieldMappings;
+                var fieldMappings = DriverManager.Instance.Settings.FieldMappings;
                 DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
-                DriverManager.Instance.CommandResult.ResultText = settings.CardNumber;
+                DriverManager.Instance.CommandResult.ResultText = fieldMappings.CardNumber;
             }
             catch (Exception e)
             {

@@ -228,12 +228,12 @@ namespace Dalladex.AccessControl.Primion
                     cfgDoc.Load(reader);
 
                     // read settings
-                    var n = cfgDoc.SelectSingleNode(string.Format("/{0}", Constants.XmlNodeSettings));
+                    var settingsNode = cfgDoc.SelectSingleNode(string.Format("/{0}", Constants.XmlNodeSettings));
                     // The settings element must be the document root; otherwise the freshly reset
                     // defaults stay in effect.
-                    if (n != null)
+                    if (settingsNode != null)
                     {
-                        Settings.ReadXml(n.OuterXml);
+                        Settings.ReadXml(settingsNode.OuterXml);
                     }
 
                     reader.Close();

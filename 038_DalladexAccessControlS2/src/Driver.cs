@@ -251,10 +251,10 @@ namespace Dalladex.AccessControl.S2
         {
             try
             {
-                var s2 = DriverManager.Instance.Settings.FieldMappings;
+                var fieldMappings = DriverManager.Instance.Settings.FieldMappings;
 
                 DriverManager.Instance.CommandResult.ResultCode = AcsCommandResultCodes.Success;
-                DriverManager.Instance.CommandResult.ResultText = s2.EncodedCardNumber;
+                DriverManager.Instance.CommandResult.ResultText = fieldMappings.EncodedCardNumber;
             }
             catch (Exception x)
             {

@@ -68,8 +68,8 @@ namespace Dalladex.Database
         /// </summary>
         public void AssignObject(IVbFilterCriteria filterCriteria) {
             try {
-                var tempObj = (VbFilterCriteria)filterCriteria;
-                _filterCriteria = tempObj._filterCriteria.DeepClone();
+                var vbFilterCriteria = (VbFilterCriteria)filterCriteria;
+                _filterCriteria = vbFilterCriteria._filterCriteria.DeepClone();
             } catch (Exception ex) {
                 ex.HandleException();
             }

@@ -37,10 +37,10 @@ namespace Dalladex.Database
                     _literals = new Literals();
 
                 } else {
-                    var tempObj = (VbLiterals)literals;
-                    _literals.DbType = tempObj._literals.DbType;
-                    _literals.IndentifierPefix = tempObj._literals.IndentifierPefix;
-                    _literals.IndetifierSuffix = tempObj._literals.IndetifierSuffix;
+                    var vbLiterals = (VbLiterals)literals;
+                    _literals.DbType = vbLiterals._literals.DbType;
+                    _literals.IndentifierPefix = vbLiterals._literals.IndentifierPefix;
+                    _literals.IndetifierSuffix = vbLiterals._literals.IndetifierSuffix;
                 }
 
             } catch (Exception ex) {
@@ -134,8 +134,8 @@ namespace Dalladex.Database
                 if (literals == null) {
                     return false;
                 }
-                var tempObj = (VbLiterals)literals;
-                return _literals.IsSameAs(tempObj._literals);
+                var vbLiterals = (VbLiterals)literals;
+                return _literals.IsSameAs(vbLiterals._literals);
             } catch (Exception ex) {
                 ex.HandleException();
                 return false;

@@ -363,8 +363,8 @@ namespace Dalladex.VeldaVio
             try
             {
                 var dummy = new TT();
-                var cardSourceCollection = dummy.ReadRecords(Database);
-                foreach (var mapsToTable in cardSourceCollection)
+                var mapsToTableCollection = dummy.ReadRecords(Database);
+                foreach (var mapsToTable in mapsToTableCollection)
                 {
                     var record = (TR) mapsToTable;
                     dictionary.Add(record.Id ?? 0, record.Name);

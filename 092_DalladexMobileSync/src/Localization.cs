@@ -472,13 +472,13 @@ namespace Dalladex.MobileSync
         public static void LoadObjects()
         {
             // Add one of these calls for each form or user control in the application
-            var test = new Views.MobileDeviceOptionsForm();
+            var mobileDeviceOptionsForm = new Views.MobileDeviceOptionsForm();
             // Each form and control is created once so its constructor runs. The instances are not
             // kept afterwards; only the side effects of construction matter. A new form or user
             // control that should be covered needs its own line here.
-            var t = new Views.MobileSyncMainForm();
-            var test1 = new Views.MobileSyncMainView();
-            var test2 = new Views.MobileSyncMainViewControl();
+            var mobileSyncMainForm = new Views.MobileSyncMainForm();
+            var mobileSyncMainView = new Views.MobileSyncMainView();
+            var mobileSyncMainViewControl = new Views.MobileSyncMainViewControl();
         }
     }
 }

@@ -49,10 +49,10 @@ namespace Dalladex.WorkstationTaskSettings
                 // implementation of the interface throws InvalidCastException, and a null argument
                 // fails on the next line. In both cases HandleException runs and the current
                 // settings stay as they were.
-                var setObj = (VbSignInOutTaskSettings) settings;
+                var copy = (VbSignInOutTaskSettings) settings;
                 // The deep clone keeps later edits to the source wrapper from leaking into this
                 // one.
-                this._settings = setObj._settings.DeepClone();
+                this._settings = copy._settings.DeepClone();
             }
             catch (Exception exc)
             {
@@ -120,8 +120,8 @@ namespace Dalladex.WorkstationTaskSettings
             {
                 // A null argument or a foreign interface implementation throws here, so the result
                 // is false rather than an error.
-                var setObj = (VbSignInOutTaskSettings) settings;
-                return this._settings.IsSameAs(setObj._settings);
+                var compare = (VbSignInOutTaskSettings) settings;
+                return this._settings.IsSameAs(compare._settings);
             }
             catch (Exception exc)
             {

@@ -33,9 +33,9 @@ namespace Dalladex.WorkstationTaskSettings
             {
                 // Only this concrete class casts. Any other argument, or null, is passed to
                 // HandleException and leaves the settings unchanged.
-                var s = (VbTaskSearchSettings) settings;
+                var copy = (VbTaskSearchSettings) settings;
                 // The deep clone keeps this wrapper independent of the source.
-                _settings = s._settings.DeepClone();
+                _settings = copy._settings.DeepClone();
             }
             catch (Exception e)
             {
@@ -80,8 +80,8 @@ namespace Dalladex.WorkstationTaskSettings
             try
             {
                 // A null argument or a foreign type ends in false.
-                var s = (VbTaskSearchSettings) settings;
-                return _settings.IsSameAs(s._settings);
+                var compare = (VbTaskSearchSettings) settings;
+                return _settings.IsSameAs(compare._settings);
             }
             catch (Exception e)
             {

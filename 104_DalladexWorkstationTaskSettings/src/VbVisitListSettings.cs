@@ -55,9 +55,9 @@ namespace Dalladex.WorkstationTaskSettings
             {
                 // Only this concrete class casts. Any other argument, or null, is passed to
                 // HandleException and leaves the settings unchanged.
-                var setObj = (VbVisitListSettings) settings;
+                var copy = (VbVisitListSettings) settings;
                 // The deep clone keeps the two wrappers independent after assignment.
-                this._settings = setObj._settings.DeepClone();
+                this._settings = copy._settings.DeepClone();
             }
             catch (Exception exc)
             {
@@ -112,8 +112,8 @@ namespace Dalladex.WorkstationTaskSettings
             try
             {
                 // A null argument or a foreign type ends in false.
-                var setObj = (VbVisitListSettings) settings;
-                return this._settings.IsSameAs(setObj._settings);
+                var compare = (VbVisitListSettings) settings;
+                return this._settings.IsSameAs(compare._settings);
             }
             catch (Exception exc)
             {

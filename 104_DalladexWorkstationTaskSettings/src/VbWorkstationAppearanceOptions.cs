@@ -200,8 +200,8 @@ namespace Dalladex.WorkstationTaskSettings
             try
             {
                 // A null or foreign implementation ends in false rather than an error.
-                var vbappearanceSettings = (VbWorkstationAppearanceOptions)appearanceSettings;
-                return _appearanceOptions.IsSameAs(vbappearanceSettings._appearanceOptions);
+                var vbAppearanceSettings = (VbWorkstationAppearanceOptions)appearanceSettings;
+                return _appearanceOptions.IsSameAs(vbAppearanceSettings._appearanceOptions);
             }
             catch (Exception e)
             {

@@ -68,9 +68,9 @@ namespace Dalladex.WorkstationTaskSettings
         {
             // BackgroundColor is an OLE colour (0x00BBGGRR), which the WinForms side reads with
             // FromOle too; FromOle gives it opaque, so the default 16777215 is opaque white.
-            System.Drawing.Color msoColor = System.Drawing.ColorTranslator.FromOle(BackgroundColor);
+            System.Drawing.Color color = System.Drawing.ColorTranslator.FromOle(BackgroundColor);
 
-            return new SolidColorBrush(System.Windows.Media.Color.FromArgb(msoColor.A, msoColor.R, msoColor.G, msoColor.B));
+            return new SolidColorBrush(System.Windows.Media.Color.FromArgb(color.A, color.R, color.G, color.B));
         }
 
         #endregion
@@ -123,14 +123,14 @@ namespace Dalladex.WorkstationTaskSettings
         /// <summary>
         /// No DeepClone override is shown here; clones depend on the base class.
         /// </summary>
-        public bool IsSameAs(WorkstationAppearanceOptions ws_appearance_)
+        public bool IsSameAs(WorkstationAppearanceOptions options)
         {
-            if (ws_appearance_ == null) { return false; }
-            if (BackgroundImagePosition != ws_appearance_.BackgroundImagePosition) { return false; }
-            if (BackgroundColor != ws_appearance_.BackgroundColor) { return false; }
-            if (ApplyBackgroundToAllScreens != ws_appearance_.ApplyBackgroundToAllScreens) { return false; }
-            if (AllowOnscreenKeyboard != ws_appearance_.AllowOnscreenKeyboard) { return false; }
-            if (AllowHideOnscreenKeyboard != ws_appearance_.AllowHideOnscreenKeyboard) { return false; }
+            if (options == null) { return false; }
+            if (BackgroundImagePosition != options.BackgroundImagePosition) { return false; }
+            if (BackgroundColor != options.BackgroundColor) { return false; }
+            if (ApplyBackgroundToAllScreens != options.ApplyBackgroundToAllScreens) { return false; }
+            if (AllowOnscreenKeyboard != options.AllowOnscreenKeyboard) { return false; }
+            if (AllowHideOnscreenKeyboard != options.AllowHideOnscreenKeyboard) { return false; }
 
             return true;
         }

@@ -177,10 +177,10 @@ namespace Dalladex.AccessControl.ShiCCure9000.Views
         private void CmdBrowseClick(object sender, RoutedEventArgs e)
         {
             // The Windows Forms dialog is IDisposable, hence the using block.
-            using (var dlgSave = new FolderBrowserDialog())
+            using (var dialog = new FolderBrowserDialog())
             {
-                if (dlgSave.ShowDialog() == System.Windows.Forms.DialogResult.OK)
-                    txtImportPath.Text = dlgSave.SelectedPath;
+                if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                    txtImportPath.Text = dialog.SelectedPath;
             }
         }
 

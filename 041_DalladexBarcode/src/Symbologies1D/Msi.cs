@@ -207,12 +207,9 @@ namespace Dalladex.Barcode.Symbologies1D
                 return '\0';
             }
 
-            long lfp, rfp;
-            // The out arguments are swapped against the parameter names: rfp receives the
-            // odd-position sum and lfp the summed digits of the doubled number. Only their total
-            // is used, so the swap has no effect.
-            BreakCodeIntoParts(refinedData, out rfp, out lfp);
-            long sum = rfp + lfp;
+            long sumLeftPart, sumRightPart;
+            BreakCodeIntoParts(refinedData, out sumLeftPart, out sumRightPart);
+            long sum = sumLeftPart + sumRightPart;
 
             // For example, "1234" gives the number 24, doubled to 48, whose digits sum to 12, plus
             // 1 + 3 = 4 from the remaining positions: 16, so the check digit is (10 - 6) % 10 = 4.

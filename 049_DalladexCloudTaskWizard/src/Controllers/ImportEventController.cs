@@ -307,36 +307,36 @@ namespace Dalladex.Cloud.TaskWizard.Controllers
 
                 foreach (var columnName in columnNames)
                 {
-                    var nColumnName = Regex.Replace(columnName, "[^_\\w\\d]", "");
+                    var sanitizedName = Regex.Replace(columnName, "[^_\\w\\d]", "");
                     // replace empty names with "Field"
-                    if (string.IsNullOrEmpty(nColumnName))
+                    if (string.IsNullOrEmpty(sanitizedName))
                     {
-                        nColumnName = "Field";
+                        sanitizedName = "Field";
                     }
 
-                    if (nColumnName.Length > 64)
+                    if (sanitizedName.Length > 64)
                     {
                         // make sure column name is not above the maximum length
                         // according to https://msdn.microsoft.com/enus/library/ms187405.aspx
-                        nColumnName = nColumnName.Substring(0, 64);
+                        sanitizedName = sanitizedName.Substring(0, 64);
                     }
 
                     // make sure the column is unique, if not adjust it
                     int i = 0;
-                    var nnColumnName = nColumnName;
-                    while (sanitizedRecordSet.Contains(nnColumnName))
+                    var uniqueName = sanitizedName;
+                    while (sanitizedRecordSet.Contains(uniqueName))
                     {
                         // The counter is always appended to the first sanitized name, not to the
                         // previous attempt. If that passes 64 characters the base is cut to make
                         // room, e.g. a 64-character name with counter 3 keeps 63 characters plus
                         // "3".
-                        nnColumnName = nColumnName + (++i);
-                        if (nnColumnName.Length > 64)
+                        uniqueName = sanitizedName + (++i);
+                        if (uniqueName.Length > 64)
                         {
-                            nnColumnName = nColumnName.Substring(0, (64 - i.ToString().Length)) + i;
+                            uniqueName = sanitizedName.Substring(0, (64 - i.ToString().Length)) + i;
                         }
                     }
-                    sanitizedRecordSet.Add(nnColumnName);
+                    sanitizedRecordSet.Add(uniqueName);
                 }
                 return sanitizedRecordSet;
             }

@@ -39,9 +39,9 @@ namespace Dalladex.Database.FormEditor.Helpers
             {
                 return;
             }
-            var b = false;
+            var xValueExists = false;
             var i = 30;
-            double x1 = canvasArea.X + canvasArea.Width;
+            double xMin = canvasArea.X + canvasArea.Width;
             var xList = new List<double>();
             foreach (IBox itm in boxes)
             {
@@ -49,16 +49,16 @@ namespace Dalladex.Database.FormEditor.Helpers
 
                 // Equality with the running minimum means two boxes share the same X, so a later
                 // exact-match pass could not tell them apart.
-                if (x1 == itm.X)
+                if (xMin == itm.X)
                 {
-                    b = true;
+                    xValueExists = true;
                 }
-                x1 = Math.Min(x1, itm.X);
+                xMin = Math.Min(xMin, itm.X);
             }
 
             // Boxes are first shifted by 30, 31, 32... in enumeration order so that no two share
             // an X; xList then holds both the old and the new positions.
-            if (b)
+            if (xValueExists)
             {
                 foreach (IBox itm in boxes)
                 {
@@ -68,18 +68,18 @@ namespace Dalladex.Database.FormEditor.Helpers
                 }
             }
             xList.Sort();
-            x1 = xList[0];
+            xMin = xList[0];
             i = 0;
 
 
             // Walks X values in ascending order and pushes each matching box right by a growing
             // step: 10, 20, 30... The leftmost box stays put. A box whose new X equals a later
             // list value can be matched and moved again.
-            foreach (double aList in xList)
+            foreach (double xValue in xList)
             {
                 foreach (IBox itm in boxes)
                 {
-                    if (itm.X == aList && itm.X != x1)
+                    if (itm.X == xValue && itm.X != xMin)
                     {
                         itm.X += 10 + i;
                         i += 10;
@@ -107,13 +107,13 @@ namespace Dalladex.Database.FormEditor.Helpers
             xlist.Sort();
 
             int i = 0;
-            foreach (double aList in xlist)
+            foreach (double xValue in xlist)
             {
                 foreach (IBox itm in boxes)
                 {
                     // Only boxes at least 5 past the leftmost edge are pulled left by a tenth of
                     // their X plus a growing step. For example, X=200 with i=10 becomes 170.
-                    if (itm.X == aList && itm.X >= xmin + 5)
+                    if (itm.X == xValue && itm.X >= xmin + 5)
                     {
                         itm.X = itm.X - itm.X / 10 - i;
                     }
@@ -153,11 +153,11 @@ namespace Dalladex.Database.FormEditor.Helpers
             // that equal X values become distinct before the exact-match pass.
             if (xValueExists)
             {
-                var a = 0;
+                var offset = 0;
                 foreach (IBox itm in boxes)
                 {
-                    a++;
-                    itm.X += a;
+                    offset++;
+                    itm.X += offset;
                     xList.Add(itm.X);
                 }
             }
@@ -165,11 +165,11 @@ namespace Dalladex.Database.FormEditor.Helpers
 
             xList.Sort();
 
-            foreach (double aList in xList)
+            foreach (double xValue in xList)
             {
                 foreach (IBox itm in boxes)
                 {
-                    if (itm.X != aList)
+                    if (itm.X != xValue)
                     {
                         continue;
                     }
@@ -193,7 +193,7 @@ namespace Dalladex.Database.FormEditor.Helpers
             {
                 return;
             }
-            double horizontalSpaceValue = canvasArea.X + canvasArea.Width;
+            double xMin = canvasArea.X + canvasArea.Width;
             double xmax = 0;
             double widthadd = 0;
             double widthStartValue = 0;
@@ -203,7 +203,7 @@ namespace Dalladex.Database.FormEditor.Helpers
             foreach (IBox itm in boxes)
             {
                 total += 1;
-                horizontalSpaceValue = Math.Min(horizontalSpaceValue, itm.X);
+                xMin = Math.Min(xMin, itm.X);
                 xmax = Math.Max(xmax, itm.X);
                 xList.Add(itm.X);
             }
@@ -214,7 +214,7 @@ namespace Dalladex.Database.FormEditor.Helpers
                 {
                     widthadd += itm.Width;
                 }
-                if (itm.X == horizontalSpaceValue)
+                if (itm.X == xMin)
                 {
                     widthStartValue = itm.Width;
                 }
@@ -226,25 +226,25 @@ namespace Dalladex.Database.FormEditor.Helpers
             // except the last, divided by the number of gaps. A single box gives a divisor of 0,
             // so the gap comes out as infinity or NaN. For example, X 0 and 300 with widths 50 and
             // 50 plus a middle box give (300-0-100)/2 = 100.
-            var horizontalspace = (xmax - horizontalSpaceValue - widthadd) / (total - 1);
+            var horizontalspace = (xmax - xMin - widthadd) / (total - 1);
             var adder = horizontalspace;
 
-            foreach (double aList in xList)
+            foreach (double xValue in xList)
             {
                 foreach (IBox itm in boxes)
                 {
-                    if (itm.X != aList)
+                    if (itm.X != xValue)
                     {
                         continue;
                     }
                     // The two end boxes define the span and are never moved.
-                    if (itm.X == horizontalSpaceValue || itm.X == xmax)
+                    if (itm.X == xMin || itm.X == xmax)
                     {
                         continue;
                     }
                     // Each inner box sits at the left X plus the accumulated widths plus the
                     // accumulated gaps.
-                    itm.X = horizontalSpaceValue + widthStartValue + adder;
+                    itm.X = xMin + widthStartValue + adder;
                     adder += horizontalspace;
                     widthStartValue += itm.Width;
                 }
@@ -257,43 +257,43 @@ namespace Dalladex.Database.FormEditor.Helpers
             {
                 return;
             }
-            var xverticalExists = false;
-            double xMini1 = canvasArea.Y + canvasArea.Height;
-            var xListii = new List<double>();
+            var yValueExists = false;
+            double yMin = canvasArea.Y + canvasArea.Height;
+            var yList = new List<double>();
 
             foreach (IBox itm in boxes)
             {
-                xListii.Add(itm.Y);
+                yList.Add(itm.Y);
 
-                if (xMini1 == itm.Y)
+                if (yMin == itm.Y)
                 {
-                    xverticalExists = true;
+                    yValueExists = true;
                 }
-                xMini1 = Math.Min(xMini1, itm.Y);
+                yMin = Math.Min(yMin, itm.Y);
             }
 
-            if (xverticalExists)
+            if (yValueExists)
             {
                 // After the tie-break shift the list is rebuilt from the new Y values only, unlike
                 // the horizontal version, which keeps the old values as well.
-                xListii.Clear();
+                yList.Clear();
                 var offset = 0;
                 foreach (IBox itm in boxes)
                 {
                     itm.Y += offset;
                     offset++;
-                    xListii.Add(itm.Y);
+                    yList.Add(itm.Y);
                 }
             }
-            xListii.Sort();
-            xMini1 = xListii[0];
+            yList.Sort();
+            yMin = yList[0];
 
             var ii = 0;
-            foreach (double aList in xListii)
+            foreach (double yValue in yList)
             {
                 foreach (IBox itm in boxes)
                 {
-                    if (itm.Y != aList || itm.Y == xMini1)
+                    if (itm.Y != yValue || itm.Y == yMin)
                     {
                         continue;
                     }
@@ -310,55 +310,55 @@ namespace Dalladex.Database.FormEditor.Helpers
             {
                 return;
             }
-            var xVertical = false;
-            double xMini12 = canvasArea.Y + canvasArea.Height;
-            var xListii = new List<double>();
+            var yValueExists = false;
+            double yMin = canvasArea.Y + canvasArea.Height;
+            var yList = new List<double>();
 
             foreach (IBox itm in boxes)
             {
-                xListii.Add(itm.Y);
+                yList.Add(itm.Y);
 
-                if (xMini12 == itm.Y)
+                if (yMin == itm.Y)
                 {
-                    xVertical = true;
+                    yValueExists = true;
                 }
-                xMini12 = Math.Min(xMini12, itm.Y);
+                yMin = Math.Min(yMin, itm.Y);
             }
 
-            if (xVertical)
+            if (yValueExists)
             {
-                xListii.Clear();
+                yList.Clear();
                 var offset = 0;
                 foreach (IBox itm in boxes)
                 {
                     itm.Y += offset;
                     offset++;
-                    xListii.Add(itm.Y);
+                    yList.Add(itm.Y);
                 }
             }
-            xListii.Sort();
+            yList.Sort();
 
-            xMini12 = xListii[0];
+            yMin = yList[0];
 
             var ii = 0;
-            foreach (double aList in xListii)
+            foreach (double yValue in yList)
             {
                 foreach (IBox itm in boxes)
                 {
-                    if (itm.Y != aList)
+                    if (itm.Y != yValue)
                     {
                         continue;
                     }
-                    if (itm.Y >= xMini12 + 5)
+                    if (itm.Y >= yMin + 5)
                     {
                         // The shrink is proportional to Y, so boxes further down move up more. The
                         // clamp below keeps them from crossing the top box.
                         itm.Y = itm.Y - itm.Y / 10 - ii;
                     }
                     ii += 5;
-                    if (itm.Y < xMini12)
+                    if (itm.Y < yMin)
                     {
-                        itm.Y = xMini12 + ii / 10;
+                        itm.Y = yMin + ii / 10;
                     }
                 }
             }
@@ -406,11 +406,11 @@ namespace Dalladex.Database.FormEditor.Helpers
 
             minY = yList[0];
 
-            foreach (double aList in yList)
+            foreach (double yValue in yList)
             {
                 foreach (IBox itm in boxes)
                 {
-                    if (itm.Y != aList)
+                    if (itm.Y != yValue)
                     {
                         continue;
                     }
@@ -432,7 +432,7 @@ namespace Dalladex.Database.FormEditor.Helpers
             double minimumY = canvasArea.Y + canvasArea.Height;
             double maximumY = 0;
             double heightAdd = 0;
-            double heightAdd1 = 0;
+            double heightStartValue = 0;
             var numberOfBoxes = 0;
             var yList = new List<double>();
 
@@ -453,7 +453,7 @@ namespace Dalladex.Database.FormEditor.Helpers
 
                 if (itm.Y == minimumY)
                 {
-                    heightAdd1 = itm.Height;
+                    heightStartValue = itm.Height;
                 }
             }
 
@@ -463,11 +463,11 @@ namespace Dalladex.Database.FormEditor.Helpers
             var vertical = (maximumY - minimumY - heightAdd) / (numberOfBoxes - 1);
             double adder = vertical;
 
-            foreach (double aList in yList)
+            foreach (double yValue in yList)
             {
                 foreach (IBox itm in boxes)
                 {
-                    if (itm.Y != aList)
+                    if (itm.Y != yValue)
                     {
                         continue;
                     }
@@ -476,9 +476,9 @@ namespace Dalladex.Database.FormEditor.Helpers
                     {
                         continue;
                     }
-                    itm.Y = minimumY + heightAdd1 + adder;
+                    itm.Y = minimumY + heightStartValue + adder;
                     adder += vertical;
-                    heightAdd1 += itm.Height;
+                    heightStartValue += itm.Height;
                 }
             }
         }

@@ -39,9 +39,9 @@ namespace Dalladex.Database.FormEditor.ViewModels
         {
             // Each buffered object is added to whichever panel is selected now, which need not be
             // the panel it was copied from.
-            foreach (var obj1 in _buferedObjects)
+            foreach (var bufferedObject in _buferedObjects)
             {
-                PanelHelperFunctions.AddNewObject(PanelsManager.SelectedPanel, obj1);
+                PanelHelperFunctions.AddNewObject(PanelsManager.SelectedPanel, bufferedObject);
             }
         }
 
@@ -556,9 +556,9 @@ namespace Dalladex.Database.FormEditor.ViewModels
                 // The selection is copied before it is removed, because RemoveObjects works on the
                 // same CurrentSelection that FillList reads.
                 PanelHelperFunctions.RemoveObjects(PanelsManager.SelectedPanel, PanelsManager.SelectedPanel.CurrentSelection);
-                foreach (var obj1 in objectsToMove)
+                foreach (var objectToMove in objectsToMove)
                 {
-                    PanelHelperFunctions.AddNewObject((IPanel)obj, obj1);
+                    PanelHelperFunctions.AddNewObject((IPanel)obj, objectToMove);
                 }
                 // The target panel becomes the selected panel, so later commands act on the moved
                 // objects.

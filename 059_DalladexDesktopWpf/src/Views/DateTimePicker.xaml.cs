@@ -390,20 +390,20 @@ namespace Dalladex.Desktop.Wpf.Views
         private void TimeSelector_OnTextChanged(object sender, TextChangedEventArgs textChangedEventArgs)
         {
             _textboxChange = true;
-            var sOut = Hours.Text;
-            sOut = new string(sOut.Where(char.IsDigit).ToArray());
-            if (sOut.Length > 2)
+            var hourString = Hours.Text;
+            hourString = new string(hourString.Where(char.IsDigit).ToArray());
+            if (hourString.Length > 2)
             {
-                sOut = sOut.Substring(0, 2);
+                hourString = hourString.Substring(0, 2);
             }
-            Hours.Text = sOut;
-            var mOut = Minutes.Text;
-            mOut = new string(mOut.Where(char.IsDigit).ToArray());
-            if (mOut.Length > 2)
+            Hours.Text = hourString;
+            var minString = Minutes.Text;
+            minString = new string(minString.Where(char.IsDigit).ToArray());
+            if (minString.Length > 2)
             {
-                mOut = mOut.Substring(0, 2);
+                minString = minString.Substring(0, 2);
             }
-            Minutes.Text = mOut;
+            Minutes.Text = minString;
             _textChanged?.Invoke();
             OnDateChanged();
         }

@@ -385,12 +385,12 @@ namespace Dalladex.MobileSync.Services
             // ordering of LocationInfo.
             this.LocationList.Clear();
 
-            foreach (var l in locations)
+            foreach (var location in locations)
             {
                 var locationInfo = new LocationInfo
                 {
-                    Id = l.Key,
-                    Name = l.Value
+                    Id = location.Key,
+                    Name = location.Value
                 };
 
                 this.LocationList.Add(locationInfo);
@@ -817,9 +817,9 @@ namespace Dalladex.MobileSync.Services
             // Read the device card source attributes
             var cardSourceID = 0;
             var name = string.Empty;
-            var toDevName = DateTime.MinValue;
+            var lastUpdateToDevice = DateTime.MinValue;
             var count = 0;
-            var fromDevName = DateTime.MinValue;
+            var lastUpdateFromDevice = DateTime.MinValue;
             var veldaVioMgr = VeldaVioDataManager.Instance();
             while (reader.MoveToNextAttribute())
             {
@@ -834,7 +834,7 @@ namespace Dalladex.MobileSync.Services
                         break;
 
                     case CardSourceLastUpdateToDeviceKey:
-                        toDevName = Convert.ToDateTime(reader.Value);
+                        lastUpdateToDevice = Convert.ToDateTime(reader.Value);
                         break;
 
                     case CardSourceRecordCountKey:
@@ -842,7 +842,7 @@ namespace Dalladex.MobileSync.Services
                         break;
 
                     case CardSourceLastUpdateFromDeviceKey:
-                        fromDevName = Convert.ToDateTime(reader.Value);
+                        lastUpdateFromDevice = Convert.ToDateTime(reader.Value);
                         break;
                 }
             }
@@ -867,9 +867,9 @@ namespace Dalladex.MobileSync.Services
 
             // The dates and count from the file overwrite what the server returned. A missing
             // attribute leaves DateTime.MinValue or 0 here, not the server value.
-            cardSource.LastExportToDeviceDate = toDevName;
+            cardSource.LastExportToDeviceDate = lastUpdateToDevice;
             cardSource.RecordCount = count;
-            cardSource.LastImportFromDeviceDate = fromDevName;
+            cardSource.LastImportFromDeviceDate = lastUpdateFromDevice;
 
             // Read the device card source preferences            
             this.ReadCardSourcePreferences(reader, cardSource);
@@ -1082,11 +1082,11 @@ namespace Dalladex.MobileSync.Services
                     // All locations need to be stored including those that were added to the server after the Sync utility was installed  
                     this.LocationList.Sort();
 
-                    foreach (var l in this.LocationList)
+                    foreach (var location in this.LocationList)
                     {
                         writer.WriteStartElement(LocationKey);
-                        writer.WriteAttributeString(IdKey, l.Id.ToString(CultureInfo.InvariantCulture));
-                        writer.WriteAttributeString(DisplayNameKey, l.Name);
+                        writer.WriteAttributeString(IdKey, location.Id.ToString(CultureInfo.InvariantCulture));
+                        writer.WriteAttributeString(DisplayNameKey, location.Name);
                         writer.WriteEndElement();
                     }
 
@@ -1128,8 +1128,8 @@ namespace Dalladex.MobileSync.Services
                         writer.WriteAttributeString(CardSourceLastUpdateFromDeviceKey, cs.LastImportFromDeviceDate.ToString("yyyy-MM-dd HH:mm:ss"));
 
                         writer.WriteStartElement(CardSourceGeneralPreferencesKey);
-                        var tempAutoSelect = Convert.ToString((int)cs.OptionsPgTrackInfo.OptionsPgAutoSelect.AutoSelectCompareMethod);
-                        this.WriteAutoSelectElementToXml(writer, cs.OptionsPgTrackInfo.OptionsPgAutoSelect.AutoSelectIsEnabled, tempAutoSelect, cs.OptionsPgTrackInfo.OptionsPgAutoSelect.AutoSelectCompareValue);
+                        var compareMethod = Convert.ToString((int)cs.OptionsPgTrackInfo.OptionsPgAutoSelect.AutoSelectCompareMethod);
+                        this.WriteAutoSelectElementToXml(writer, cs.OptionsPgTrackInfo.OptionsPgAutoSelect.AutoSelectIsEnabled, compareMethod, cs.OptionsPgTrackInfo.OptionsPgAutoSelect.AutoSelectCompareValue);
                         writer.WriteEndElement();
 
                         writer.WriteStartElement(CardSourceLogsAndReportsPreferencesKey);
@@ -1145,8 +1145,8 @@ namespace Dalladex.MobileSync.Services
                             // Name must not be null here, or the ToString call throws before the
                             // empty check in WriteSessionListElementToXml runs.
                             var activityName = item.Name.ToString(CultureInfo.InvariantCulture);
-                            var tempUpdate = item.LastUpdate.ToString("yyyy-MM-dd HH:mm:ss");
-                            this.WriteSessionListElementToXml(writer, activityName, tempUpdate);
+                            var lastUpdate = item.LastUpdate.ToString("yyyy-MM-dd HH:mm:ss");
+                            this.WriteSessionListElementToXml(writer, activityName, lastUpdate);
                         }
 
                         writer.WriteEndElement();

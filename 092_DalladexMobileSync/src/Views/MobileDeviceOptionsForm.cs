@@ -177,9 +177,9 @@ namespace Dalladex.MobileSync.Views
                 return;
             }
 
-            string messageBox = deleteAllRecords ? UiLocalizationUtilities.Translate("Are you sure that you want to remove all log data from the mobile device?") : UiLocalizationUtilities.Translate("Are you sure that you want to remove log data for current group from the mobile device?");
+            string questionText = deleteAllRecords ? UiLocalizationUtilities.Translate("Are you sure that you want to remove all log data from the mobile device?") : UiLocalizationUtilities.Translate("Are you sure that you want to remove log data for current group from the mobile device?");
             string caption = deleteAllRecords ? UiLocalizationUtilities.Translate("Confirm Remove All") : UiLocalizationUtilities.Translate("Confirm Remove Current");
-            if (MessageBox.Show(messageBox, caption, MessageBoxButtons.YesNo) == DialogResult.No)
+            if (MessageBox.Show(questionText, caption, MessageBoxButtons.YesNo) == DialogResult.No)
             {
                 return;
             }
@@ -213,10 +213,10 @@ namespace Dalladex.MobileSync.Views
             // Shown after the finally block, so the cursor is back to normal. A failed delete gets
             // the error icon.
             string messageBoxText = deleted ? (deleteAllRecords ? UiLocalizationUtilities.Translate("All Log data was removed from the mobile device.") : UiLocalizationUtilities.Translate("Log data for current group was removed from the mobile device.")) : (deleteAllRecords ? UiLocalizationUtilities.Translate("Unable to remove the all log data from the mobile device.") : UiLocalizationUtilities.Translate("Unable to remove the log data for current group from the mobile device."));
-            string caption1 = deleted ? (deleteAllRecords ? UiLocalizationUtilities.Translate("All Log Data Removed Successfully") : UiLocalizationUtilities.Translate("Current Log Data Removed Successfully")) : (deleteAllRecords ? UiLocalizationUtilities.Translate("Could Not Remove All Log Data") : UiLocalizationUtilities.Translate("Could Not Remove Log Data For Current Group"));
+            string messageBoxCaption = deleted ? (deleteAllRecords ? UiLocalizationUtilities.Translate("All Log Data Removed Successfully") : UiLocalizationUtilities.Translate("Current Log Data Removed Successfully")) : (deleteAllRecords ? UiLocalizationUtilities.Translate("Could Not Remove All Log Data") : UiLocalizationUtilities.Translate("Could Not Remove Log Data For Current Group"));
             MessageBoxIcon icon = deleted ? MessageBoxIcon.None : MessageBoxIcon.Error;
 
-            MessageBox.Show(messageBoxText, caption1, MessageBoxButtons.OK, icon);
+            MessageBox.Show(messageBoxText, messageBoxCaption, MessageBoxButtons.OK, icon);
         }
 
         private void DeleteGroupRecordsButtonClick(object sender, EventArgs e)
@@ -243,9 +243,9 @@ namespace Dalladex.MobileSync.Views
                 return;
             }
 
-            string messageBox = deleteAllRecords ? UiLocalizationUtilities.Translate("Are you sure that you want to remove all groups on the mobile device?") : UiLocalizationUtilities.Translate("Are you sure that you want to remove current group on the mobile device?");
+            string questionText = deleteAllRecords ? UiLocalizationUtilities.Translate("Are you sure that you want to remove all groups on the mobile device?") : UiLocalizationUtilities.Translate("Are you sure that you want to remove current group on the mobile device?");
             string caption = deleteAllRecords ? UiLocalizationUtilities.Translate("Confirm Remove All") : UiLocalizationUtilities.Translate("Confirm Remove Current");
-            if (MessageBox.Show(messageBox, caption, MessageBoxButtons.YesNo) == DialogResult.No)
+            if (MessageBox.Show(questionText, caption, MessageBoxButtons.YesNo) == DialogResult.No)
             {
                 return;
             }
@@ -276,10 +276,10 @@ namespace Dalladex.MobileSync.Views
             }
 
             string messageBoxText = deleted ? (deleteAllRecords ? UiLocalizationUtilities.Translate("All Groups were removed from the mobile device.") : UiLocalizationUtilities.Translate("Current group was removed from the mobile device.")) : (deleteAllRecords ? UiLocalizationUtilities.Translate("Unable to remove the all groups from the mobile device.") : UiLocalizationUtilities.Translate("Unable to remove the current group from the mobile device."));
-            string caption1 = deleted ? (deleteAllRecords ? UiLocalizationUtilities.Translate("All Groups Removed Successfully") : UiLocalizationUtilities.Translate("Current Group Removed Successfully")) : (deleteAllRecords ? UiLocalizationUtilities.Translate("Could Not Remove All Groups") : UiLocalizationUtilities.Translate("Could Not Remove Current Group"));
+            string messageBoxCaption = deleted ? (deleteAllRecords ? UiLocalizationUtilities.Translate("All Groups Removed Successfully") : UiLocalizationUtilities.Translate("Current Group Removed Successfully")) : (deleteAllRecords ? UiLocalizationUtilities.Translate("Could Not Remove All Groups") : UiLocalizationUtilities.Translate("Could Not Remove Current Group"));
             MessageBoxIcon icon = deleted ? MessageBoxIcon.None : MessageBoxIcon.Error;
 
-            MessageBox.Show(messageBoxText, caption1, MessageBoxButtons.OK, icon);
+            MessageBox.Show(messageBoxText, messageBoxCaption, MessageBoxButtons.OK, icon);
         }
 
         private void DeleteAllDataButtonClick(object sender, EventArgs e)
@@ -291,9 +291,9 @@ namespace Dalladex.MobileSync.Views
             else
             {
                 // The irreversible warning and the question are separated by a blank line.
-                var messageBox = (UiLocalizationUtilities.Translate("WARNING: This will delete all Dalladex application records, logs, and configuration data on the mobile device. You will have to re-activate the Dalladex software to use it again.") + "\r\n\r\n" + UiLocalizationUtilities.Translate("Are you sure that you want to remove all application data on the mobile device?"));
+                var questionText = (UiLocalizationUtilities.Translate("WARNING: This will delete all Dalladex application records, logs, and configuration data on the mobile device. You will have to re-activate the Dalladex software to use it again.") + "\r\n\r\n" + UiLocalizationUtilities.Translate("Are you sure that you want to remove all application data on the mobile device?"));
                 string caption = UiLocalizationUtilities.Translate("Confirm Remove All Data");
-                if (MessageBox.Show(messageBox, caption, MessageBoxButtons.YesNo) == DialogResult.No)
+                if (MessageBox.Show(questionText, caption, MessageBoxButtons.YesNo) == DialogResult.No)
                 {
                     return;
                 }
@@ -310,12 +310,12 @@ namespace Dalladex.MobileSync.Views
                         _dataRemovedFromDevice = true;
                     }
                     string messageBoxText = deleted ? UiLocalizationUtilities.Translate("All application data was removed from the mobile device.") : UiLocalizationUtilities.Translate("Unable to remove the all application data from the mobile device.");
-                    string caption1 = deleted ? UiLocalizationUtilities.Translate("All Application Data Removed Successfully") : UiLocalizationUtilities.Translate("Could Not Remove All Application Data");
+                    string messageBoxCaption = deleted ? UiLocalizationUtilities.Translate("All Application Data Removed Successfully") : UiLocalizationUtilities.Translate("Could Not Remove All Application Data");
                     var icon = deleted ? MessageBoxIcon.None : MessageBoxIcon.Error;
 
                     // This message is shown inside the try block, so it appears before the cursor
                     // is reset.
-                    MessageBox.Show(messageBoxText, caption1, MessageBoxButtons.OK, icon);
+                    MessageBox.Show(messageBoxText, messageBoxCaption, MessageBoxButtons.OK, icon);
                 }
                 finally
                 {

@@ -109,23 +109,23 @@ namespace Dalladex.TaskWizards.LibraryCheckOut.Views
         {
             try
             {
-                var backgroundCol = Colors.White;
-                var foregroundCol = Colors.White;
+                var startColor = Colors.White;
+                var stopColor = Colors.White;
 
                 //Background gradient
                 var backGradient = new LinearGradientBrush { EndPoint = new Point(0.5, 1), StartPoint = new Point(0.5, 0) };
 
                 // A start or stop value that converts to null leaves that stop white.
-                object backgroundCol1 = ColorConverter.ConvertFromString(startColorHex);
-                if (backgroundCol1 != null)
-                    backgroundCol = (Color)(backgroundCol1);
+                object convertedColor = ColorConverter.ConvertFromString(startColorHex);
+                if (convertedColor != null)
+                    startColor = (Color)(convertedColor);
 
-                backgroundCol1 = ColorConverter.ConvertFromString(stopColorHex);
-                if (backgroundCol1 != null)
-                    foregroundCol = (Color)(backgroundCol1);
+                convertedColor = ColorConverter.ConvertFromString(stopColorHex);
+                if (convertedColor != null)
+                    stopColor = (Color)(convertedColor);
 
-                backGradient.GradientStops.Add(new GradientStop(backgroundCol, 0.0));
-                backGradient.GradientStops.Add(new GradientStop(foregroundCol, 1.0));
+                backGradient.GradientStops.Add(new GradientStop(startColor, 0.0));
+                backGradient.GradientStops.Add(new GradientStop(stopColor, 1.0));
                 return backGradient;
             }
             catch (Exception e)

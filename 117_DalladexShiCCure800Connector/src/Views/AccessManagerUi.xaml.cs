@@ -175,10 +175,10 @@ namespace Dalladex.ShiCCure800Connector.Views {
         }
 
         private void CmdDeleteClick(object sender, RoutedEventArgs e) {
-            string name = txtImportPath.Text.Trim(); 
+            string importPath = txtImportPath.Text.Trim(); 
             // Uses whatever path is currently typed, saved or not, so the file removed is the one
             // under the folder on screen.
-            string fileName = Path.Combine(name, ImportFileName);
+            string fileName = Path.Combine(importPath, ImportFileName);
             DeleteFile(fileName);
         }
 

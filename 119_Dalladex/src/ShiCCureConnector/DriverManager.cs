@@ -171,15 +171,15 @@ namespace Dalladex.ShiCCureConnector
         /// </summary>
         private void ChangeUser()
         {
-            // CS-1151: flatten ShiCCure connector directory by renaming application-specific "ShiCCure" to prefix "ccure" on connector directory files
+            // Flatten ShiCCure connector directory by renaming application-specific "ShiCCure" to prefix "ccure" on connector directory files
             var addmod = _commandResult.Command == AcsCommands.Delete ? "delete" : "addmod";
             // Add and Modify share one template. Example: Delete reads <assembly
             // dir>\ccure-delete.xml.
-            var trackingTip = String.Format(SystemUtils.AssemblyDirectory() + @"\{0}-{1}.xml", ConnectorName, addmod);
+            var templateFileName = String.Format(SystemUtils.AssemblyDirectory() + @"\{0}-{1}.xml", ConnectorName, addmod);
             
             try
             {
-                var sTemplateXml = File.ReadAllText(trackingTip);
+                var sTemplateXml = File.ReadAllText(templateFileName);
 
                 string sCommand = _settingsMapping.ToMergedXml(sTemplateXml);
                 ApplyCommand(sCommand);

@@ -21,7 +21,7 @@ namespace Dalladex.Tests.DatabaseFormEditor
     public class FormEditorTests
     {
         /// <summary>
-        /// J088: a designed layout is written as the editor's Export does (Adapter.ConvertToRecordView,
+        /// A designed layout is written as the editor's Export does (Adapter.ConvertToRecordView,
         /// XmlSerializer of RecordView) and read back as Import does (GetRecordViewFromXml,
         /// Adapter.ConvertToCommonData): fields, positions, formats and drop-down lists survive.
         /// </summary>

@@ -36,16 +36,16 @@ namespace Dalladex.Database.FormEditor.Controls.DatabaseEditorCanvas
                         Children.Add(imageContainer);
                         break;
                     case "Date":
-                        var label = new FormCanvasTextDate(columnData, SetData(columnData, currentRecordId));
-                        Canvas.SetLeft(label, columnData.X + 5);
-                        Canvas.SetTop(label, columnData.Y);
-                        Children.Add(label);
+                        var dateForm = new FormCanvasTextDate(columnData, SetData(columnData, currentRecordId));
+                        Canvas.SetLeft(dateForm, columnData.X + 5);
+                        Canvas.SetTop(dateForm, columnData.Y);
+                        Children.Add(dateForm);
                         break;
                     case "IDNumber":
-                        var label2 = new FormCanvasTextDate(columnData, SetData(columnData, currentRecordId));
-                        Canvas.SetLeft(label2, columnData.X + 5);
-                        Canvas.SetTop(label2, columnData.Y);
-                        Children.Add(label2);
+                        var idNumberForm = new FormCanvasTextDate(columnData, SetData(columnData, currentRecordId));
+                        Canvas.SetLeft(idNumberForm, columnData.X + 5);
+                        Canvas.SetTop(idNumberForm, columnData.Y);
+                        Children.Add(idNumberForm);
                         break;
                     default:
 
@@ -53,17 +53,17 @@ namespace Dalladex.Database.FormEditor.Controls.DatabaseEditorCanvas
                         // image control; everything else is shown as text.
                         if (columnData.CurrentFormat == "Image Path")
                         {
-                            var label3 = new FormCanvasImagePath(columnData, SetData(columnData, currentRecordId));
-                            Canvas.SetLeft(label3, columnData.X + 5);
-                            Canvas.SetTop(label3, columnData.Y);
-                            Children.Add(label3);
+                            var imagePathForm = new FormCanvasImagePath(columnData, SetData(columnData, currentRecordId));
+                            Canvas.SetLeft(imagePathForm, columnData.X + 5);
+                            Canvas.SetTop(imagePathForm, columnData.Y);
+                            Children.Add(imagePathForm);
                         }
                         else
                         {
-                            var label4 = new FormCanvasTextDate(columnData, SetData(columnData, currentRecordId));
-                            Canvas.SetLeft(label4, columnData.X + 5);
-                            Canvas.SetTop(label4, columnData.Y);
-                            Children.Add(label4);
+                            var textForm = new FormCanvasTextDate(columnData, SetData(columnData, currentRecordId));
+                            Canvas.SetLeft(textForm, columnData.X + 5);
+                            Canvas.SetTop(textForm, columnData.Y);
+                            Children.Add(textForm);
                         }
 
                         break;

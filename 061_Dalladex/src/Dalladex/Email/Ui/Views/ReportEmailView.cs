@@ -236,10 +236,10 @@ public partial class ReportEmailView : DialogView, IDalladexViewController<Repor
             {
                 if (_viewModel.SavedToAddresses[idx] != null)
                 {
-                    var str = _viewModel.SavedToAddresses[idx];
+                    var address = _viewModel.SavedToAddresses[idx];
                     // The key is the address's index in SavedToAddresses, so skipped nulls leave
                     // gaps: ["a", null, "b"] gives keys 0 and 2.
-                    var item = new DalladexKeyValuePair<int, string>(idx, str);
+                    var item = new DalladexKeyValuePair<int, string>(idx, address);
                     ToAddressComboBox.Items.Add(item);
                 }
             }
