@@ -371,9 +371,10 @@ namespace Dalladex.AccessControl.JohnsonControls.Views
             }
             catch (Exception exception)
             {
-                // The window still closes after a failed write, so the user's changes are lost
-                // once the exception has been handled.
+                // A failed write is shown and the window stays open with the changes.
                 exception.HandleException();
+                MessageBox.Show(exception.Message, lblTitle.Text, MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
             }
 
             DialogResult = true;

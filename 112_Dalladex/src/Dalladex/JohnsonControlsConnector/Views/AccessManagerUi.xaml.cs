@@ -393,6 +393,10 @@ namespace Dalladex.JohnsonControlsConnector.Views
 
             ReadValuesFromUi();
             var acsAdvancedOptions = advancedOptionsControl1.GetAdvancedOptions();
+            // The file's cardsourceproperties element, which InitData reads, is written back
+            // unchanged.
+            var existingDoc = XmlUtilities.LoadXmlFile(_settingsFileName);
+            var cardsNode = existingDoc?.SelectSingleNode("/accessmanager/cardsourceproperties");
 
             var sb = new StringBuilder();
 
@@ -401,7 +405,12 @@ namespace Dalladex.JohnsonControlsConnector.Views
             sb.Append(_settingsMapping.ToSettingsXml());
 
             sb.Append(acsAdvancedOptions.WriteXml());
-            sb.Append("</data></settings></accessmanager>");
+            sb.Append("</data></settings>");
+            if (cardsNode != null)
+            {
+                sb.Append(cardsNode.OuterXml);
+            }
+            sb.Append("</accessmanager>");
 
             // Reparsing the assembled string checks that it is well formed; an empty result means
             // parsing failed, and the file is then left untouched.
@@ -415,11 +424,14 @@ namespace Dalladex.JohnsonControlsConnector.Views
             }
             catch (Exception ex)
             {
+                // A failed write is shown and the application stays open with the changes.
                 ex.HandleException();
+                MessageBox.Show(ex.Message, lblTitle.Text, MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
             }
 
-            // The application closes after Save even when writing the file failed, because the
-            // exception is only passed to HandleException.
+            // A failed write returns above, so the application closes only when the write did
+            // not fail (or was skipped because the XML did not parse).
             Application.Current.Shutdown();
         }
 
