@@ -190,6 +190,8 @@ namespace Dalladex.AccessControl.Amag
                     // The previous error is cleared so a successful write leaves ErrorMessage
                     // empty.
                     CommandResult.ErrorMessage = string.Empty;
+                    // The file's cardsourceproperties section is kept, since LoadSettingsFile reads it.
+                    XmlNode cardsNode = XmlUtilities.LoadXmlFile(fileName)?.SelectSingleNode("/accessmanager/cardsourceproperties");
                     XmlWriterSettings settings = new XmlWriterSettings()
                     {
                         Indent = true
@@ -198,6 +200,7 @@ namespace Dalladex.AccessControl.Amag
                     {
                         writer.WriteStartDocument(true);
                         writer.WriteStartElement("accessmanager");
+                        cardsNode?.WriteTo(writer);
                         Settings.WriteXml(writer);
                         writer.WriteEndElement();
                         writer.WriteEndDocument();

@@ -278,12 +278,15 @@ namespace Dalladex.AccessControl.Brivo
 
                 lock (_transferLock)
                 {
+                    // The file's cardsourceproperties section is kept, since LoadSettingsFile reads it.
+                    var cardsNode = XmlUtilities.LoadXmlFile(fileName)?.SelectSingleNode("/accessmanager/cardsourceproperties");
                     using (var textWriter = new XmlTextWriter(fileName, Encoding.UTF8))
                     {
                         textWriter.Formatting = Formatting.None;
                         textWriter.WriteStartDocument(true);
 
                         textWriter.WriteStartElement("accessmanager");
+                        cardsNode?.WriteTo(textWriter);
                         textWriter.WriteStartElement("settings");
                         textWriter.WriteStartElement("data");
 

@@ -164,6 +164,8 @@ namespace Dalladex.AccessControl.Dsx
                 lock (TransferLock)
                 {
                     CommandResult.ErrorMessage = String.Empty;
+                    // The file's cardsourceproperties section is kept, since LoadSettingsFile reads it.
+                    var cardsNode = XmlUtilities.LoadXmlFile(fileName)?.SelectSingleNode("/accessmanager/cardsourceproperties");
                     var settings = new XmlWriterSettings { Indent = true };
                     using (XmlWriter writer = XmlWriter.Create(fileName, settings))
                     {
@@ -171,6 +173,7 @@ namespace Dalladex.AccessControl.Dsx
                         // that LoadSettingsFile reads.
                         writer.WriteStartDocument(true);
                         writer.WriteStartElement("accessmanager");
+                        cardsNode?.WriteTo(writer);
                         Settings.WriteXml(writer);
                         writer.WriteEndElement();
                         writer.WriteEndDocument();

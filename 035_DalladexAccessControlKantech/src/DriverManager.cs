@@ -190,11 +190,16 @@ namespace Dalladex.AccessControl.Kantech
 				{
 					CommandResult.ErrorMessage = string.Empty;
 
+					// The file's cardsourceproperties section is read before the file is
+					// overwritten and written back unchanged, so LoadSettingsFile finds it again.
+					XmlNode cardsNode = XmlUtilities.LoadXmlFile(fileName)?.SelectSingleNode("/accessmanager/cardsourceproperties");
+
 					var xws = new XmlWriterSettings { Indent = true };
 					using (var xw = XmlWriter.Create(fileName, xws))
 					{
 						xw.WriteStartDocument(true);
 						xw.WriteStartElement("accessmanager");
+						cardsNode?.WriteTo(xw);
 						// WriteRaw inserts the settings XML unescaped; it must already be
 						// well-formed for the file to parse later as accessmanager/settings.
 						xw.WriteRaw(Settings.WriteXml());

@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Text;
 using System.Xml;
 using Dalladex.AccessControl.Base;
+using SyneRa;
 using SyneRa.Exceptions;
 using SyneRa.Logging;
 using Dalladex.UiLocalization;
@@ -233,6 +234,10 @@ namespace Dalladex.AccessControl.Lenel
         {
           CommandResult.ErrorMessage = string.Empty;
 
+          // The file's cardsourceproperties section is read before the file is
+          // overwritten and written back unchanged, so LoadSettingsFile finds it again.
+          XmlNode cardsNode = XmlUtilities.LoadXmlFile(fileName)?.SelectSingleNode("/accessmanager/cardsourceproperties");
+
           // create the Lobby Track tmp file
           var lobbyTrackTmpFile = new XmlWriterSettings
           {
@@ -244,6 +249,8 @@ namespace Dalladex.AccessControl.Lenel
             // True marks the document standalone in the XML declaration.
             writer.WriteStartDocument(true);
             writer.WriteStartElement("accessmanager");
+
+            cardsNode?.WriteTo(writer);
 
             Settings.WriteXml(writer);
 

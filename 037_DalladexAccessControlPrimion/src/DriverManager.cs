@@ -5,6 +5,7 @@ namespace Dalladex.AccessControl.Primion
     using System.Text;
     using System.Xml;
     using Base;
+    using SyneRa;
     using SyneRa.Exceptions;
     using SyneRa.Logging;
 
@@ -185,6 +186,9 @@ namespace Dalladex.AccessControl.Primion
                 lock (TransferLock)
                 {
                     this.CommandResult.ErrorMessage = string.Empty;
+                    // The file's cardsourceproperties section is read before the file is
+                    // overwritten and written back unchanged, so LoadSettingsFile finds it again.
+                    var cardsNode = XmlUtilities.LoadXmlFile(fileName)?.SelectSingleNode(string.Format("/accessmanager/{0}", Constants.XmlNodeCardSourceProperties));
                     var settings = new XmlWriterSettings
                     {
                         Indent = true,
@@ -194,6 +198,7 @@ namespace Dalladex.AccessControl.Primion
                     {
                         xmlWriter.WriteStartDocument(true);
                         xmlWriter.WriteStartElement("accessmanager");
+                        cardsNode?.WriteTo(xmlWriter);
 
                         //write the settings element
                         xmlWriter.WriteRaw(this.Settings.WriteXml());

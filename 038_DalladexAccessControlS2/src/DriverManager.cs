@@ -307,6 +307,10 @@ namespace Dalladex.AccessControl.S2
                 {
                     CommandResult.ErrorMessage = string.Empty;
 
+                    // The file's cardsourceproperties section is read before the file is
+                    // overwritten and written back unchanged, so LoadSettingsFile finds it again.
+                    var cardsNode = XmlUtilities.LoadXmlFile(fileName)?.SelectSingleNode("/accessmanager/cardsourceproperties");
+
                     //write settings
                     var settings = new XmlWriterSettings {Indent = true};
                     using (var tmpWriter = XmlWriter.Create(fileName, settings))
@@ -315,6 +319,7 @@ namespace Dalladex.AccessControl.S2
                         // "accessmanager", the same root that LoadSettingsFile reads.
                         tmpWriter.WriteStartDocument(true);
                         tmpWriter.WriteStartElement("accessmanager");
+                        cardsNode?.WriteTo(tmpWriter);
                         Settings.WriteXml(tmpWriter);
                         tmpWriter.WriteEndElement();
                         tmpWriter.WriteEndDocument();

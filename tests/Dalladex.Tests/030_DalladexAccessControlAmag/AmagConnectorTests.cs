@@ -161,6 +161,7 @@ namespace Dalladex.Tests.AccessControlAmag
             string first = Path.GetTempFileName(), second = Path.GetTempFileName();
             File.WriteAllText(first, "<accessmanager><cardsourceproperties><cardsourcename>Visitors</cardsourcename>" +
                                      "</cardsourceproperties>" + Settings("Visitor") + "</accessmanager>");
+            File.Copy(first, second, true);
             var load = typeof(DriverManager).GetMethod("LoadSettingsFile", BindingFlags.Instance | BindingFlags.NonPublic);
 
             load.Invoke(DriverManager.Instance, new object[] { first });
@@ -174,6 +175,7 @@ namespace Dalladex.Tests.AccessControlAmag
             Assert.Equal(saved, File.ReadAllText(first));
             Assert.Contains("<amaggrouptype>Visitor</amaggrouptype>", saved);
             Assert.Contains("<expriredate>END</expriredate>", saved);
+            Assert.Contains("<cardsourcename>Visitors</cardsourcename>", saved);
             Assert.Contains("<password>" + "secret".EncryptString() + "</password>", saved);
             File.Delete(first);
             File.Delete(second);

@@ -235,6 +235,7 @@ namespace Dalladex.Tests.AccessControlBrivo
 
                 string saved = File.ReadAllText(file);
                 Assert.DoesNotContain(Password, saved);
+                Assert.Contains("<databasecolumn>BADGE</databasecolumn>", saved);
                 var result = Execute(AcsCommands.AddVisitor, Record("1001").Replace("\"CARD_NO\"", "\"BADGE\""), saved);
                 Assert.Equal(AcsCommandResultCodes.Success, result.ResultCode);
                 Assert.Equal("1001", Updated(result, "BADGE"));

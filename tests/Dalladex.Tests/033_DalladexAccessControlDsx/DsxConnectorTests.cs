@@ -166,12 +166,13 @@ namespace Dalladex.Tests.AccessControlDsx
                                         "<databasecolumn>LAST</databasecolumn></cardsourceproperties>" + Settings(deleteOnDeactivate: false) + "</accessmanager>");
                 typeof(DriverManager).GetMethod("LoadSettingsFile", BindingFlags.NonPublic | BindingFlags.Instance)
                                      .Invoke(DriverManager.Instance, new object[] { file });
-                File.Delete(file);
+                File.WriteAllText(file, "<accessmanager><cardsourceproperties><databasecolumn>LAST</databasecolumn></cardsourceproperties></accessmanager>");
                 DriverManager.Instance.WriteAccessManagerSettingsToLobbyTrackTmpFile(file);
 
                 var saved = new XmlDocument();
                 saved.Load(file);
                 var settings = saved.SelectSingleNode("/accessmanager/settings").OuterXml;
+                Assert.Equal("LAST", saved.SelectSingleNode("/accessmanager/cardsourceproperties/databasecolumn").InnerText);
 
                 Assert.Equal(AcsCommandResultCodes.Success, Run(AcsCommands.AddVisitor, Record("1001"), settings).ResultCode);
                 Assert.Equal(Header + NL + Names + Udf + Card("1001"), TakeScript());

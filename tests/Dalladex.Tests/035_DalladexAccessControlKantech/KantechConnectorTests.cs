@@ -157,13 +157,13 @@ namespace Dalladex.Tests.AccessControlKantech
                 manager.UpdateAccessLevelInformation();
                 Assert.Equal(AcsCommandResultCodes.Success, manager.Logout());
                 Assert.Equal(0, _server.OpenSessions);
-                File.Delete(file);
                 manager.WriteAccessManagerSettingsToLobbyTrackTmpFile(file);
 
                 var saved = new XmlDocument();
                 saved.Load(file);
                 Assert.Equal("2", saved.SelectSingleNode("/accessmanager/settings//GatewaySiteId").InnerText);
                 Assert.Equal("S1", saved.SelectSingleNode("/accessmanager/settings//Session").InnerText);
+                Assert.Equal("NAME", saved.SelectSingleNode("/accessmanager/cardsourceproperties/databasecolumn").InnerText);
 
                 var result = Run(AcsCommands.AddVisitor, Record("", "1001"), saved.SelectSingleNode("/accessmanager/settings").OuterXml);
                 Assert.Equal(AcsCommandResultCodes.Success, result.ResultCode);

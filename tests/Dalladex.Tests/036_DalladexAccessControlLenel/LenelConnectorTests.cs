@@ -208,6 +208,7 @@ namespace Dalladex.Tests.AccessControlLenel
             string first = Path.GetTempFileName(), second = Path.GetTempFileName();
             File.WriteAllText(first, "<accessmanager><cardsourceproperties><cardsourcename>Visitors</cardsourcename>" +
                                      "</cardsourceproperties>" + Settings() + "</accessmanager>");
+            File.Copy(first, second, true);
             var load = typeof(DriverManager).GetMethod("LoadSettingsFile", BindingFlags.Instance | BindingFlags.NonPublic);
             CommandResult reset;
             new Connector().ExecuteCommand(AcsCommands.Unknown, "<settings/>", null, out reset);
@@ -223,6 +224,7 @@ namespace Dalladex.Tests.AccessControlLenel
 
             string saved = File.ReadAllText(second);
             Assert.Equal(saved, File.ReadAllText(first));
+            Assert.Contains("<cardsourcename>Visitors</cardsourcename>", saved);
             Assert.Contains("<servername>127.0.0.1</servername>", saved);
             Assert.Contains("<lenelcardtype>Visitor</lenelcardtype>", saved);
             Assert.Contains("<socialsecuritynumber>SSN</socialsecuritynumber>", saved);

@@ -152,6 +152,7 @@ namespace Dalladex.Tests.AccessControlPrimion
             saved.Load(setupFile);
             File.Delete(setupFile);
             Assert.Equal("False", saved.SelectSingleNode("/accessmanager/settings/PrimionAdvancedOptions/AdvancedOptions/UpdateUserWhenEditing").InnerText);
+            Assert.Equal("CARD", saved.SelectSingleNode("/accessmanager/cardsourceproperties/databasecolumn").InnerText);
             var result = Run(AcsCommands.AddVisitor, Record("V1", "1001"), saved.SelectSingleNode("/accessmanager/settings").OuterXml);
             Assert.Equal(AcsCommandResultCodes.Success, result.ResultCode);
             Assert.Equal("V1;1001;2026-12-31;Lobby;Acme", Import(_addFolder, "Schnittstelle_luft_raumfahrt_1-1.txt")[1]);

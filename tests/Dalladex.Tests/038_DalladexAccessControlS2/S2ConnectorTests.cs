@@ -155,13 +155,14 @@ namespace Dalladex.Tests.AccessControlS2
                                         "<databasecolumn>LAST</databasecolumn></cardsourceproperties>" + Settings() + "</accessmanager>");
                 typeof(DriverManager).GetMethod("LoadSettingsFile", BindingFlags.NonPublic | BindingFlags.Instance)
                                      .Invoke(DriverManager.Instance, new object[] { file });
-                File.Delete(file);
+                File.WriteAllText(file, "<accessmanager><cardsourceproperties><databasecolumn>LAST</databasecolumn></cardsourceproperties></accessmanager>");
                 DriverManager.Instance.WriteAccessManagerSettingsToLobbyTrackTmpFile(file);
 
                 var saved = new XmlDocument();
                 saved.Load(file);
                 Assert.DoesNotContain("secret", saved.OuterXml);
                 Assert.Equal("26 bit", saved.SelectSingleNode("/accessmanager/settings//s2cardformat").InnerText);
+                Assert.Equal("LAST", saved.SelectSingleNode("/accessmanager/cardsourceproperties/databasecolumn").InnerText);
 
                 var result = Run(AcsCommands.AddVisitor, Record("", "1001"), saved.SelectSingleNode("/accessmanager/settings").OuterXml);
                 Assert.Equal(AcsCommandResultCodes.Success, result.ResultCode);
