@@ -576,6 +576,14 @@ namespace Dalladex.Email
 					{
 						messageToSend.ReplyToList.Add(replyToAddress);
 					}
+					if (!string.IsNullOrEmpty(smtpMail.CcAddress))
+					{
+						messageToSend.CC.Add(smtpMail.CcAddress);
+					}
+					if (!string.IsNullOrEmpty(smtpMail.BccAddress))
+					{
+						messageToSend.Bcc.Add(smtpMail.BccAddress);
+					}
 
 					// This should only be done for Certain types of emails such as a follow up appointment email.
 					if (smtpMail.SendCalendarReminder)
@@ -597,26 +605,9 @@ namespace Dalladex.Email
 						}
 						messageToSend.IsBodyHtml = true;
 						messageToSend.Subject = smtpMail.Subject;
-						if (!string.IsNullOrEmpty(smtpMail.CcAddress))
-						{
-							messageToSend.CC.Add(smtpMail.CcAddress);
-						}
-						if (!string.IsNullOrEmpty(smtpMail.BccAddress))
-						{
-							messageToSend.Bcc.Add(smtpMail.BccAddress);
-						}
 					}
 					else
 					{
-						// Set the message's fields.
-						if (!string.IsNullOrEmpty(smtpMail.CcAddress))
-						{
-							messageToSend.CC.Add(smtpMail.CcAddress);
-						}
-						if (!string.IsNullOrEmpty(smtpMail.BccAddress))
-						{
-							messageToSend.Bcc.Add(smtpMail.BccAddress);
-						}
 						if (smtpMail.IsHtmlMessage)
 						{
 							string body = smtpMail.MessageText;
