@@ -38,7 +38,7 @@ namespace Dalladex.AccessControl.Kantech
                     break;
 
                 case "Password":
-                    Password = reader.ReadString();
+                    Password = Encryption.DecryptString(reader.ReadString());
                     break;
 
                 case "UseSecureMode":
@@ -54,8 +54,8 @@ namespace Dalladex.AccessControl.Kantech
 			xmlClassWriter.WriteString("Server", Server);
 			xmlClassWriter.WriteString("Port", Port);
 			xmlClassWriter.WriteString("Username", Username);
-			// The password is written into the settings XML as plain text.
-			xmlClassWriter.WriteString("Password", Password);
+			// The password is written encrypted; a plain one from an older file still reads as it is.
+			xmlClassWriter.WriteString("Password", Encryption.EncryptString(Password));
 			xmlClassWriter.WriteBool("UseSecureMode", UseSecureMode);
 		}
 

@@ -35,7 +35,7 @@ namespace Dalladex.KantechConnector
                     Username = reader.ReadString();
                     break;
                 case "Password":
-                    Password = reader.ReadString();
+                    Password = Encryption.DecryptString(reader.ReadString());
                     break;
                 case "UseSecureMode":
                     // Passes true as the default value when reading this element.
@@ -49,8 +49,8 @@ namespace Dalladex.KantechConnector
             xmlClassWriter.WriteString("Server", Server);
             xmlClassWriter.WriteString("Port", Port);
             xmlClassWriter.WriteString("Username", Username);
-            // The password is written to the settings XML as plain text, with no encoding applied.
-            xmlClassWriter.WriteString("Password", Password);
+            // The password is written encrypted; a plain one from an older file still reads as it is.
+            xmlClassWriter.WriteString("Password", Encryption.EncryptString(Password));
             xmlClassWriter.WriteBool("UseSecureMode", UseSecureMode);
         }
     }

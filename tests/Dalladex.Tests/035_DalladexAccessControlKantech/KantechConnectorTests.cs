@@ -164,6 +164,8 @@ namespace Dalladex.Tests.AccessControlKantech
                 Assert.Equal("2", saved.SelectSingleNode("/accessmanager/settings//GatewaySiteId").InnerText);
                 Assert.Equal("S1", saved.SelectSingleNode("/accessmanager/settings//Session").InnerText);
                 Assert.Equal("NAME", saved.SelectSingleNode("/accessmanager/cardsourceproperties/databasecolumn").InnerText);
+                // The password is saved encrypted, and the connector still logs in with it.
+                Assert.DoesNotContain("secret", saved.OuterXml);
 
                 var result = Run(AcsCommands.AddVisitor, Record("", "1001"), saved.SelectSingleNode("/accessmanager/settings").OuterXml);
                 Assert.Equal(AcsCommandResultCodes.Success, result.ResultCode);

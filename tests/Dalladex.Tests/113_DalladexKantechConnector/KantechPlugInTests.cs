@@ -124,6 +124,8 @@ namespace Dalladex.Tests.KantechConnector
                 saved.Load(file);
                 Assert.Equal("S1", saved.SelectSingleNode("/accessmanager/settings//Session").InnerText);
                 Assert.Equal("NAME", saved.SelectSingleNode("/accessmanager/cardsourceproperties/databasecolumn").InnerText);
+                // The password is saved encrypted, and the plug-in still logs in with it.
+                Assert.DoesNotContain("secret", saved.OuterXml);
                 Assert.Equal(AcsCommandResultCodes.Success, Code(Execute(AcsCommands.AddVisitor, saved.SelectSingleNode("/accessmanager/settings").OuterXml)));
             }
             finally
