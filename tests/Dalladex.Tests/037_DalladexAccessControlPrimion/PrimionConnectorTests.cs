@@ -87,6 +87,15 @@ namespace Dalladex.Tests.AccessControlPrimion
         }
 
         [Fact]
+        public void AValueWithASemicolonOrALineBreakStaysOneQuotedField()
+        {
+            Assert.Equal(AcsCommandResultCodes.Success, Run(AcsCommands.AddVisitor, Record("V1", "1001", company: "Acme; \"West\"\nLtd")).ResultCode);
+
+            Assert.Equal("VISITOR_ID;CARD;END;ACCESS;COMPANY" + Environment.NewLine + "V1;1001;2026-12-31;Lobby;\"Acme; \"\"West\"\"\nLtd\"",
+                         File.ReadAllText(Path.Combine(_addFolder, "Schnittstelle_luft_raumfahrt_1-1.txt")));
+        }
+
+        [Fact]
         public void DeactivateAndDeleteWriteDeleteFlaggedFilesAndClearTheCard()
         {
             var result = Run(AcsCommands.DeactivateVisitor, Record("V1", "1001"));
