@@ -208,14 +208,14 @@ namespace Dalladex.WorkstationDevices
                     fieldName = LastNameFieldname;
                     break;
 
-                // ScannerFieldNationality gives the name and ScannerFieldNationalityLong gives the
-                // code; both cases keep that pairing.
+                // ScannerFieldNationality gives the code and ScannerFieldNationalityLong gives the
+                // name, as the long country field gives the country name.
                 case GeneralScannerUtilities.DocumentScannerFields.ScannerFieldNationality:
-                    fieldName = NationalityNameFieldName;
+                    fieldName = NationalityCodeFieldName;
                     break;
 
                 case GeneralScannerUtilities.DocumentScannerFields.ScannerFieldNationalityLong:
-                    fieldName = NationalityCodeFieldName;
+                    fieldName = NationalityNameFieldName;
                     break;
 
                 case GeneralScannerUtilities.DocumentScannerFields.ScannerFieldRestriction:

@@ -17,6 +17,8 @@ namespace Dalladex.Tests.WorkstationDevices
             Assert.Equal("Document Number", settings.GetScannerFieldName(Fields.ScannerFieldPassportNumber, DocumentTypes.CompositeData));
             Assert.Equal("Photo", settings.GetScannerFieldName(Fields.ScannerFieldImageFace, DocumentTypes.SmartCardData));
             Assert.Equal(string.Empty, settings.GetScannerFieldName(Fields.ScannerFieldAudit, DocumentTypes.Barcode2DData));
+            Assert.Equal("VI Nationality Code", settings.GetScannerFieldName(Fields.ScannerFieldNationality, DocumentTypes.OcrData));
+            Assert.Equal("Nationality Name", settings.GetScannerFieldName(Fields.ScannerFieldNationalityLong, DocumentTypes.CompositeData));
         }
 
         [Fact]
