@@ -167,9 +167,9 @@ namespace Dalladex.Barcode.Symbologies1D
                 return String.Empty;
             }
 
-            // Only Mod43 keeps the full Code 39 character set, uppercased. Every other check
-            // method keeps digits only.
-            String refinedData = (CheckDigitMethod == CheckDigitMethod.Mod43) ? RefineData(barcodeData) : FilterNumbers(barcodeData);
+            // Without a check digit, or with Mod43, the full Code 39 character set is kept,
+            // uppercased. Every other check method keeps digits only.
+            String refinedData = (!this.IncludeCheckDigit || CheckDigitMethod == CheckDigitMethod.Mod43) ? RefineData(barcodeData) : FilterNumbers(barcodeData);
 
             // Pad the code to 1 if required
             if (refinedData.Length < 1)

@@ -98,6 +98,7 @@ namespace Dalladex.Tests.Barcode
             // Without the check digit the bars hold the data alone; an EAN-13 add-on follows 8 blank modules.
             var noCheckDigit = Xml.Replace("<IncludeCheckDigit>true", "<IncludeCheckDigit>false");
             Assert.Equal("*CODE-39*", Run(BarcodeCommand.GetFinalData, BarcodeType.BarcodeCode39, "CODE-39", noCheckDigit));
+            Assert.Equal("AB12", Run(BarcodeCommand.GetRefinedData, BarcodeType.BarcodeCode39, "ab12", noCheckDigit.Replace("<Code39><CheckDigitMethod>0</CheckDigitMethod></Code39>", "")));
             var withAddOn = Xml.Replace("<ExtensionType>0", "<ExtensionType>1");
             Assert.Equal(Run(BarcodeCommand.GetBarStream, BarcodeType.BarcodeEan13, "590123412345") + "00000000" + Run(BarcodeCommand.GetBarStream, BarcodeType.BarcodeSupplement2, "12").Replace('1', '5'),
                 Run(BarcodeCommand.GetBarStream, BarcodeType.BarcodeEan13, Run(BarcodeCommand.GetRefinedData, BarcodeType.BarcodeEan13, "590123412345 12", withAddOn), withAddOn));
