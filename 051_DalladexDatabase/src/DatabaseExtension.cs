@@ -493,14 +493,13 @@ namespace Dalladex.Database
         public static string GetPassword(string connectionString)
         {
             // Matches "Password=", "PWD=" or "pwd=" case-insensitively and continues to the next
-            // semicolon or the end of the line. The Replace calls that follow are case-sensitive,
-            // so only those exact spellings of the key are removed from the match.
-            Match m = Regex.Match(connectionString, @"(?i)P(?:asswor)?W?D?w?d=(?:[^;])(?:[^" + "\"" + @"])(?:[^\r\n;])+");
+            // semicolon or the end of the line. The key is removed from the match in any letter case.
+            Match m = Regex.Match(connectionString, @"(?i)P(?:asswor)?W?D?w?d=(?:[^\r\n;])+");
             string password = string.Empty;
 
             if (m.Success)
             {
-                password = m.ToString().Replace("Password=", string.Empty);
+                password = Regex.Replace(m.ToString(), @"(?i)^P(?:asswor)?W?D?w?d=", string.Empty);
                 password = password.Replace("PWD=", string.Empty);
                 password = password.Replace("pwd=", string.Empty);
                 password = password.Replace(";", string.Empty);

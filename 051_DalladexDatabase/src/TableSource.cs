@@ -2141,6 +2141,7 @@ namespace Dalladex.Database
                 else
                 {
                     removeList.Add(criteria);
+                    nameIndex[columnName]--;
                 }
             }
 

@@ -702,14 +702,13 @@ namespace Dalladex.Database.Extensions
             // The optional groups let one pattern match "Password=", "PWD=", "pwd=" and other
             // mixed-case or shortened forms. After the "=", the match runs to the next ";" or the
             // end of the line.
-            var match = Regex.Match(connectionString, @"(?i)P(?:asswor)?W?D?w?d=(?:[^;])(?:[^""])(?:[^\r\n;])+");
+            var match = Regex.Match(connectionString, @"(?i)P(?:asswor)?W?D?w?d=(?:[^\r\n;])+");
 
             var pwd = string.Empty;
             if (match.Success)
             {
-                // Only the exact spellings "Password=", "PWD=" and "pwd=" are removed. Other
-                // casings keep their key in the result.
-                pwd = match.ToString().Replace("Password=", string.Empty);
+                // The key is removed in any letter case.
+                pwd = Regex.Replace(match.ToString(), @"(?i)^P(?:asswor)?W?D?w?d=", string.Empty);
                 pwd = pwd.Replace("PWD=", string.Empty);
                 pwd = pwd.Replace("pwd=", string.Empty);
                 pwd = pwd.Replace(";", string.Empty);

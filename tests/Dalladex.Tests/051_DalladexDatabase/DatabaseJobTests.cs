@@ -105,6 +105,9 @@ namespace Dalladex.Tests.Database
                 Assert.True(rows.Read(byCompany, true));
                 Assert.Equal(1, rows.Count);
                 Assert.Equal("Grace", rows.GetColumnValue("firstname"));
+                var noneThenGrace = new List<FilterCriteria> { new FilterCriteria("FirstName", DalladexCompareMethod.Equal, null), new FilterCriteria("FirstName", DalladexCompareMethod.Equal, "Grace") };
+                Assert.True(rows.Read(noneThenGrace, true));
+                Assert.Equal(1, rows.Count);
 
                 Assert.True(rows.Update(new[] { new KeyValuePair<string, object>("Visits", 5) }));
                 Assert.True(rows.Read());
@@ -210,6 +213,8 @@ namespace Dalladex.Tests.Database
         public void ConnectionStringCredentialsEndAtTheirSemicolon()
         {
             Assert.Equal("secret", DatabaseExtension.GetPassword("Server=db;Password=secret;Database=visitors"));
+            Assert.Equal("ab", DatabaseExtension.GetPassword("Server=db;Pwd=ab;Database=visitors"));
+            Assert.Equal("secret", DatabaseExtension.GetPassword("Server=db;password=secret"));
             Assert.Equal("scott", DatabaseExtension.GetUser("Data Source=orcl;user id=scott;Password=tiger"));
         }
 
