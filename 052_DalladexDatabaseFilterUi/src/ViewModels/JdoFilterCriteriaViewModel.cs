@@ -270,10 +270,10 @@ namespace Dalladex.Database.FilterUi.ViewModels
                 }
 
                 //Blank is an enumeration used internal to jdoUi
-                if (filter.IsBlank() && filter.RightValue.Value.ToString() == "NULL")
+                if (filter.IsBlank() && Convert.ToString(filter.RightValue.Value) == "NULL")
                 {
                     // Only Null (blank) is restored here, and the setter rewrites the right value to
-                    // "NULL". A null right value throws here, and the catch drops the row.
+                    // "NULL". The null right value the setter writes for the other options keeps the row.
                     viewModel.BlankValue =
                         new KeyValuePair<string, BlankValue>(
                             UiLocalizationUtilities.Translate("Blank"), BlankValueOption.Null);

@@ -162,7 +162,7 @@ namespace Dalladex.Database.FilterUi.Views
                 _parameters.ColumnValueType == JdoColumnValueType.DateFormula)
             {
                 if (_parameters.ColumnValueType == JdoColumnValueType.String)
-                    _textValue = _parameters.Value.ToString();
+                    _textValue = Convert.ToString(_parameters.Value);
                 if (_parameters.ColumnValueType == JdoColumnValueType.FixedNumber)
                     _numericValue = _parameters.Value.ToString();
                 if (_parameters.ColumnValueType == JdoColumnValueType.DateFormula)
@@ -517,9 +517,11 @@ namespace Dalladex.Database.FilterUi.Views
 
         private void TextBoxTextChanged(object sender, TextChangedEventArgs e)
         {
-            // The comboBoxValue text must be a date caption or the indexer throws; for the Time
-            // formula no symbol filtering runs.
-            if(_dateFormulasCollection[comboBoxValue.Text] != DateOptions.CurrentDateSetTime)
+            // The comboBoxValue text is looked up only for a Date value, and only when it is a date
+            // caption; for the Time formula, or while the combo still holds the previous type's
+            // caption, no symbol filtering runs.
+            if(_parameters.ColumnValueType != JdoColumnValueType.DateFormula
+               || (_dateFormulasCollection.ContainsKey(comboBoxValue.Text) && _dateFormulasCollection[comboBoxValue.Text] != DateOptions.CurrentDateSetTime))
                 FilterSymbols(sender as TextBox);
         }
 

@@ -208,6 +208,22 @@ namespace Dalladex.Tests.FilterUi
         }
 
         [Fact]
+        public void ReopeningKeepsABlankRowWithTheEmptyBlankOption()
+        {
+            var filter = new VbRecordFilter();
+            Assert.True(ShowDialog(ref filter, window =>
+            {
+                window.ClickFilteredRecords();
+                var row = window.FilterControl1.ViewModel.FilterCriteriaList[0];
+                Fill(row, "Note", DalladexCompareMethod.Is, JdoColumnValueType.None, "");
+                row.BlankValue = new BlankSource().Single(pair => pair.Value == BlankValue.None);
+                window.ClickOk();
+            }));
+            ShowDialog(ref filter, window => window.ClickCancel());
+            Assert.Equal("Note", (string)FilterWindow.Opened.Last().FilterCriteriaList.Single().LeftValue.Value, ignoreCase: true);
+        }
+
+        [Fact]
         public void AnEmptyFilterSelectsEveryRow()
         {
             var filter = NavyFilter();
