@@ -63,9 +63,9 @@ namespace Dalladex.WatchListManager.Manager
                 }
             }
 
-            // Reached when neither database code is a plain match result: a database failure, a
-            // missing checker or database checking turned off. In every such case the online check
-            // is skipped and the XML so far is returned.
+            // Reached when the database check ran and gave neither plain match result: a database
+            // failure, a missing checker or a denied person. The online check is then skipped and the
+            // XML so far is returned. With database checking off the default code passes on.
             if (actionResults.DatabaseResultCode != WatchListResultCodes.PersonNotOnWatchList
                 && actionResults.DatabaseResultCode != WatchListResultCodes.PersonOnWatchListAllowed)
             {
