@@ -4,6 +4,7 @@ namespace Dalladex.AccessControl.Primion
     using System.Diagnostics;
     using System.IO;
     using Dalladex.AccessControl.Base;
+    using SyneRa;
     using SyneRa.Exceptions;
     using SyneRa.Logging;
 
@@ -152,20 +153,6 @@ namespace Dalladex.AccessControl.Primion
         }
 
         /// <summary>
-        /// A value holding the separator, a quote or a line break is put in double quotes, with inner
-        /// double quotes doubled, so it stays one field of its row; any other value is kept as it is.
-        /// </summary>
-        private static string Quote(string value)
-        {
-            if (string.IsNullOrEmpty(value) || value.IndexOfAny(new[] { ';', '"', '\r', '\n' }) < 0)
-            {
-                return value;
-            }
-
-            return "\"" + value.Replace("\"", "\"\"") + "\"";
-        }
-
-        /// <summary>
         /// Builds a two-line file: mapped column names as header, record values as data. The first
         /// four columns are fixed; each extra field is appended only when both its value and its
         /// mapping are non-empty, so header and data always have equal column counts. Example:
@@ -187,66 +174,66 @@ namespace Dalladex.AccessControl.Primion
             }
 
             var header = mappings.ReferenceCode + ";" + mappings.RfidCode + ";" + mappings.EndDate + ";" + mappings.AccessType;
-            var data = Quote(dataToTransfer.ReferenceCode) + ";" + Quote(dataToTransfer.RfidCode) + ";" + Quote(dataToTransfer.EndDate) + ";" + Quote(dataToTransfer.AccessType);
+            var data = CsvWriter.Quote(dataToTransfer.ReferenceCode, ';') + ";" + CsvWriter.Quote(dataToTransfer.RfidCode, ';') + ";" + CsvWriter.Quote(dataToTransfer.EndDate, ';') + ";" + CsvWriter.Quote(dataToTransfer.AccessType, ';');
 
             if (!string.IsNullOrEmpty(dataToTransfer.AddInfoField1) && !string.IsNullOrEmpty(mappings.AddInfoField1))
             {
                 header += ";" + mappings.AddInfoField1;
-                data += ";" + Quote(dataToTransfer.AddInfoField1);
+                data += ";" + CsvWriter.Quote(dataToTransfer.AddInfoField1, ';');
             }
 
             if (!string.IsNullOrEmpty(dataToTransfer.AddInfoField2) && !string.IsNullOrEmpty(mappings.AddInfoField2))
             {
                 header += ";" + mappings.AddInfoField2;
-                data += ";" + Quote(dataToTransfer.AddInfoField2);
+                data += ";" + CsvWriter.Quote(dataToTransfer.AddInfoField2, ';');
             }
 
             if (!string.IsNullOrEmpty(dataToTransfer.AddInfoField3) && !string.IsNullOrEmpty(mappings.AddInfoField3))
             {
                 header += ";" + mappings.AddInfoField3;
-                data += ";" + Quote(dataToTransfer.AddInfoField3);
+                data += ";" + CsvWriter.Quote(dataToTransfer.AddInfoField3, ';');
             }
 
             if (!string.IsNullOrEmpty(dataToTransfer.AddInfoField4) && !string.IsNullOrEmpty(mappings.AddInfoField4))
             {
                 header += ";" + mappings.AddInfoField4;
-                data += ";" + Quote(dataToTransfer.AddInfoField4);
+                data += ";" + CsvWriter.Quote(dataToTransfer.AddInfoField4, ';');
             }
 
             if (!string.IsNullOrEmpty(dataToTransfer.AddInfoField5) && !string.IsNullOrEmpty(mappings.AddInfoField5))
             {
                 header += ";" + mappings.AddInfoField5;
-                data += ";" + Quote(dataToTransfer.AddInfoField5);
+                data += ";" + CsvWriter.Quote(dataToTransfer.AddInfoField5, ';');
             }
 
             if (!string.IsNullOrEmpty(dataToTransfer.AddInfoField6) && !string.IsNullOrEmpty(mappings.AddInfoField6))
             {
                 header += ";" + mappings.AddInfoField6;
-                data += ";" + Quote(dataToTransfer.AddInfoField6);
+                data += ";" + CsvWriter.Quote(dataToTransfer.AddInfoField6, ';');
             }
 
             if (!string.IsNullOrEmpty(dataToTransfer.AddInfoField7) && !string.IsNullOrEmpty(mappings.AddInfoField7))
             {
                 header += ";" + mappings.AddInfoField7;
-                data += ";" + Quote(dataToTransfer.AddInfoField7);
+                data += ";" + CsvWriter.Quote(dataToTransfer.AddInfoField7, ';');
             }
 
             if (!string.IsNullOrEmpty(dataToTransfer.AddInfoField8) && !string.IsNullOrEmpty(mappings.AddInfoField8))
             {
                 header += ";" + mappings.AddInfoField8;
-                data += ";" + Quote(dataToTransfer.AddInfoField8);
+                data += ";" + CsvWriter.Quote(dataToTransfer.AddInfoField8, ';');
             }
 
             if (!string.IsNullOrEmpty(dataToTransfer.AddInfoField9) && !string.IsNullOrEmpty(mappings.AddInfoField9))
             {
                 header += ";" + mappings.AddInfoField9;
-                data += ";" + Quote(dataToTransfer.AddInfoField9);
+                data += ";" + CsvWriter.Quote(dataToTransfer.AddInfoField9, ';');
             }
 
             if (!string.IsNullOrEmpty(dataToTransfer.AddInfoField10) && !string.IsNullOrEmpty(mappings.AddInfoField10))
             {
                 header += ";" + mappings.AddInfoField10;
-                data += ";" + Quote(dataToTransfer.AddInfoField10);
+                data += ";" + CsvWriter.Quote(dataToTransfer.AddInfoField10, ';');
             }
 
             return header + Environment.NewLine + data;
@@ -272,66 +259,66 @@ namespace Dalladex.AccessControl.Primion
             }
 
             var header = mappings.ReferenceCode + ";" + mappings.RfidCode;
-            var data = Quote(dataToTransfer.ReferenceCode) + ";" + Quote(dataToTransfer.RfidCode);
+            var data = CsvWriter.Quote(dataToTransfer.ReferenceCode, ';') + ";" + CsvWriter.Quote(dataToTransfer.RfidCode, ';');
             
             if (!string.IsNullOrEmpty(dataToTransfer.DeactivateInfoField1) && !string.IsNullOrEmpty(mappings.DeactivateInfoField1))
             {
                 header += ";" + mappings.DeactivateInfoField1;
-                data += ";" + Quote(dataToTransfer.DeactivateInfoField1);
+                data += ";" + CsvWriter.Quote(dataToTransfer.DeactivateInfoField1, ';');
             }
 
             if (!string.IsNullOrEmpty(dataToTransfer.DeactivateInfoField2) && !string.IsNullOrEmpty(mappings.DeactivateInfoField2))
             {
                 header += ";" + mappings.DeactivateInfoField2;
-                data += ";" + Quote(dataToTransfer.DeactivateInfoField2);
+                data += ";" + CsvWriter.Quote(dataToTransfer.DeactivateInfoField2, ';');
             }
 
             if (!string.IsNullOrEmpty(dataToTransfer.DeactivateInfoField3) && !string.IsNullOrEmpty(mappings.DeactivateInfoField3))
             {
                 header += ";" + mappings.DeactivateInfoField3;
-                data += ";" + Quote(dataToTransfer.DeactivateInfoField3);
+                data += ";" + CsvWriter.Quote(dataToTransfer.DeactivateInfoField3, ';');
             }
 
             if (!string.IsNullOrEmpty(dataToTransfer.DeactivateInfoField4) && !string.IsNullOrEmpty(mappings.DeactivateInfoField4))
             {
                 header += ";" + mappings.DeactivateInfoField4;
-                data += ";" + Quote(dataToTransfer.DeactivateInfoField4);
+                data += ";" + CsvWriter.Quote(dataToTransfer.DeactivateInfoField4, ';');
             }
 
             if (!string.IsNullOrEmpty(dataToTransfer.DeactivateInfoField5) && !string.IsNullOrEmpty(mappings.DeactivateInfoField5))
             {
                 header += ";" + mappings.DeactivateInfoField5;
-                data += ";" + Quote(dataToTransfer.DeactivateInfoField5);
+                data += ";" + CsvWriter.Quote(dataToTransfer.DeactivateInfoField5, ';');
             }
 
             if (!string.IsNullOrEmpty(dataToTransfer.DeactivateInfoField6) && !string.IsNullOrEmpty(mappings.DeactivateInfoField6))
             {
                 header += ";" + mappings.DeactivateInfoField6;
-                data += ";" + Quote(dataToTransfer.DeactivateInfoField6);
+                data += ";" + CsvWriter.Quote(dataToTransfer.DeactivateInfoField6, ';');
             }
 
             if (!string.IsNullOrEmpty(dataToTransfer.DeactivateInfoField7) && !string.IsNullOrEmpty(mappings.DeactivateInfoField7))
             {
                 header += ";" + mappings.DeactivateInfoField7;
-                data += ";" + Quote(dataToTransfer.DeactivateInfoField7);
+                data += ";" + CsvWriter.Quote(dataToTransfer.DeactivateInfoField7, ';');
             }
 
             if (!string.IsNullOrEmpty(dataToTransfer.DeactivateInfoField8) && !string.IsNullOrEmpty(mappings.DeactivateInfoField8))
             {
                 header += ";" + mappings.DeactivateInfoField8;
-                data += ";" + Quote(dataToTransfer.DeactivateInfoField8);
+                data += ";" + CsvWriter.Quote(dataToTransfer.DeactivateInfoField8, ';');
             }
 
             if (!string.IsNullOrEmpty(dataToTransfer.DeactivateInfoField9) && !string.IsNullOrEmpty(mappings.DeactivateInfoField9))
             {
                 header += ";" + mappings.DeactivateInfoField9;
-                data += ";" + Quote(dataToTransfer.DeactivateInfoField9);
+                data += ";" + CsvWriter.Quote(dataToTransfer.DeactivateInfoField9, ';');
             }
 
             if (!string.IsNullOrEmpty(dataToTransfer.DeactivateInfoField10) && !string.IsNullOrEmpty(mappings.DeactivateInfoField10))
             {
                 header += ";" + mappings.DeactivateInfoField10;
-                data += ";" + Quote(dataToTransfer.DeactivateInfoField10);
+                data += ";" + CsvWriter.Quote(dataToTransfer.DeactivateInfoField10, ';');
             }
 
             // The delete flag column is always last with value 1, marking the row for removal.

@@ -54,9 +54,13 @@ namespace SyneRa
             _writer.Write(string.Join(Separator, columns.Select(column => Quote(Convert.ToString(row[column], formatProvider ?? CultureInfo.InvariantCulture)))) + LineEnd);
         }
 
-        private static string Quote(string field)
+        /// <summary>
+        /// A field holding the separator, a quote or a line break is put in double quotes, with inner
+        /// double quotes doubled, so it stays one field of its row; any other field is kept as it is.
+        /// </summary>
+        public static string Quote(string field, char separator = ',')
         {
-            if (field.IndexOfAny(new[] { ',', '"', '\r', '\n' }) < 0)
+            if (string.IsNullOrEmpty(field) || field.IndexOfAny(new[] { separator, '"', '\r', '\n' }) < 0)
             {
                 return field;
             }
