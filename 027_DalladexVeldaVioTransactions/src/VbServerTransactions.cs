@@ -249,13 +249,13 @@ namespace Dalladex.VeldaVio.Transactions
                     _lockObjectOnServer = false;
                     return true;
                 }
-                // New objects are not on the server yet, so they have no row to lock; only
-                // existing objects are locked.
-                _lockObjectOnServer = !isNewObject;
                 // Any earlier transaction on this instance is ended first, so that its lock is
                 // released before a new one is taken.
                 if (_serverObject != null)
                     EndTransaction(userId, hardwareId);
+                // New objects are not on the server yet, so they have no row to lock; only
+                // existing objects are locked.
+                _lockObjectOnServer = !isNewObject;
                 var locked = false;
                 if (_lockObjectOnServer)
                 {
@@ -325,11 +325,11 @@ namespace Dalladex.VeldaVio.Transactions
                     _lockObjectOnServer = false;
                     return true;
                 }
+                if (_serverObject != null)
+                    EndTransaction(userId, hardwareId);
                 // Breaking a lock always means locking on the server, so the else branch below
                 // never runs here.
                 _lockObjectOnServer = true;
-                if (_serverObject != null)
-                    EndTransaction(userId, hardwareId);
                 var locked = false;
                 if (_lockObjectOnServer)
                 {

@@ -62,8 +62,8 @@ namespace Dalladex.VeldaVio
         }
 
         /// <summary>
-        /// Reports true only for the listed types. The type set in the constructor is not among
-        /// them, so a new instance returns false.
+        /// Reports false for the listed types and true for any other, such as the type set in the
+        /// constructor.
         /// </summary>
         public bool IsDatabaseTypeSupported()
         {
@@ -74,10 +74,10 @@ namespace Dalladex.VeldaVio
                 case DatabaseType.OdbcDsnLess:
                 case DatabaseType.OleDbConnection:
                 case DatabaseType.SqlConnection:
-                    return true;
+                    return false;
 
                 default:
-                    return false;
+                    return true;
             }
         }
     }

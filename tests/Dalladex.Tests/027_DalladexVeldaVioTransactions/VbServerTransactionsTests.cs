@@ -93,6 +93,17 @@ namespace Dalladex.Tests.VeldaVio
         }
 
         [Fact]
+        public void BeginningANewObjectReleasesTheLockOfTheLastRecord()
+        {
+            _record.AddToServer();
+            var transaction = new ServerTransactions();
+            Assert.True(transaction.BeginTransaction(_record, 1, false, out _notFound));
+            Assert.NotNull(ServerLock());
+            Assert.True(transaction.BeginTransaction(new ServerLocation(), 1, true, out _notFound));
+            Assert.Null(ServerLock());
+        }
+
+        [Fact]
         public void LockHeldByAnotherUserIsAskedAboutAndTheLoserIsTold()
         {
             _record.AddToServer();
