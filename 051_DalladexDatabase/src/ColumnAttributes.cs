@@ -232,12 +232,10 @@ namespace Dalladex.Database
                     EnableAutonumberProcessing = Convert.ToBoolean(reader.GetElementValue());
                     break;
                 case "ColumnFormatting":
-                    // Formatting is only read into an instance that already exists. If it is null,
-                    // the element is not consumed here.
-                    if (ColumnFormatting != null)
-                    {
-                        ColumnFormatting.ReadXml(reader);
-                    }
+                    // The formatting is created on first use, as the box is below, so saved
+                    // formatting loads when none was set before.
+                    if (ColumnFormatting == null) ColumnFormatting = new ColumnFormatting();
+                    ColumnFormatting.ReadXml(reader);
                     break;
                 case "BoundingBox":
                     // The box is created on first use, so a saved box loads even when none was set

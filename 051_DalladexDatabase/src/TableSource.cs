@@ -775,9 +775,11 @@ namespace Dalladex.Database
             try
             {
                 command = CreateCommand();
+                // As in CreateSelectCommand, parameters come first, so criteria dropped for a null
+                // value are also left out of the WHERE clause.
+                AddFilterParameters(command, filterCollection);
                 selectExpression = CreateDistinctExpression(columnName);
                 filterExpression = CreateFilterExpression(filterCollection, null, true, false);
-                AddFilterParameters(command, filterCollection);
 
                 return SetupSelectCommand(command, selectExpression, filterExpression, null);
             }

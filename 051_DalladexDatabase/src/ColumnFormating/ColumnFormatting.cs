@@ -30,8 +30,7 @@ namespace Dalladex.Database.ColumnFormating
         public override string XmlTag => "ColumnFormatting";
 
         /// <summary>
-        /// Each child object must already exist before reading, because the nested reads are called
-        /// on the current instance and nothing here creates them.
+        /// Each child object is created on first use, so saved settings load into a new instance.
         /// </summary>
         public override void ReadXmlElement(XmlReader reader, string currentElement)
         {
@@ -42,22 +41,27 @@ namespace Dalladex.Database.ColumnFormating
                     break;
 
                 case "BinaryColumnFormat":
+                    if (BinaryColumnFormat == null) BinaryColumnFormat = new BinaryColumnFormat();
                     BinaryColumnFormat.ReadXml(reader);
                     break;
 
                 case "BooleanColumnFormat":
+                    if (BooleanColumnFormat == null) BooleanColumnFormat = new BooleanColumnFormat();
                     BooleanColumnFormat.ReadXml(reader);
                     break;
 
                 case "DateTimeColumnFormat":
+                    if (DateTimeColumnFormat == null) DateTimeColumnFormat = new DateTimeColumnFormat();
                     DateTimeColumnFormat.ReadXml(reader);
                     break;
 
                 case "NumericColumnFormat":
+                    if (NumericColumnFormat == null) NumericColumnFormat = new NumericColumnFormat();
                     NumericColumnFormat.ReadXml(reader);
                     break;
 
                 case "TextFormatting":
+                    if (TextFormatting == null) TextFormatting = new TextFormatting();
                     TextFormatting.ReadXml(reader);
                     break;
             }

@@ -72,9 +72,9 @@ namespace Dalladex.Database.ColumnFormating
                     DropDownListName = reader.GetElementValue();
                     break;
 
-                // PathOptions must already be set before reading, since it is read into the
-                // existing object.
+                // PathOptions is created here if it was not already set before reading.
                 case "PathOptions":
+                    if (PathOptions == null) PathOptions = new PathOptions();
                     PathOptions.ReadXml(reader);
                     break;
             }

@@ -22,13 +22,14 @@ namespace Dalladex.Database.ColumnFormating
         public override string XmlTag => "DbTextColumnFormat";
 
         /// <summary>
-        /// OptionsImagePath must already be set before reading, as no instance is created here.
+        /// OptionsImagePath is created on first use.
         /// </summary>
         public override void ReadXmlElement(XmlReader reader, string currentElement)
         {
             switch (currentElement)
             {
                 case "OptionsImagePath":
+                    if (OptionsImagePath == null) OptionsImagePath = new OptionsImagePath();
                     OptionsImagePath.ReadXml(reader);
                     break;
 

@@ -21,13 +21,14 @@ namespace Dalladex.Database.ColumnFormating
         public override string XmlTag => "ColumnFormatting";
 
         /// <summary>
-        /// DbTextColumnFormat must already be set before reading.
+        /// DbTextColumnFormat is created on first use.
         /// </summary>
         public override void ReadXmlElement(XmlReader reader, string currentElement)
         {
             switch (currentElement)
             {
                 case "DbTextColumnFormat":
+                    if (DbTextColumnFormat == null) DbTextColumnFormat = new DbTextColumnFormat();
                     DbTextColumnFormat.ReadXml(reader);
                     break;
             }

@@ -605,10 +605,8 @@ namespace Dalladex.Database.Extensions
                 return ProviderType.MsAccess;
             }
 
-            // The "msdaora" test is case-sensitive, unlike the others; the case-insensitive
-            // "oracle" test still catches "MSDAORA.1", since that contains "ORA" but not "oracle"…
-            // so only lower-case "msdaora" is caught by the first test.
-            if ((connectionString.Contains("msdaora")) || (connectionString.ToLower().Contains("oracle")))
+            // Both tests ignore case, so "MSDAORA.1" and "OraOLEDB.Oracle" are both caught.
+            if ((connectionString.ToLower().Contains("msdaora")) || (connectionString.ToLower().Contains("oracle")))
             {
                 return ProviderType.Oracle;
             }

@@ -108,6 +108,11 @@ namespace Dalladex.Tests.Database
                 var noneThenGrace = new List<FilterCriteria> { new FilterCriteria("FirstName", DalladexCompareMethod.Equal, null), new FilterCriteria("FirstName", DalladexCompareMethod.Equal, "Grace") };
                 Assert.True(rows.Read(noneThenGrace, true));
                 Assert.Equal(1, rows.Count);
+                var companies = new List<string>();
+                var source = new TableSource(info.CreateDatabase(), _table, "Id", info.DatabaseType);
+                var distinct = source.CreateDistinctCommand("Company", new List<FilterCriteria> { new FilterCriteria("FirstName", DalladexCompareMethod.Equal, null), new FilterCriteria("FirstName", DalladexCompareMethod.Equal, "Grace") });
+                source.ExecuteSelectCommand(distinct, (row, state) => companies.Add(row[0].ToString()), null);
+                Assert.Equal(new[] { "Navy" }, companies);
 
                 Assert.True(rows.Update(new[] { new KeyValuePair<string, object>("Visits", 5) }));
                 Assert.True(rows.Read());
@@ -216,6 +221,34 @@ namespace Dalladex.Tests.Database
             Assert.Equal("ab", DatabaseExtension.GetPassword("Server=db;Pwd=ab;Database=visitors"));
             Assert.Equal("secret", DatabaseExtension.GetPassword("Server=db;password=secret"));
             Assert.Equal("scott", DatabaseExtension.GetUser("Data Source=orcl;user id=scott;Password=tiger"));
+        }
+
+        [Fact]
+        public void AnUpperCaseOracleOleDbProviderIsClassedOracle()
+        {
+            Assert.Equal(ProviderType.Oracle, "Provider=MSDAORA.1;Data Source=orcl".GetUnderlyingProviderTypeFromOleDb());
+        }
+
+        [Fact]
+        public void SavedFormattingLoadsIntoNewColumnAttributes()
+        {
+            var saved = new ColumnAttributes("Photo", default(AdoDataTypes), "Photo")
+            {
+                BoundingBox = new BoundingBox { X = 5, Y = 6, Width = 70, Height = 80 },
+                ColumnFormatting = new ColumnFormatting
+                {
+                    BinaryColumnFormat = new BinaryColumnFormat { DeviceName = "Camera", ImageAttributes = new ImageAttributes { BoundingBox = new BoundingBox { Width = 3 } } },
+                    BooleanColumnFormat = new BooleanColumnFormat(),
+                    DateTimeColumnFormat = new DateTimeColumnFormat(),
+                    NumericColumnFormat = new NumericColumnFormat(),
+                    TextFormatting = new TextFormatting { DbTextColumnFormat = new DbTextColumnFormat { PathOptions = new PathOptions { OptionsImagePath = new OptionsImagePath { StoredPath = "/photos" } } } }
+                }
+            };
+            var loaded = new ColumnAttributes();
+            loaded.ReadXml(saved.WriteXml());
+            Assert.Equal("Camera", loaded.ColumnFormatting?.BinaryColumnFormat?.DeviceName);
+            Assert.Equal("/photos", loaded.ColumnFormatting?.TextFormatting?.DbTextColumnFormat?.PathOptions?.OptionsImagePath?.StoredPath);
+            Assert.Equal(70, loaded.BoundingBox.Width);
         }
 
         [Fact]
