@@ -187,10 +187,13 @@ namespace Dalladex.Database.FilterUi.ViewModels
             get { return _compareMethod; }
             set
             {
-                // Only CompareMethod is raised, though both visibility properties and
-                // RhsValueHyperlinkText read it.
+                // Both visibility properties and RhsValueHyperlinkText read it, so they are
+                // raised as well.
                 _compareMethod = value;
                 OnPropertyChanged("CompareMethod");
+                OnPropertyChanged("VisibilityBlankCombobox");
+                OnPropertyChanged("VisibilityTextBlock");
+                OnPropertyChanged("RhsValueHyperlinkText");
             }
         }
 

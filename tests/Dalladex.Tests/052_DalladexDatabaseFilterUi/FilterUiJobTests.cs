@@ -208,6 +208,18 @@ namespace Dalladex.Tests.FilterUi
         }
 
         [Fact]
+        public void ChoosingIsOnAColumnTellsTheGridToShowTheBlankDropDown()
+        {
+            var row = new JdoFilterCriteriaViewModel();
+            var raised = new List<string>();
+            row.PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
+            Fill(row, "Note", DalladexCompareMethod.Is, JdoColumnValueType.None, "");
+            Assert.Contains("VisibilityBlankCombobox", raised);
+            Assert.Contains("VisibilityTextBlock", raised);
+            Assert.Contains("RhsValueHyperlinkText", raised);
+        }
+
+        [Fact]
         public void ReopeningKeepsABlankRowWithTheEmptyBlankOption()
         {
             var filter = new VbRecordFilter();
