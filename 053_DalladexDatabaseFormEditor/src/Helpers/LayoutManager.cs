@@ -111,6 +111,10 @@ namespace Dalladex.Database.FormEditor.Helpers
             {
                 foreach (IBox itm in boxes)
                 {
+                    if (itm.X != xValue)
+                    {
+                        continue;
+                    }
                     // Only boxes at least 5 past the leftmost edge are pulled left by a tenth of
                     // their X plus a growing step. For example, X=200 with i=10 becomes 170.
                     if (itm.X == xValue && itm.X >= xmin + 5)

@@ -11,11 +11,9 @@ namespace Dalladex.Database.FormEditor.ViewModels
         /// <returns>New <see cref="ColumnData"/> instance.</returns>
         public ColumnData CloneColumndata(ColumnData columnData)
         {
-            // A field-by-field copy; reference-type values such as strings are shared, and any
-            // property left out here keeps the ColumnData default. DateFormat, ColumnType,
-            // ImageAttributes, PathOptions and the caption and data font family and size are among
-            // those left out. A new property on ColumnData has to be added here, or clones will
-            // lose it.
+            // A field-by-field copy; reference-type values such as strings, ImageAttributes and
+            // PathOptions are shared, and any property left out here keeps the ColumnData default.
+            // A new property on ColumnData has to be added here, or clones will lose it.
             return new ColumnData
             {
                 AutomaticallySaveImageFormat = columnData.AutomaticallySaveImageFormat,
@@ -62,7 +60,17 @@ namespace Dalladex.Database.FormEditor.ViewModels
                 ColumnNameFontColor = columnData.ColumnNameFontColor,
                 DataRowBackground = columnData.DataRowBackground,
                 DataRowFontColor = columnData.DataRowFontColor,
-                ActualColumnName = columnData.ActualColumnName
+                ActualColumnName = columnData.ActualColumnName,
+                DecimalPlaces = columnData.DecimalPlaces,
+                ColumnType = columnData.ColumnType,
+                DateFormat = columnData.DateFormat,
+                TimeFormat = columnData.TimeFormat,
+                ImageAttributes = columnData.ImageAttributes,
+                PathOptions = columnData.PathOptions,
+                DataFontFamily = columnData.DataFontFamily,
+                DataFontSize = columnData.DataFontSize,
+                CaptionFontFamily = columnData.CaptionFontFamily,
+                CaptionFontSize = columnData.CaptionFontSize
             };
         }
     }

@@ -48,11 +48,14 @@ namespace Dalladex.Database.FormEditor.ViewModels
         /// <returns>An instance of <see cref="RecordView"/>.</returns>
         public RecordView GetRecordViewFromXml(string filePath)
         {
-            // A missing file is not handled here: the result of this call is discarded and the
-            // StreamReader below still opens the path.
+            // A missing file gives a layout with no fields.
             if (!File.Exists(filePath))
             {
-                DataAdapter.GetColumnDataList();
+                return Adapter.ConvertToRecordView(new CommonData
+                {
+                    ColumnDataList = DataAdapter.GetColumnDataList(),
+                    DropDownListDataList = new ObservableCollection<DropDownListData>()
+                });
             }
 
             var serializer = new XmlSerializer(typeof(RecordView));

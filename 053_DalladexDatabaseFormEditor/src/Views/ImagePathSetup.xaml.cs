@@ -38,8 +38,8 @@ namespace Dalladex.Database.FormEditor.Views
             _imagePathSetupViewModel = new ImagePathSetupViewModel(CurrentColumnData);
             DataContext = _imagePathSetupViewModel;
             Icon = DalladexResources.GetWpfIcon(DalladexResources.Icons.Application);
-            this.LocalizeWindow();
             InitializeComponent();
+            this.LocalizeWindow();
         }
 
         private void buttonOK_Click(object sender, RoutedEventArgs e)

@@ -165,7 +165,8 @@ namespace Dalladex.Tests.DatabaseFormEditor
 
         /// <summary>
         /// The alignment and spacing commands: boxes align to the active box, spacing is made equal
-        /// between the outer boxes, removing spacing packs boxes edge to edge, and make same width
+        /// between the outer boxes, removing spacing packs boxes edge to edge, decreasing spacing pulls
+        /// each box left by a tenth of its X and a step of 5 more per box, and make same width
         /// shrinks to the narrowest box (the active box's height is no width bound).
         /// </summary>
         [Fact]
@@ -186,6 +187,8 @@ namespace Dalladex.Tests.DatabaseFormEditor
 
             LayoutManager.RemoveHorizontalSpacing(left, new IBox[] { left, middle, right });
             Assert.Equal(new double[] { 0, 50, 100 }, new[] { left.X, middle.X, right.X });
+            LayoutManager.DecreaseHorizontalSpacing(left, new IBox[] { left, middle, right });
+            Assert.Equal(new double[] { 0, 40, 80 }, new[] { left.X, middle.X, right.X });
 
             var wide = new Box(0, 0, 300, 25);
             var narrow = new Box(0, 40, 200, 25);

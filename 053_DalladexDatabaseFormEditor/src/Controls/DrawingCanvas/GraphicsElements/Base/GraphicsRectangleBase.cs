@@ -515,7 +515,7 @@ namespace Dalladex.Database.FormEditor.Controls.DrawingCanvas.GraphicsElements.B
                                 {
                                     Children = new GeometryCollection
                                     {
-                                        new LineGeometry(rect.BottomLeft, rect.TopRight)
+                                        new LineGeometry(rect.TopLeft, rect.BottomRight)
                                     }
                                 }
                             }
@@ -568,7 +568,7 @@ namespace Dalladex.Database.FormEditor.Controls.DrawingCanvas.GraphicsElements.B
                                 {
                                     Children = new GeometryCollection
                                     {
-                                        new LineGeometry(rect.TopLeft, rect.BottomRight)
+                                        new LineGeometry(rect.BottomLeft, rect.TopRight)
                                     }
                                 }
                             }

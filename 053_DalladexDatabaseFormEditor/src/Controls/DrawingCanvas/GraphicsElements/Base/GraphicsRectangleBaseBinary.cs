@@ -643,7 +643,7 @@ namespace Dalladex.Database.FormEditor.Controls.DrawingCanvas.GraphicsElements.B
                                             {
                                                 Children =
                                                     {
-                                                        new LineGeometry(rectangle.BottomLeft, rectangle.TopRight)
+                                                        new LineGeometry(rectangle.TopLeft, rectangle.BottomRight)
                                                     }
                                             }
                                     }
@@ -697,7 +697,7 @@ namespace Dalladex.Database.FormEditor.Controls.DrawingCanvas.GraphicsElements.B
                                             {
                                                 Children =
                                                     {
-                                                        new LineGeometry(rectangle.TopLeft, rectangle.BottomRight)
+                                                        new LineGeometry(rectangle.BottomLeft, rectangle.TopRight)
                                                     }
                                             }
                                     }
