@@ -44,8 +44,8 @@ namespace Dalladex.Database.Views
         /// </summary>
         private bool _retrievedDatabaseServerNames;
         /// <summary>
-        /// Set after a successful database name lookup. Picking another server does not clear it,
-        /// so the first list is reused.
+        /// Set after a successful database name lookup. It is cleared with the database combo, when
+        /// a server is picked from the list or the PostgreSQL server box is left.
         /// </summary>
         private bool _retrievedDatabaseNames;
 
@@ -765,6 +765,7 @@ namespace Dalladex.Database.Views
             // True reads the server from the MS SQL/MySQL combo, false from the PostgreSQL text
             // box.
             string text = isComboBox ? comboBoxServer.GetSelectedValueString() : textBoxServer.Text;
+            _retrievedDatabaseNames = false;
 
             // With no usable server, database selection is disabled. Otherwise the "Select..."
             // prompt is offered, and ReadDatabaseFromUi maps it back to empty.

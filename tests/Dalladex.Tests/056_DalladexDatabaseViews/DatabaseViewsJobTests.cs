@@ -135,6 +135,12 @@ namespace Dalladex.Tests.DatabaseViews
                         Get<TextBox>(form, "textBoxPassword").Text = password;
                         var database = Get<ComboBox>(form, "comboBoxDatabase");
                         database.DroppedDown = true;
+                        database.DroppedDown = false;
+                        // Picking the server from its list again empties the database list: opening it looks them up anew.
+                        var server = Get<ComboBox>(form, "comboBoxServer");
+                        server.Items.Add(server.Text);
+                        server.SelectedIndex = 1;
+                        database.DroppedDown = true;
                         databases = database.Items.Cast<object>().Select(database.GetItemText).ToList();
                         database.DroppedDown = false;
                         Choose(database, Setting("DALLADEX_MYSQL_DATABASE", "dalladex_test"));
