@@ -6,7 +6,7 @@ namespace Dalladex.Email {
     [Guid("92981F48-1910-4DBF-9CDE-16CD7D91FB32")]
     [ComVisible(true)]
     public class ReportEmail : SmtpMail, IVb6ReportEmailMembers {
-        public List<string> SavedToAddresses { get; set; }
+        public List<string> SavedToAddresses { get; set; } = new List<string>();
 
         public bool AddToSavedToAddresses { get; set; }
 
@@ -77,7 +77,7 @@ namespace Dalladex.Email {
         }
 
         /// <summary>
-        /// Throws if SavedToAddresses was never set, since no constructor initialises it.
+        /// Empty until addresses are set.
         /// </summary>
         public string[] GetRecipientAddresses() {
             return SavedToAddresses.ToArray();

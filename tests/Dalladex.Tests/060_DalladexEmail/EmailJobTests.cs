@@ -180,5 +180,11 @@ namespace Dalladex.Tests.Email
                 Assert.NotEmpty(error);
             }
         }
+
+        [Fact]
+        public void ANewReportEmailHasNoRecipientsUntilTheyAreSet()
+        {
+            Assert.Empty(new ReportEmail().GetRecipientAddresses());
+        }
     }
 }
