@@ -257,7 +257,7 @@ namespace Dalladex.Ldap
         }
 
         // Initialize the connection
-        var entry = ldapSettings.AuthenticationMethod == LdapAuthenticationMethod.UsernamePassword
+        using var entry = ldapSettings.AuthenticationMethod == LdapAuthenticationMethod.UsernamePassword
           ? new DirectoryEntry(ldapSettings.GetDataSourceDescription(), ldapSettings.UserName, ldapSettings.Password)
           : new DirectoryEntry(ldapSettings.GetDataSourceDescription());
 
@@ -272,7 +272,7 @@ namespace Dalladex.Ldap
         }
 
         // Setup the searcher
-        var searcher = new DirectorySearcher(entry, queryBuilt);
+        using var searcher = new DirectorySearcher(entry, queryBuilt);
         // Zero or negative leaves the searcher's default timeout. The value is in seconds, so 30
         // gives TimeSpan 00:00:30.
         if (ldapSettings.ConnectTimeout > 0)
@@ -281,7 +281,7 @@ namespace Dalladex.Ldap
         }
 
         // Do the search
-        var searchResults = searcher.FindAll();
+        using var searchResults = searcher.FindAll();
         var matchedRecords = new DataTable("SearchResults");
 
         // Add all columns (all columns will be displayed, not just requested columns)

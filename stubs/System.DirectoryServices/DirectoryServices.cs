@@ -36,7 +36,7 @@ namespace System.DirectoryServices
     /// An object in the directory, named by an ADsPath "LDAP://host[:port]/dn" (or "LDAP://dn" for the domain of this
     /// machine). Nothing is bound until it is read; with no user name the bind is anonymous.
     /// </summary>
-    public class DirectoryEntry
+    public class DirectoryEntry : IDisposable
     {
         private const int DefaultPort = 389;
         private readonly DirectoryEntryConfiguration _options = new DirectoryEntryConfiguration();
@@ -130,6 +130,11 @@ namespace System.DirectoryServices
         {
             return "LDAP://" + Host + (Port == DefaultPort ? "" : ":" + Port) + "/" + distinguishedName;
         }
+
+        /// <summary>Each call here closes its own connection, so nothing is held to release.</summary>
+        public void Dispose()
+        {
+        }
     }
 
     public class PropertyCollection
@@ -174,7 +179,7 @@ namespace System.DirectoryServices
     /// <summary>
     /// A subtree search below the search root, bound with the root's credentials.
     /// </summary>
-    public class DirectorySearcher
+    public class DirectorySearcher : IDisposable
     {
         public DirectorySearcher(DirectoryEntry searchRoot, string filter)
         {
@@ -216,9 +221,14 @@ namespace System.DirectoryServices
                 return results;
             }
         }
+
+        /// <summary>Each call here closes its own connection, so nothing is held to release.</summary>
+        public void Dispose()
+        {
+        }
     }
 
-    public class SearchResultCollection : ReadOnlyCollectionBase
+    public class SearchResultCollection : ReadOnlyCollectionBase, IDisposable
     {
         internal void Add(SearchResult result)
         {
@@ -228,6 +238,11 @@ namespace System.DirectoryServices
         public SearchResult this[int index]
         {
             get { return (SearchResult)InnerList[index]; }
+        }
+
+        /// <summary>The results are read whole when found, so nothing is held to release.</summary>
+        public void Dispose()
+        {
         }
     }
 
