@@ -1,3 +1,4 @@
+using Dalladex.VeldaVio;
 using SyneRa.Exceptions;
 using System;
 using System.Runtime.InteropServices;
@@ -14,13 +15,20 @@ namespace Dalladex.MobileSync
     public class MobileSyncVb6Connector : IMobileSyncVb6Connector
     {
         /// <summary>
-        /// The method returns true once the dialog has closed and false if an exception was
-        /// handled. The arguments are accepted as given.
+        /// The caller's user logs in and its group is loaded before the dialog shows. The method
+        /// returns true once the dialog has closed and false if the log-in fails or an exception
+        /// was handled.
         /// </summary>
         public bool ShowUi(int groupId, string username, string password)
         {
             try
             {
+                var veldaVioDataManager = VeldaVioDataManager.Instance();
+                if (!veldaVioDataManager.Login(username, password))
+                {
+                    return false;
+                }
+                veldaVioDataManager.LoadCardSource(groupId);
                 var transferTool = new Views.MobileSyncMainForm();
                 // ShowDialog blocks until the user closes the form. The COM caller therefore waits
                 // for the whole session to end.

@@ -364,18 +364,24 @@ namespace Dalladex.Tests.MobileSync
         [Fact]
         public void TheMainFormShowsTheDeviceAndTheGroups()
         {
-            string device = null, groups = null;
+            string device = null, groups = null, selected = null;
             WhenShown(f => f is MobileSyncMainForm, form =>
             {
                 device = form.Controls.Find("DeviceNameLabel", true).Single().Text;
-                groups = string.Join(",", ((ComboBox)form.Controls.Find("GroupComboBox", true).Single()).Items.Cast<object>());
+                var groupComboBox = (ComboBox)form.Controls.Find("GroupComboBox", true).Single();
+                groups = string.Join(",", groupComboBox.Items.Cast<object>());
+                selected = groupComboBox.SelectedItem?.ToString();
                 form.Close();
             });
 
+            // The caller's user and group, not what was loaded before; a wrong password opens no form.
+            _server.Logout();
+            Assert.False(new MobileSyncVb6Connector().ShowUi(_group.Id.Value, "sync" + _key, "wrong"));
             Assert.True(new MobileSyncVb6Connector().ShowUi(_group.Id.Value, "sync" + _key, "pw"));
 
             Assert.Equal(Path.GetFileName(DeviceFolder), device);
             Assert.Contains("Visitors " + _key, groups);
+            Assert.Equal("Visitors " + _key, selected);
         }
     }
 }
