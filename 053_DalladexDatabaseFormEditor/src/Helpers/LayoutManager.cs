@@ -117,7 +117,7 @@ namespace Dalladex.Database.FormEditor.Helpers
                     }
                     // Only boxes at least 5 past the leftmost edge are pulled left by a tenth of
                     // their X plus a growing step. For example, X=200 with i=10 becomes 170.
-                    if (itm.X == xValue && itm.X >= xmin + 5)
+                    if (itm.X >= xmin + 5)
                     {
                         itm.X = itm.X - itm.X / 10 - i;
                     }
