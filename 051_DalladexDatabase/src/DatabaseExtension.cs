@@ -1098,6 +1098,8 @@ namespace Dalladex.Database
             {
                 case "int":
                     return DbType.Int32;
+                case "integer":
+                    return DbType.Int64;
                 case "datetime":
                     return DbType.DateTime;
                 case "blob":
@@ -1142,13 +1144,13 @@ namespace Dalladex.Database
                 case "mediumblob":
                     return DbType.Binary;
                 case "mediumint":
-                    return DbType.Int16;
+                    return DbType.Int32;
 				case "mediumint unsigned":
-               	    return DbType.UInt16;
+               	    return DbType.UInt32;
                 case "longblob":
                     return DbType.Binary;
                 case "smallint":
-                    return DbType.Byte;
+                    return DbType.Int16;
                 case "time":
                     return DbType.Time;
                 // The comparison is case-sensitive, so only the exact spelling "timeStamp" matches

@@ -199,10 +199,13 @@ namespace Dalladex.Database
         {
             try
             {
-                // This select only provides the schema and the adapter for the insert.
-                // columnValues is dereferenced here, so a null argument fails before the null
+                // This select only provides the schema and the adapter for the insert. It names the
+                // key column too, also when the database generates the key, as the adapter needs
+                // it. columnValues is dereferenced here, so a null argument fails before the null
                 // check below is reached.
-                var select = TableSource.CreateSelectCommand(columnValues.Select(column => column.Key).ToList(), null, null);
+                var columnsToSelect = columnValues.Select(column => column.Key).ToList();
+                if (!columnsToSelect.Contains(TableSource.PrimaryKeyColumn, StringComparer.OrdinalIgnoreCase)) columnsToSelect.Add(TableSource.PrimaryKeyColumn);
+                var select = TableSource.CreateSelectCommand(columnsToSelect, null, null);
 
                 if (select == null) return false;
 
@@ -222,8 +225,21 @@ namespace Dalladex.Database
                 if (adapter == null) return false;
 
                 // The row is written to the database first; the local cached copy is added only
-                // after the adapter update succeeds.
-                adapter.Update(dataSet);
+                // after the adapter update succeeds. The connection stays open for the update, so a
+                // key that the database generated is read on it afterwards.
+                var key = newRow[TableSource.PrimaryKeyColumn];
+                using (var connection = adapter.SelectCommand.Connection)
+                {
+                    connection.Open();
+                    adapter.Update(dataSet);
+
+                    if (key == DBNull.Value)
+                    {
+                        string identity = null;
+                        TableSource.GetIdentity(connection.CreateCommand(), ref identity);
+                        key = identity;
+                    }
+                }
                 dataSet.AcceptChanges();
 
                 // When nothing has been read yet, the cache starts as an empty clone of the
@@ -231,8 +247,10 @@ namespace Dalladex.Database
                 _table = _table ?? dataSet.Tables[0].Clone();
 
                 // A second row is built because a DataRow belongs to one table and cannot be added
-                // to the cache table as well.
+                // to the cache table as well. It takes the key, so a later update or delete finds
+                // the row.
                 newRow = CreateNewRow(_table, columnValues);
+                newRow[TableSource.PrimaryKeyColumn] = key;
                 AllRows.Add(newRow);
                 AllRows[0].Table.AcceptChanges();
 

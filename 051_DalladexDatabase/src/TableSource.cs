@@ -538,7 +538,7 @@ namespace Dalladex.Database
         /// </summary>
         /// <param name="command">DbCommand that executed the insert</param>
         /// <param name="identity">Receives the identity value inserted by the command</param>
-        private void GetIdentity(DbCommand command, ref string identity)
+        internal void GetIdentity(DbCommand command, ref string identity)
         {
             try
             {
@@ -862,8 +862,10 @@ namespace Dalladex.Database
             try
             {
                 command = CreateCommand();
-                SetNonQueryCommand(command, SqlCommandType.SqlUpdate, newColumnValues, filterCollection);
+                // As in CreateSelectCommand, parameters come first, so criteria dropped for a null
+                // value are also left out of the WHERE clause.
                 SetNonQueryCommandParameters(command, SqlCommandType.SqlUpdate, newColumnValues, filterCollection);
+                SetNonQueryCommand(command, SqlCommandType.SqlUpdate, newColumnValues, filterCollection);
 
                 return command;
             }
@@ -902,8 +904,8 @@ namespace Dalladex.Database
             try
             {
                 command = CreateCommand();
-                SetNonQueryCommand(command, SqlCommandType.SqlDelete, null, filterCollection);
                 SetNonQueryCommandParameters(command, SqlCommandType.SqlDelete, null, filterCollection);
+                SetNonQueryCommand(command, SqlCommandType.SqlDelete, null, filterCollection);
 
                 return command;
             }
@@ -1076,8 +1078,9 @@ namespace Dalladex.Database
                     else
                     {
                         // Without parameters the value is always written as a quoted text literal,
-                        // and each single quote is doubled. For example, O'Neil becomes 'O''Neil'.
-                        string rightValue = Convert.ToString(criteria.RightValue.Value).Replace("'", "''");
+                        // with the wildcards of the LIKE family, and each single quote is doubled.
+                        // For example, O'Neil becomes 'O''Neil'.
+                        string rightValue = Convert.ToString(WrapParameterValueWithWildcards(criteria)).Replace("'", "''");
                         stringBuilder.Append("'" + rightValue + "'" + criteria.EndParenthesis);
                     }
                 }
@@ -1430,13 +1433,15 @@ namespace Dalladex.Database
             {
                 case DalladexCompareMethod.Like:
                 case DalladexCompareMethod.NotLike:
-                case DalladexCompareMethod.StartsWith:
                 case DalladexCompareMethod.Contains:
-                case DalladexCompareMethod.EndsWith:
-                case DalladexCompareMethod.NotStartsWith:
                 case DalladexCompareMethod.NotContains:
-                case DalladexCompareMethod.NotEndsWith:
                     return "%" + filterCriteria.RightValue.Value + "%";
+                case DalladexCompareMethod.StartsWith:
+                case DalladexCompareMethod.NotStartsWith:
+                    return filterCriteria.RightValue.Value + "%";
+                case DalladexCompareMethod.EndsWith:
+                case DalladexCompareMethod.NotEndsWith:
+                    return "%" + filterCriteria.RightValue.Value;
                 case DalladexCompareMethod.LessThan:
                 case DalladexCompareMethod.LessThanOrEqual:
                 case DalladexCompareMethod.Equal:
@@ -2128,8 +2133,9 @@ namespace Dalladex.Database
                         break;
                 }
 
-                // For the LIKE family the value becomes "%" + value + "%". For example, "abc"
-                // becomes "%abc%". All other methods pass the value through unchanged.
+                // For the LIKE family the value carries its wildcards: Contains "abc" becomes
+                // "%abc%", StartsWith "abc%" and EndsWith "%abc". All other methods pass the value
+                // through unchanged.
                 parameter.Value = WrapParameterValueWithWildcards(criteria);
 
                 // A criterion whose value is null gets no parameter. It is collected for removal

@@ -770,14 +770,18 @@ namespace Dalladex.Database.Extensions
         /// </returns>
         public static string ConvertDbTypeToSqliteDbType(this Database database, Type fieldType)
         {
-            // Matching is on the short CLR type name. Every other type, including Int64, Double
-            // and DateTime, is stored as TEXT. "Binary" is not a CLR type name and matches only a
-            // type that happens to be named that.
+            // Matching is on the short CLR type name. Every other type is stored as TEXT. "Binary"
+            // is not a CLR type name and matches only a type that happens to be named that.
             switch (fieldType.Name)
             {
                 case "Int32":
+                case "Int64":
                 case "Boolean":
                     return "INTEGER";
+                case "Double":
+                    return "REAL";
+                case "DateTime":
+                    return "DATETIME";
                 case "Binary":
                 case "Byte[]":
                     return "BLOB";
@@ -1620,15 +1624,13 @@ namespace Dalladex.Database.Extensions
                 case "mediumblob":
                     return DbType.Binary;
                 case "mediumint":
-                    return DbType.Int16;
+                    return DbType.Int32;
                 case "mediumint unsigned":
-                    return DbType.UInt16;
+                    return DbType.UInt32;
                 case "longblob":
                     return DbType.Binary;
                 case "smallint":
-                    // smallint maps to Byte and mediumint to Int16, so MySQL values above those
-                    // ranges will not fit the DbType given here.
-                    return DbType.Byte;
+                    return DbType.Int16;
                 case "time":
                     return DbType.Time;
                 case "timeStamp":
@@ -1654,12 +1656,14 @@ namespace Dalladex.Database.Extensions
         /// <remarks>Unsupported provider data types are mapped to <see cref="DbType.String"/></remarks>
         private static DbType GetSqliteDbType(string providerDataType)
         {
-            // SQLite names are matched exactly and in lower case. "INTEGER", "text" and any other
-            // type name become String.
+            // SQLite names are matched exactly and in lower case. Any other type name, such as
+            // "text" or "INTEGER", becomes String.
             switch (providerDataType)
             {
                 case "int":
                     return DbType.Int32;
+                case "integer":
+                    return DbType.Int64;
                 case "datetime":
                     return DbType.DateTime;
                 case "blob":

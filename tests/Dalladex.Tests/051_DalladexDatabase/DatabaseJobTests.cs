@@ -88,6 +88,44 @@ namespace Dalladex.Tests.Database
             }
         }
 
+        [Fact]
+        public void IntegerColumnsGetTypesThatHoldTheirValues()
+        {
+            var info = MariaDb();
+            Execute(info, "CREATE TABLE " + _table + " (Id INT PRIMARY KEY, Small SMALLINT, Medium MEDIUMINT)");
+            try
+            {
+                var columns = DalladexDatabaseFactory.GetDalladexSchemaColumns(info, _table);
+                Assert.Equal(new[] { DbType.Int16, DbType.Int32 }, new[] { columns["small"].DbType, columns["medium"].DbType });
+            }
+            finally
+            {
+                Execute(info, "DROP TABLE " + _table);
+            }
+            info = Engine("sqlite");
+            Execute(info, "CREATE TABLE " + _table + " (Id INTEGER PRIMARY KEY, Visits integer)");
+            Assert.Equal(DbType.Int64, DalladexDatabaseFactory.GetDalladexSchemaColumns(info, _table)["visits"].DbType);
+        }
+
+        [Fact]
+        public void SqliteColumnsMadeForNumbersAndDatesSortAndReadBackAsSuch()
+        {
+            var info = Engine("sqlite");
+            var database = info.CreateDatabase();
+            Execute(info, "CREATE TABLE " + _table + " (Count " + database.ConvertDbTypeToSqliteDbType(typeof(long)) + ", Amount " +
+                database.ConvertDbTypeToSqliteDbType(typeof(double)) + ", Visited " + database.ConvertDbTypeToSqliteDbType(typeof(DateTime)) + ")");
+            Execute(info, "INSERT INTO " + _table + " VALUES (10, 10.5, '2024-01-02 10:00:00'), (9, 9.5, '2024-01-01 09:00:00')");
+            using (var connection = database.CreateConnection())
+            {
+                connection.Open();
+                var command = connection.CreateCommand();
+                command.CommandText = "SELECT Count, Amount, Visited FROM " + _table + " ORDER BY Count";
+                var reader = command.ExecuteReader();
+                Assert.True(reader.Read());
+                Assert.Equal(new object[] { 9L, 9.5, new DateTime(2024, 1, 1, 9, 0, 0) }, new[] { reader[0], reader[1], reader[2] });
+            }
+        }
+
         [Theory]
         [InlineData("mysql")]
         [InlineData("sqlite")]
@@ -100,11 +138,20 @@ namespace Dalladex.Tests.Database
                 var rows = new TableRows(new TableSource(info.CreateDatabase(), _table, "Id", info.DatabaseType));
                 Assert.True(rows.Add(Row(1, "Ada", "Analytical", 1)));
                 Assert.True(rows.Add(Row(2, "Grace", "Navy", 2)));
+                // A row added without its key takes the one the database gives it, so it can be removed.
+                Assert.True(rows.Add(new[] { new KeyValuePair<string, object>("FirstName", "Hedy") }));
+                Assert.True(rows.MoveTo(rows.Count - 1));
+                Assert.Equal(3, Convert.ToInt32(rows.GetColumnValue("id")));
+                Assert.True(rows.Delete(false));
 
                 var byCompany = new List<FilterCriteria> { new FilterCriteria("Company", DalladexCompareMethod.Equal, "Navy") };
                 Assert.True(rows.Read(byCompany, true));
                 Assert.Equal(1, rows.Count);
                 Assert.Equal("Grace", rows.GetColumnValue("firstname"));
+                Assert.True(rows.Read(new List<FilterCriteria> { new FilterCriteria("FirstName", DalladexCompareMethod.StartsWith, "a") }, true));
+                Assert.Equal("Ada", rows.AllRows.Cast<DataRow>().Single()["firstname"]);
+                Assert.True(rows.Read(new List<FilterCriteria> { new FilterCriteria("FirstName", DalladexCompareMethod.EndsWith, "a") }, true));
+                Assert.Equal("Ada", rows.AllRows.Cast<DataRow>().Single()["firstname"]);
                 var noneThenGrace = new List<FilterCriteria> { new FilterCriteria("FirstName", DalladexCompareMethod.Equal, null), new FilterCriteria("FirstName", DalladexCompareMethod.Equal, "Grace") };
                 Assert.True(rows.Read(noneThenGrace, true));
                 Assert.Equal(1, rows.Count);
@@ -113,10 +160,13 @@ namespace Dalladex.Tests.Database
                 var distinct = source.CreateDistinctCommand("Company", new List<FilterCriteria> { new FilterCriteria("FirstName", DalladexCompareMethod.Equal, null), new FilterCriteria("FirstName", DalladexCompareMethod.Equal, "Grace") });
                 source.ExecuteSelectCommand(distinct, (row, state) => companies.Add(row[0].ToString()), null);
                 Assert.Equal(new[] { "Navy" }, companies);
+                var update = source.CreateUpdateCommand(new[] { new KeyValuePair<string, object>("Visits", 3) }, new List<FilterCriteria> { new FilterCriteria("FirstName", DalladexCompareMethod.Equal, null), new FilterCriteria("FirstName", DalladexCompareMethod.Equal, "Grace") });
+                Assert.Equal(1, source.ExecuteNonQueryCommand(update));
 
                 Assert.True(rows.Update(new[] { new KeyValuePair<string, object>("Visits", 5) }));
                 Assert.True(rows.Read());
                 Assert.Equal(2, rows.Count);
+                Assert.True(rows.MoveTo(new List<FilterCriteria> { new FilterCriteria("firstname", DalladexCompareMethod.EndsWith, "ace") }));
                 Assert.True(rows.MoveTo(new List<FilterCriteria> { new FilterCriteria("firstname", DalladexCompareMethod.Equal, "Grace") }));
                 Assert.Equal(5, Convert.ToInt32(rows.GetColumnValue("visits")));
 
