@@ -475,9 +475,9 @@ namespace Dalladex.Database.DataTransfer
 			// without a null check.
 			dataTransferInfo.CurrentSourceTableIdentityName = sourceTableIdentity ?? string.Empty;
 
-			// When the mapping has no destination tables, source names and source identity columns
-			// are used for the destination too. Otherwise the destination list must have an entry
-			// at every source index.
+			// When the mapping has no destination tables, source names, source identity columns and
+			// source mapped columns are used for the destination too. Otherwise the destination list
+			// must have an entry at every source index.
 			dataTransferInfo.CurrentDestinationTableName = (dataMappingInfo.DestinationTablesToTransfer.Count > 0)
 				? dataMappingInfo.DestinationTablesToTransfer[index].TableName
 				: dataTransferInfo.CurrentSourceTableName;
@@ -684,7 +684,9 @@ namespace Dalladex.Database.DataTransfer
 
 			DataMappingInfo dataMappingInfo = dataTransferInfo.DataMappingInfo;
 			List<DataColumnMappingInfo> sourceList = dataMappingInfo.SourceMappedFields[dataTransferInfo.CurrentSourceTableName];
-			List<DataColumnMappingInfo> destinationList = dataMappingInfo.DestinationMappedFields[dataTransferInfo.CurrentDestinationTableName];
+			List<DataColumnMappingInfo> destinationList = (dataMappingInfo.DestinationTablesToTransfer.Count > 0)
+				? dataMappingInfo.DestinationMappedFields[dataTransferInfo.CurrentDestinationTableName]
+				: sourceList;
 
 			if (sourceList != null && sourceList.Count > 0 && destinationList != null && destinationList.Count > 0)
 			{
@@ -800,7 +802,7 @@ namespace Dalladex.Database.DataTransfer
 				StringBuilder fieldNames = new StringBuilder();
 				DataMappingInfo dataMappingInfo = dataTransferInfo.DataMappingInfo;
 
-				List<DataColumnMappingInfo> mappedColumns = isSourceAdapter ? dataMappingInfo.SourceMappedFields[dataTransferInfo.CurrentSourceTableName] : dataMappingInfo.DestinationMappedFields[dataTransferInfo.CurrentDestinationTableName];
+				List<DataColumnMappingInfo> mappedColumns = (isSourceAdapter || dataMappingInfo.DestinationTablesToTransfer.Count == 0) ? dataMappingInfo.SourceMappedFields[dataTransferInfo.CurrentSourceTableName] : dataMappingInfo.DestinationMappedFields[dataTransferInfo.CurrentDestinationTableName];
 				if (mappedColumns.Count > 0)
 				{
 					foreach (DataColumnMappingInfo mappedColumn in mappedColumns)
@@ -1080,7 +1082,7 @@ namespace Dalladex.Database.DataTransfer
 		// return true when TransferCanceled been processed
 		private bool OnTransferCancelEvent()
 		{
-			bool userApprovedOfCancellation = false;
+			bool userApprovedOfCancellation = true;
 
 			if (TransferCancelEvent != null)
 			{
@@ -1089,8 +1091,8 @@ namespace Dalladex.Database.DataTransfer
 				TransferCancelEvent(this, e);
 				userApprovedOfCancellation = !e.Cancel;
 				// Setting Cancel in the handler vetoes the cancellation: IsCancelled is cleared
-				// and the request is forgotten. With no handler attached, nothing is reset and
-				// false is returned, so the caller keeps going even though IsCancelled stays true.
+				// and the request is forgotten. With no handler attached, nothing vetoes it: true
+				// is returned and IsCancelled stays true.
 				IsCancelled = !e.Cancel;
 				CancelHasBeenProcessed = !e.Cancel;
 			}

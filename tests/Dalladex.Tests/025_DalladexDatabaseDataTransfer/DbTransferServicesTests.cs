@@ -72,6 +72,28 @@ namespace Dalladex.Tests.DatabaseDataTransfer
             Assert.False(services.IsValidConnectionString(Provider, string.Empty));
         }
 
+        [Fact]
+        public void MappingWithoutDestinationNamesCopiesIntoTheSourceNamedTableAndColumns()
+        {
+            DataTransferInfo info = LoadInfo("<transferMapping><table sourceName=\"Companies\">" +
+                                             "<column sourceName=\"Id\" /><column sourceName=\"Name\" /></table></transferMapping>");
+
+            Assert.True(DbTransferServices.Reset().TransferData(info));
+
+            Assert.Equal(new[] { "1|Acme|", "2|Globex|" }, Read("SELECT Id, Name, Town FROM Companies ORDER BY Id"));
+        }
+
+        [Fact]
+        public void CancelWithNoCancelHandlerStopsBeforeAnyDestinationTableIsEmptied()
+        {
+            DbTransferServices services = DbTransferServices.Reset();
+            services.CancelTransfer();
+
+            Assert.False(services.TransferData(LoadInfo(Mapping)));
+
+            Assert.Equal(new[] { "5|Old|Stale" }, Read("SELECT Id, Name, Town FROM Companies"));
+        }
+
         private DataTransferInfo LoadInfo(string mapping)
         {
             string mappingFile = Path.Combine(_folder, "TransferMapping.xml");
