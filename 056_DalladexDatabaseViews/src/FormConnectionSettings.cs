@@ -546,9 +546,11 @@ namespace Dalladex.Database.Views
 
         private void CommandButtonOdbcAdminClick(object sender, EventArgs e)
         {
-            // Process.Start does not wait for the administrator to close. The refill therefore
-            // sees only DSNs that existed at launch.
-            Process.Start(@"odbcad32.exe");
+            // The list is refilled once the administrator closes, so DSNs made there are listed.
+            using (Process process = Process.Start(@"odbcad32.exe"))
+            {
+                process.WaitForExit();
+            }
             FillDsnCombo();
         }
 

@@ -217,6 +217,49 @@ namespace Dalladex.Tests.DatabaseViews
         }
 
         [Fact]
+        public void ADataSourceMadeInTheOdbcAdministratorIsListedOnceTheAdministratorCloses()
+        {
+            var dsn = "Visitors" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            // A stand-in administrator on the PATH that stays open for two seconds.
+            var folder = Path.Combine(Path.GetTempPath(), "dalladex-056-odbc-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "odbcad32.exe"), "#!/bin/sh\nsleep 2\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(folder, "odbcad32.exe")).WaitForExit();
+            var path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", folder + Path.PathSeparator + path);
+            var dataSources = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\ODBC\ODBC.INI\ODBC Data Sources");
+            List<string> dsns = null;
+            try
+            {
+                var form = new FormConnectionSettings();
+                form.InitializeDialog(Sqlite(string.Empty));
+                WhenShown<FormConnectionSettings>(shown =>
+                {
+                    Choose(Get<ComboBox>(shown, "comboBoxDatabaseType"), "ODBC Data Source Name");
+                    // The user makes the data source while the administrator is open.
+                    new System.Threading.Thread(() =>
+                    {
+                        System.Threading.Thread.Sleep(500);
+                        dataSources.SetValue(dsn, "MariaDB Unicode");
+                    }).Start();
+                    Press(shown, "buttonOdbcAdmin");
+                    var dsnName = Get<ComboBox>(shown, "comboBoxDsnName");
+                    dsns = dsnName.Items.Cast<object>().Select(dsnName.GetItemText).ToList();
+                    Press(shown, "buttonCancel");
+                });
+
+                Assert.Equal(DialogResult.Cancel, form.ShowDialog());
+                Assert.Contains(dsn, dsns);
+            }
+            finally
+            {
+                dataSources.DeleteValue(dsn, false);
+                Environment.SetEnvironmentVariable("PATH", path);
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void AWrongPasswordIsRefusedAndTheSettingsDialogWantsATableOrIsCancelled()
         {
             var titles = new List<string>();
