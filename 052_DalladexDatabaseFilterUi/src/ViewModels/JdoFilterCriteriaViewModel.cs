@@ -165,9 +165,10 @@ namespace Dalladex.Database.FilterUi.ViewModels
             {
                 _leftValue = value;
                 OnPropertyChanged("LeftValue");
-                // The hyperlink text is derived from the left value, so it is raised as well.
-                // CompareMethodSource and the visibility properties are not.
+                // The hyperlink text and the compare method list are derived from the left value,
+                // so they are raised as well. The visibility properties are not.
                 OnPropertyChanged("LhsValueHyperlinkText");
+                OnPropertyChanged("CompareMethodSource");
             }
         }
 

@@ -220,6 +220,18 @@ namespace Dalladex.Tests.FilterUi
         }
 
         [Fact]
+        public void PickingALeftValueOfAnotherTypeTellsTheGridToReReadTheConditions()
+        {
+            var row = new JdoFilterCriteriaViewModel();
+            Fill(row, "Company", DalladexCompareMethod.Matches, JdoColumnValueType.String, "Navy");
+            var raised = new List<string>();
+            row.PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
+            row.LeftValue = new ColumnValue { ColumnValueType = JdoColumnValueType.FixedNumber, Value = "1" };
+            Assert.Contains("CompareMethodSource", raised);
+            Assert.Contains(row.CompareMethodSource, pair => pair.Value == DalladexCompareMethod.GreaterThan);
+        }
+
+        [Fact]
         public void ReopeningKeepsABlankRowWithTheEmptyBlankOption()
         {
             var filter = new VbRecordFilter();
