@@ -2772,7 +2772,7 @@ namespace Dalladex.Database.FormEditor.ViewModels
         /// The view flag is captured first because the new-record branch switches to single view. A
         /// new record resets to index 0 and reloads the ids unsorted. Group edit fills each
         /// record's missing columns with its current values before updating. Declining the group
-        /// update returns early and leaves the editor open.
+        /// update, or a typed date that does not parse, returns early and leaves the editor open.
         /// </summary>
         private void SaveRecordExecute(object obj)
         {
@@ -2780,6 +2780,11 @@ namespace Dalladex.Database.FormEditor.ViewModels
             IsMessageGridVisible = true;
             if (_isEditRecordCanvasVisible)
             {
+                Dictionary<string, object> record = ReadValuesToSave(_databaseEditor.GetRecord);
+                if (record == null)
+                {
+                    return;
+                }
                 if (IsNewRecordMode)
                 {
                     _currentId = 0;
@@ -2787,18 +2792,18 @@ namespace Dalladex.Database.FormEditor.ViewModels
 
                     IsSingleRecordViewVisible = true;
                     IsSpreadtheetViewVisibible = false;
-                    DataAdapter.CreateRecord(_databaseEditor.GetRecord());
+                    DataAdapter.CreateRecord(record);
                     _recordIdList = DataAdapter.GetAllRecordsId(DataAdapter.GetKeyColumnName());
                     _databaseEditor.RefreshDrawingCanvas();
                     RefreshCurrentRecordIndex();
                 }
                 else if (_isSpreadsheetView && SelectedDataGridIds.Count == 1)
                 {
-                    DataAdapter.UpdateRecord(SelectedDataGridIds[0], _databaseEditor.GetRecord());
+                    DataAdapter.UpdateRecord(SelectedDataGridIds[0], record);
                 }
                 else
                 {
-                    DataAdapter.UpdateRecord(GetCurrentId(), _databaseEditor.GetRecord());
+                    DataAdapter.UpdateRecord(GetCurrentId(), record);
                 }
             }
 
@@ -2811,7 +2816,11 @@ namespace Dalladex.Database.FormEditor.ViewModels
                     {
                         // Edit data is fetched again for each record because the missing fields
                         // are added to this dictionary.
-                        Dictionary<string, object> editDictionary = _databaseEditor.databaseGroupEditCanvas.GetEditData();
+                        Dictionary<string, object> editDictionary = ReadValuesToSave(_databaseEditor.databaseGroupEditCanvas.GetEditData);
+                        if (editDictionary == null)
+                        {
+                            return;
+                        }
                         foreach (ColumnData columnData in DataAdapter.GetAllColumnsData())
                         {
                             if (!editDictionary.Keys.Contains(columnData.ActualColumnName))
@@ -2853,6 +2862,23 @@ namespace Dalladex.Database.FormEditor.ViewModels
             }
 
             IsCurreRecordIndexEnabled = _recordIdList.Count > 0;
+        }
+
+        /// <summary>
+        /// The values that read gives, or null once the user has been shown why they cannot be
+        /// saved: a typed date or time that does not parse.
+        /// </summary>
+        private static Dictionary<string, object> ReadValuesToSave(Func<Dictionary<string, object>> read)
+        {
+            try
+            {
+                return read();
+            }
+            catch (FormatException e)
+            {
+                MessageBox.Show(e.Message, "Save");
+                return null;
+            }
         }
 
         #endregion

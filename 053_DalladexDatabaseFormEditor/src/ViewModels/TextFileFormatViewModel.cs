@@ -17,8 +17,7 @@ using Dalladex.Database.FormEditor.Views;
 namespace Dalladex.Database.FormEditor.ViewModels {
 	/// <summary>
 	/// This view model backs the text file format dialog. It loads settings from the dialog's
-	/// TextFileFormatData, and only OK writes them back. The field list is shared with that data
-	/// from the start.
+	/// TextFileFormatData, and only OK writes them back, the field list included.
 	/// </summary>
 	public class TextFileFormatViewModel : ViewModelBase {
 		private readonly TextFileFormatDialog _textFileFormatDialog;
@@ -854,9 +853,9 @@ namespace Dalladex.Database.FormEditor.ViewModels {
 			// date list disabled.
 			IsDateFormatEnabled = !IsCustomize;
 
-			TextFieldDatas = _textFileFormatDialog.TextFileFormatData.TextFields;
-			// TextFieldDatas is the list held by TextFileFormatData, not a copy, so adding,
-			// renaming or deleting a field here also changes the stored data before OK is pressed.
+			TextFieldDatas = new ObservableCollection<TextFieldData>(_textFileFormatDialog.TextFileFormatData.TextFields);
+			// TextFieldDatas is a copy of the list held by TextFileFormatData, so adding, renaming
+			// or deleting a field here changes the stored data only when OK writes it back.
 			// An empty list leaves nothing selected.
 			SelectedTextFieldData = TextFieldDatas.FirstOrDefault();
 			IsFieldsEnabled = TextFieldDatas.Count > 0;
@@ -1154,8 +1153,8 @@ namespace Dalladex.Database.FormEditor.ViewModels {
 						System.Windows.Forms.MessageBoxButtons.YesNo,
 						System.Windows.Forms.MessageBoxIcon.Information) == System.Windows.Forms.DialogResult.Yes) {
 					// Assigning a new collection replaces the field list with a fixed set of text
-					// fields 50 wide, rather than one detected from the file. The new collection
-					// is no longer the one held by TextFileFormatData until OK writes it back.
+					// fields 50 wide, rather than one detected from the file. TextFileFormatData
+					// gets the new collection only when OK writes it back.
 					TextFieldDatas = new ObservableCollection<TextFieldData> {
 									new TextFieldData {
 										FieldType = "Text",

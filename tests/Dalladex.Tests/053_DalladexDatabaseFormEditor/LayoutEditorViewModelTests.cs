@@ -1,11 +1,8 @@
 using System;
-using System.CodeDom.Compiler;
 using System.Collections;
 using System.IO;
-using System.Runtime.CompilerServices;
 using Dalladex.Database.FormEditor.Models.DataAcess;
 using Dalladex.Database.FormEditor.ViewModels.Template.JDOColumnAttributesList;
-using Microsoft.CSharp;
 using Xunit;
 
 namespace Dalladex.Tests.DatabaseFormEditor
@@ -19,18 +16,14 @@ namespace Dalladex.Tests.DatabaseFormEditor
     {
         private static readonly dynamic Editor = CompileEditor();
 
-        private static object CompileEditor([CallerFilePath] string testFile = null)
+        private static object CompileEditor()
         {
-            string folder = Path.Combine(Path.GetDirectoryName(testFile), "..", "..", "..", "053_DalladexDatabaseFormEditor", "src", "ViewModels");
             const string standIn = "namespace Dalladex.Database.FormEditor.ViewModels { public partial class LayoutEditorViewModel {" +
                 " public System.Collections.ObjectModel.ObservableCollection<Models.DataAcess.ColumnData> ColumnDataList;" +
                 " public System.Collections.ObjectModel.ObservableCollection<Models.DropDownListData> DropDownListDatas; } }";
-            var options = new CompilerParameters(new[] { "System.dll", "System.Xml.dll", typeof(ColumnData).Assembly.Location });
-            CompilerResults results = new CSharpCodeProvider().CompileAssemblyFromSource(options, standIn,
-                File.ReadAllText(Path.Combine(folder, "LayoutEditorViewModel.CloneColumnData.cs")),
-                File.ReadAllText(Path.Combine(folder, "LayoutEditorViewModel.GetColumnDataListFromXml.cs")));
-            Assert.Empty(results.Errors);
-            return Activator.CreateInstance(results.CompiledAssembly.GetType("Dalladex.Database.FormEditor.ViewModels.LayoutEditorViewModel"));
+            return Activator.CreateInstance(FormEditorSources.Compile(standIn,
+                new[] { "ViewModels/LayoutEditorViewModel.CloneColumnData.cs", "ViewModels/LayoutEditorViewModel.GetColumnDataListFromXml.cs" })
+                .GetType("Dalladex.Database.FormEditor.ViewModels.LayoutEditorViewModel"));
         }
 
         [Fact]

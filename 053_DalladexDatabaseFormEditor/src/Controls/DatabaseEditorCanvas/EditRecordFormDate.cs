@@ -147,10 +147,10 @@ namespace Dalladex.Database.FormEditor.Controls.DatabaseEditorCanvas
 
         public override DateTime GetDateTime()
         {
-            DateTime parsedDateTime;
             // Joins date and time, e.g. "3/7/2024 2:00 PM", and parses with the current culture.
-            // Text that does not parse gives the current time.
-            return DateTime.TryParse((_dateTextbox.Text + " " + _timeCombobox.Text).Trim(), out parsedDateTime) ? 
+            // Both left blank give the current time; other text that does not parse throws
+            // FormatException, which Save shows.
+            return (_dateTextbox.Text + " " + _timeCombobox.Text).Trim().Length > 0 ?
                 DateTime.Parse((_dateTextbox.Text + " " + _timeCombobox.Text).Trim()) : DateTime.Now;
         }
 

@@ -211,9 +211,9 @@ namespace Dalladex.Database.FormEditor.Controls.DatabaseEditorCanvas.DatabaseGro
         public override DateTime GetDateTime()
         {
             // The date and time texts are combined before parsing, for example "3/7/2024 1:00 PM".
-            // Trim handles an empty time. Input that cannot be parsed gives the current time, not
-            // an error.
-            if (!DateTime.TryParse((_dateTextbox.Text + " " + _timeCombobox.Text).Trim(), out var outTime))
+            // Trim handles an empty time. Both left blank give the current time; other input that
+            // cannot be parsed throws FormatException, which Save shows.
+            if ((_dateTextbox.Text + " " + _timeCombobox.Text).Trim().Length == 0)
             {
                 return DateTime.Now;
             }
