@@ -27,7 +27,7 @@ namespace Dalladex.LocalApplicationData
 		}
 
 		/// <summary>
-		/// Each element name is accepted in two casings; other elements are ignored.
+		/// The Id and Dpi element names are accepted in two casings; other elements are ignored.
 		/// </summary>
 		public override void ReadXmlElement(XmlReader reader, string currentElement)
 		{
@@ -57,6 +57,24 @@ namespace Dalladex.LocalApplicationData
 					break;
 				case "DisplayUnits":
 					DisplayUnits = reader.GetElementValue();
+					break;
+				case "OptionsShowDialogs":
+					OptionsShowDialogs = reader.GetElementValue();
+					break;
+				case "DefaultImageAttributes":
+					DefaultImageAttributes = reader.GetElementValue();
+					break;
+				case "WorkstationProfile":
+					WorkstationProfile = reader.GetElementValue();
+					break;
+				case "SavedRecipients":
+					SavedRecipients = reader.GetElementValue();
+					break;
+				case "CardSourcePrinterSettingsList":
+					CardSourcePrinterSettingsList = reader.GetElementValue();
+					break;
+				case "AltDesignPrinterSettingsList":
+					AltDesignPrinterSettingsList = reader.GetElementValue();
 					break;
 			}
 		}

@@ -59,7 +59,9 @@ namespace Dalladex.Tests.LocalApplicationData
             {
                 folder.AddRegistryRow("CompanyAddress", "<Address><DatabaseType>1</DatabaseType><Location>BADGESERVER</Location><Login>badges</Login></Address>", null);
                 folder.AddRegistryRow("WorkstationProperties", null,
-                    @"<Workstation><LocationID>4</LocationID><CurrentCardsourceId>7</CurrentCardsourceId><WorkingDirectory>C:\Badges</WorkingDirectory></Workstation>".StringToDalladexBlob());
+                    (@"<Workstation><LocationID>4</LocationID><CurrentCardsourceId>7</CurrentCardsourceId><WorkingDirectory>C:\Badges</WorkingDirectory>" +
+                    "<OptionsShowDialogs>-1</OptionsShowDialogs><DefaultImageAttributes>Color</DefaultImageAttributes><WorkstationProfile>Lobby</WorkstationProfile>" +
+                    "<SavedRecipients>desk@example.com</SavedRecipients><CardSourcePrinterSettingsList>PDF</CardSourcePrinterSettingsList><AltDesignPrinterSettingsList>Zebra</AltDesignPrinterSettingsList></Workstation>").StringToDalladexBlob());
 
                 var manager = LocalApplicationDataManager.Reset();
                 Assert.True(manager.Load());
@@ -72,6 +74,8 @@ namespace Dalladex.Tests.LocalApplicationData
                 Assert.Equal(4, options.LocationId);
                 Assert.Equal(7, options.CurrentCardsourceId);
                 Assert.Equal(@"C:\Badges", options.WorkingDirectory);
+                Assert.Equal(new[] { "-1", "Color", "Lobby", "desk@example.com", "PDF", "Zebra" }, new[] { options.OptionsShowDialogs, options.DefaultImageAttributes,
+                    options.WorkstationProfile, options.SavedRecipients, options.CardSourcePrinterSettingsList, options.AltDesignPrinterSettingsList });
             }
         }
 
