@@ -583,6 +583,7 @@ namespace Dalladex.TaskWizards.Scan.Controllers
                 {
                     throw;
                 }
+                return false;
             }
             finally
             {
@@ -623,7 +624,8 @@ namespace Dalladex.TaskWizards.Scan.Controllers
             logTable.ReportField6 = (!string.IsNullOrEmpty(cs.PgKeyFields.ReportField[5])) ? (_reportManualUpdate[5] != 0) ? activitySessionItem.GetManualUpdateField(_reportManualUpdate[5]) : activitySessionItem.ReportField6 : string.Empty;
             logTable.ReportField7 = (!string.IsNullOrEmpty(cs.PgKeyFields.ReportField[6])) ? (_reportManualUpdate[6] != 0) ? activitySessionItem.GetManualUpdateField(_reportManualUpdate[6]) : activitySessionItem.ReportField7 : string.Empty;
             logTable.ReportField8 = (!string.IsNullOrEmpty(cs.PgKeyFields.ReportField[7])) ? (_reportManualUpdate[7] != 0) ? activitySessionItem.GetManualUpdateField(_reportManualUpdate[7]) : activitySessionItem.ReportField8 : string.Empty;
-            return dalladex.Insert(logTable) > 0;
+            logTable.GetTableSourceAndDataSetForInsert(dalladex.Database, out var tableSource, out var dataSet);
+            return dalladex.Insert(logTable, tableSource, logTable.CreateNewRow(dataSet.Tables[0])) > 0;
         }
 
         private bool DeleteActivitySessionItems()

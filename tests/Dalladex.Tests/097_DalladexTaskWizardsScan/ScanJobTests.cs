@@ -210,5 +210,26 @@ namespace Dalladex.Tests.Scan
                          Query("SELECT CardHolderID, ActionID, ResultID, LocationID, LookupField1, ReportField2, ReportField8, UserID FROM logPerson WHERE SessionName = '" + _session + "' ORDER BY CardHolderID"));
             Assert.Equal(new[] { "B-12 moved", "102 " }, Query("SELECT Room, Note FROM " + _assets + " WHERE Id < 3 ORDER BY Id"));
         }
+
+        /// <summary>
+        /// A record that cannot be read for its manual update (the asset table holds its key twice) fails the close: the
+        /// session keeps its items and nothing is logged.
+        /// </summary>
+        [Fact]
+        public void ASessionWhoseRecordCannotBeUpdatedStaysOpen()
+        {
+            _manager.SelectedCardSource.OptionsPgTrackInfo.ManualUpdateOnFixedAssetPresent = true;
+            _step.Scan("B200");
+            _controller.SetManualUpdateFields("102", "IT", "1", "");
+            Assert.True(new Vb6ScanWizardController().MarkSelectedRecordsPresent());
+            Execute("ALTER TABLE " + _assets + " DROP PRIMARY KEY");
+            Execute("INSERT INTO " + _assets + " VALUES (2, 'B201', 'Jones', '102', 'IT', '1', '')");
+
+            _step.CloseSession();
+
+            Assert.Equal(new[] { "Confirm End Session", "Error" }, MessageBox.Shown);
+            Assert.Equal(new[] { "B100 0 0", "B200 2 1" }, SessionItems());
+            Assert.Empty(Query("SELECT ID FROM logPerson WHERE SessionName = '" + _session + "'"));
+        }
     }
 }
