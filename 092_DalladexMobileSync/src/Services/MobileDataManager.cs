@@ -331,14 +331,13 @@ namespace Dalladex.MobileSync.Services
                 {
                     throw;
                 }
+                return ResultCodes.Failed;
             }
             finally
             {
                 transaction?.Dispose();
             }
 
-            // This completion event is sent even when HandleException swallowed an error, and
-            // Success is returned in that case too.
             OnSecondaryProgressBarEvent((int)totalRecordCount,
                                         (int)totalRecordCount,
                                         ETaskActions.ExportDone,

@@ -9,6 +9,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Dalladex.Database;
+using Dalladex.Database.ConnectionInfo;
 using Dalladex.Desktop.Common.Views;
 using Dalladex.MobileSync;
 using Dalladex.MobileSync.Services;
@@ -345,6 +346,31 @@ namespace Dalladex.Tests.MobileSync
             Assert.Equal(new[] { "09:00-17:00=8" }, Attendance("D"));
             Assert.Equal(new[] { "08:1", "09:2" }, _server.GetRecordList<LogPersonTable, LogPerson>(new LogPersonTable { CardSourceId = _group.Id, CardHolderId = "C" },
                 new List<string> { "CardSourceID", "CardHolderID" }, true, null).Select(row => $"{row.DateOfEvent:HH}:{row.FlagId}").OrderBy(s => s));
+        }
+
+        /// <summary>The group's records cannot be saved while another connection writes to the copy.</summary>
+        [Fact]
+        public void SavingTheGroupToACopyThatIsLockedFails()
+        {
+            var records = _server.GetTableRecords(CardSourceTable.TableName, CardSourceTable.ColumnId,
+                new List<FilterCriteria> { new FilterCriteria(CardSourceTable.ColumnId, DalladexCompareMethod.Equal, _group.Id) }, null);
+            var file = DeviceDatabase(Path.Combine(Path.GetTempPath(), "dalladex-092-" + _key + ".sqlite"));
+            var manager = MobileDataManager.Instance();
+            MobileDataManager.ResultCodes result;
+
+            using (var other = new SQLiteConnection("Data Source=" + file))
+            {
+                other.Open();
+                using (other.BeginTransaction())
+                {
+                    result = manager.SaveRecordsToTemporaryDatabase(records, new CardSourceTable(), manager.ConvertRecordToCardSourceRecord, null,
+                                                                    new SqliteConnectionInfo { DataSource = file }, out _, out _);
+                }
+            }
+
+            SQLiteConnection.ClearAllPools();
+            File.Delete(file);
+            Assert.Equal(MobileDataManager.ResultCodes.Failed, result);
         }
 
         [Fact]
