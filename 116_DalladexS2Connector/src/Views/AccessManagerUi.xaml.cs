@@ -223,13 +223,13 @@ namespace Dalladex.S2Connector.Views
 
             DriverManager.Instance.WriteAccessManagerSettingsToLobbyTrackTmpFile(_settingsFileName);
             var result = MessageBox.Show(MsgSettingsSaved, MsgSuccess, MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
-            // The file is already written at this point; the answer only decides whether to log
-            // out, and the application shuts down for every answer, including Cancel.
+            // The file is already written at this point; only Yes logs out and closes Access
+            // Manager, while No and Cancel keep it open for further edits.
             if (result == MessageBoxResult.Yes)
             {
                 DriverManager.Instance.Logout();
+                Application.Current.Shutdown();
             }
-            Application.Current.Shutdown();
         }
 
         private void CmdCancelClick(object sender, RoutedEventArgs e)

@@ -131,6 +131,19 @@ namespace Dalladex.Tests.AccessControlS2
             Assert.Equal(personId, Assert.Single(_netBox.People).Key);
         }
 
+        /// <summary>A record that does not parse fails the command with its message and removes no one.</summary>
+        [Fact]
+        public void AMalformedRecordFailsAndLeavesThePreviousCommandsPerson()
+        {
+            var personId = Update(Run(AcsCommands.AddVisitor, Record("", "1001")), "S2_ID");
+            Run(AcsCommands.ModifyVisitor, Record(personId, "1001"));
+
+            CommandResult result;
+            Assert.False(new Connector().ExecuteCommand(AcsCommands.DeleteVisitor, Settings(), "<recordvalues>", out result));
+            Assert.NotEmpty(result.ErrorMessage);
+            Assert.Equal(personId, Assert.Single(_netBox.People).Key);
+        }
+
         [Fact]
         public void GetBadgeIdColumnNameReturnsTheMappedCardColumn()
         {
