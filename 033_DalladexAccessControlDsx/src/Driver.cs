@@ -140,8 +140,9 @@ namespace Dalladex.AccessControl.Dsx
         {
             using (new DalladexTracer(this, MethodBase.GetCurrentMethod().Name))
             {
-                // An empty card code on modify counts as deactivation. When DeleteOnDeactivate is
-                // set, the whole cardholder is removed instead of being written without a card.
+                // An empty card code on modify means the card was taken away. When DeleteOnDeactivate
+                // is set, the whole cardholder is removed; otherwise no script is built, as the card
+                // cannot be named without its code, and the command ends with InvalidBadgeId.
                 if (String.IsNullOrEmpty(dataToTransfer.CardCode) && DriverManager.Instance.Settings.AdvancedOptions.DeleteOnDeactivate)
                 {
                     DeleteVisitor(dataToTransfer);
