@@ -358,9 +358,9 @@ namespace Dalladex.CardSource
         /// <returns>Returns a deep cloned instance</returns>
         public OptionsPgTrackInfo DeepClone()
         {
-            // ImageSaveOptions and OptionsPgAutoSelect are cloned and the three arrays are copied,
-            // but OptionsPgRecordLookup, OptionsInventoryControl and LibraryCheckOutSettings are
-            // the same references as in the original, so changes made through either are seen by both.
+            // Every child object is cloned and the three arrays are copied, so changes made through
+            // either instance are not seen by the other. LibraryCheckOutSettings is loaded by type
+            // name, so its own DeepClone is called late-bound; it stays null until it has been read.
             return new OptionsPgTrackInfo
                    {
                        ImageSaveOptions = ImageSaveOptions.DeepClone(),
@@ -373,9 +373,9 @@ namespace Dalladex.CardSource
                        ManualUpdateOnFixedAssetPresent = ManualUpdateOnFixedAssetPresent,
                        ManualUpdateFieldsOnFixedAssetPresent = (string[])ManualUpdateFieldsOnFixedAssetPresent?.Clone(),
                        OptionsPgAutoSelect = OptionsPgAutoSelect.DeepClone(),
-                       OptionsPgRecordLookup = OptionsPgRecordLookup,
-                       OptionsInventoryControl = OptionsInventoryControl,
-                       LibraryCheckOutSettings = LibraryCheckOutSettings,
+                       OptionsPgRecordLookup = OptionsPgRecordLookup.DeepClone(),
+                       OptionsInventoryControl = OptionsInventoryControl.DeepClone(),
+                       LibraryCheckOutSettings = ((dynamic)LibraryCheckOutSettings)?.DeepClone(),
                    };
         }
 

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using Dalladex.CardSource;
 using Dalladex.Database;
+using Dalladex.TaskWizards.LibraryCheckOut;
 using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
 using SyneRa;
 using Xunit;
@@ -82,7 +83,7 @@ namespace Dalladex.Tests.CardSource
         }
 
         [Fact]
-        public void ACopyOfTheSettingsKeepsItsSessionsAndRecordLookupAndHasItsOwnFieldLists()
+        public void ACopyOfTheSettingsKeepsItsSessionsAndRecordLookupAndHasItsOwnFieldListsAndOptions()
         {
             new Vb6Features().Initialize((int)Product.LobbyTrack, (int)Edition.Premier, (int)DesignerMode.FullControl, (int)ApplicationInterface.DataCenter);
             var contents = "<CardSource><Name>Lobby</Name><OptionsPGTrack><OptionsPGRecordLookup><AllowCardActivation>True</AllowCardActivation>" +
@@ -92,13 +93,23 @@ namespace Dalladex.Tests.CardSource
                            "</SelectTableChoice></SelectStatement></Command></JDOSession>";
             var settings = new CardSourceSettings(new Models.CardSource { Id = 3, Contents = Blob(contents), Document = Blob(document) });
             settings.ActivitySessionList.Add(new Dalladex.MobileSyncInfo.ActivitySession { Name = "Morning" });
+            settings.OptionsPgTrackInfo.LibraryCheckOutSettings = new LibraryCheckOutSettings { LoanPeriod = 3 };
 
             var copy = settings.DeepClone();
-            copy.OptionsPgTrackInfo.ManualUpdateFieldsOnCheckIn[0] = "room";
-
+            var track = copy.OptionsPgTrackInfo;
             Assert.Equal(new[] { "Morning" }, copy.ActivitySessionList.Select(session => session.Name));
-            Assert.True(copy.OptionsPgTrackInfo.OptionsPgRecordLookup.AllowCardActivation);
-            Assert.Null(settings.OptionsPgTrackInfo.ManualUpdateFieldsOnCheckIn[0]);
+            Assert.True(track.OptionsPgRecordLookup.AllowCardActivation);
+            Assert.Equal(3, ((LibraryCheckOutSettings)track.LibraryCheckOutSettings).LoanPeriod);
+
+            track.ManualUpdateFieldsOnCheckIn[0] = "room";
+            track.OptionsPgRecordLookup.AllowCardActivation = false;
+            track.OptionsInventoryControl.ControlInventory = true;
+            ((LibraryCheckOutSettings)track.LibraryCheckOutSettings).LoanPeriod = 5;
+            var original = settings.OptionsPgTrackInfo;
+            Assert.Null(original.ManualUpdateFieldsOnCheckIn[0]);
+            Assert.True(original.OptionsPgRecordLookup.AllowCardActivation);
+            Assert.False(original.OptionsInventoryControl.ControlInventory);
+            Assert.Equal(3, ((LibraryCheckOutSettings)original.LibraryCheckOutSettings).LoanPeriod);
         }
 
         [Fact]
