@@ -355,12 +355,12 @@ namespace Dalladex.FaceDetect
             {
                 case TelnerenFaceDetectAccuracy.TelnerenFdAccLow:
                     downSample = true;
-                    downSampleFactor = 0.5;
+                    downSampleFactor = 0.25;
                     break;
 
                 case TelnerenFaceDetectAccuracy.TelnerenFdAccMedium:
                     downSample = true;
-                    downSampleFactor = 0.25;
+                    downSampleFactor = 0.5;
                     break;
 
                 case TelnerenFaceDetectAccuracy.TelnerenFdAccHigh:

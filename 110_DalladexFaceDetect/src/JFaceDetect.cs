@@ -28,8 +28,8 @@ namespace Dalladex.FaceDetect
     internal enum TelnerenFaceDetectAccuracy
     {
         TelnerenFdAccAuto,
-        TelnerenFdAccLow,        // downscaling with scale factor of 0.5
-        TelnerenFdAccMedium,     // downscaling with scale factor of 0.25
+        TelnerenFdAccLow,        // downscaling with scale factor of 0.25
+        TelnerenFdAccMedium,     // downscaling with scale factor of 0.5
         TelnerenFdAccHigh        // no scaling at all
     };
     #endregion
@@ -408,11 +408,11 @@ namespace Dalladex.FaceDetect
             {
                 case TelnerenFaceDetectAccuracy.TelnerenFdAccLow:
                     downSample = true;
-                    downSampleFactor = 0.5;
+                    downSampleFactor = 0.25;
                     return;
                 case TelnerenFaceDetectAccuracy.TelnerenFdAccMedium:
                     downSample = true;
-                    downSampleFactor = 0.25;
+                    downSampleFactor = 0.5;
                     return;
                 case TelnerenFaceDetectAccuracy.TelnerenFdAccHigh:
                     // The factor is not set here. DetectFace ignores it when downSample is false.

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using Dalladex.FaceDetect;
 using Xunit;
 
@@ -10,7 +11,8 @@ namespace Dalladex.Tests.Imaging
 {
     public class FaceDetectTests : IDisposable
     {
-        // The COM values of the options: widthToHeight 1x1 = 0, 2x3 = 1; boxSize medium = 1, large = 2; accuracy auto = 0, low = 1.
+        // The COM values of the options: widthToHeight 1x1 = 0, 2x3 = 1; boxSize medium = 1, large = 2; accuracy auto = 0, low = 1, medium = 2,
+        // high = 3.
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "dalladex-face-" + Guid.NewGuid().ToString("N"));
 
         public FaceDetectTests()
@@ -82,6 +84,15 @@ namespace Dalladex.Tests.Imaging
                 AssertAroundFace(500, 300, 250, left, top, width, height);
                 Assert.Equal(height, width);
             }
+        }
+
+        [Fact]
+        public void MediumAccuracySearchesALargerImageThanLow()
+        {
+            // A 90-pixel face is found at half size (medium) but too small to be found at a quarter (low).
+            string photo = Photo(400, 400, 150, 100, 90);
+            var detector = new JFaceDetect();
+            Assert.Equal(new[] { false, true, true }, new[] { 1, 2, 3 }.Select(accuracy => detector.DetectFace(photo, null, 0, 1, accuracy)));
         }
 
         [Fact]
